@@ -76,7 +76,7 @@ public class ItemFriendBonus : MonoBehaviour
     /// </summary>
     void ResFriendGetInvitationAwardPara(CSMsgResult result, Protocol.CSMsg msg)
     {
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResFriendGetInvitationAwardPara res = msg.stMsgPara.stResFriendGetInvitationAwardPara;
             if (ssUtil.IsSuccessfulResponse(res.stResultInfo))

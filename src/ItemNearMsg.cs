@@ -63,7 +63,7 @@ public class ItemNearMsg : MonoBehaviour {
         // The loading overlay is released first so it never stays up on a failed or rejected
         // delete.
         MenuLoading.ReleaseObject();
-        if( result == CSMsgResult.Done ) {
+        if( result == CSMsgResult.NoError ) {
             CSResDeleteMailPara para = msg.stMsgPara.stResDeleteMailPara;
             if( ssUtil.IsSuccessfulResponse(para.stResultInfo) ) {
                 // The local mail list is keyed by "major,minor", for example "12,3", so this key

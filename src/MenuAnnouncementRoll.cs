@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Com.Tencent.MSDK.DataModel;
-using Com.Tencent.MSDK;
 using System.Collections;
 using UnityEngine;
 

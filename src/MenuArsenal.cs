@@ -340,7 +340,7 @@ public class MenuArsenal : MenuComponent<MenuArsenal>
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             CSResUpgradeWeaponPara para = msg.stMsgPara.stResUpgradeWeaponPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
@@ -409,7 +409,7 @@ public class MenuArsenal : MenuComponent<MenuArsenal>
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             CSResBuyCommodityPara para = msg.stMsgPara.stResBuyCommodityPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))

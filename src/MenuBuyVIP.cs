@@ -74,7 +74,7 @@ public class MenuBuyVIP : MenuComponent<MenuBuyVIP>
 	{
 		// Removes the loading overlay first, on every outcome.
 		MenuLoading.ReleaseObject();
-		if (result == CSMsgResult.OK)
+		if (result == CSMsgResult.NoError)
 		{
 			CSResBuyCommodityPara stResBuyCommodityPara = msg.stMsgPara.stResBuyCommodityPara;
 			if (ssUtil.IsSuccessfulResponse(stResBuyCommodityPara.stResultInfo))

@@ -1934,7 +1934,7 @@ public class MenuInGame : MenuComponent<MenuInGame>, ssIWarmupIngameGoCollector
 	{
 		MenuLoading.ReleaseObject();
 		
-		if (CSMsgResult.Success == result)
+		if (CSMsgResult.NoError == result)
 		{
 			// When the message gets through, the pause and the progress flag end even if the
 			// server then rejects the use.

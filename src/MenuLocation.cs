@@ -265,7 +265,7 @@ public class MenuLocation : MenuComponent<MenuLocation>
 	void OnResponseDelPlayerPosition(CSMsgResult result, CSMsg msg)
 	{
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.enCSMsgHandleResult_SUCCESS)
+        if (result == CSMsgResult.NoError)
 		{
 			CSResDelPlayerPositionPara para = msg.stMsgPara.stResDelPlayerPositionPara;
 			if (ssUtil.IsSuccessfulResponse(para.stResultInfo))//消除位置成功
@@ -306,7 +306,7 @@ public class MenuLocation : MenuComponent<MenuLocation>
     public void ResponseGetStrangerMsg(CSMsgResult result, CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.enCSMsgHandleResult_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetMailPara para = msg.stMsgPara.stResGetMailPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))

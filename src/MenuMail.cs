@@ -346,7 +346,7 @@ public class MenuMail : MenuComponent<MenuMail>{
 		// Closed before the result is checked, so every outcome clears the overlay.
 		MenuLoading.ReleaseObject();
 		switch(result){
-		case CSMsgResult.kSuccess:
+		case CSMsgResult.NoError:
 			CSResDeleteMailBatchPara para = msg.stMsgPara.stResDeleteMailBatchPara;
 			if (ssUtil.IsSuccessfulResponse(para.stResultInfo)){
 				for (int i = 0; i < para.bAttachAwardNum; i++)

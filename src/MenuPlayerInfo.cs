@@ -336,7 +336,7 @@ public class MenuPlayerInfo : MenuComponent<MenuPlayerInfo> {
 
     void ResponseGetPlayerInfo(CSMsgResult result, CSMsg msg) {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.Success) {
+        if (result == CSMsgResult.NoError) {
             CSResGetPlayerVisibleInfoPara resultPara = msg.stMsgPara.stResGetPlayerVisibleInfoPara;
             if (ssUtil.IsSuccessfulResponse(resultPara.stResultInfo))
             {
@@ -417,7 +417,7 @@ public class MenuPlayerInfo : MenuComponent<MenuPlayerInfo> {
     }
 
     public void ResponseSendMsg2Stranger(CSMsgResult result, CSMsg msg) {
-        if (result == CSMsgResult.Success) {
+        if (result == CSMsgResult.NoError) {
             CSResSendMsgToStrangerPara resultInfo = msg.stMsgPara.stResSendMsgToStrangerPara;
             if (ssUtil.IsSuccessfulResponse(resultInfo.stResultInfo))
             {

@@ -103,7 +103,7 @@ public class MenuSetting : MenuComponent<MenuSetting>
         // Releases the loading overlay on every outcome, so it must come before any early exit.
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Succeed)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResSetPrivacyFlagPara data = msg.stMsgPara.stResSetPrivacyFlagPara;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public delegate void OnFinishDownloadTexture(bool bSuccess, Texture2D texture, string url = null, uint id = 0);
 
-public delegate void OnResponseProductInfo(ProductInfo[] info);
 
 public delegate void ResManagerEventDelegate(WWWRequestHandle handler);
 

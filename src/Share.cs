@@ -62,7 +62,7 @@ public class Share
         // stays blocked.
         MenuLoading.ReleaseObject();
         bool bSuccess = false;
-        if (result == CSMsgResult.Sucess)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResSendOpenPlatTipsPara para = msg.stMsgPara.stResSendOpenPlatTipsPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
@@ -116,7 +116,7 @@ public class Share
     {
         MenuLoading.ReleaseObject();
         bool bSuccess = false;
-        if (result == CSMsgResult.Sucess)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResSendOpenPlatTipsPara para = msg.stMsgPara.stResSendOpenPlatTipsPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
@@ -343,7 +343,7 @@ public class Share
 	
 	private static void ResponseSendOpenPlatformTips(CSMsgResult result, Protocol.CSMsg msg)
 	{
-		if (result == CSMsgResult.Sucess)
+		if (result == CSMsgResult.NoError)
 		{
 			Protocol.CSResSendOpenPlatTipsPara para = msg.stMsgPara.stResSendOpenPlatTipsPara;
 			if (ssUtil.IsSuccessfulResponse(para.stResultInfo))

@@ -516,7 +516,7 @@ public class MenuToturialStart : MenuComponent<MenuToturialStart>
 	{
 		MenuLoading.ReleaseObject();
 		
-		if(result == CSMsgResult.Succeeded)
+		if(result == CSMsgResult.NoError)
 		{
 			CSResEndGamePara rspParam = msg.stMsgPara.stResEndGamePara;
 			ssGameData.m_SingleEndGameResult = rspParam;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using UnityEngine;
-using WG;
 
 public class ViewSplash : MonoBehaviour
 {
@@ -106,8 +105,8 @@ public class ViewSplash : MonoBehaviour
 
         if (LoginWithWGSDK)
         {
-            WG.WGPlatform.LastSelectedPlat = WGPlatform.Instance.GetLoginRecord();
-            if (WG.WGPlatform.LastSelectedPlat == WG.WGPlatform.ePlat.INVALID)
+            WGPlatform.LastSelectedPlat = WGPlatform.Instance.GetLoginRecord();
+            if (WGPlatform.LastSelectedPlat == WGPlatform.ePlat.UNKNOWNPLATID)
             {
                 handleShowLogin();
             }
@@ -668,7 +667,7 @@ public class ViewSplash : MonoBehaviour
     {
         string strShow = string.Empty;
         
-        if (result == CSMsgResult.CSMSG_ERROR_NOERROR)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResLoginPara para = msg.stMsgPara.stResLoginPara;
 
@@ -693,17 +692,17 @@ public class ViewSplash : MonoBehaviour
                 SystemUtil.MTAButtonReportOnce("app_login_success_1");
 
 
-                if (WG.WGPlatform.LastSelectedPlat == WG.WGPlatform.ePlat.WXPLATID)
+                if (WGPlatform.LastSelectedPlat == WGPlatform.ePlat.WXPLATID)
                 {
                     SystemUtil.MTAButtonReport("app_wx_login_success");
                     SystemUtil.MTAButtonReportOnce("app_wx_login_success_1");
                 }
-				else if(WG.WGPlatform.LastSelectedPlat == WG.WGPlatform.ePlat.FBPLATID)
+				else if(WGPlatform.LastSelectedPlat == WGPlatform.ePlat.FBPLATID)
 				{
 					SystemUtil.MTAButtonReport("app_fb_login_success");
 					SystemUtil.MTAButtonReportOnce("app_fb_login_success_1");
 				}
-                else if (WG.WGPlatform.LastSelectedPlat == WG.WGPlatform.ePlat.QKPLATID)
+                else if (WGPlatform.LastSelectedPlat == WGPlatform.ePlat.QKPLATID)
                 {
                     SystemUtil.MTAButtonReport("app_qk_login_success");
                     SystemUtil.MTAButtonReportOnce("app_qk_login_success_1");
@@ -779,7 +778,7 @@ public class ViewSplash : MonoBehaviour
                         // the sign-in runs again. Any platform other than QQ goes back through the
                         // WeChat path.
                         Network.Instance.Reset(0);
-                        if (WG.WGPlatform.LastSelectedPlat == WG.WGPlatform.ePlat.QQPLATID)
+                        if (WGPlatform.LastSelectedPlat == WGPlatform.ePlat.QQPLATID)
                         {
                             EventLoginQQ();
                         }

@@ -37,9 +37,9 @@ public class ssBokuData
 	{
 		MenuLoading.ReleaseObject();
 
-		// ECommucation is the result on which the response body is read; any other result goes to
+		// NoError is the result on which the response body is read; any other result goes to
 		// the default network error handling.
-		if (result == CSMsgResult.ECommucation)
+		if (result == CSMsgResult.NoError)
 		{
 			CSResPayOrderPara resPayOrder = msg.stMsgPara.stResPayOrderPara;
 

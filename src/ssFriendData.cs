@@ -151,7 +151,7 @@ public class ssFriendData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetFriendListPara responsePara = msg.stMsgPara.stResGetFriendListPara;
 
@@ -586,7 +586,7 @@ public class ssFriendFundData {
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResSendOpenPlatTipsPara responsePara = msg.stMsgPara.stResSendOpenPlatTipsPara;
 
@@ -635,7 +635,7 @@ public class ssFriendFundData {
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResFriendGetFundPara responsePara = msg.stMsgPara.stResFriendGetFundPara;
 
@@ -707,7 +707,7 @@ public class ssFriendRelayInfo
     }
     public static void ResponseGetFriendRelayInfo(CSMsgResult result, Protocol.CSMsg msg)
     {
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetFriendRelayInfoPara responsePara = msg.stMsgPara.stResGetFriendRelayInfoPara;
 
@@ -767,7 +767,7 @@ public class ssFriendRelayInfo
     public static void ResponseBindFriend(CSMsgResult result, Protocol.CSMsg msg)
     {
 		MenuLoading.ReleaseObject ();
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResFriendRelayBindPara responsePara = msg.stMsgPara.stResFriendRelayBindPara;
 

@@ -251,7 +251,7 @@ public class ssGameData
 
 	static void ResponseStartGame(CSMsgResult result, Protocol.CSMsg msg)
 	{
-		if (result == CSMsgResult.Success)
+		if (result == CSMsgResult.NoError)
 		{
 			Protocol.CSResStartGamePara para = msg.stMsgPara.stResStartGamePara;
 
@@ -828,7 +828,7 @@ public class ssGameData
 	{
         MenuLoading.ReleaseObject();
 
-		if (result == CSMsgResult.Success)
+		if (result == CSMsgResult.NoError)
 		{
 			Protocol.CSResEndGamePara resPara = msg.stMsgPara.stResEndGamePara;
 			// Stored before the result check so EndGame can still read it after the season-over
@@ -926,7 +926,7 @@ public class ssGameData
 	
 	static void ResponseQuitGame(CSMsgResult result, Protocol.CSMsg msg)
 	{
-		if (result == CSMsgResult.Success)
+		if (result == CSMsgResult.NoError)
 		{
 			if (!ssUtil.IsSuccessfulResponse(msg.stMsgPara.stResEndGamePara.stResultInfo))
 			{
@@ -952,7 +952,7 @@ public class ssGameData
     {
         // The current task is finished whether or not the request succeeded.
         ssPlayerInfo.Instance.FinishCurrentTask();
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetGameModeInfoPara para = msg.stMsgPara.stResGetGameModeInfoPara;
 

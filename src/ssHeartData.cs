@@ -25,7 +25,7 @@ public class ssHeartData
 
     private static void ResponseRefillTire(CSMsgResult result, CSMsg msg)
     {
-        if (result == CSMsgResult.Succeed)
+        if (result == CSMsgResult.NoError)
         {
             CSResRefillTirePara para = msg.stMsgPara.stResRefillTirePara;
             ssPlayerInfo.Tire = (int)para.dwNewTireNum;

@@ -309,7 +309,7 @@ public class ssItemData
     {
         // The loading screen is closed first on every path, including failures.
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.Succeed)
+        if (result == CSMsgResult.NoError)
         {
             CSResBuyCommodityPara para = msg.stMsgPara.stResBuyCommodityPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
@@ -435,7 +435,7 @@ public class ssItemData
 
     public static void ResponseGetDiscountInfo(CSMsgResult result, CSMsg msg)
     {
-        if (result == CSMsgResult.Succeed)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetCutoffInfoPara para = msg.stMsgPara.stResGetCutoffInfoPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))

@@ -158,7 +158,7 @@ public class ssLevelData
         // alike.
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Ok)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetStationCfg resMsg = msg.stMsgPara.stResGetStationCfg;
             if (ssUtil.IsSuccessfulResponse(resMsg.stResultInfo) == true)
@@ -216,7 +216,7 @@ public class ssLevelData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Ok)
+        if (result == CSMsgResult.NoError)
         {
             CSResUnlockStation resMsg = msg.stMsgPara.stResUnlockStation;
             if (ssUtil.IsSuccessfulResponse(resMsg.stResultInfo) == true)

@@ -33,7 +33,7 @@ public class ssLotteryData
 
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Ok)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetLotteryInfoPara resMsg = msg.stMsgPara.stResGetLotteryInfoPara;
 
@@ -176,7 +176,7 @@ public class ssLotteryData
         CanDrawLottery.Value = true;
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Ok)
+        if (result == CSMsgResult.NoError)
         {
             CSResDrawLotteryPara resMsg = msg.stMsgPara.stResDrawLotteryPara;
 

@@ -34,7 +34,7 @@ public class ssMOLData
 	{
 		MenuLoading.ReleaseObject();
 
-		if (result == CSMsgResult.ECommucation)
+		if (result == CSMsgResult.NoError)
 		{
 			CSResPayMOLOrderPara resPayMOLOrder = msg.stMsgPara.stResPayMOLOrderPara;
 

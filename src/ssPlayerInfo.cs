@@ -605,7 +605,7 @@ public class ssPlayerInfo
         {
             MenuLoading.ReleaseObject();
         }
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             //------------------------------------------------------------------------------
             m_RacerList.Clear();
@@ -820,7 +820,7 @@ public class ssPlayerInfo
         // response fails.
         FinishCurrentTask();
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResFriendGetInvitationInfoPara stResPara = msg.stMsgPara.stResFriendGetInvitationInfoPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -853,7 +853,7 @@ public class ssPlayerInfo
     }
     static void ResponseGetConLoginAward(CSMsgResult result, Protocol.CSMsg msg)
     {
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
         }
     }
@@ -871,7 +871,7 @@ public class ssPlayerInfo
     private void ResponseTotalLogin(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetContinuedLoginAwardPara stResPara = msg.stMsgPara.stResGetContinuedLoginAwardPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -925,7 +925,7 @@ public class ssPlayerInfo
             return;
         }
 
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetAccLoginTaskInfoPara stResPara = msg.stMsgPara.stResGetAccLoginTaskInfoPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -1008,7 +1008,7 @@ public class ssPlayerInfo
     {
 
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResSendFriendTireGiftPara stResPara = msg.stMsgPara.stResSendFriendTireGiftPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -1131,7 +1131,7 @@ public class ssPlayerInfo
     public void ResponseSetPrivacyFlag(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResSetPrivacyFlagPara stResPara = msg.stMsgPara.stResSetPrivacyFlagPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -1169,7 +1169,7 @@ public class ssPlayerInfo
     public void OnResponseSwitchLanguage(CSMsgResult result, Protocol.CSMsg msg)
     {
 
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResSwitchLanguagePara stResPara = msg.stMsgPara.stResSwitchLanguagePara;
             // A new language config is downloaded when the server asks for one, even if the switch
@@ -1211,7 +1211,7 @@ public class ssPlayerInfo
     void ResponseFloatingLayerAD(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetFloatingLayerADPara stResPara = msg.stMsgPara.stResGetFloatingLayerADPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -1319,7 +1319,7 @@ public class ssPlayerInfo
         {
             MenuLoading.ReleaseObject();
         }
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetBalancePara stResPara = msg.stMsgPara.stResGetBalancePara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -1363,7 +1363,7 @@ public class ssPlayerInfo
     static void ResponseGetPayResult(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetBalancePara stResPara = msg.stMsgPara.stResGetBalancePara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -1460,7 +1460,7 @@ public class ssPlayerInfo
     public void ResponseUpgradeRacerSkill(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResUpgradeRacerSkillPara stResPara = msg.stMsgPara.stResUpgradeRacerSkillPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -1510,7 +1510,7 @@ public class ssPlayerInfo
     public void ResponseGetRandomItem(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetRandomItemPara stResPara = msg.stMsgPara.stResGetRandomItemPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -1626,7 +1626,7 @@ public class ssPlayerInfo
         Protocol.CSMsg msg;
         msg = ssProtocolUtility.BuildCSMsg(Protocol.CSMSGIDS.CS_MSG_GAME_REQ_START_GAME);
         Protocol.CSReqStartGamePara stReqPara = msg.stMsgPara.stReqStartGamePara;
-        stReqPara.bGameMode = (byte)GameMode.GM_TUTORIAL;
+        stReqPara.bGameMode = (byte)GameMode.GM_ROOKIE_TUTORIAL;
         // Client time is sent in seconds since 1970.
         stReqPara.dwClientTime = (uint)ssUtil.GetNowSecondsSinc1970();
         Network.Instance.SendCSMsg(ref msg, ResponseStartTutorial);
@@ -1637,7 +1637,7 @@ public class ssPlayerInfo
     private void ResponseStartTutorial(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResStartGamePara stResPara = msg.stMsgPara.stResStartGamePara;
             ssGameData.SetCommonStartPara(stResPara);
@@ -1718,7 +1718,7 @@ public class ssPlayerInfo
     public void OnResponseGetVehicleChangePowerCfg(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetVehicleChangePowerCfgPara res = msg.stMsgPara.stCSResGetVehicleChangePowerCfgPara;
             if (ssUtil.IsSuccessfulResponse(res.stResultInfo))
@@ -1756,7 +1756,7 @@ public class ssPlayerInfo
     public void OnResponseChangePower(CSMsgResult result, Protocol.CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResChangePowerPara res = msg.stMsgPara.stCSResChangePowerPara;
             if (ssUtil.IsSuccessfulResponse(res.stResultInfo))
@@ -1828,7 +1828,7 @@ public class ssPlayerInfo
 
     void ResponseGetIconInfo(CSMsgResult result, Protocol.CSMsg msg)
     {
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetIconInfoPara stResPara = msg.stMsgPara.stResGetIconInfoPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))
@@ -2060,7 +2060,7 @@ public class ssPlayerInfo
     {
         // Finishes first, so the next queued task runs before this response is processed.
         FinishCurrentTask();
-        if (result == CSMsgResult.SEND_CALLBACK_SUCCESS)
+        if (result == CSMsgResult.NoError)
         {
             Protocol.CSResGetVehicleDefSkillInfoPara stResPara = msg.stMsgPara.stCSResGetVehicleDefSkillInfoPara;
             if (ssUtil.IsSuccessfulResponse(stResPara.stResultInfo))

@@ -40,7 +40,7 @@ public class ssPrixData
 	public static void ResponseGetMatchInfo(CSMsgResult result, CSMsg msg)
 	{
         MenuLoading.ReleaseObject();
-		if(result == CSMsgResult.Success){
+		if(result == CSMsgResult.NoError){
             CSResGetMatchInfoPara para = msg.stMsgPara.stResGetMatchInfoPara;
 
             if(ssUtil.IsSuccessfulResponse(para.stResultInfo))
@@ -78,7 +78,7 @@ public class ssPrixData
 	public static void ResponseJoinMatch(CSMsgResult result, CSMsg msg)
 	{
         MenuLoading.ReleaseObject();
-		if(result == CSMsgResult.Success){
+		if(result == CSMsgResult.NoError){
             CSResJoinMatchPara para = msg.stMsgPara.stResJoinMatchPara;
 
             if(ssUtil.IsSuccessfulResponse(para.stResultInfo)){
@@ -121,7 +121,7 @@ public class ssPrixData
 	public static void ResponseGetMatchHistory(CSMsgResult result, CSMsg msg)
 	{
         MenuLoading.ReleaseObject();
-		if(result == CSMsgResult.Success){
+		if(result == CSMsgResult.NoError){
             CSResGetMailPara para = msg.stMsgPara.stResGetMailPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo)) {
                 m_MatchHistoryList.Clear();
@@ -161,7 +161,7 @@ public class ssPrixData
 	public static void ResponseTakeMatchAward(CSMsgResult result, CSMsg msg)
 	{
         MenuLoading.ReleaseObject();
-		if(result == CSMsgResult.Success){
+		if(result == CSMsgResult.NoError){
             CSResTakeMatchAwardPara para = msg.stMsgPara.stResTakeMatchAwardPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
             {
@@ -219,7 +219,7 @@ public class ssPrixData
     public static void ResponseReportMatchCheat(CSMsgResult result, CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             CSResReportMatchCheatPara para = msg.stMsgPara.stResReportMatchCheatPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))

@@ -110,7 +110,7 @@ public class ssPvpData
 
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetFriendChallengeInfoPara para = msg.stMsgPara.stResGetFriendChallengeInfoPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
@@ -153,7 +153,7 @@ public class ssPvpData
     public static void ResponseDeleteChallengeInfo(CSMsgResult result, CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             CSResDeleteMailPara para = msg.stMsgPara.stResDeleteMailPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))

@@ -46,7 +46,7 @@ public class ssRacerInfo
     {
         ssPlayerInfo.Instance.FinishCurrentTask();
 
-        if (result == CSMsgResult.Success)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetDFModeRacerSkillPara para = msg.stMsgPara.stResGetRacerDFSkillPara;
             if (ssUtil.IsSuccessfulResponse(para.stResultInfo))

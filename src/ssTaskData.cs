@@ -123,7 +123,7 @@ public class ssTaskData
     public static void ResponseGetTaskList(CSMsgResult result, CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SCE_OK)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetTaskListPara param = msg.stMsgPara.stResGetTaskListPara;
             if (ssUtil.IsSuccessfulResponse(param.stResultInfo))
@@ -355,7 +355,7 @@ public class ssTaskData
     private static void ResponseGetTaskAward(CSMsgResult result, CSMsg msg)
     {
         MenuLoading.ReleaseObject();
-        if (result == CSMsgResult.SCE_OK)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetTaskAwardPara param = msg.stMsgPara.stResGetTaskAwardPara;
             if (ssUtil.IsSuccessfulResponse(param.stResultInfo))

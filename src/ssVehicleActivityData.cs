@@ -61,7 +61,7 @@ public class ssVehicleActivityData
 		MenuLoading.ReleaseObject();
 		// Runs before the result check, so the current task finishes even when the request fails.
 		ssPlayerInfo.Instance.FinishCurrentTask();
-		if (result == CSMsgResult.SCE_OK)
+		if (result == CSMsgResult.NoError)
 		{
 			// On failure the previous event list is kept.
 			m_Activitys.Clear();

@@ -183,7 +183,7 @@ public class ssVehicleData
         // The loading overlay is released first so that every path, including errors, clears it.
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResRefitVehiclePara param = msg.stMsgPara.stResRefitVehiclePara;
             if (!ssUtil.IsSuccessfulResponse(param.stResultInfo))
@@ -301,7 +301,7 @@ public class ssVehicleData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResUpgradeVehiclePara param = msg.stMsgPara.stResUpgradeVehiclePara;
             if (!ssUtil.IsSuccessfulResponse(param.stResultInfo))
@@ -428,7 +428,7 @@ public class ssVehicleData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResSpecialCarRefitPara param = msg.stMsgPara.stCSResSpecialCarRefitPara;
             if (!ssUtil.IsSuccessfulResponse(param.stResultInfo))

@@ -34,7 +34,7 @@ public class ssWorldPVPData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetPVPMatchInfoPara param = msg.stMsgPara.stResGetPVPMatchInfoPara;
 
@@ -80,7 +80,7 @@ public class ssWorldPVPData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResJoinPVPMatchPara param = msg.stMsgPara.stResJoinPVPMatchPara;
 
@@ -111,7 +111,7 @@ public class ssWorldPVPData
     {
         CSNtyPVPMatchReadyPara param = msg.stMsgPara.stNtyPVPMatchReadyPara;
 
-        if (result == CSMsgResult.Successed &&
+        if (result == CSMsgResult.NoError &&
             (m_RequestVersion.dwMajor == param.stReqVersion.dwMajor &&
             m_RequestVersion.dwMinor == param.stReqVersion.dwMinor) &&
             (ViewGarage.m_CurrentUIState == (ViewGarage.UIState.WORLD_PVP_MATCH)))
@@ -137,7 +137,7 @@ public class ssWorldPVPData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetPVPMatchRivalInfoPara param = msg.stMsgPara.stResGetPVPMatchRivalInfoPara;
 
@@ -186,7 +186,7 @@ public class ssWorldPVPData
 
         // A timeout notification enables retry only for the current attempt, on the match screen,
         // with the menu present.
-        if (result == CSMsgResult.Successed &&
+        if (result == CSMsgResult.NoError &&
             (m_RequestVersion.dwMajor == param.stReqVersion.dwMajor &&
             m_RequestVersion.dwMinor == param.stReqVersion.dwMinor) &&
             (ViewGarage.m_CurrentUIState == (ViewGarage.UIState.WORLD_PVP_MATCH)) && MenuComponent<WorldPVPMatch>.HasInstance)
@@ -212,7 +212,7 @@ public class ssWorldPVPData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResCancelJoinPVPMatchPara param = msg.stMsgPara.stResCancelJoinPVPMatchPara;
             if (ssUtil.IsSuccessfulResponse(param.stResultInfo))
@@ -260,7 +260,7 @@ public class ssWorldPVPData
 
         // Transport failures and unsuccessful replies only release the overlay, and the reload
         // flag stays set.
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetMailPara param = msg.stMsgPara.stResGetMailPara;
 
@@ -299,7 +299,7 @@ public class ssWorldPVPData
     {
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.Successed)
+        if (result == CSMsgResult.NoError)
         {
             CSResGetMatchPlayerNumInfoPara param = msg.stMsgPara.stResGetMatchPlayerNumInfoPara;
 

@@ -335,7 +335,7 @@ public class ssWorldRankData
         ssLogger.Log("ResponeGetWorldRankInfo");
         MenuLoading.ReleaseObject();
 
-        if (result == CSMsgResult.successful)
+        if (result == CSMsgResult.NoError)
         {
             CSResMatchWorldRankingPara resPara = msg.stMsgPara.stResMatchWorldRankingPara;
             if (ssUtil.IsSuccessfulResponse(resPara.stResultInfo))
@@ -448,7 +448,7 @@ public class ssWorldRankData
     static public void ResponeGetPlayerLastWorldRankInfo(CSMsgResult result, CSMsg msg)
     {
         ssLogger.Log("ResponeGetPlayerLastWorldRankInfo");
-        if (result == CSMsgResult.successful)
+        if (result == CSMsgResult.NoError)
         {
             CSResMatchFriendLastWorldRankPara resPara = msg.stMsgPara.stResMatchFriendLastWorldRankPara;
             if (ssUtil.IsSuccessfulResponse(resPara.stResultInfo))

@@ -1,0 +1,178 @@
+// The engine player's part for the game: the scene table (host/Scenes/<index>.scene), real-time frame pacing, and the commands.
+// API (tests use it as Program does): GameHost.Start(scene) or Start() (scene 0 if Zalvolio_Logo is built, else 10), RunFrames(n),
+// Click(path), Key(name), TypeText(path, text), Show(path) -> the screen as text, Find(path); Quit() at the end. Setting GAME_FAST=1: no pacing.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class GameHost
+{
+	const double FrameSeconds = 1.0 / 30.0;
+	static readonly Stopwatch s_Clock = new Stopwatch();
+	static double s_NextFrame;
+
+	/// <summary>Frames run as fast as they can (setting GAME_FAST=1), else about 30 a second so the network can answer.</summary>
+	public static bool Fast { get; set; } = Environment.GetEnvironmentVariable("GAME_FAST") == "1";
+
+	public static int FirstScene
+	{
+		get { return Player.FindComponentType("Zalvolio_Logo") != null ? 0 : 10; }
+	}
+
+	/// <summary>host/Scenes beside the running assembly, or else the first one found walking up from the current directory.</summary>
+	static string ScenesFolder
+	{
+		get
+		{
+			string here = Path.Combine(AppContext.BaseDirectory, "host", "Scenes");
+			if (Directory.Exists(here)) return here;
+			for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+			{
+				string p = Path.Combine(d.FullName, "host", "Scenes");
+				if (Directory.Exists(p)) return p;
+			}
+			return here;
+		}
+	}
+
+	static List<GameObject> LoadScene(int index)
+	{
+		string file = Path.Combine(ScenesFolder, index + ".scene");
+		return File.Exists(file) ? PrefabFile.BuildScene(file) : null;
+	}
+
+	public static void Start() { Start(FirstScene); }
+
+	/// <summary>Starts afresh (no objects, time 0, PlayerPrefs read again from the data folder) with scene N loaded.</summary>
+	public static void Start(int scene)
+	{
+		Player.Reset();
+		PlayerPrefs.Reload();
+		Player.SceneLoader = LoadScene;
+		Player.LoadLevelNow(scene);
+		s_Clock.Restart();
+		s_NextFrame = 0;
+	}
+
+	/// <summary>Runs n frames (fewer if the game quits).</summary>
+	public static void RunFrames(int n)
+	{
+		for (int i = 0; i < n && !Player.QuitRequested; i++)
+		{
+			if (!Fast)
+			{
+				double now = s_Clock.Elapsed.TotalSeconds;
+				if (s_NextFrame > now) Thread.Sleep(TimeSpan.FromSeconds(s_NextFrame - now));
+				s_NextFrame = Math.Max(s_NextFrame, now) + FrameSeconds;
+			}
+			Player.Frame();
+		}
+	}
+
+	public static bool QuitRequested { get { return Player.QuitRequested; } }
+
+	/// <summary>Sends OnApplicationQuit and saves PlayerPrefs.</summary>
+	public static void Quit() { Player.Shutdown(); }
+
+	/// <summary>The object at a hierarchy path "Root/Child/...", active or not; null if none.</summary>
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Trim('/').Split(new char[] { '/' }, 2);
+		foreach (GameObject root in Player.Roots())
+		{
+			if (root.name != parts[0]) continue;
+			Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+			if (t != null) return t.gameObject;
+		}
+		return null;
+	}
+
+	/// <summary>An NGUI click on an active object: UICamera.Click(go) when NGUI is built, else OnPress(true), OnPress(false), OnClick.</summary>
+	public static bool Click(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null || !go.activeInHierarchy) return false;
+		Type camera = Player.FindComponentType("UICamera");
+		MethodInfo click = camera != null ? camera.GetMethod("Click", BindingFlags.Public | BindingFlags.Static, null, new Type[] { typeof(GameObject) }, null) : null;
+		if (click != null)
+		{
+			try { click.Invoke(null, new object[] { go }); }
+			catch (TargetInvocationException e) { UnityEngine.Debug.LogException(e.InnerException ?? e); }
+			return true;
+		}
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	/// <summary>Holds a key (a KeyCode name) down for the next frame.</summary>
+	public static bool Key(string name)
+	{
+		KeyCode key;
+		if (!Enum.TryParse(name, true, out key)) return false;
+		Input.PressKey(key);
+		return true;
+	}
+
+	/// <summary>Sets the text of the UIInput on the object at path.</summary>
+	public static bool TypeText(string path, string text)
+	{
+		GameObject go = Find(path);
+		Component input = go != null ? go.GetComponent("UIInput") : null;
+		return input != null && SetMember(input, "text", text);
+	}
+
+	/// <summary>The active hierarchy below path (or all roots), indented: names, labels' text, sprites' names.</summary>
+	public static string Show(string path = null)
+	{
+		StringBuilder sb = new StringBuilder();
+		if (string.IsNullOrEmpty(path))
+		{
+			foreach (GameObject root in Player.Roots()) Print(root.transform, 0, sb);
+		}
+		else
+		{
+			GameObject go = Find(path);
+			if (go == null) sb.Append("no object at ").Append(path).Append('\n');
+			else Print(go.transform, 0, sb);
+		}
+		return sb.ToString();
+	}
+
+	static void Print(Transform t, int depth, StringBuilder sb)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		sb.Append(' ', depth * 2).Append(t.name);
+		foreach (Component c in t.GetComponents<Component>())
+		{
+			string kind = c.GetType().Name;
+			if (kind == "UILabel") sb.Append("  \"").Append(GetMember(c, "text")).Append('"');
+			else if (kind == "UISprite" || kind == "UISlicedSprite" || kind == "UIFilledSprite") sb.Append("  [").Append(GetMember(c, "spriteName")).Append(']');
+		}
+		sb.Append('\n');
+		foreach (Transform child in t) Print(child, depth + 1, sb);
+	}
+
+	static object GetMember(object o, string name)
+	{
+		PropertyInfo p = o.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		if (p != null) return p.GetValue(o);
+		FieldInfo f = o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		return f != null ? f.GetValue(o) : null;
+	}
+
+	static bool SetMember(object o, string name, object value)
+	{
+		PropertyInfo p = o.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		if (p != null && p.CanWrite) { p.SetValue(o, value); return true; }
+		FieldInfo f = o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		if (f != null) { f.SetValue(o, value); return true; }
+		return false;
+	}
+}

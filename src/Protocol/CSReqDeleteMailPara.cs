@@ -1,0 +1,63 @@
+using tsf4g_tdr_csharp;
+
+namespace Protocol
+{
+/// <summary>
+/// Single mail delete: mail type and the mail's version.
+/// </summary>
+public class CSReqDeleteMailPara
+{
+	public byte bType;
+	public DataVersion stMailVersion;
+
+	public CSReqDeleteMailPara()
+	{
+		stMailVersion = new DataVersion();
+	}
+
+	public static readonly uint BASEVERSION = 1;
+	public static readonly uint CURRVERSION = 136;
+
+	public TdrError.ErrorType construct() { TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;   ; return iRet; }
+	public TdrError.ErrorType pack(ref TdrWriteBuf destBuf, uint cutVer)
+	{
+		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
+
+		if (0 == cutVer || CURRVERSION < cutVer)
+		{
+			cutVer = CURRVERSION;
+		}
+
+		// Is cut version enough?
+		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = destBuf.writeUInt8(bType);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = stMailVersion.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		return iRet;
+	}
+	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
+	{
+		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
+
+		if (0 == cutVer || CURRVERSION < cutVer)
+		{
+			cutVer = CURRVERSION;
+		}
+
+		// Is cut version enough?
+		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = srcBuf.readUInt8(ref bType);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = stMailVersion.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		return iRet;
+	}
+}
+}

@@ -1,0 +1,55 @@
+using tsf4g_tdr_csharp;
+
+namespace Protocol
+{
+/// <summary>
+/// Tire refill request: the tire count the client expects after the refill.
+/// </summary>
+public class CSReqRefillTirePara
+{
+	public uint dwCurTireNum;
+
+	public CSReqRefillTirePara()
+	{
+	}
+
+	public static readonly uint BASEVERSION = 1;
+	public static readonly uint CURRVERSION = 136;
+
+	public TdrError.ErrorType construct() { TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;   ; return iRet; }
+	public TdrError.ErrorType pack(ref TdrWriteBuf destBuf, uint cutVer)
+	{
+		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
+
+		if (0 == cutVer || CURRVERSION < cutVer)
+		{
+			cutVer = CURRVERSION;
+		}
+
+		// Is cut version enough?
+		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = destBuf.writeUInt32(dwCurTireNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		return iRet;
+	}
+	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
+	{
+		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
+
+		if (0 == cutVer || CURRVERSION < cutVer)
+		{
+			cutVer = CURRVERSION;
+		}
+
+		// Is cut version enough?
+		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = srcBuf.readUInt32(ref dwCurTireNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		return iRet;
+	}
+}
+}

@@ -1,0 +1,70 @@
+using tsf4g_tdr_csharp;
+
+namespace Protocol
+{
+/// <summary>
+/// Player counts of the match and PVP queues.
+/// </summary>
+public class CSResGetMatchPlayerNumInfoPara
+{
+	public PromptInfo stResultInfo;
+	public uint dwMatchPlayerNum;
+	public uint dwPVPMatchPlayerNum;
+
+	public CSResGetMatchPlayerNumInfoPara()
+	{
+		stResultInfo = new PromptInfo();
+	}
+
+	public static readonly uint BASEVERSION = 53;
+	public static readonly uint CURRVERSION = 136;
+
+	public TdrError.ErrorType construct() { TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;   ; return iRet; }
+	public TdrError.ErrorType pack(ref TdrWriteBuf destBuf, uint cutVer)
+	{
+		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
+
+		if (0 == cutVer || CURRVERSION < cutVer)
+		{
+			cutVer = CURRVERSION;
+		}
+
+		// Is cut version enough?
+		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt32(dwMatchPlayerNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt32(dwPVPMatchPlayerNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		return iRet;
+	}
+	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
+	{
+		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
+
+		if (0 == cutVer || CURRVERSION < cutVer)
+		{
+			cutVer = CURRVERSION;
+		}
+
+		// Is cut version enough?
+		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt32(ref dwMatchPlayerNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt32(ref dwPVPMatchPlayerNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		return iRet;
+	}
+}
+}

@@ -1,0 +1,80 @@
+using tsf4g_tdr_csharp;
+
+namespace Protocol
+{
+/// <summary>
+/// Task list reply.
+/// </summary>
+public class CSResGetTaskListPara
+{
+	public PromptInfo stResultInfo;
+	public byte bTaskNum;
+	public TaskInfoForClient[] astTaskInfoForClient;	//[O/C](referto bTaskNum)
+
+	public CSResGetTaskListPara()
+	{
+		stResultInfo = new PromptInfo();
+		astTaskInfoForClient = new TaskInfoForClient[ProtocolMacros.MAX_PLAYER_TASK_IN_LIST_NUM];
+		for (int i = 0; i < ProtocolMacros.MAX_PLAYER_TASK_IN_LIST_NUM; i++) { astTaskInfoForClient[i] = new TaskInfoForClient(); }
+	}
+
+	public static readonly uint BASEVERSION = 1;
+	public static readonly uint CURRVERSION = 136;
+
+	public TdrError.ErrorType construct() { TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;   ; return iRet; }
+	public TdrError.ErrorType pack(ref TdrWriteBuf destBuf, uint cutVer)
+	{
+		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
+
+		if (0 == cutVer || CURRVERSION < cutVer)
+		{
+			cutVer = CURRVERSION;
+		}
+
+		// Is cut version enough?
+		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt8(bTaskNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		if (ProtocolMacros.MAX_PLAYER_TASK_IN_LIST_NUM < bTaskNum) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		for (int i = 0; i < bTaskNum; i++)
+		{
+			iRet = astTaskInfoForClient[i].pack(ref destBuf, cutVer);
+			if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		}
+
+		return iRet;
+	}
+	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
+	{
+		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
+
+		if (0 == cutVer || CURRVERSION < cutVer)
+		{
+			cutVer = CURRVERSION;
+		}
+
+		// Is cut version enough?
+		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt8(ref bTaskNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		if (ProtocolMacros.MAX_PLAYER_TASK_IN_LIST_NUM < bTaskNum) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		for (int i = 0; i < bTaskNum; i++)
+		{
+			iRet = astTaskInfoForClient[i].unpack(ref srcBuf, cutVer);
+			if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		}
+
+		return iRet;
+	}
+}
+}

@@ -1,0 +1,37 @@
+namespace Protocol
+{
+	/// <summary>
+	/// Station condition parameters; the values are the ECPT_ constants of ProtocolMacros.
+	/// </summary>
+	public enum ENMCONDPARAMTYPE
+	{
+		ECPT_MILAGE = ProtocolMacros.ECPT_MILAGE,
+		ECPT_ACCUCOMBO = ProtocolMacros.ECPT_ACCUCOMBO,
+		ECPT_SCORE = ProtocolMacros.ECPT_SCORE,
+		ECPT_GEMNUM = ProtocolMacros.ECPT_GEMNUM,
+		ECPT_DESTROYNUM = ProtocolMacros.ECPT_DESTROYNUM,
+		ECPT_CONTCOMBO = ProtocolMacros.ECPT_CONTCOMBO,
+		ECPT_NITRONUM = ProtocolMacros.ECPT_NITRONUM,
+		ECPT_BARRIERNUM = ProtocolMacros.ECPT_BARRIERNUM,
+		ECPT_GOLDNUM = ProtocolMacros.ECPT_GOLDNUM,
+		ECPT_RUNTIME = ProtocolMacros.ECPT_RUNTIME,
+		ECPT_FUEL = ProtocolMacros.ECPT_FUEL,
+		ECPT_CPSPEED = ProtocolMacros.ECPT_CPSPEED,
+		ECPT_DF_DESTROYBCAR = ProtocolMacros.ECPT_DF_DESTROYBCAR,
+		ECPT_DF_AVOIDMISSILE = ProtocolMacros.ECPT_DF_AVOIDMISSILE,
+		ECPT_DF_HITNUM = ProtocolMacros.ECPT_DF_HITNUM,
+		ECPT_DF_USENUCLEAR = ProtocolMacros.ECPT_DF_USENUCLEAR,
+		ECPT_DF_FULLHPTIME = ProtocolMacros.ECPT_DF_FULLHPTIME,
+		ECPT_DF_AVOIDLASER = ProtocolMacros.ECPT_DF_AVOIDLASER,
+		ECPT_DF_AVOIDCANNON = ProtocolMacros.ECPT_DF_AVOIDCANNON,
+		ECPT_DF_DESTROYOIL = ProtocolMacros.ECPT_DF_DESTROYOIL,
+		ECPT_DF_DESTROYARMY = ProtocolMacros.ECPT_DF_DESTROYARMY,
+		ECPT_DF_AVOIDOIL = ProtocolMacros.ECPT_DF_AVOIDOIL,
+		ECPT_DF_AVOIDARMY = ProtocolMacros.ECPT_DF_AVOIDARMY,
+		ECPT_DF_AVOIDFIRE = ProtocolMacros.ECPT_DF_AVOIDFIRE,
+		ECPT_DF_AVOIDFIST = ProtocolMacros.ECPT_DF_AVOIDFIST,
+		ECPT_HP = ProtocolMacros.ECPT_HP,
+		ECPT_BOSSHP = ProtocolMacros.ECPT_BOSSHP,
+		ECPT_DF_HITBYCAR = ProtocolMacros.ECPT_DF_HITBYCAR
+	}
+}

@@ -1,0 +1,22 @@
+namespace Protocol
+{
+	/// <summary>
+	/// Station rule kinds, the selector of SingleRateCfg.stLogicDetail; the values are the ESLT_
+	/// constants of ProtocolMacros.
+	/// </summary>
+	public enum ENMSTATIONLOGICTYPE
+	{
+		ESLT_LIMITTIME_MILAGE = ProtocolMacros.ESLT_LIMITTIME_MILAGE,
+		ESLT_LIMITTIME_ACCUCOMBO = ProtocolMacros.ESLT_LIMITTIME_ACCUCOMBO,
+		ESLT_LIMITTIME_SCORE = ProtocolMacros.ESLT_LIMITTIME_SCORE,
+		ESLT_LIMITTIME_GEM = ProtocolMacros.ESLT_LIMITTIME_GEM,
+		ESLT_LIMITMILAGE_DESTROY = ProtocolMacros.ESLT_LIMITMILAGE_DESTROY,
+		ESLT_FASTBURN_MILAGE = ProtocolMacros.ESLT_FASTBURN_MILAGE,
+		ESLT_LIMITMILAGE_CONTCOMBO = ProtocolMacros.ESLT_LIMITMILAGE_CONTCOMBO,
+		ESLT_CPSPEED_MILAGE = ProtocolMacros.ESLT_CPSPEED_MILAGE,
+		ESLT_LIMITMILAGE_NITRO = ProtocolMacros.ESLT_LIMITMILAGE_NITRO,
+		ESLT_LIMITMILAGE_BARRIER = ProtocolMacros.ESLT_LIMITMILAGE_BARRIER,
+		ESLT_DF_MODE = ProtocolMacros.ESLT_DF_MODE,
+		ESLT_DF_BOSSMODE = ProtocolMacros.ESLT_DF_BOSSMODE
+	}
+}

@@ -1,0 +1,126 @@
+// Stand-in for the game server: a console program on 127.0.0.1 that answers the game's CSMsg requests.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Protocol;
+using tsf4g_tdr_csharp;
+
+/// <summary>
+/// Listens on 127.0.0.1, port from the first argument or GAME_SERVER=host:port (default 18200).
+/// Each message on the wire is a 4-byte big-endian length, then the packed CSMsg. The player record
+/// is read from and saved to GAME_SERVER_DATA (default: data/ beside the program).
+/// </summary>
+public static class Program
+{
+	private const int DefaultPort = 18200;
+	private const int MaxMsgLength = 307200;
+
+	private static int ms_LastSession = 0;
+
+	public static void Main(string[] args)
+	{
+		int port = GetPort(args);
+		string dataDir = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+		if (string.IsNullOrEmpty(dataDir))
+		{
+			dataDir = Path.Combine(AppContext.BaseDirectory, "data");
+		}
+		PlayerRecord record = PlayerRecord.Load(dataDir);
+
+		TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		Console.WriteLine("GameServer listening on 127.0.0.1:" + port);
+		while (true)
+		{
+			TcpClient client = listener.AcceptTcpClient();
+			Responder responder = new Responder(record, (uint)Interlocked.Increment(ref ms_LastSession));
+			Thread thread = new Thread(() => Serve(client, responder));
+			thread.IsBackground = true;
+			thread.Start();
+		}
+	}
+
+	private static int GetPort(string[] args)
+	{
+		string setting = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER");
+		if (string.IsNullOrEmpty(setting))
+		{
+			return DefaultPort;
+		}
+		return int.Parse(setting.Substring(setting.LastIndexOf(':') + 1));
+	}
+
+	private static void Serve(TcpClient client, Responder responder)
+	{
+		using (client)
+		{
+			NetworkStream stream = client.GetStream();
+			byte[] head = new byte[4];
+			byte[] packBuf = new byte[MaxMsgLength];
+			try
+			{
+				while (ReadAll(stream, head))
+				{
+					int len = (head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3];
+					if (len < 0 || len > MaxMsgLength)
+					{
+						return;
+					}
+					byte[] body = new byte[len];
+					if (!ReadAll(stream, body))
+					{
+						return;
+					}
+					CSMsg req = new CSMsg();
+					TdrReadBuf readBuf = new TdrReadBuf(ref body, len);
+					TdrError.ErrorType ret = req.unpack(ref readBuf, 0);
+					if (ret != TdrError.ErrorType.TDR_NO_ERROR)
+					{
+						Console.WriteLine("unpack failed: " + ret + " (msg " + req.stHead.wMsgID + ")");
+						continue;
+					}
+					foreach (CSMsg answer in responder.Answer(req))
+					{
+						Console.WriteLine((CSMSGIDS)req.stHead.wMsgID + " -> " + (CSMSGIDS)answer.stHead.wMsgID);
+						TdrWriteBuf writeBuf = new TdrWriteBuf(ref packBuf, packBuf.Length);
+						ret = answer.pack(ref writeBuf, 0);
+						if (ret != TdrError.ErrorType.TDR_NO_ERROR)
+						{
+							Console.WriteLine("pack failed: " + ret);
+							continue;
+						}
+						int size = writeBuf.getUsedSize();
+						byte[] frame = new byte[4 + size];
+						frame[0] = (byte)(size >> 24);
+						frame[1] = (byte)(size >> 16);
+						frame[2] = (byte)(size >> 8);
+						frame[3] = (byte)size;
+						Buffer.BlockCopy(packBuf, 0, frame, 4, size);
+						stream.Write(frame, 0, frame.Length);
+					}
+				}
+			}
+			catch (IOException)
+			{
+				// The client went away.
+			}
+		}
+	}
+
+	private static bool ReadAll(NetworkStream stream, byte[] buf)
+	{
+		int got = 0;
+		while (got < buf.Length)
+		{
+			int n = stream.Read(buf, got, buf.Length - got);
+			if (n == 0)
+			{
+				return false;
+			}
+			got += n;
+		}
+		return true;
+	}
+}

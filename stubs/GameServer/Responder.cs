@@ -1,0 +1,174 @@
+// Stand-in for the game server's message handling: each request gets its response, result 0, filled from the request and the player record.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using Protocol;
+
+/// <summary>
+/// The response to request id N is message N + 1. Its slot is built by select, so its result
+/// fields stay 0; fields of the request's slot with the same name and type are copied; the
+/// player's own fields (name, gold, car ...) come from the record wherever the slot holds them.
+/// No game rules: nothing is bought, won or spent.
+/// </summary>
+public class Responder
+{
+	private PlayerRecord m_Record;
+	private uint m_SessionID;
+
+	public Responder(PlayerRecord record, uint sessionID)
+	{
+		m_Record = record;
+		m_SessionID = sessionID;
+	}
+
+	public List<CSMsg> Answer(CSMsg req)
+	{
+		List<CSMsg> answers = new List<CSMsg>();
+		int reqID = req.stHead.wMsgID;
+		string resName = Enum.GetName(typeof(CSMSGIDS), reqID + 1);
+		if (resName == null || !resName.Contains("_RES_"))
+		{
+			return answers;
+		}
+
+		object reqPara = req.stMsgPara.select(reqID);
+		CSMsg res = NewMsg(reqID + 1);
+		object resPara = res.stMsgPara.select(reqID + 1);
+		lock (m_Record)
+		{
+			FillFromRecord(resPara, 0);
+			CopyFields(reqPara, resPara);
+			switch ((CSMSGIDS)reqID)
+			{
+				case CSMSGIDS.CS_MSG_REQ_HELLO:
+					res.stMsgPara.stResHelloPara.wNextHelloInterval = 60;
+					break;
+				case CSMSGIDS.CS_MSG_REQ_LOGIN:
+					m_Record.LoginCount++;
+					m_Record.Save();
+					res.stMsgPara.stResLoginPara.dwLoginCount = m_Record.LoginCount;
+					res.stMsgPara.stResLoginPara.ullServerTime = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+					break;
+				case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
+					FillPlayerInfo(res.stMsgPara.stResPlayerInfoPara);
+					break;
+			}
+		}
+		answers.Add(res);
+
+		// The client waits in the match screen for this notice after joining.
+		if (reqID == (int)CSMSGIDS.CS_MSG_GAME_REQ_JOIN_PVP_MATCH)
+		{
+			CSMsg nty = NewMsg((int)CSMSGIDS.CS_MSG_GAME_NTY_PVP_MATCH_READY);
+			object ntyPara = nty.stMsgPara.select((long)CSMSGIDS.CS_MSG_GAME_NTY_PVP_MATCH_READY);
+			CopyFields(reqPara, ntyPara);
+			CopyFields(resPara, ntyPara);
+			answers.Add(nty);
+		}
+		return answers;
+	}
+
+	private CSMsg NewMsg(int msgID)
+	{
+		CSMsg msg = new CSMsg();
+		msg.stHead.wMsgID = (ushort)msgID;
+		msg.stHead.dwUID = m_Record.UID;
+		msg.stHead.dwSessionID = m_SessionID;
+		return msg;
+	}
+
+	private void FillPlayerInfo(CSResPlayerInfoPara para)
+	{
+		para.wItemNum = (ushort)Math.Min(m_Record.Items.Count, para.astItemInfo.Length);
+		for (int i = 0; i < para.wItemNum; i++)
+		{
+			para.astItemInfo[i].bItemType = m_Record.Items[i].Type;
+			para.astItemInfo[i].dwItemID = m_Record.Items[i].ID;
+			para.astItemInfo[i].iItemValue = m_Record.Items[i].Value;
+		}
+		para.bRacerInfoNum = (byte)Math.Min(m_Record.Racers.Count, para.astRacerInfo.Length);
+		for (int i = 0; i < para.bRacerInfoNum; i++)
+		{
+			para.astRacerInfo[i].dwID = m_Record.Racers[i].ID;
+			para.astRacerInfo[i].bLevel = m_Record.Racers[i].Level;
+		}
+		para.bWeaponInfoNum = (byte)Math.Min(m_Record.Weapons.Count, para.astWeaponInfo.Length);
+		for (int i = 0; i < para.bWeaponInfoNum; i++)
+		{
+			para.astWeaponInfo[i].dwID = m_Record.Weapons[i].ID;
+			para.astWeaponInfo[i].bLevel = m_Record.Weapons[i].Level;
+		}
+	}
+
+	/// <summary>
+	/// Sets the player's fields by name in the slot and in the structs it holds (not in arrays,
+	/// which list other players or things).
+	/// </summary>
+	private void FillFromRecord(object para, int depth)
+	{
+		foreach (FieldInfo f in para.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			object value = RecordValue(f.Name);
+			if (f.Name == "szName" && f.FieldType == typeof(byte[]))
+			{
+				byte[] name = (byte[])f.GetValue(para);
+				Array.Clear(name, 0, name.Length);
+				byte[] text = Encoding.UTF8.GetBytes(m_Record.Name);
+				Array.Copy(text, name, Math.Min(text.Length, name.Length - 1));
+			}
+			else if (value != null && value.GetType() == f.FieldType)
+			{
+				f.SetValue(para, value);
+			}
+			else if (f.FieldType == typeof(PlayerID) && (f.Name == "stID" || f.Name == "stPlayerID"))
+			{
+				((PlayerID)f.GetValue(para)).dwUID = m_Record.UID;
+			}
+			else if (f.FieldType == typeof(VehicleIDInfo) && f.Name == "stCurCar")
+			{
+				VehicleIDInfo car = (VehicleIDInfo)f.GetValue(para);
+				car.dwVehicleID = m_Record.CarID;
+				car.bRate = m_Record.CarRate;
+			}
+			else if (depth < 4 && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType.Namespace == "Protocol" && f.GetValue(para) != null)
+			{
+				FillFromRecord(f.GetValue(para), depth + 1);
+			}
+		}
+	}
+
+	private object RecordValue(string fieldName)
+	{
+		switch (fieldName)
+		{
+			case "bGender": return m_Record.Gender;
+			case "dwGold": return m_Record.Gold;
+			case "iBalance": return m_Record.Diamonds;
+			case "dwLuckPoint": return m_Record.LuckPoint;
+			case "ullExp": return m_Record.Exp;
+			case "dwTire": return m_Record.Tire;
+			case "dwEnergy": return m_Record.Energy;
+			case "dwStationKey": return m_Record.StationKey;
+			case "dwCurRacerID": return m_Record.RacerID;
+			case "dwCurWeaponID": return m_Record.WeaponID;
+		}
+		return null;
+	}
+
+	private static void CopyFields(object from, object to)
+	{
+		if (from == null || to == null)
+		{
+			return;
+		}
+		foreach (FieldInfo f in to.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			FieldInfo source = from.GetType().GetField(f.Name, BindingFlags.Public | BindingFlags.Instance);
+			if (source != null && source.FieldType == f.FieldType)
+			{
+				f.SetValue(to, source.GetValue(from));
+			}
+		}
+	}
+}

@@ -1,0 +1,2 @@
+// Stand-in for the UnityEngine namespace, which src/Protocol/ProtocolMacros.cs names in an unused using.
+namespace UnityEngine { }

@@ -1,0 +1,27 @@
+// Stand-in for NGUI's TweenColor: tweens the colour of the widget on its object.
+using UnityEngine;
+
+public class TweenColor : UITweener
+{
+	public Color from = new Color(1f, 1f, 1f, 1f);
+	public Color to = new Color(1f, 1f, 1f, 1f);
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		UIWidget w = GetComponent<UIWidget>();
+		if (w != null)
+		{
+			w.color = new Color(from.r + (to.r - from.r) * factor, from.g + (to.g - from.g) * factor,
+				from.b + (to.b - from.b) * factor, from.a + (to.a - from.a) * factor);
+		}
+	}
+
+	public static TweenColor Begin(GameObject go, float duration, Color color)
+	{
+		TweenColor comp = UITweener.Begin<TweenColor>(go, duration);
+		UIWidget w = go.GetComponent<UIWidget>();
+		comp.from = w != null ? w.color : color;
+		comp.to = color;
+		return comp;
+	}
+}

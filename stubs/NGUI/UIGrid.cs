@@ -1,0 +1,61 @@
+// Stand-in for NGUI's UIGrid: Reposition lays the children out on the cell size, row by row or column by column.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIGrid : MonoBehaviour
+{
+	public enum Arrangement
+	{
+		Horizontal,
+		Vertical,
+	}
+
+	public Arrangement arrangement = Arrangement.Horizontal;
+	public int maxPerLine;
+	public float cellWidth = 200f;
+	public float cellHeight = 200f;
+	public bool sorted;
+	public bool hideInactive = true;
+
+	protected void Start()
+	{
+		Reposition();
+	}
+
+	/// <summary>
+	/// Places each child (inactive ones are skipped when hideInactive) at its cell: x grows by
+	/// cellWidth to the right, y by cellHeight downwards; a new line starts after maxPerLine cells
+	/// (0 = one line). Sorted grids order the children by name first. The children keep their z.
+	/// </summary>
+	public void Reposition()
+	{
+		List<Transform> list = new List<Transform>();
+		Transform t = transform;
+		for (int i = 0; i < t.childCount; ++i)
+		{
+			Transform child = t.GetChild(i);
+			if (!hideInactive || child.gameObject.activeSelf)
+			{
+				list.Add(child);
+			}
+		}
+		if (sorted)
+		{
+			list.Sort(delegate(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); });
+		}
+		int x = 0;
+		int y = 0;
+		foreach (Transform child in list)
+		{
+			float z = child.localPosition.z;
+			child.localPosition = (arrangement == Arrangement.Horizontal) ?
+				new Vector3(cellWidth * x, -cellHeight * y, z) :
+				new Vector3(cellWidth * y, -cellHeight * x, z);
+			if (++x >= maxPerLine && maxPerLine > 0)
+			{
+				x = 0;
+				++y;
+			}
+		}
+	}
+}

@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UISlicedSprite: a UISprite drawn nine-sliced (nothing is drawn here).
+public class UISlicedSprite : UISprite
+{
+}

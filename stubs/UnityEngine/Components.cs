@@ -1,0 +1,294 @@
+// Stand-in for Unity's plain components and assets (no rendering, physics or sound; they keep their state):
+// Camera, Renderer, MeshRenderer, LineRenderer, Material, Shader, Texture, Texture2D, TextAsset, Mesh, MeshFilter,
+// AudioClip, AudioSource, Light, ParticleSystem, Collider, BoxCollider, Rigidbody, Collision.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+	public sealed class Camera : Behaviour
+	{
+		public float fieldOfView { get; set; } = 60f;
+		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
+		public float farClipPlane { get; set; } = 1000f;
+		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
+		public bool orthographic { get; set; }
+		public float orthographicSize { get; set; } = 5f;
+		public float depth { get; set; }
+		public int cullingMask { get; set; } = -1;
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		public bool useOcclusionCulling { get; set; } = true;
+
+		/// <summary>The first enabled camera tagged MainCamera.</summary>
+		public static Camera main
+		{
+			get
+			{
+				foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+				{
+					Camera c = go.GetComponent<Camera>();
+					if (c != null && c.enabled) return c;
+				}
+				return null;
+			}
+		}
+
+		/// <summary>Plain perspective (or orthographic) projection into this camera's pixel rect; z is the depth in front of it.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Transform t = transform;
+			Vector3 p = Quaternion.Inverse(t.rotation) * (position - t.position);
+			float w = rect.width * Screen.width, h = rect.height * Screen.height;
+			float aspect = h > 0f ? w / h : 1f;
+			float nx, ny;
+			if (orthographic)
+			{
+				nx = p.x / (orthographicSize * aspect);
+				ny = p.y / orthographicSize;
+			}
+			else
+			{
+				float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+				float z = Math.Abs(p.z) > 1E-06f ? p.z : 1E-06f;
+				nx = p.x / (z * tan * aspect);
+				ny = p.y / (z * tan);
+			}
+			return new Vector3(rect.x * Screen.width + (nx + 1f) * 0.5f * w, rect.y * Screen.height + (ny + 1f) * 0.5f * h, p.z);
+		}
+	}
+
+	public class Renderer : Component
+	{
+		Material[] m_Materials = new Material[0];
+		[NonSerialized] bool m_Instanced;
+
+		public bool enabled { get; set; } = true;
+
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])m_Materials.Clone(); }
+			set { m_Materials = (Material[])value.Clone(); m_Instanced = false; }
+		}
+
+		/// <summary>This renderer's own copies of its materials (made on first use, as Unity does); a blank one if it has none.</summary>
+		public Material[] materials
+		{
+			get
+			{
+				if (!m_Instanced)
+				{
+					if (m_Materials.Length == 0) m_Materials = new Material[] { new Material() };
+					for (int i = 0; i < m_Materials.Length; i++)
+						if (m_Materials[i] != null)
+						{
+							Material copy = (Material)m_Materials[i].CloneAsset();
+							copy.m_Name = m_Materials[i].m_Name + " (Instance)";
+							m_Materials[i] = copy;
+						}
+					m_Instanced = true;
+				}
+				return (Material[])m_Materials.Clone();
+			}
+			set { m_Materials = (Material[])value.Clone(); m_Instanced = true; }
+		}
+
+		public Material material
+		{
+			get { return materials[0]; }
+			set { m_Materials = new Material[] { value }; m_Instanced = true; }
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public sealed class LineRenderer : Renderer
+	{
+		Vector3[] m_Positions = new Vector3[0];
+
+		public void SetVertexCount(int count) { Array.Resize(ref m_Positions, Math.Max(0, count)); }
+
+		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+	}
+
+	public class Material : Object
+	{
+		Dictionary<string, object> m_Props = new Dictionary<string, object>();
+
+		internal Material() { m_Name = "Default-Material"; }
+
+		public Texture mainTexture
+		{
+			get { object t; return m_Props.TryGetValue("_MainTex", out t) ? (Texture)t : null; }
+			set { m_Props["_MainTex"] = value; }
+		}
+
+		public int passCount { get { return 1; } }
+
+		public void SetColor(string propertyName, Color color) { m_Props[propertyName] = color; }
+		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
+		public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + "_ST_Offset"] = offset; }
+
+		internal override Object CloneAsset()
+		{
+			Material copy = (Material)base.CloneAsset();
+			copy.m_Props = new Dictionary<string, object>(m_Props);
+			return copy;
+		}
+	}
+
+	public sealed class Shader : Object
+	{
+		public static void WarmupAllShaders() { }
+	}
+
+	public class Texture : Object
+	{
+		internal int m_Width = 2, m_Height = 2;
+
+		internal Texture() { }
+
+		public virtual int width { get { return m_Width; } }
+		public virtual int height { get { return m_Height; } }
+	}
+
+	public sealed class Texture2D : Texture
+	{
+		internal Texture2D() { }
+
+		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
+		/// <summary>Takes the size from PNG or JPEG data (no pixels are decoded); false for anything else.</summary>
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null) return false;
+			if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+			{
+				m_Width = BigEndian(data, 16);
+				m_Height = BigEndian(data, 20);
+				return true;
+			}
+			if (data.Length >= 4 && data[0] == 0xFF && data[1] == 0xD8)
+			{
+				int i = 2;
+				while (i + 9 < data.Length && data[i] == 0xFF)
+				{
+					byte marker = data[i + 1];
+					int len = (data[i + 2] << 8) | data[i + 3];
+					if (marker >= 0xC0 && marker <= 0xC3)
+					{
+						m_Height = (data[i + 5] << 8) | data[i + 6];
+						m_Width = (data[i + 7] << 8) | data[i + 8];
+						return true;
+					}
+					i += 2 + len;
+				}
+			}
+			return false;
+		}
+
+		static int BigEndian(byte[] d, int at) { return (d[at] << 24) | (d[at + 1] << 16) | (d[at + 2] << 8) | d[at + 3]; }
+	}
+
+	public class TextAsset : Object
+	{
+		byte[] m_Bytes = new byte[0];
+
+		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+
+		public byte[] bytes { get { return m_Bytes; } }
+
+		public string text
+		{
+			get
+			{
+				string s = Encoding.UTF8.GetString(m_Bytes);
+				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
+			}
+		}
+	}
+
+	/// <summary>A blank mesh: no vertices.</summary>
+	public sealed class Mesh : Object
+	{
+		public int vertexCount { get { return 0; } }
+	}
+
+	public sealed class MeshFilter : Component
+	{
+		public Mesh sharedMesh { get; set; }
+	}
+
+	/// <summary>A silent clip: no samples, length 0.</summary>
+	public sealed class AudioClip : Object
+	{
+		public float length { get { return 0f; } }
+	}
+
+	/// <summary>Silent: keeps play state; a clip plays for its length (a silent clip ends at once) unless it loops.</summary>
+	public sealed class AudioSource : Behaviour
+	{
+		[NonSerialized] bool m_Playing;
+		[NonSerialized] float m_Start;
+
+		public AudioClip clip { get; set; }
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public float pitch { get; set; } = 1f;
+
+		public bool isPlaying
+		{
+			get { return m_Playing && (loop && clip != null || Time.time - m_Start < (clip != null ? clip.length : 0f)); }
+		}
+
+		public void Play() { m_Playing = true; m_Start = Time.time; }
+
+		public void Stop() { m_Playing = false; }
+	}
+
+	public sealed class Light : Behaviour
+	{
+		public float intensity { get; set; } = 1f;
+	}
+
+	public sealed class ParticleSystem : Component
+	{
+		[NonSerialized] bool m_Playing;
+
+		public bool loop { get; set; } = true;
+		public bool playOnAwake { get; set; } = true;
+		public bool isPlaying { get { return m_Playing; } }
+
+		public void Play() { m_Playing = true; }
+		public void Stop() { m_Playing = false; }
+		public void Emit(int count) { }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+	}
+
+	public sealed class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public sealed class Rigidbody : Component
+	{
+		/// <summary>No physics world: a sweep hits nothing.</summary>
+		public RaycastHit[] SweepTestAll(Vector3 direction, float distance) { return new RaycastHit[0]; }
+	}
+
+	public class Collision
+	{
+		public Collider collider { get; internal set; }
+	}
+}
