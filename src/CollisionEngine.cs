@@ -135,6 +135,31 @@ public static class CollisionEngine
 		return index;
 	}
 
+	public static unsafe void DestroyObject(int index)
+	{
+		if (bInitialized && index >= 0)
+		{
+			fixed (FCollisionObject* collisionObjPtr = &CollisionObjectArray[index])
+			{
+				DestroyCollisionObject(collisionObjPtr);
+			}
+			ColliderOwnerArray[index] = null;
+			FreedIndexQueue.Enqueue(index);
+		}
+	}
+
+	public static unsafe void SyncCollisionObject(int index, ref Vector3 position, ref Vector3 extent)
+	{
+		if (bInitialized && index >= 0)
+		{
+			fixed (FCollisionObject* collisionObjPtr = &CollisionObjectArray[index])
+			fixed (Vector3* position_ptr = &position, extent_ptr = &extent)
+			{
+				SyncCollisionObject(collisionObjPtr, position_ptr, extent_ptr);
+			}
+		}
+	}
+
 	public static unsafe int SweepTest(ref Vector3 from, ref Vector3 to, ref Vector3 extent, CollisionBehaviour.EColliderGroup groupMask)
 	{
 		ssUtil.BeginSample("CollisionEngine.SweepTest()");

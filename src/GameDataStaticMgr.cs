@@ -1539,7 +1539,7 @@ public class GameDataStaticMgr : CommonMethodInterface
         }
         // The fuel consumption minimum is sampled only while the timeline runs, no NPC is
         // possessed, the player is outside award stages, and boss mileage is not excluded.
-        if ((GameWorld.m_GameTimeLineState != GameTimeLineState.NON) &&
+        if ((GameWorld.m_GameTimeLineState != ssGameWorld.GameTimelineState.INIT) &&
             (player.PossessData.bPossessNPC == false) &&
             (ssPlayerVehicle.InAwardLevelStatus == false) &&
             (BossMgr.ExcludeMileage() == false)

@@ -204,7 +204,7 @@ public class MenuEndNormal : MenuComponent<MenuEndNormal>
         ssSceneLoader.LoadGarageScene();
     }
 
-    public static ViewGarage.UIState m_AfterShowTaskPanel = ViewGarage.UIState.NULL;
+    public static ViewGarage.UIState m_AfterShowTaskPanel = ViewGarage.UIState.STATE_NULL;
 
     bool showTask;
 
@@ -220,7 +220,7 @@ public class MenuEndNormal : MenuComponent<MenuEndNormal>
         // A Prix race that set a follow-up state always returns to the Prix ranking, whatever
         // button was pressed.
         if (ssGameData.m_StartGameMode == ssGameData.StartGameMode.Prix
-            && m_AfterShowTaskPanel != ViewGarage.UIState.NULL)
+            && m_AfterShowTaskPanel != ViewGarage.UIState.STATE_NULL)
         {
             ViewGarage.m_CurrentUIState = ViewGarage.UIState.PRIX_RANK;
         }

@@ -189,7 +189,7 @@ public class MenuGarage : MenuComponent<MenuGarage>
 
 	public void SwitchModi()
 	{
-        if (Garage.Instance.enmCurCarListType == Garage.CarListType.ECLT_NORMAL)
+        if (Garage.Instance.enmCurCarListType == Garage.CarListType.Normal)
         {
             if (MenuComponent<MenuModi>.HasInstance && MenuComponent<MenuModi>.Instance.gameObject.active)
             {
@@ -904,7 +904,7 @@ public class MenuGarage : MenuComponent<MenuGarage>
 			}
 		}
 
-        if (Garage.Instance.enmCurCarListType == Garage.CarListType.ECLT_NORMAL)
+        if (Garage.Instance.enmCurCarListType == Garage.CarListType.Normal)
         {
 			m_objNormalCarShow.SetActiveRecursively(true);
 			m_objRCarShow.SetActiveRecursively(false);

@@ -21,7 +21,7 @@ public class MenuPowerUp : MenuComponent<MenuPowerUp>
     /// Static, so it survives between openings; OnBackHome returns here once, then resets it to
     /// HOME so a later open without SetFromState goes home.
     /// </summary>
-    static ViewGarage.UIState fromState = ViewGarage.UIState.INVALID;
+    static ViewGarage.UIState fromState = ViewGarage.UIState.STATE_NULL;
 
     public static void SetFromState(ViewGarage.UIState state)
     {

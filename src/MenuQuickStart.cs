@@ -95,7 +95,7 @@ public class MenuQuickStart : MenuComponent<MenuQuickStart>
         {
             // The PVP portrait and PK button appear only in friend-challenge modes and only when
             // the garage UI state is valid.
-            if (ViewGarage.m_CurrentUIState != ViewGarage.UIState.UIState_INVALID)
+            if (ViewGarage.m_CurrentUIState != ViewGarage.UIState.STATE_NULL)
             {
                 isShowBattle = true;
             }
@@ -437,7 +437,7 @@ public class MenuQuickStart : MenuComponent<MenuQuickStart>
     {
         // From an invalid state this falls back to normal endless mode and the garage instead of
         // starting anything.
-        if (ViewGarage.m_CurrentUIState == ViewGarage.UIState.UIState_INVALID)
+        if (ViewGarage.m_CurrentUIState == ViewGarage.UIState.STATE_NULL)
         {
             ssGameData.m_StartGameMode = ssGameData.StartGameMode.Normal;
             ssPlayerInfo.m_RaceMode = Protocol.GameMode.GM_ENDLESS;

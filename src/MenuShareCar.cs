@@ -436,9 +436,9 @@ public class MenuShareCar : MenuComponent<MenuShareCar>
     void _FillNormalCarShow(SSRes.VehicleParam curVehicleParam, ssVehicleInfo CurVehicleInfo)
     {
         int nIdx1 = 0, nIdx2 = 0, nIdx3 = 0;
-        nIdx1 = CurVehicleInfo.EnhanceLvl[(int)ssVehicleInfo.ppIdx.ACCEL].Value;
-        nIdx2 = CurVehicleInfo.EnhanceLvl[(int)ssVehicleInfo.ppIdx.MAXSPEED].Value;
-        nIdx3 = CurVehicleInfo.EnhanceLvl[(int)ssVehicleInfo.ppIdx.FUEL].Value;
+        nIdx1 = CurVehicleInfo.EnhanceLvl[(int)REFIT_TYPE.ERT_ACCEL].Value;
+        nIdx2 = CurVehicleInfo.EnhanceLvl[(int)REFIT_TYPE.ERT_SPEED].Value;
+        nIdx3 = CurVehicleInfo.EnhanceLvl[(int)REFIT_TYPE.ERT_GAS].Value;
 
         // Each bar value is a percentage picked by enhance level, so 75 gives a fill of 0.75.
         m_Progress1.fillAmount = curVehicleParam.AccelCoefBar[nIdx1] / 100.0f;

@@ -546,12 +546,12 @@ public class MenuTopNav : MenuComponent<MenuTopNav>
             if (MenuFriend.m_IsShowPVP)
             {
                 MenuFriend.m_IsShowPVP = false;
-                MenuFriend.m_PanelType = MenuFriend.m_IsFriendRankTab ? MenuFriend.PanelType.FriendRank : MenuFriend.PanelType.RoomRank;
+                MenuFriend.m_PanelType = MenuFriend.m_IsFriendRankTab ? MenuFriend.PanelType.FriendRank : MenuFriend.PanelType.WorldRank;
                 ViewGarage.Instance.SetUIState(ViewGarage.UIState.HOME);
             }
             else if (MenuFriend.m_PanelType != MenuFriend.PanelType.FriendRank && MenuFriend.m_PanelType != MenuFriend.PanelType.WorldRank)
             {
-                MenuFriend.m_PanelType = MenuFriend.m_IsFriendRankTab ? MenuFriend.PanelType.FriendRank : MenuFriend.PanelType.RoomRank;
+                MenuFriend.m_PanelType = MenuFriend.m_IsFriendRankTab ? MenuFriend.PanelType.FriendRank : MenuFriend.PanelType.WorldRank;
                 ViewGarage.Instance.SetUIState(ViewGarage.UIState.HOME);
             }
         }

@@ -8,6 +8,8 @@ public class ssGameWorld : MonoBehaviour, ssIWarmupIngameGoCollector
   // Timeline enum
   public enum GameTimelineState
   {
+    INIT,   //! before the count-down: the timeline has not started
+
     COUNT_DOWN,   //! 倒计时
 
     ASK_NO2,    //! 问玩家要不要NO2
@@ -23,6 +25,8 @@ public class ssGameWorld : MonoBehaviour, ssIWarmupIngameGoCollector
     AFTER_ASK_GAS,    //! 问完助力抽之后,如果买了就开始索价
 
     GAME_REFRESHTOKEN,  //! 游戏中refreshtoken(比赛过程中不继续计时)
+
+    GAME_UPDATEBUFF,  //! buffers being updated in game; no pause dialog
   }
   
 

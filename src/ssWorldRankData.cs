@@ -466,7 +466,7 @@ public class ssWorldRankData
                     m_PlayerWRDict[data.dwUID] = data;
                 }
 
-                if (ViewGarage.m_CurrentUIState == ViewGarage.UIState.FRIEND)
+                if (ViewGarage.m_CurrentUIState == ViewGarage.UIState.HOME)
                 {
                     if (MenuComponent<MenuFriend>.HasInstance)
                     {

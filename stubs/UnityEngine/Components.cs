@@ -241,6 +241,7 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public float pitch { get; set; } = 1f;
+		public float volume { get; set; } = 1f;
 
 		public bool isPlaying
 		{
@@ -250,6 +251,8 @@ namespace UnityEngine
 		public void Play() { m_Playing = true; m_Start = Time.time; }
 
 		public void Stop() { m_Playing = false; }
+
+		public void Pause() { m_Playing = false; }
 	}
 
 	public sealed class Light : Behaviour

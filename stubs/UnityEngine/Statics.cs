@@ -271,6 +271,7 @@ namespace UnityEngine
 	{
 		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
 		public static int graphicsMemorySize { get { return 256; } }
+		public static string deviceModel { get { return "PC"; } }
 	}
 
 	public sealed class RenderSettings

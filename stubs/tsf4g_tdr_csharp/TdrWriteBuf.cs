@@ -78,6 +78,7 @@ public class TdrWriteBuf
 	public TdrError.ErrorType writeInt16(short src) { return append(2, (ulong)src); }
 	public TdrError.ErrorType writeUInt32(uint src) { return append(4, src); }
 	public TdrError.ErrorType writeInt32(int src) { return append(4, (ulong)src); }
+	public TdrError.ErrorType writeFloat(float src) { return append(4, System.BitConverter.SingleToUInt32Bits(src)); }
 	public TdrError.ErrorType writeUInt64(ulong src) { return append(8, src); }
 	public TdrError.ErrorType writeInt64(long src) { return append(8, (ulong)src); }
 
