@@ -23,6 +23,11 @@ public abstract class CollisionBehaviour : BaseBehaviour
 		PickupItem		= 1 << 4,
 		EnemyStar		= 1 << 5,
 		NpcVehicle		= 1 << 6, 
+		NormalObstacle		= 1 << 7,
+		DestroyableObstacle	= 1 << 8,
+		Stone			= 1 << 9,
+		Obj			= 1 << 10,
+		DFTrigger		= 1 << 11,
 	}
 
 	/// <summary>
@@ -170,7 +175,7 @@ public abstract class CollisionBehaviour : BaseBehaviour
 		}
 	}
 
-	public void SetAllColliderEnableState(bool enable, bool sync)
+	public void SetAllColliderEnableState(bool enable, bool sync = true)
 	{
 		int count = ColliderArray.Length;
 		for(int i=0; i<count; i++)

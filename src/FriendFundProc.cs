@@ -439,8 +439,8 @@ public class FriendFundProc : SimpMonoSingleton<FriendFundProc>
 			if (ssFriendData.m_FriendList.ContainsKey(dwUin))
 			{
 				Protocol.PlayerVisibleBaseInfoForFriendList friendInfo = ssFriendData.m_FriendList[dwUin];
-				GameObject 			tmpGo			= obj;
-				tmpGo.GetComponent<ItemFundData>().FillData(friendInfo, this.gameObject);
+				GameObject 			tmpItemGo		= obj;
+				tmpItemGo.GetComponent<ItemFundData>().FillData(friendInfo, this.gameObject);
 			}
 			
 			++iListIndex;

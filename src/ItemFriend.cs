@@ -247,7 +247,7 @@ public class ItemFriend : MonoBehaviour
 	void CheckVisibility()
 	{
 		// Culling runs only on the rank page; other pages leave children as they are.
-		if( MenuFriend.m_PanelType != enumMenuFriendPageType.FriendRank )
+		if( MenuFriend.m_PanelType != MenuFriend.PanelType.FriendRank )
 			return;
 		
 		if( bChildrenActive )

@@ -42,33 +42,33 @@ public class ItemShopRandomProc : MonoBehaviour {
 
         switch (randItemID)
         {
-            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_GOLD:
+            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_GOLD_BONUS:
                 strDesc = string.Format(loc.Get("RandItemV2_GOLD_BONUS"), iPara);
                 break;
-            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_RESULT_SCORE:
+            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_CHECK_POINT_SCORE_BONUS:
                 strDesc = string.Format(loc.Get("RandItemV2_CHECK_POINT_SCORE_BONUS"), iPara);
                 break;
-            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_MASS_INC:
+            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_MASS_ENLARGER:
                 strDesc = string.Format(loc.Get("RandItemV2_MASS_ENLARGER"), iPara);
                 break;
-            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_EXP:
+            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_EXP_BONUS:
                 strDesc = string.Format(loc.Get("RandItemV2_EXP_BONUS"), iPara);
                 break;
-            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_NITRO:
-                // Integer division truncates, so 2500 shows as 2 and 999 shows as 0. The MAG case
+            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_SUPER_NITRO:
+                // Integer division truncates, so 2500 shows as 2 and 999 shows as 0. The MAGNITUDE case
                 // below does the same.
                 strDesc = string.Format(loc.Get("RandItemV2_SUPER_NITRO"), iPara /1000);
                 break;
-            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_ECG:
+            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_EFFICIENT_GAS:
                 strDesc = string.Format(loc.Get("RandItemV2_EFFICIENT_GAS"), iPara);
                 break;
             case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_RADAR:
                 strDesc = string.Format(loc.Get("RandItemV2_RADAR"), iPara );
                 break;
-            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_ENG:
+            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_EMERGENT_GAS:
                 strDesc = string.Format(loc.Get("RandItemV2_EMERGENT_GAS"), iPara);
                 break;
-            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_MAG:
+            case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_MAGNITUDE:
                 strDesc = string.Format(loc.Get("RandItemV2_MAGNITUDE"), iPara / 1000);
                 break;
             case (uint)ENMBUFFERTYPE.EBT_RAND_ITEM_CAR:

@@ -113,7 +113,7 @@ public class MenuAnnouncement : MonoBehaviour
     /// <summary>
     /// This only enqueues, so the pop-up may appear later or not until other announcements close.
     /// </summary>
-    public static void Create(string title, string content, string warning)
+    public static void Create(string title, string content, string warning = null)
     {
         _PushQueue(title, content, warning);
     }

@@ -201,7 +201,7 @@ public class MenuAnnouncementRoll : MonoBehaviour
         return menu;
     }
 
-    public static void Create(string title, string content, string openUrl, string warning)
+    public static void Create(string title, string content, string openUrl, string warning = null)
     {
         _PushQueue(title, content, openUrl, warning);
     }

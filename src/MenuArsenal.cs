@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Protocol;
+using SSRes;
 
 /// <summary>
 /// Arsenal screen: shows the selected weapon's stats and the upgrade, buy, lottery or boss button,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using COMMON;
 
 public class MenuLeague : MenuComponent<MenuLeague>
 {

@@ -1,5 +1,3 @@
-using COMMON;
-using Common.Logic;
 using UnityEngine;
 public class MenuLevelTopNav : MenuComponent<MenuLevelTopNav>
 {

@@ -57,7 +57,7 @@ public class MenuLoading : MonoBehaviour
 	}
 	
 	// 加载窗口可以被覆盖
-	public static void Create(string text, params object[] list)
+	public static void Create(string text = "", params object[] list)
 	{
 		Create(ssUtil.EmptyName, text, list);
 	}

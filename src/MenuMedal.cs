@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Protocol;
-using SSUpdater;
 
 /// <summary>
 /// Lists the achievements of MenuPlayerInfo.m_PlayerInfo. Nothing is rebuilt while that is null.

@@ -39,7 +39,7 @@ public class MenuPrixDetail : MenuComponent<MenuPrixDetail>
 		m_RefreshTime = 1.0f;
 		// The match list is indexed directly by the selected ID, so that ID must be a valid index
 		// whenever this screen is active.
-		Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
+		Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
 		UILabel LabelRemain = m_Content.transform.Find("Label3").GetComponent<UILabel>();
 		UILabel LabelCountdown = m_Content.transform.Find("RemainTime").GetComponent<UILabel>();
 		UILabel LabelState1 = m_Content.transform.Find("State1/Label").GetComponent<UILabel>();
@@ -90,7 +90,7 @@ public class MenuPrixDetail : MenuComponent<MenuPrixDetail>
 		// An ID of zero means no match is selected, and only the award grid is repositioned.
 		if(ssPrixData.m_CurrentSelectedMatchID!=0)
 		{
-			Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
+			Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
 			Protocol.MatchCondition sCondition = sMatch.stMatchCondition;
 			UILabel LabelDetail = m_Content.transform.Find("Detail").GetComponent<UILabel>();
 			UILabel LabelName = m_Content.transform.Find("Name").GetComponent<UILabel>();
@@ -269,7 +269,7 @@ public class MenuPrixDetail : MenuComponent<MenuPrixDetail>
 	/// </summary>
 	void OnJoinPrix()
 	{
-		Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
+		Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
 		Protocol.MatchCondition sCondition = sMatch.stMatchCondition;
 		if(ssUtil.GetCurrentServerTime() > sMatch.dwEndTime)
 		{
@@ -310,7 +310,7 @@ public class MenuPrixDetail : MenuComponent<MenuPrixDetail>
 		}
 		else
 		{
-			ssPrixData.RequestReqJoinMatch(ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stMatchInfo.dwID);
+			ssPrixData.RequestReqJoinMatch(ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stMatchInfo.dwID);
 		}
 	}
 }

@@ -48,9 +48,9 @@ public class MenuPrixRank : MenuComponent<MenuPrixRank>
 	void SortFriendList(uint matchID)
 	{
 		m_FriendListSort.Clear();
-		for(int i=0; i<ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stPlayerInfoArray.bPlayerNum; ++i)
+		for(int i=0; i<ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stPlayerInfoArray.bPlayerNum; ++i)
 		{
-			Protocol.PlayerVisibleBaseInfoForMatch player = ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stPlayerInfoArray.astPlayerInfo[i];
+			Protocol.PlayerVisibleBaseInfoForMatch player = ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stPlayerInfoArray.astPlayerInfo[i];
 			m_FriendListSort.Add(player);
 		}
 		//好友排序
@@ -70,7 +70,7 @@ public class MenuPrixRank : MenuComponent<MenuPrixRank>
 	public void RefreshTime()
 	{
 		m_RefreshTime = 1.0f;
-		Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
+		Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
 		
 		if(ssUtil.GetCurrentServerTime() > sMatch.dwEndTime)
 		{
@@ -108,7 +108,7 @@ public class MenuPrixRank : MenuComponent<MenuPrixRank>
 		
 		if(ssPrixData.m_CurrentSelectedMatchID != 0)
 		{
-			Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
+			Protocol.MatchInfo sMatch = ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stMatchInfo;
 		
 			int count = sMatch.bAwardRankNum;
 			count = count > 3 ? 3 : count;
@@ -335,7 +335,7 @@ public class MenuPrixRank : MenuComponent<MenuPrixRank>
 			}
 			
 			//Count <Expect
-			if(ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stPlayerInfoArray.bPlayerNum < ssPrixData.m_MatchList[(int)ssPrixData.m_CurrentSelectedMatchID].stMatchInfo.bMaxPlayerNum)
+			if(ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stPlayerInfoArray.bPlayerNum < ssPrixData.m_MatchList[ssPrixData.m_CurrentSelectedMatchID].stMatchInfo.bMaxPlayerNum)
 			{
 				GameObject objWaitingPlayer = (GameObject)Instantiate(Resources.Load("UI/Prix/ItemPrixWaitText")); 
 				objWaitingPlayer.name = "1000000";

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Protocol;
-using SSGameUI;
 /// <summary>
 /// Share screen for the selected weapon: shows its level and stats, captures a screenshot and sends
 /// it to the platform the player last logged in with. Each share target can be used once per
@@ -308,7 +307,7 @@ public class MenuShareWeapon : MenuComponent<MenuShareWeapon>
         {
             // Preview of the gain at the next level, shown as current+difference, e.g. 120+15 when
             // the next level gives 135.
-            SSRes.FlightModeWeaponLevel nextLevelInfo = ssPlayerProfile.Instance.GetFlightModeWeaponLevel(Arsenal.Instance.m_SelectedWeaponID, weaponInfo.bLevel + 1);
+            SSRes.FlightModeWeaponLevel nextLevelInfo = ssPlayerProfile.Instance.GetFlightModeWeaponLevel(Arsenal.Instance.m_SelectedWeaponID, weaponInfo.bLevel + 1u);
             (m_ShowTop.transform.FindChild("CurrentDamage").GetComponent<UILabel>() as UILabel).text = string.Format("{0}+{1}", currentLevelInfo.dwDisplayDamage, nextLevelInfo.dwDisplayDamage - currentLevelInfo.dwDisplayDamage);
             (m_ShowTop.transform.FindChild("CurrentSpeed").GetComponent<UILabel>() as UILabel).text = string.Format("{0}+{1}", currentLevelInfo.dwDisplayFireRate, nextLevelInfo.dwDisplayFireRate - currentLevelInfo.dwDisplayFireRate);            
         }

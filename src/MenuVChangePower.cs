@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Protocol;
-using SSGameLogic;
 using SSRes;
 
 public class MenuVChangePower : MenuComponent<MenuVChangePower>

@@ -1,86 +1,79 @@
 using UnityEngine;
 
 /// <summary>
-/// Poison on a target hit by a sick bullet (added by DamageSick): for the sick life time the
-/// target loses HPSick a second and a mecha moves SpeedSick times slower; the sick effect shows
-/// on it meanwhile. A new infection starts the time again.
+/// The sickness DamageSick leaves on what it hits: for SickData._LifeTime seconds the target shows
+/// SickEffect, loses HPSick HP a second (credited to the shooter) and a mecha moves at 1/SpeedSick
+/// of its speed. A new hit starts the time again.
 /// </summary>
 public class Patient : MonoBehaviour
 {
-    public DamageType bType = DamageType.NONE;
+	public DamageType bType;
 
-    private SickData mSickData = null;
-    private GameObject mKiller = null;
-    private float mLifeTime = 0.0f;
-    private GameObject mEffect = null;
-    private DamageableBehavior mTarget = null;
-    private dfMecha mMecha = null;
-    private float mSpeedCoef = 1.0f;
+	private SickData m_sickData = null;
+	private GameObject m_owner;
+	private GameObject m_objEffect;
+	private float m_fRestTime = 0.0f;
 
-    public void SetSickData(SickData sickData, GameObject killer)
-    {
-        mSickData = sickData;
-        mKiller = killer;
-        mLifeTime = sickData._LifeTime;
-        mTarget = GetComponent<DamageableBehavior>();
+	public void SetSickData(SickData sickData, GameObject owner)
+	{
+		m_sickData = sickData;
+		m_owner = owner;
+		m_fRestTime = sickData._LifeTime;
 
-        if (mMecha == null)
-        {
-            mMecha = GetComponent<dfMecha>();
-            if (mMecha != null && sickData.SpeedSick > 0.0f)
-            {
-                mSpeedCoef = 1.0f / sickData.SpeedSick;
-                mMecha.SpeedCoef *= mSpeedCoef;
-            }
-        }
+		if( m_objEffect == null && sickData.SickEffect != null )
+		{
+			m_objEffect = Instantiate(sickData.SickEffect) as GameObject;
+			m_objEffect.transform.parent = transform;
+			m_objEffect.transform.localPosition = Vector3.zero;
+		}
 
-        if (mEffect == null && sickData.SickEffect != null)
-        {
-            mEffect = Instantiate(sickData.SickEffect) as GameObject;
-            mEffect.transform.parent = transform;
-            mEffect.transform.localPosition = Vector3.zero;
-        }
-        enabled = true;
-    }
+		if( m_objEffect != null )
+		{
+			m_objEffect.SetActiveRecursively(true);
+		}
 
-    void Update()
-    {
-        if (mSickData == null)
-        {
-            return;
-        }
+		dfMecha mecha = GetComponent<dfMecha>();
+		if( mecha != null )
+		{
+			mecha.SpeedCoef = 1.0f / sickData.SpeedSick;
+		}
+	}
 
-        mLifeTime -= Time.deltaTime;
-        if (mTarget != null && mTarget.IsActivated())
-        {
-            mTarget.ApplyDamage(mSickData.HPSick * Time.deltaTime, mKiller, bType);
-        }
+	void Update()
+	{
+		if( m_sickData == null )
+		{
+			return;
+		}
 
-        if (mLifeTime <= 0.0f || mTarget == null || !mTarget.IsActivated())
-        {
-            Cure();
-        }
-    }
+		float fTime = Mathf.Min(Time.deltaTime, m_fRestTime);
+		m_fRestTime -= Time.deltaTime;
 
-    void OnDisable()
-    {
-        Cure();
-    }
+		DamageableBehavior db = GetComponent<DamageableBehavior>();
+		if( db != null )
+		{
+			db.ApplyDamage(m_sickData.HPSick * fTime, m_owner, bType);
+		}
 
-    void Cure()
-    {
-        if (mMecha != null)
-        {
-            mMecha.SpeedCoef /= mSpeedCoef;
-            mMecha = null;
-        }
-        mSpeedCoef = 1.0f;
-        if (mEffect != null)
-        {
-            Destroy(mEffect);
-            mEffect = null;
-        }
-        mSickData = null;
-        enabled = false;
-    }
+		if( m_fRestTime <= 0.0f )
+		{
+			_Heal();
+		}
+	}
+
+	private void _Heal()
+	{
+		m_sickData = null;
+
+		if( m_objEffect != null )
+		{
+			m_objEffect.SetActiveRecursively(false);
+		}
+
+		dfMecha mecha = GetComponent<dfMecha>();
+		if( mecha != null )
+		{
+			mecha.SpeedCoef = 1.0f;
+		}
+	}
 }

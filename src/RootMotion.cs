@@ -142,8 +142,17 @@ public class RootMotion : MonoBehaviour
                 return Vector3.zero;
             }
             Vector3 tangent = PathTangent(mTime);
-            float heading = Mathf.Atan2(tangent.x, tangent.z) * Mathf.Rad2Deg;
-            return new Vector3(0.0f, Mathf.DeltaAngle(Owner.selfTransform.localEulerAngles.y, heading), 0.0f);
+            float heading = (float)System.Math.Atan2(tangent.x, tangent.z) * Mathf.Rad2Deg;
+            float turn = heading - Owner.selfTransform.localEulerAngles.y;
+            while (turn > 180.0f)
+            {
+                turn -= 360.0f;
+            }
+            while (turn < -180.0f)
+            {
+                turn += 360.0f;
+            }
+            return new Vector3(0.0f, turn, 0.0f);
         }
     }
 

@@ -318,7 +318,7 @@ public class Share
 	/*****************************************************************
 	 * 发送服务器共享MSG
 	 *****************************************************************/
-	public static void RequestSendOpenPlatformTips(Protocol.ENMOPENPLATTIPSTYPE type, uint friendId, byte[] friendName, byte friendLanguange, bool broadCast,uint iShareCarID = 0)
+	public static void RequestSendOpenPlatformTips(Protocol.ENMOPENPLATTIPSTYPE type, uint friendId, byte[] friendName, byte friendLanguange, bool broadCast = false,uint iShareCarID = 0)
 	{
 		Protocol.CSMsg msg = ssProtocolUtility.BuildCSMsg(Protocol.CSMSGIDS.CS_MSG_REQ_SEND_OPEN_PLAT_TIPS);
 		Protocol.CSReqSendOpenPlatTipsPara reqPara = msg.stMsgPara.stReqSendOpenPlatTipsPara;

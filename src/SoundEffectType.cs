@@ -73,8 +73,9 @@ public enum SoundEffectType
 	Rush_miniboost = 61,
 	Woodpieces = 62,
 	checkpoint = 63,
+	BOSS1 = 64,			// first boss sound: boss IDs 60000-60009; each next block of ten is the next value
 	/// <summary>
-	/// COUNT equals the number of effects, 0 to 63; add new ones before it and raise COUNT.
+	/// COUNT equals the number of effects, 0 to 64; add new ones before it and raise COUNT.
 	/// </summary>
-	COUNT = 64,
+	COUNT = 65,
 }

@@ -67,7 +67,7 @@ public class StationItemGenerateMgr
                     if (mRow[lane] != 0)
                     {
                         // Lanes 0..4 of a formation are channels -TrackWidth..TrackWidth.
-                        ssNPCVehicleManager.Instance.GenerateSpecNpc(tile, GenerateDistance, lane - ssTrackManager.TrackWidth);
+                        ssNPCVehicleManager.Instance.GenerateSpecNpc(tile, GenerateDistance, lane - (int)ssTrackManager.TrackWidth);
                     }
                 }
             }

@@ -57,7 +57,7 @@ public static class SystemUtil
         AndroidJNI.CallVoidMethod(obj, mid, jargs);
     }
 
-    public static void MTAPerfReportEnd(MTAPERFEVENT eventId, int errcode)
+    public static void MTAPerfReportEnd(MTAPERFEVENT eventId, int errcode = 0)
     {
         IntPtr clazz = AndroidJNI.FindClass("com/tencent/game/wrecklessracer/MtaHelper");
         IntPtr obj = AndroidJNI.AllocObject(clazz);

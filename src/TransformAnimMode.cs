@@ -17,7 +17,7 @@ public class TransformAnimMode : MonoBehaviour
 		if(isRobot)
 		{
 			// The loop animation is cached so Update can scale its speed each frame.
-			robotRun	= thisAnim[animName[(int)TransformAnimType.TR_LOOP]];
+			robotRun	= thisAnim[animName[(int)TransformAnimType.TR_RUN]];
 		}
 	}
 	

@@ -274,6 +274,15 @@ public class MenuToturialStart : MenuComponent<MenuToturialStart>
         EFB_BtnNum
     }
 
+    /// <summary>
+    /// Values of ssGame.ms_iTutorialFrom: WORLD is the default; 1 is entered from login, 2 a
+    /// replay from the settings.
+    /// </summary>
+    public static class EnterFrom
+    {
+        public const int WORLD = 0;
+    }
+
 	private bool m_bInitInGameUI = false;
 
     public TutStartStateMgr m_tutStartStateMgr = new TutStartStateMgr();

@@ -280,10 +280,12 @@ public class dfEnemyMecha : dfMecha
 
     public override float ApplyDamage(float damage, GameObject killer, DamageType bType)
     {
-        if (bPendingKill || !CachedGO.active)
+        if (bPendingKill || !IsActivated())
         {
             return 0.0f;
         }
+        // The base plays the hit sound; the damage goes to HP.
+        base.ApplyDamage(damage, killer, bType);
         return UpdateHP(damage);
     }
 

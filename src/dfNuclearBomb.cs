@@ -62,7 +62,7 @@ public class dfNuclearBomb :  CollisionBehaviour
     {
         get
         {
-            return EColliderGroup.EnemyMecha | EColliderGroup.NormalObstacle | EColliderGroup.DestroyableObstacle | EColliderGroup.Stone | EColliderGroup.NpcCar;
+            return EColliderGroup.EnemyMecha | EColliderGroup.NormalObstacle | EColliderGroup.DestroyableObstacle | EColliderGroup.Stone | EColliderGroup.NpcVehicle;
         }
     }
     public override void PoolReset()

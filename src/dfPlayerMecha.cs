@@ -73,10 +73,10 @@ public class dfPlayerMecha : dfMecha
 
     protected override CollisionBehaviour.EColliderGroup MoveSweepGroupMask
     {
-        get { return (CollisionBehaviour.EColliderGroup.ENEMYMECHA 
-            | CollisionBehaviour.EColliderGroup.ENEMYWEAPON
-            | CollisionBehaviour.EColliderGroup.PICKITEM
-            | CollisionBehaviour.EColliderGroup.OBSTACLE);}
+        get { return (CollisionBehaviour.EColliderGroup.EnemyMecha 
+            | CollisionBehaviour.EColliderGroup.EnemyBullet
+            | CollisionBehaviour.EColliderGroup.PickupItem
+            | CollisionBehaviour.EColliderGroup.NormalObstacle);}
     }
 
     protected override bool CalcMoveDelta()

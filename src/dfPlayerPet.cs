@@ -24,6 +24,6 @@ public class dfPlayerPet : dfMecha
 
     protected override CollisionBehaviour.EColliderGroup MoveSweepGroupMask
     {
-        get { return (CollisionBehaviour.EColliderGroup.ENEMYMECHA | CollisionBehaviour.EColliderGroup.ENEMYWEAPON);}
+        get { return (CollisionBehaviour.EColliderGroup.EnemyMecha | CollisionBehaviour.EColliderGroup.EnemyBullet);}
     }
 };

@@ -73,7 +73,7 @@ public class dfStarEnemyMecha : dfEnemyMecha
 
     protected override CollisionBehaviour.EColliderGroup MoveSweepGroupMask
     {
-        get { return (CollisionBehaviour.EColliderGroup.OBSTACLE | CollisionBehaviour.EColliderGroup.ENEMYMECHA_OUTTER); }
+        get { return (CollisionBehaviour.EColliderGroup.NormalObstacle | CollisionBehaviour.EColliderGroup.EnemyMecha); }
     }
 
     protected override bool CalcMoveDelta()

@@ -230,7 +230,10 @@ public class ssAudioManager
                 mSfxBaseVolume.Clear();
                 mPausedSources.Clear();
                 mOnceClips.Clear();
-                mPlayOnlyOnce.Clear();
+                foreach (SoundEffectType type in new List<SoundEffectType>(mPlayOnlyOnce.Keys))
+                {
+                    mPlayOnlyOnce[type] = null;
+                }
             }
             return mRoot;
         }

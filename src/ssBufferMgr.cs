@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BrariRix.GameEngine.Graphics;
-using FullSerializer;
 
 /// <summary>
 /// Owns one BufferItem per buffer type plus a set of special buffers that run a handler instead of
@@ -211,9 +209,9 @@ public class ssBufferMgr : CommonMethodInterface
 		param.dwMiniJetTime           = (uint)(bufferLife[(int)EBufferType.EBT_MINIBOOST].Value              * 1000);
 		param.dwSpecialMiniBoostTime  = (uint)(bufferLife[(int)EBufferType.EBT_SPECIAL_MINIBOOST].Value      * 1000);
 		param.dwLandMiniBoostTime     = (uint)(bufferLife[(int)EBufferType.EBT_LAND_MINIBOOST].Value         * 1000);
-		param.dwCheckBoostTime        = (uint)(bufferLife[(int)EBufferType.EBT_CHECK_BONUS].Value            * 1000);
-		param.dwShootTime             = (uint)(bufferLife[(int)EBufferType.EBT_SHOOT].Value                  * 1000);
-		param.dwFlyTime				  = (uint)(bufferLife[(int)EBufferType.EBT_FLYDIZZY].Value              * 1000);
+		param.dwCheckBoostTime        = (uint)(bufferLife[(int)EBufferType.EBT_CHECK_BOOST].Value            * 1000);
+		param.dwShootTime             = (uint)(bufferLife[(int)EBufferType.EBT_CONCENTRATE_FIRE].Value       * 1000);
+		param.dwFlyTime				  = (uint)(bufferLife[(int)EBufferType.EBT_FLY].Value                   * 1000);
 	}
 	
 	/// <summary>
@@ -239,9 +237,9 @@ public class ssBufferMgr : CommonMethodInterface
 			bufferLife[(int)EBufferType.EBT_MINIBOOST].Value        = (float)param.dwMiniJetTime / 1000;
 			bufferLife[(int)EBufferType.EBT_SPECIAL_MINIBOOST].Value= (float)param.dwSpecialMiniBoostTime / 1000;
 			bufferLife[(int)EBufferType.EBT_LAND_MINIBOOST].Value   = (float)param.dwLandMiniBoostTime / 1000;
-			bufferLife[(int)EBufferType.EBT_CHECK_BONUS].Value      = (float)param.dwCheckBoostTime / 1000;
-			bufferLife[(int)EBufferType.EBT_SHOOT].Value            = (float)param.dwShootTime / 1000;
-			bufferLife[(int)EBufferType.EBT_FLYDIZZY].Value         = (float)param.dwFlyTime / 1000;
+			bufferLife[(int)EBufferType.EBT_CHECK_BOOST].Value      = (float)param.dwCheckBoostTime / 1000;
+			bufferLife[(int)EBufferType.EBT_CONCENTRATE_FIRE].Value = (float)param.dwShootTime / 1000;
+			bufferLife[(int)EBufferType.EBT_FLY].Value              = (float)param.dwFlyTime / 1000;
 
 			//漂移加速时间（106配置）
 			Protocol.StartGameData startData = ssPlayerInfo.Instance.StartGameDataParam;
@@ -250,15 +248,15 @@ public class ssBufferMgr : CommonMethodInterface
 				if(startData.bHasComboModeCfg == 1)
 				{
 					Protocol.ComboModeCfg stComboModeCfg = startData.stComboModeCfg;
-					// Drift and vehicle-skill buffers share the combo mode's dwLargerTime.
+					// Drift and larger-transform buffers share the combo mode's dwLargerTime.
 					bufferLife[(int)EBufferType.EBT_DRIFT].Value = (float)stComboModeCfg.dwLargerTime / 1000;
-					bufferLife[(int)EBufferType.EBT_VEHICLE_SKILL_BUFFER].Value = (float)stComboModeCfg.dwLargerTime / 1000;
+					bufferLife[(int)EBufferType.EBT_LARGER_TRANS].Value = (float)stComboModeCfg.dwLargerTime / 1000;
 				}
 				if(startData.bHasDFModeInfo == 1)
 				{
 					// Writes a total cooldown, which is why InitAllBufferCoolDownTime must run
 					// first at the top of this method.
-					BufferTotalCoolTime[(int)EBufferType.EBT_NUCLEARBOMBARDMENT].Value = (float)startData.stDFModeInfo.dwNuclearBoomCDFlushTime / 1000;
+					BufferTotalCoolTime[(int)EBufferType.EBT_NUCLEAR_BOOM].Value = (float)startData.stDFModeInfo.dwNuclearBoomCDFlushTime / 1000;
 				}
 			}
 		}

@@ -892,7 +892,7 @@ public class ssGameData
 		ssGame.bTutorialShowTip = false;
 		Protocol.CSMsg msg = ssProtocolUtility.BuildCSMsg(Protocol.CSMSGIDS.CS_MSG_GAME_REQ_END_GAME);
 		Protocol.CSReqEndGamePara para = msg.stMsgPara.stReqEndGamePara;
-		para.bEndGameReason = (byte)Protocol.CLIENTENDGAMEREASON.CEGR_EXIT_GAME;
+		para.bEndGameReason = (byte)Protocol.CLIENTENDGAMEREASON.CEGR_QUIT;
 		para.bHasEndGameData = 0;
 		Network.Instance.SendCSMsg(ref msg, ResponseQuitGame);
 

@@ -1872,7 +1872,7 @@ public class ssGameWorld : MonoBehaviour, ssIWarmupIngameGoCollector
         }
     }
 
-    public float PlayCameraAnim(string animname, float blendWeight)
+    public float PlayCameraAnim(string animname, float blendWeight = 1.0f)
     {
         float spendtime = 0f;
         foreach (GameObject obj in MainCameraArray)

@@ -45,8 +45,7 @@ public class ssLevelData
             stCSPkgHolder.construct();
 
             tsf4g_tdr_csharp.TdrReadBuf stIO = new tsf4g_tdr_csharp.TdrReadBuf();
-            // Must match the packing in SaveLevelConfigInfo, which writes through a default
-            // TdrWriteBuf.
+            // Must match the packing in SaveLevelConfigInfo, which disables the endian swap too.
             stIO.disableEndian();
             stIO.set(ref  pStrWBuf, pStrWBuf.Length);
             tsf4g_tdr_csharp.TdrError.ErrorType iRet = stCSPkgHolder.unpack(ref stIO);
@@ -113,6 +112,7 @@ public class ssLevelData
         byte[] pStrWBuf = new byte[4096 * 10 * 10];//102400 byte
 
         tsf4g_tdr_csharp.TdrWriteBuf stOutHost = new tsf4g_tdr_csharp.TdrWriteBuf(ref pStrWBuf, 4096 * 10 * 10);
+        stOutHost.disableEndian();
 
         tsf4g_tdr_csharp.TdrError.ErrorType iRet = stCSPkgHolder.pack(ref stOutHost);
         if (tsf4g_tdr_csharp.TdrError.ErrorType.TDR_NO_ERROR == iRet)

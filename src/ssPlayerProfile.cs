@@ -2386,6 +2386,7 @@ public class ssPlayerProfile
         // memory but not written to disk.
         byte[] pBuffer = new byte[1024];
         TdrWriteBuf writeBuf = new TdrWriteBuf(ref pBuffer, 1024);
+        writeBuf.disableEndian();
         TdrError.ErrorType enRet = m_DFModeRacerSkillInfo.pack(ref writeBuf, 0);
         if (enRet != TdrError.ErrorType.TDR_NO_ERROR)
         {
@@ -2412,8 +2413,8 @@ public class ssPlayerProfile
             m_DFModeRacerSkillInfo = new Protocol.CSResGetDFModeRacerSkillPara();
             m_DFModeRacerSkillInfo.construct();
             TdrReadBuf readBuf = new TdrReadBuf();
-            // This matches pack, which uses the buffer's default byte order, so the saved files
-            // can be read back on the same device.
+            // This matches pack, which disables the endian swap too, so the saved files can be
+            // read back.
             readBuf.disableEndian();
             readBuf.set(ref data, data.Length);
             TdrError.ErrorType enRet = m_DFModeRacerSkillInfo.unpack(ref readBuf, 0);
@@ -2438,6 +2439,7 @@ public class ssPlayerProfile
         m_VehicleDefSkillInfoPara = para;
         byte[] pBuffer = new byte[1024];
         TdrWriteBuf writeBuf = new TdrWriteBuf(ref pBuffer, 1024);
+        writeBuf.disableEndian();
         TdrError.ErrorType enRet = m_VehicleDefSkillInfoPara.pack(ref writeBuf, 0);
         if (enRet != TdrError.ErrorType.TDR_NO_ERROR)
         {

@@ -1660,7 +1660,7 @@ public class ssPlayerVehicle : ssVehicle
 		}
 	}
 
-	public override void Reset (Transform resetTransform)
+	public override void Reset (Transform resetTransform = null)
 	{
 		base.Reset (resetTransform);
 	}

@@ -70,7 +70,7 @@ public static class ssSceneLoader
         }
     }
 
-    public static void LoadEntryScene( OnSceneTransitionComplete completeCallback, OnCustomLoading customLoadingCallback = null )
+    public static void LoadEntryScene( OnSceneTransitionComplete completeCallback = null, OnCustomLoading customLoadingCallback = null )
     {
         SceneLoadingDesc Desc = new SceneLoadingDesc();
         Desc.Reset();
@@ -85,7 +85,7 @@ public static class ssSceneLoader
         LoadScene(ref Desc);
     }
 
-    public static void LoadTutorialScene( OnSceneTransitionComplete completeCallback, OnCustomLoading customLoadingCallback = null )
+    public static void LoadTutorialScene( OnSceneTransitionComplete completeCallback = null, OnCustomLoading customLoadingCallback = null )
     {
         ssPlayerInfo.m_RaceMode = Protocol.GameMode.GM_ROOKIE_TUTORIAL;
 
@@ -106,7 +106,7 @@ public static class ssSceneLoader
         LoadScene(ref Desc);
     }
 
-    public static void LoadGarageScene( OnSceneTransitionComplete completeCallback, OnCustomLoading customLoadingCallback = null )
+    public static void LoadGarageScene( OnSceneTransitionComplete completeCallback = null, OnCustomLoading customLoadingCallback = null )
     {
         SceneLoadingDesc Desc = new SceneLoadingDesc();
         Desc.Reset();
@@ -236,7 +236,7 @@ public static class ssSceneLoader
             if( Desc.sceneType == ESceneType.ST_Game )
             {
                 int nSceneIndex = 0;
-                if( ssGFXQuality.Instance.CurrentLevel > ssGFXQuality.QualityLevel.QL_Medium )
+                if( ssGFXQuality.Instance.CurrentLevel > ssGFXQuality.EQualityLevel.QL_Middle )
                 {
                     nSceneIndex = 8;
                 }

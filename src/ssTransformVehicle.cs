@@ -60,7 +60,7 @@ public class ssTransformVehicle : ssPlayerVehicle
 
         // Plays a lean animation once per StartCutTest signal. Both flags are flipped, and
         // charAnimOn is restored after 0.1 s so new signals are ignored until then.
-        if (ssPlayerVehicle.StartCutTest && !charAnimOn && ControlMode == ControlModeType.CAR_CONTROL)
+        if (ssPlayerVehicle.StartCutTest && !charAnimOn && ControlMode == EPlayerVehicleControlMode.PVCM_Normal)
         {
             if (Velocity.x < -0.4f)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SSProtocolCmds;
 using Protocol;
 
 public class ssVehicle : DamageableBehavior, IMotionable {
@@ -2935,7 +2934,7 @@ public class ssVehicle : DamageableBehavior, IMotionable {
 
     protected virtual CollisionBehaviour.EColliderGroup MoveSweepGroupMask
     {
-        get { return CollisionBehaviour.EColliderGroup.Obj | CollisionBehaviour.EColliderGroup.Item | CollisionBehaviour.EColliderGroup.DFTrigger; }
+        get { return CollisionBehaviour.EColliderGroup.Obj | CollisionBehaviour.EColliderGroup.PickupItem | CollisionBehaviour.EColliderGroup.DFTrigger; }
     }
 
     protected virtual void ProcessMove(UnityEngine.Vector3 _moveDelta)

@@ -35,7 +35,7 @@ namespace Protocol
             return ret;
         }
 
-        public TdrError.ErrorType pack(ref TdrWriteBuf destBuf, uint cutVer)
+        public TdrError.ErrorType pack(ref TdrWriteBuf destBuf, uint cutVer = 0)
         {
             TdrError.ErrorType ret = TdrError.ErrorType.TDR_NO_ERROR;
             int iBegin = 0;
@@ -83,7 +83,7 @@ namespace Protocol
             return ret;
         }
 
-        public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
+        public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer = 0)
         {
             TdrError.ErrorType ret = TdrError.ErrorType.TDR_NO_ERROR;
             uint dwNetVersion = 0;

@@ -164,6 +164,49 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
+		/// <summary>A valid PNG of the texture's size with blank (black, opaque) pixels: no pixels are kept here.</summary>
+		public byte[] EncodeToPNG()
+		{
+			int w = Math.Max(m_Width, 1), h = Math.Max(m_Height, 1);
+			System.IO.MemoryStream raw = new System.IO.MemoryStream();
+			using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(raw, System.IO.Compression.CompressionLevel.Fastest, true))
+			{
+				byte[] row = new byte[1 + w * 3];
+				for (int y = 0; y < h; y++) z.Write(row, 0, row.Length);
+			}
+			System.IO.MemoryStream png = new System.IO.MemoryStream();
+			png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, 0, 8);
+			byte[] ihdr = new byte[13];
+			PutBigEndian(ihdr, 0, w);
+			PutBigEndian(ihdr, 4, h);
+			ihdr[8] = 8;
+			ihdr[9] = 2;
+			PngChunk(png, "IHDR", ihdr);
+			PngChunk(png, "IDAT", raw.ToArray());
+			PngChunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		static void PutBigEndian(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
+
+		static void PngChunk(System.IO.Stream s, string type, byte[] data)
+		{
+			byte[] head = new byte[8];
+			PutBigEndian(head, 0, data.Length);
+			for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
+			uint crc = 0xFFFFFFFF;
+			for (int i = 4; i < 8 + data.Length; i++)
+			{
+				crc ^= i < 8 ? head[i] : data[i - 8];
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+			}
+			byte[] tail = new byte[4];
+			PutBigEndian(tail, 0, (int)~crc);
+			s.Write(head, 0, 8);
+			s.Write(data, 0, data.Length);
+			s.Write(tail, 0, 4);
+		}
+
 		/// <summary>Takes the size from PNG or JPEG data (no pixels are decoded); false for anything else.</summary>
 		public bool LoadImage(byte[] data)
 		{

@@ -37,6 +37,28 @@ namespace UnityEngine
 			return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
+		/// <summary>As Unity's serializer leaves none of them null: a null serialized string becomes "", an array or List
+		/// an empty one, a [Serializable] class a new instance (its own fields likewise).</summary>
+		internal static void FillDefaults(object obj, int depth)
+		{
+			if (depth > 6 || obj.GetType().Namespace == "UnityEngine") return;
+			foreach (FieldInfo f in SerializedFields(obj.GetType()))
+			{
+				if (f.GetValue(obj) != null) continue;
+				Type t = f.FieldType;
+				object v = null;
+				if (t == typeof(string)) v = "";
+				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
+				else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				{
+					v = Activator.CreateInstance(t, true);
+					FillDefaults(v, depth + 1);
+				}
+				if (v != null) f.SetValue(obj, v);
+			}
+		}
+
 		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
 			foreach (FieldInfo f in SerializedFields(src.GetType()))
