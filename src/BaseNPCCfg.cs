@@ -22,8 +22,8 @@ public class BaseNPCCfg : MonoBehaviour
     public PrefabCfg[] destroyEffects = new PrefabCfg[] { new PrefabCfg(), new PrefabCfg() };
 
     /// <summary>
-    /// Player top speed to the factor on a traffic car's own top speed; without a curve traffic
-    /// keeps its own speed.
+    /// Player top speed to the factor on a traffic car's own top speed; where the curve gives no
+    /// positive factor (an empty curve) traffic keeps its own speed.
     /// </summary>
     public AnimationCurve NPCSpeedCoef;
 
@@ -45,11 +45,8 @@ public class BaseNPCCfg : MonoBehaviour
 
     public float GetNPCSpeedCoef(float playerMaxSpeed)
     {
-        if (NPCSpeedCoef == null)
-        {
-            return 1.0f;
-        }
-        return NPCSpeedCoef.Evaluate(playerMaxSpeed);
+        float coef = NPCSpeedCoef != null ? NPCSpeedCoef.Evaluate(playerMaxSpeed) : 0.0f;
+        return coef > 0.0f ? coef : 1.0f;
     }
 
     /// <summary>

@@ -157,9 +157,9 @@ public class Network
         }
     }
 
-    public void TrafficStatistic()
+    public string TrafficStatistic()
     {
-        ssLogger.Log("Network traffic: sent " + m_Socket.BytesSent + " bytes, received " + m_Socket.BytesReceived + " bytes");
+        return "sent " + m_Socket.BytesSent + " bytes, received " + m_Socket.BytesReceived + " bytes";
     }
 
     public void Update()

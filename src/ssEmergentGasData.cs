@@ -58,33 +58,33 @@ public class ssEmergentGasData
     }
 
     /// <summary>
-    /// The reply carries no balances, so the price (from the race's start data) is taken locally,
-    /// as the relay cost is at race start. The gas item is then used at once.
+    /// The reply holds the balances after the purchase; the bought gas item is then used at once.
+    /// A refused purchase gives up the gas once the player has read why.
     /// </summary>
     static void ResponseBuyEmergentGas(CSMsgResult result, CSMsg msg)
     {
         MenuLoading.ReleaseObject();
         MenuInGame menu = MenuComponent<MenuInGame>.Instance;
+        // On a failed send msg is the request, which holds no reply.
+        CSResBuyEmergencyGasPara para = (result == CSMsgResult.NoError) ? msg.stMsgPara.stResBuyEmergencyGasPara : null;
 
-        if (result == CSMsgResult.NoError)
+        if (para != null && ssUtil.IsSuccessfulResponse(para.stResultInfo))
         {
             ssGame.Instance.SetPause(false);
             InEmergentGasProgress = false;
 
-            if (m_LastBuyType == (int)BuyType.TROPHY)
-            {
-                ssPlayerInfo.Trophy -= (int)ssPlayerInfo.Instance.FirstBuyGasTrophyPrice;
-            }
-            else
-            {
-                ssPlayerInfo.Gold -= (int)ssPlayerInfo.Instance.FirstBuyGasGoldPrice;
-            }
+            ssPlayerInfo.Trophy = (int)para.dwRemainTrophy;
+            ssPlayerInfo.Gold = (int)para.dwRemainGold;
             ssMailData.AddItem(EMERGENT_GAS_ITEM_ID, 1);
 
             if (menu != null)
             {
                 menu.OnEmergentGas();
             }
+        }
+        else if (menu != null && para != null)
+        {
+            MenuPopUp.Create(MenuPopUp.eStyle.Done, menu.CancelEmergentGas, null, ssUtil.GetTipsString(para.stResultInfo));
         }
         else if (menu != null)
         {
@@ -96,7 +96,10 @@ public class ssEmergentGasData
         {
             ssGame.Instance.SetPause(false);
             InEmergentGasProgress = false;
-            Network.Instance.DefaultErrorHandler();
+            if (para == null)
+            {
+                Network.Instance.DefaultErrorHandler();
+            }
         }
     }
 }

@@ -31,13 +31,20 @@ public class ssEnergyData
     }
 
     /// <summary>
-    /// The recharge reply carries no fields (CSResRechargeEnergyPara), so the energy shown stays
-    /// the last one the server sent and no new countdown starts from it.
+    /// The reply holds the energy now and the seconds to the next point, from which the countdown
+    /// runs again. A refused recharge changes neither; an expired countdown then waits for the
+    /// next request.
     /// </summary>
     static void ResponseRefillEnergy(CSMsgResult result, CSMsg msg)
     {
         if (result == CSMsgResult.NoError)
         {
+            CSResRechargeEnergyPara para = msg.stMsgPara.stResRechargeEnergyPara;
+            if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
+            {
+                ssPlayerInfo.Energy = (int)para.dwCurEnergy;
+                fNextChargeTime = para.dwRemainRechargeTime;
+            }
             if (MenuComponent<MenuLevelTopNav>.HasInstance)
             {
                 MenuComponent<MenuLevelTopNav>.Refresh();

@@ -26,12 +26,17 @@ public class ssNearPlayerData
     }
 
     /// <summary>
-    /// The position request carries no fields yet (CSReqSetPlayerPositionPara), so only the ask
-    /// goes out.
+    /// Sends the platform's GPS position, in millionths of a degree, with the cells and wifi
+    /// networks the phone sees.
     /// </summary>
     static void RequestSetPlayerPosition()
     {
         CSMsg msg = ssProtocolUtility.BuildCSMsg(CSMSGIDS.CS_MSG_LBS_REQ_SET_PLAYERPOSITION);
+        CSReqSetPlayerPositionPara para = msg.stMsgPara.stReqSetPlayerPositionPara;
+        para.iLongitude = (int)(WGPlatform.GetLongitude() * 1000000.0);
+        para.iLatitude = (int)(WGPlatform.GetLatitude() * 1000000.0);
+        WGPlatform.GetCellInfo(ref para.stPositionInfo);
+        WGPlatform.GetWifiInfo(ref para.stPositionInfo);
         Network.Instance.SendCSMsg(ref msg, ResponseSetPlayerPosition);
         MenuLoading.Create(string.Empty);
     }
@@ -41,7 +46,16 @@ public class ssNearPlayerData
         MenuLoading.ReleaseObject();
         if (result == CSMsgResult.NoError)
         {
-            RequestGetNearPlayerList();
+            CSResSetPlayerPositionPara para = msg.stMsgPara.stResSetPlayerPositionPara;
+            if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
+            {
+                RequestGetNearPlayerList();
+            }
+            else
+            {
+                NotifyMenu(false);
+                ShowRefusal(para.stResultInfo);
+            }
         }
         else
         {
@@ -58,16 +72,26 @@ public class ssNearPlayerData
     }
 
     /// <summary>
-    /// The list replaces the earlier one. The list reply carries no players yet
-    /// (CSResGetNearPlayerListPara), so the list comes back empty. The time of the answer holds
-    /// off MenuLocation's next ask for ten minutes.
+    /// The list replaces the earlier one. The time of the answer holds off MenuLocation's next ask
+    /// for ten minutes.
     /// </summary>
     static void ResponseGetNearPlayerList(CSMsgResult result, CSMsg msg)
     {
         MenuLoading.ReleaseObject();
         if (result == CSMsgResult.NoError)
         {
+            CSResGetNearPlayerListPara para = msg.stMsgPara.stResGetNearPlayerListPara;
+            if (!ssUtil.IsSuccessfulResponse(para.stResultInfo))
+            {
+                NotifyMenu(false);
+                ShowRefusal(para.stResultInfo);
+                return;
+            }
             m_NearPlayerList.Clear();
+            for (int i = 0; i < para.bPlayerNum; i++)
+            {
+                m_NearPlayerList[para.astPlayerList[i].stPlayerVisibleBaseInfoForLbsList.dwUID] = para.astPlayerList[i];
+            }
             MenuLocation.m_GetLocationTimer = Time.realtimeSinceStartup;
             NotifyMenu(true);
         }
@@ -76,6 +100,11 @@ public class ssNearPlayerData
             NotifyMenu(false);
             Network.Instance.DefaultErrorHandler();
         }
+    }
+
+    static void ShowRefusal(PromptInfo info)
+    {
+        MenuPopUp.Create(MenuPopUp.eStyle.Done, null, string.Empty, string.Empty, ssUtil.GetTipsString(info));
     }
 
     static void NotifyMenu(bool success)

@@ -242,8 +242,8 @@ public static class ssSceneLoader
                 }
 
                 // Random.Range on ints excludes the upper bound, which gives five scenes starting
-                // at the ST_Game value, shifted by 8 above medium quality. If ST_Game were 10, low
-                // quality gives 10..14 and high quality gives 18..22.
+                // at the ST_Game value, shifted by 8 for levels lighter than QL_Middle. If ST_Game
+                // were 10, QL_High and QL_Middle give 10..14 and QL_Low and QL_VeryLow 18..22.
                 GameDataStaticMgr.bSceneID = (byte)(UnityEngine.Random.Range((int)Desc.sceneType, (int)Desc.sceneType+GAME_SCENE_NUM) + nSceneIndex);
 
                 ssGame.Instance.InGameMode = true;

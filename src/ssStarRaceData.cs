@@ -17,18 +17,6 @@ public class ssStarRaceData
         CircleLarge
     }
 
-    /// <summary>
-    /// The star race's texts for the select, end and note pages and the event's web page.
-    /// </summary>
-    public class StarRaceTexts
-    {
-        public byte[] szMenuStarSelectDesc;
-        public byte[] szMenuStarSelectTime;
-        public byte[] szStarNoteContent;
-        public byte[] szMenuStarEndDesc;
-        public byte[] szMenuStarHttpDesc;
-    }
-
     static public bool hasBaseInfo
     {
         get { return m_hasBaseInfo; }
@@ -82,7 +70,11 @@ public class ssStarRaceData
         get { return m_MyTeamID; }
     }
 
-    static public StarRaceTexts MatchInfo
+    /// <summary>
+    /// The last match-info reply, read for the race's texts for the select, end and note pages and
+    /// the event's web page.
+    /// </summary>
+    static public CSResGetMatchBaseInfoPara MatchInfo
     {
         get { return m_MatchInfo; }
     }
@@ -147,8 +139,8 @@ public class ssStarRaceData
     #region requests
 
     /// <summary>
-    /// The match-info reply carries no fields yet (CSResGetMatchBaseInfoPara), so after it no star
-    /// race is known to run.
+    /// Asked once a login: a refused reply names no race, and the info is not asked for again until
+    /// the cache is wiped.
     /// </summary>
     static public void RequestGetBaseInfo()
     {
@@ -160,7 +152,12 @@ public class ssStarRaceData
     {
         if (result == CSMsgResult.NoError)
         {
+            CSResGetMatchBaseInfoPara para = msg.stMsgPara.stResGetMatchBaseInfoPara;
             hasBaseInfo = true;
+            if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
+            {
+                SetBaseInfo(para);
+            }
             if (IsStarRaceInProgress)
             {
                 RequestGetTeamRank();
@@ -173,9 +170,27 @@ public class ssStarRaceData
         }
     }
 
+    static void SetBaseInfo(CSResGetMatchBaseInfoPara para)
+    {
+        m_MatchInfo = para;
+        m_hasStarRace = true;
+        m_BeginTime = para.dwBeginTime;
+        m_EndTime = para.dwEndTime;
+        m_CloseTime = para.dwCloseTime;
+        m_MyTeamID = para.wMyTeamID;
+        m_hasSharedToday = para.bHasSharedToday != 0;
+        m_TeamInfoDict.Clear();
+        m_StarPortraitURL.Clear();
+        for (int i = 0; i < para.bTeamNum; i++)
+        {
+            STClientTeamInfo team = para.astTeamInfo[i];
+            m_TeamInfoDict[team.wTeamID] = team;
+            m_StarPortraitURL[GetURLKey(team.wTeamID, PicType.CircleLarge)] = StringUtility.UTF8BytesToString(ref team.szPotraitURL);
+        }
+    }
+
     /// <summary>
-    /// The team-list reply carries no teams yet (CSResGetMatchTeamListPara), so the list is empty
-    /// after it.
+    /// A refused reply keeps the last list.
     /// </summary>
     static public void RequestGetTeamRank()
     {
@@ -187,7 +202,15 @@ public class ssStarRaceData
     {
         if (result == CSMsgResult.NoError)
         {
-            m_TeamList.Clear();
+            CSResGetMatchTeamListPara para = msg.stMsgPara.stResGetMatchTeamListPara;
+            if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
+            {
+                m_TeamList.Clear();
+                for (int i = 0; i < para.bTeamNum; i++)
+                {
+                    m_TeamList.Add(para.astTeamList[i]);
+                }
+            }
             if (SimpMonoSingleton<StarRaceProc>.Instance != null)
             {
                 SimpMonoSingleton<StarRaceProc>.Instance.OnGetTeamRank();
@@ -208,6 +231,7 @@ public class ssStarRaceData
     {
         m_RequestedTeamID = teamID;
         CSMsg msg = ssProtocolUtility.BuildCSMsg(CSMSGIDS.CS_MSG_MATCH_REQ_CHANGE_TEAM);
+        msg.stMsgPara.stReqChangeMatchTeamPara.wTeamID = teamID;
         Network.Instance.SendCSMsg(ref msg, ResponseChangeTeam);
         MenuLoading.Create(string.Empty);
     }
@@ -217,6 +241,12 @@ public class ssStarRaceData
         MenuLoading.ReleaseObject();
         if (result == CSMsgResult.NoError)
         {
+            CSResChangeMatchTeamPara para = msg.stMsgPara.stResChangeMatchTeamPara;
+            if (!ssUtil.IsSuccessfulResponse(para.stResultInfo))
+            {
+                ShowRefusal(para.stResultInfo);
+                return;
+            }
             m_MyTeamID = m_RequestedTeamID;
             if (MenuStarSelect.HasInstance)
             {
@@ -235,6 +265,7 @@ public class ssStarRaceData
     static public void RequestSubmitScore(uint score)
     {
         CSMsg msg = ssProtocolUtility.BuildCSMsg(CSMSGIDS.CS_MSG_MATCH_REQ_SUBMIT);
+        msg.stMsgPara.stReqMatchSubmitPara.dwScore = score;
         Network.Instance.SendCSMsg(ref msg, ResponseSubmitScore);
     }
 
@@ -244,11 +275,15 @@ public class ssStarRaceData
         {
             Network.Instance.DefaultErrorHandler();
         }
+        else if (!ssUtil.IsSuccessfulResponse(msg.stMsgPara.stResMatchSubmitPara.stResultInfo))
+        {
+            ShowRefusal(msg.stMsgPara.stResMatchSubmitPara.stResultInfo);
+        }
     }
 
     /// <summary>
-    /// The task-packages reply carries no tasks yet (CSResGetMatchTaskPackagesPara). Every answer,
-    /// failed or not, closes the star-task slot of the player's pop-up queue.
+    /// A refused reply keeps the last tasks. Every answer, failed or not, closes the star-task slot
+    /// of the player's pop-up queue.
     /// </summary>
     static public void RequestGetTaskInfo()
     {
@@ -260,7 +295,15 @@ public class ssStarRaceData
     {
         if (result == CSMsgResult.NoError)
         {
-            m_TaskList.Clear();
+            CSResGetMatchTaskPackagesPara para = msg.stMsgPara.stResGetMatchTaskPackagesPara;
+            if (ssUtil.IsSuccessfulResponse(para.stResultInfo))
+            {
+                m_TaskList.Clear();
+                for (int i = 0; i < para.bTaskNum; i++)
+                {
+                    m_TaskList.Add(para.astTaskList[i]);
+                }
+            }
             MenuComponent<MenuStarQuest>.Refresh();
         }
         else
@@ -276,6 +319,7 @@ public class ssStarRaceData
     static public void RequestShare(ENMOPENPLATTIPSTYPE type)
     {
         CSMsg msg = ssProtocolUtility.BuildCSMsg(CSMSGIDS.CS_MSG_MATCH_REQ_SHARE);
+        msg.stMsgPara.stReqMatchSharePara.bShareType = (byte)type;
         Network.Instance.SendCSMsg(ref msg, ResponseShare);
     }
 
@@ -283,6 +327,12 @@ public class ssStarRaceData
     {
         if (result == CSMsgResult.NoError)
         {
+            CSResMatchSharePara para = msg.stMsgPara.stResMatchSharePara;
+            if (!ssUtil.IsSuccessfulResponse(para.stResultInfo))
+            {
+                ShowRefusal(para.stResultInfo);
+                return;
+            }
             m_hasSharedToday = true;
             MenuComponent<MenuTopNav>.Refresh();
         }
@@ -290,6 +340,14 @@ public class ssStarRaceData
         {
             Network.Instance.DefaultErrorHandler();
         }
+    }
+
+    /// <summary>
+    /// The server's own tip for a refused action of the player's.
+    /// </summary>
+    static void ShowRefusal(PromptInfo info)
+    {
+        MenuPopUp.Create(MenuPopUp.eStyle.Done, null, string.Empty, string.Empty, ssUtil.GetTipsString(info));
     }
 
     #endregion
@@ -304,7 +362,7 @@ public class ssStarRaceData
         m_RequestedTeamID = 0;
         m_hasSkippedJoin = false;
         m_hasSharedToday = false;
-        m_MatchInfo = new StarRaceTexts();
+        m_MatchInfo = new CSResGetMatchBaseInfoPara();
         m_TeamList.Clear();
         m_TeamInfoDict.Clear();
         m_TaskList.Clear();
@@ -321,7 +379,7 @@ public class ssStarRaceData
     static private ushort m_RequestedTeamID = 0;
     static private bool m_hasSkippedJoin = false;
     static private bool m_hasSharedToday = false;
-    static private StarRaceTexts m_MatchInfo = new StarRaceTexts();
+    static private CSResGetMatchBaseInfoPara m_MatchInfo = new CSResGetMatchBaseInfoPara();
     static private List<STMatchClientTeamRankItem> m_TeamList = new List<STMatchClientTeamRankItem>();
     static private Dictionary<ushort, STClientTeamInfo> m_TeamInfoDict = new Dictionary<ushort, STClientTeamInfo>();
     static private List<MatchTaskInfoForClient> m_TaskList = new List<MatchTaskInfoForClient>();

@@ -47,9 +47,7 @@ public class ssTrackManager : MonoBehaviour
     class Tile
     {
         public GameObject go;
-        public TrackElement element;
         public bool corner;
-        public bool award;
     }
 
     public const float TileLength = 300.0f;
@@ -353,8 +351,6 @@ public class ssTrackManager : MonoBehaviour
 
         Tile tile = new Tile();
         tile.go = go;
-        tile.element = element;
-        tile.award = award;
         ssTrackTilePool tilePool = go.GetComponent<ssTrackTilePool>();
         if (tilePool != null)
         {

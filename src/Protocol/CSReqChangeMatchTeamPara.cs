@@ -3,10 +3,12 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Change match team request: no fields.
+/// Star race team change request: the team to join.
 /// </summary>
 public class CSReqChangeMatchTeamPara
 {
+	public ushort wTeamID;
+
 	public CSReqChangeMatchTeamPara()
 	{
 	}
@@ -27,6 +29,9 @@ public class CSReqChangeMatchTeamPara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = destBuf.writeUInt16(wTeamID);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +45,9 @@ public class CSReqChangeMatchTeamPara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = srcBuf.readUInt16(ref wTeamID);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
 		return iRet;
 	}

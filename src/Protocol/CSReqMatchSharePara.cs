@@ -3,10 +3,12 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Match share request: no fields.
+/// Star race share request: the kind of share done (an ENMOPENPLATTIPSTYPE value).
 /// </summary>
 public class CSReqMatchSharePara
 {
+	public byte bShareType;
+
 	public CSReqMatchSharePara()
 	{
 	}
@@ -27,6 +29,9 @@ public class CSReqMatchSharePara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = destBuf.writeUInt8(bShareType);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +45,9 @@ public class CSReqMatchSharePara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = srcBuf.readUInt8(ref bShareType);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
 		return iRet;
 	}

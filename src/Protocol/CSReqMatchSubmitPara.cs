@@ -3,10 +3,12 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Match submit request: no fields.
+/// Star race submit request: the race score to add to the player's team.
 /// </summary>
 public class CSReqMatchSubmitPara
 {
+	public uint dwScore;
+
 	public CSReqMatchSubmitPara()
 	{
 	}
@@ -27,6 +29,9 @@ public class CSReqMatchSubmitPara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = destBuf.writeUInt32(dwScore);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +45,9 @@ public class CSReqMatchSubmitPara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = srcBuf.readUInt32(ref dwScore);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
 		return iRet;
 	}

@@ -3,12 +3,17 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Emergency gas purchase reply; the client reads nothing from it.
+/// Emergency gas purchase reply: the balances after the purchase.
 /// </summary>
 public class CSResBuyEmergencyGasPara
 {
+	public PromptInfo stResultInfo;
+	public uint dwRemainGold;
+	public uint dwRemainTrophy;
+
 	public CSResBuyEmergencyGasPara()
 	{
+		stResultInfo = new PromptInfo();
 	}
 
 	public static readonly uint BASEVERSION = 1;
@@ -27,6 +32,15 @@ public class CSResBuyEmergencyGasPara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = stResultInfo.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt32(dwRemainGold);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt32(dwRemainTrophy);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +54,15 @@ public class CSResBuyEmergencyGasPara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt32(ref dwRemainGold);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt32(ref dwRemainTrophy);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
 		return iRet;
 	}

@@ -3,12 +3,19 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Match task packages reply; the client reads nothing from it.
+/// Star race task packages reply: the tasks of all package stages.
 /// </summary>
 public class CSResGetMatchTaskPackagesPara
 {
+	public PromptInfo stResultInfo;
+	public byte bTaskNum;
+	public MatchTaskInfoForClient[] astTaskList;	//[O/C](referto bTaskNum)
+
 	public CSResGetMatchTaskPackagesPara()
 	{
+		stResultInfo = new PromptInfo();
+		astTaskList = new MatchTaskInfoForClient[ProtocolMacros.MAX_CLIENT_MATCH_TASK_NUM];
+		for (int i = 0; i < ProtocolMacros.MAX_CLIENT_MATCH_TASK_NUM; i++) { astTaskList[i] = new MatchTaskInfoForClient(); }
 	}
 
 	public static readonly uint BASEVERSION = 1;
@@ -27,6 +34,19 @@ public class CSResGetMatchTaskPackagesPara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = stResultInfo.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt8(bTaskNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		if (ProtocolMacros.MAX_CLIENT_MATCH_TASK_NUM < bTaskNum) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		for (int i = 0; i < bTaskNum; i++)
+		{
+			iRet = astTaskList[i].pack(ref destBuf, cutVer);
+			if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		}
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +60,19 @@ public class CSResGetMatchTaskPackagesPara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt8(ref bTaskNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		if (ProtocolMacros.MAX_CLIENT_MATCH_TASK_NUM < bTaskNum) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		for (int i = 0; i < bTaskNum; i++)
+		{
+			iRet = astTaskList[i].unpack(ref srcBuf, cutVer);
+			if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		}
 
 		return iRet;
 	}

@@ -3,12 +3,19 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Match team list reply; the client reads nothing from it.
+/// Star race team list reply: the teams in rank order, first place first.
 /// </summary>
 public class CSResGetMatchTeamListPara
 {
+	public PromptInfo stResultInfo;
+	public byte bTeamNum;
+	public STMatchClientTeamRankItem[] astTeamList;	//[O/C](referto bTeamNum)
+
 	public CSResGetMatchTeamListPara()
 	{
+		stResultInfo = new PromptInfo();
+		astTeamList = new STMatchClientTeamRankItem[ProtocolMacros.MAX_MATCH_TEAM_NUM];
+		for (int i = 0; i < ProtocolMacros.MAX_MATCH_TEAM_NUM; i++) { astTeamList[i] = new STMatchClientTeamRankItem(); }
 	}
 
 	public static readonly uint BASEVERSION = 1;
@@ -27,6 +34,19 @@ public class CSResGetMatchTeamListPara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = stResultInfo.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt8(bTeamNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		if (ProtocolMacros.MAX_MATCH_TEAM_NUM < bTeamNum) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		for (int i = 0; i < bTeamNum; i++)
+		{
+			iRet = astTeamList[i].pack(ref destBuf, cutVer);
+			if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		}
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +60,19 @@ public class CSResGetMatchTeamListPara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt8(ref bTeamNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		if (ProtocolMacros.MAX_MATCH_TEAM_NUM < bTeamNum) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		for (int i = 0; i < bTeamNum; i++)
+		{
+			iRet = astTeamList[i].unpack(ref srcBuf, cutVer);
+			if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		}
 
 		return iRet;
 	}

@@ -3,12 +3,19 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Nearby player list reply; the client reads nothing from it.
+/// Nearby player list reply: the players near the position last set.
 /// </summary>
 public class CSResGetNearPlayerListPara
 {
+	public PromptInfo stResultInfo;
+	public byte bPlayerNum;
+	public LBSPlayerDetail[] astPlayerList;	//[O/C](referto bPlayerNum)
+
 	public CSResGetNearPlayerListPara()
 	{
+		stResultInfo = new PromptInfo();
+		astPlayerList = new LBSPlayerDetail[ProtocolMacros.SS_MAX_LBS_PLAYER_LIST_NUM];
+		for (int i = 0; i < ProtocolMacros.SS_MAX_LBS_PLAYER_LIST_NUM; i++) { astPlayerList[i] = new LBSPlayerDetail(); }
 	}
 
 	public static readonly uint BASEVERSION = 1;
@@ -27,6 +34,19 @@ public class CSResGetNearPlayerListPara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = stResultInfo.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt8(bPlayerNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		if (ProtocolMacros.SS_MAX_LBS_PLAYER_LIST_NUM < bPlayerNum) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		for (int i = 0; i < bPlayerNum; i++)
+		{
+			iRet = astPlayerList[i].pack(ref destBuf, cutVer);
+			if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		}
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +60,19 @@ public class CSResGetNearPlayerListPara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt8(ref bPlayerNum);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		if (ProtocolMacros.SS_MAX_LBS_PLAYER_LIST_NUM < bPlayerNum) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		for (int i = 0; i < bPlayerNum; i++)
+		{
+			iRet = astPlayerList[i].unpack(ref srcBuf, cutVer);
+			if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		}
 
 		return iRet;
 	}

@@ -3,12 +3,15 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Match submit reply; the client reads nothing from it.
+/// Star race submit reply.
 /// </summary>
 public class CSResMatchSubmitPara
 {
+	public PromptInfo stResultInfo;
+
 	public CSResMatchSubmitPara()
 	{
+		stResultInfo = new PromptInfo();
 	}
 
 	public static readonly uint BASEVERSION = 1;
@@ -27,6 +30,9 @@ public class CSResMatchSubmitPara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = stResultInfo.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +46,9 @@ public class CSResMatchSubmitPara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
 		return iRet;
 	}

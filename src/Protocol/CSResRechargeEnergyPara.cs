@@ -3,12 +3,17 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// Energy recharge reply; the client reads nothing from it.
+/// Energy recharge reply: the energy now held and the seconds until the next point.
 /// </summary>
 public class CSResRechargeEnergyPara
 {
+	public PromptInfo stResultInfo;
+	public uint dwCurEnergy;
+	public uint dwRemainRechargeTime;
+
 	public CSResRechargeEnergyPara()
 	{
+		stResultInfo = new PromptInfo();
 	}
 
 	public static readonly uint BASEVERSION = 118;
@@ -27,6 +32,15 @@ public class CSResRechargeEnergyPara
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = stResultInfo.pack(ref destBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt32(dwCurEnergy);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = destBuf.writeUInt32(dwRemainRechargeTime);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
 		return iRet;
 	}
 	public TdrError.ErrorType unpack(ref TdrReadBuf srcBuf, uint cutVer)
@@ -40,6 +54,15 @@ public class CSResRechargeEnergyPara
 
 		// Is cut version enough?
 		if (BASEVERSION > cutVer ) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
+
+		iRet = stResultInfo.unpack(ref srcBuf, cutVer);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt32(ref dwCurEnergy);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iRet = srcBuf.readUInt32(ref dwRemainRechargeTime);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
 		return iRet;
 	}

@@ -3,15 +3,18 @@ using tsf4g_tdr_csharp;
 namespace Protocol
 {
 /// <summary>
-/// A match team as the client shows it.
+/// A star race team as the client shows it: its id, name and star picture.
 /// </summary>
 public class STClientTeamInfo
 {
+	public ushort wTeamID;
 	public byte[] szName;	//[64]
+	public byte[] szPotraitURL;	//[512]
 
 	public STClientTeamInfo()
 	{
 		szName = new byte[64];
+		szPotraitURL = new byte[512];
 	}
 
 	public static readonly uint BASEVERSION = 1;
@@ -21,7 +24,9 @@ public class STClientTeamInfo
 	{
 		TdrError.ErrorType iRet = TdrError.ErrorType.TDR_NO_ERROR;
 
+		wTeamID = 0;
 		szName[0] = 0;
+		szPotraitURL[0] = 0;
 
 		return iRet;
 	}
@@ -37,6 +42,9 @@ public class STClientTeamInfo
 		}
 		if (BASEVERSION > cutVer) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = destBuf.writeUInt16(wTeamID);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
 		// szName: a uint32 size (the characters plus the terminating 0), the characters, then the 0.
 		iSizePos = destBuf.getUsedSize();
 		iRet = destBuf.reserve(4);
@@ -45,6 +53,19 @@ public class STClientTeamInfo
 		iStrLen = TdrTypeUtil.cstrlen(szName);
 		if (iStrLen >= 64) { return TdrError.ErrorType.TDR_ERR_STR_LEN_TOO_BIG; }
 		iRet = destBuf.writeCString(szName, iStrLen);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		iRet = destBuf.writeUInt8(0);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		iRet = destBuf.writeUInt32((uint)(destBuf.getUsedSize() - iStrBegin), iSizePos);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
+		iSizePos = destBuf.getUsedSize();
+		iRet = destBuf.reserve(4);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		iStrBegin = destBuf.getUsedSize();
+		iStrLen = TdrTypeUtil.cstrlen(szPotraitURL);
+		if (iStrLen >= 512) { return TdrError.ErrorType.TDR_ERR_STR_LEN_TOO_BIG; }
+		iRet = destBuf.writeCString(szPotraitURL, iStrLen);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 		iRet = destBuf.writeUInt8(0);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
@@ -65,6 +86,9 @@ public class STClientTeamInfo
 		}
 		if (BASEVERSION > cutVer) { return TdrError.ErrorType.TDR_ERR_CUTVER_TOO_SMALL; }
 
+		iRet = srcBuf.readUInt16(ref wTeamID);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+
 		iRet = srcBuf.readUInt32(ref uSize);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 		if ((int)uSize > srcBuf.getLeftSize()) { return TdrError.ErrorType.TDR_ERR_SHORT_BUF_FOR_READ; }
@@ -73,6 +97,15 @@ public class STClientTeamInfo
 		iRet = srcBuf.readCString(ref szName, (int)uSize);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 		if (0 != szName[uSize - 1] || (int)uSize != TdrTypeUtil.cstrlen(szName) + 1) { return TdrError.ErrorType.TDR_ERR_STR_LEN_CONFLICT; }
+
+		iRet = srcBuf.readUInt32(ref uSize);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		if ((int)uSize > srcBuf.getLeftSize()) { return TdrError.ErrorType.TDR_ERR_SHORT_BUF_FOR_READ; }
+		if ((int)uSize > szPotraitURL.GetLength(0)) { return TdrError.ErrorType.TDR_ERR_STR_LEN_TOO_BIG; }
+		if (1 > uSize) { return TdrError.ErrorType.TDR_ERR_STR_LEN_TOO_SMALL; }
+		iRet = srcBuf.readCString(ref szPotraitURL, (int)uSize);
+		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
+		if (0 != szPotraitURL[uSize - 1] || (int)uSize != TdrTypeUtil.cstrlen(szPotraitURL) + 1) { return TdrError.ErrorType.TDR_ERR_STR_LEN_CONFLICT; }
 
 		return iRet;
 	}

@@ -13,6 +13,8 @@ using Protocol;
 /// </summary>
 public class Responder
 {
+	private const int StarTeamNum = 3;
+
 	private PlayerRecord m_Record;
 	private uint m_SessionID;
 
@@ -52,6 +54,19 @@ public class Responder
 					break;
 				case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
 					FillPlayerInfo(res.stMsgPara.stResPlayerInfoPara);
+					break;
+				case CSMSGIDS.CS_MSG_REQ_RECHARGE_ENERGY:
+					res.stMsgPara.stResRechargeEnergyPara.dwRemainRechargeTime = 300;
+					break;
+				case CSMSGIDS.CS_MSG_MATCH_REQ_MATCH_INFO:
+					FillStarRace(res.stMsgPara.stResGetMatchBaseInfoPara);
+					break;
+				case CSMSGIDS.CS_MSG_MATCH_REQ_TEAM_RANK_LIST:
+					res.stMsgPara.stResGetMatchTeamListPara.bTeamNum = StarTeamNum;
+					for (int i = 0; i < StarTeamNum; i++)
+					{
+						res.stMsgPara.stResGetMatchTeamListPara.astTeamList[i].wTeamID = (ushort)(i + 1);
+					}
 					break;
 			}
 		}
@@ -98,6 +113,25 @@ public class Responder
 		{
 			para.astWeaponInfo[i].dwID = m_Record.Weapons[i].ID;
 			para.astWeaponInfo[i].bLevel = m_Record.Weapons[i].Level;
+		}
+	}
+
+	/// <summary>
+	/// A star race that began a day ago and runs for a week, its end page a day more, with a few
+	/// teams (ids from 1) that the team list ranks in id order.
+	/// </summary>
+	private void FillStarRace(CSResGetMatchBaseInfoPara para)
+	{
+		uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		para.dwBeginTime = now - 86400;
+		para.dwEndTime = now + 7 * 86400;
+		para.dwCloseTime = para.dwEndTime + 86400;
+		para.bTeamNum = StarTeamNum;
+		for (int i = 0; i < StarTeamNum; i++)
+		{
+			para.astTeamInfo[i].wTeamID = (ushort)(i + 1);
+			byte[] name = Encoding.UTF8.GetBytes("Team " + (i + 1));
+			Array.Copy(name, para.astTeamInfo[i].szName, name.Length);
 		}
 	}
 
@@ -149,6 +183,9 @@ public class Responder
 			case "ullExp": return m_Record.Exp;
 			case "dwTire": return m_Record.Tire;
 			case "dwEnergy": return m_Record.Energy;
+			case "dwCurEnergy": return m_Record.Energy;
+			case "dwRemainGold": return m_Record.Gold;
+			case "dwRemainTrophy": return (uint)m_Record.Diamonds;
 			case "dwStationKey": return m_Record.StationKey;
 			case "dwCurRacerID": return m_Record.RacerID;
 			case "dwCurWeaponID": return m_Record.WeaponID;
