@@ -43,7 +43,11 @@ public static class GameHost
 	static List<GameObject> LoadScene(int index)
 	{
 		string file = Path.Combine(ScenesFolder, index + ".scene");
-		return File.Exists(file) ? PrefabFile.BuildScene(file) : null;
+		if (!File.Exists(file)) return null;
+		// a scene file holding only "= N" has the same roots as scene N
+		string text = File.ReadAllText(file).Trim();
+		int same;
+		return text.StartsWith("=") && int.TryParse(text.Substring(1), out same) ? LoadScene(same) : PrefabFile.BuildScene(file);
 	}
 
 	public static void Start() { Start(FirstScene); }

@@ -7,12 +7,12 @@ namespace Protocol
 /// </summary>
 public class LBSWifiInfo
 {
-	public byte[] szMac;	//[32]
+	public byte[] szMac;	//[SS_MAX_MACADDR_LEN]
 	public int iRssi;
 
 	public LBSWifiInfo()
 	{
-		szMac = new byte[32];
+		szMac = new byte[ProtocolMacros.SS_MAX_MACADDR_LEN];
 	}
 
 	public static readonly uint BASEVERSION = 1;
@@ -45,7 +45,7 @@ public class LBSWifiInfo
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 		iStrBegin = destBuf.getUsedSize();
 		iStrLen = TdrTypeUtil.cstrlen(szMac);
-		if (iStrLen >= 32) { return TdrError.ErrorType.TDR_ERR_STR_LEN_TOO_BIG; }
+		if (iStrLen >= ProtocolMacros.SS_MAX_MACADDR_LEN) { return TdrError.ErrorType.TDR_ERR_STR_LEN_TOO_BIG; }
 		iRet = destBuf.writeCString(szMac, iStrLen);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 		iRet = destBuf.writeUInt8(0);

@@ -8,16 +8,16 @@ namespace Protocol
 public class SSPositionInfo
 {
 	public int iCellRefer;
-	public LBSCellInfo[] astLBSCells;	//[10] referto iCellRefer
+	public LBSCellInfo[] astLBSCells;	//[SS_MAX_CELL_CNT] referto iCellRefer
 	public int iWifiRefer;
-	public LBSWifiInfo[] astLBSWifi;	//[10] referto iWifiRefer
+	public LBSWifiInfo[] astLBSWifi;	//[SS_MAX_WIFI_CNT] referto iWifiRefer
 
 	public SSPositionInfo()
 	{
-		astLBSCells = new LBSCellInfo[10];
-		for (int i = 0; i < 10; i++) { astLBSCells[i] = new LBSCellInfo(); }
-		astLBSWifi = new LBSWifiInfo[10];
-		for (int i = 0; i < 10; i++) { astLBSWifi[i] = new LBSWifiInfo(); }
+		astLBSCells = new LBSCellInfo[ProtocolMacros.SS_MAX_CELL_CNT];
+		for (int i = 0; i < ProtocolMacros.SS_MAX_CELL_CNT; i++) { astLBSCells[i] = new LBSCellInfo(); }
+		astLBSWifi = new LBSWifiInfo[ProtocolMacros.SS_MAX_WIFI_CNT];
+		for (int i = 0; i < ProtocolMacros.SS_MAX_WIFI_CNT; i++) { astLBSWifi[i] = new LBSWifiInfo(); }
 	}
 
 	public static readonly uint BASEVERSION = 1;
@@ -56,7 +56,7 @@ public class SSPositionInfo
 		iRet = destBuf.writeInt32(iCellRefer);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
-		if (10 < iCellRefer) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		if (ProtocolMacros.SS_MAX_CELL_CNT < iCellRefer) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
 		for (int i = 0; i < iCellRefer; i++)
 		{
 			iRet = astLBSCells[i].pack(ref destBuf, cutVer);
@@ -66,7 +66,7 @@ public class SSPositionInfo
 		iRet = destBuf.writeInt32(iWifiRefer);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
-		if (10 < iWifiRefer) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		if (ProtocolMacros.SS_MAX_WIFI_CNT < iWifiRefer) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
 		for (int i = 0; i < iWifiRefer; i++)
 		{
 			iRet = astLBSWifi[i].pack(ref destBuf, cutVer);
@@ -89,7 +89,7 @@ public class SSPositionInfo
 		iRet = srcBuf.readInt32(ref iCellRefer);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
-		if (10 < iCellRefer) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		if (ProtocolMacros.SS_MAX_CELL_CNT < iCellRefer) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
 		for (int i = 0; i < iCellRefer; i++)
 		{
 			iRet = astLBSCells[i].unpack(ref srcBuf, cutVer);
@@ -99,7 +99,7 @@ public class SSPositionInfo
 		iRet = srcBuf.readInt32(ref iWifiRefer);
 		if (TdrError.ErrorType.TDR_NO_ERROR != iRet) { return iRet; }
 
-		if (10 < iWifiRefer) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
+		if (ProtocolMacros.SS_MAX_WIFI_CNT < iWifiRefer) { return TdrError.ErrorType.TDR_ERR_REFER_SURPASS_COUNT; }
 		for (int i = 0; i < iWifiRefer; i++)
 		{
 			iRet = astLBSWifi[i].unpack(ref srcBuf, cutVer);

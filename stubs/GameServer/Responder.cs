@@ -68,6 +68,17 @@ public class Responder
 						res.stMsgPara.stResGetMatchTeamListPara.astTeamList[i].wTeamID = (ushort)(i + 1);
 					}
 					break;
+				case CSMSGIDS.CS_MSG_MATCH_REQ_TASK_PACKAGES:
+					// Three tasks for each package stage; only the first stage is open.
+					res.stMsgPara.stResGetMatchTaskPackagesPara.bTaskNum = ProtocolMacros.MAX_CLIENT_MATCH_TASK_NUM;
+					for (int i = 0; i < ProtocolMacros.MAX_CLIENT_MATCH_TASK_NUM; i++)
+					{
+						MatchTaskInfoForClient task = res.stMsgPara.stResGetMatchTaskPackagesPara.astTaskList[i];
+						task.bPackageStage = (byte)(i / 3);
+						task.bIsOpen = (byte)(i < 3 ? 1 : 0);
+						task.stTaskInfo.dwID = (uint)(i + 1);
+					}
+					break;
 			}
 		}
 		answers.Add(res);

@@ -1,10 +1,13 @@
-// Stand-in for NGUI's UIPopupList: its items and selection; a new selection is sent as OnSelectionChange(string) to its own object.
+// Stand-in for NGUI's UIPopupList: its items and selection; a new selection is sent as functionName(string) to the
+// eventReceiver (its own object when none is set).
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPopupList : MonoBehaviour
 {
 	public List<string> items = new List<string>();
+	public GameObject eventReceiver;
+	public string functionName = "OnSelectionChange";
 
 	[SerializeField] string mSelectedItem;
 
@@ -18,7 +21,7 @@ public class UIPopupList : MonoBehaviour
 				return;
 			}
 			mSelectedItem = value;
-			SendMessage("OnSelectionChange", mSelectedItem, SendMessageOptions.DontRequireReceiver);
+			(eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, mSelectedItem, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -325,12 +325,75 @@ namespace UnityEngine
 	{
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
+
+		/// <summary>The world-aligned box around this collider: its centre and half extents.</summary>
+		internal void WorldBox(out float[] worldCenter, out float[] halfExtents)
+		{
+			Transform t = transform;
+			Vector3 c = t.TransformPoint(center), half = Vector3.Scale(size, t.lossyScale) * 0.5f;
+			Quaternion r = t.rotation;
+			Vector3 x = r * new Vector3(half.x, 0f, 0f), y = r * new Vector3(0f, half.y, 0f), z = r * new Vector3(0f, 0f, half.z);
+			worldCenter = new float[] { c.x, c.y, c.z };
+			halfExtents = new float[] { Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z) };
+		}
 	}
 
 	public sealed class Rigidbody : Component
 	{
-		/// <summary>No physics world: a sweep hits nothing.</summary>
-		public RaycastHit[] SweepTestAll(Vector3 direction, float distance) { return new RaycastHit[0]; }
+		/// <summary>Sweeps the enabled box colliders of this object, as world-aligned boxes, along direction for distance
+		/// against every other enabled collider of an active object; colliders it already overlaps are not reported.</summary>
+		public RaycastHit[] SweepTestAll(Vector3 direction, float distance)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			Vector3 dir = direction.normalized;
+			float[] d = { dir.x, dir.y, dir.z };
+			List<BoxCollider> others = new List<BoxCollider>();
+			foreach (GameObject go in Player.AllSceneObjects())
+				if (go != m_GameObject && go.activeInHierarchy)
+					foreach (Component c in go.m_Components)
+						if (c is BoxCollider && ((BoxCollider)c).enabled) others.Add((BoxCollider)c);
+			foreach (Component own in m_GameObject.m_Components)
+			{
+				BoxCollider box = own as BoxCollider;
+				if (box == null || !box.enabled) continue;
+				float[] a, ea;
+				box.WorldBox(out a, out ea);
+				foreach (BoxCollider other in others)
+				{
+					float[] b, eb;
+					other.WorldBox(out b, out eb);
+					// the slabs of the other box grown by this one: where the centre's path enters them all
+					float enter = 0f, leave = distance;
+					int axis = -1;
+					bool inside = true;
+					for (int i = 0; i < 3 && enter < leave; i++)
+					{
+						float gap = b[i] - a[i], reach = ea[i] + eb[i];
+						bool within = Math.Abs(gap) < reach;
+						inside &= within;
+						if (Math.Abs(d[i]) < 1e-6f)
+						{
+							if (!within) leave = -1f;
+							continue;
+						}
+						float t1 = (gap - reach) / d[i], t2 = (gap + reach) / d[i];
+						if (Math.Min(t1, t2) >= enter) { enter = Math.Min(t1, t2); axis = i; }
+						leave = Math.Min(leave, Math.Max(t1, t2));
+					}
+					if (inside || axis < 0 || enter >= leave) continue;
+					float[] n = new float[3], p = new float[3];
+					n[axis] = d[axis] > 0f ? -1f : 1f;
+					for (int i = 0; i < 3; i++) p[i] = Math.Min(Math.Max(a[i] + d[i] * enter, b[i] - eb[i]), b[i] + eb[i]);
+					RaycastHit hit = new RaycastHit();
+					hit.collider = other;
+					hit.point = new Vector3(p[0], p[1], p[2]);
+					hit.normal = new Vector3(n[0], n[1], n[2]);
+					hit.distance = enter;
+					hits.Add(hit);
+				}
+			}
+			return hits.ToArray();
+		}
 	}
 
 	public class Collision
