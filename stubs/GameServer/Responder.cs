@@ -79,6 +79,12 @@ public class Responder
 						task.stTaskInfo.dwID = (uint)(i + 1);
 					}
 					break;
+				case CSMSGIDS.CS_MSG_GAME_REQ_START_GAME:
+					if (req.stMsgPara.stReqStartGamePara.bGameMode == ProtocolMacros.GM_DF)
+					{
+						FillDFStart(req.stMsgPara.stReqStartGamePara, res.stMsgPara.stResStartGamePara.stStartGameData);
+					}
+					break;
 			}
 		}
 		answers.Add(res);
@@ -124,6 +130,39 @@ public class Responder
 		{
 			para.astWeaponInfo[i].dwID = m_Record.Weapons[i].ID;
 			para.astWeaponInfo[i].bLevel = m_Record.Weapons[i].Level;
+		}
+	}
+
+	/// <summary>
+	/// A flight-mode start: the asked weapons at the record's levels, the attack-item values, and the map: one block
+	/// for each row of the bundled FlightModeEvent table (waves, boss 60010, award mechas, a wave, boss 60020), looping.
+	/// </summary>
+	private void FillDFStart(CSReqStartGamePara req, StartGameData data)
+	{
+		DFModeInfo df = data.stDFModeInfo;
+		data.bHasDFModeInfo = 1;
+		df.bWeaponNum = req.bWeaponNum;
+		for (int i = 0; i < req.bWeaponNum; i++)
+		{
+			PlayerRecord.Owned owned = m_Record.Weapons.Find(w => w.ID == req.WeaponIDArray[i]);
+			df.astWeaponParam[i].dwWeaponID = req.WeaponIDArray[i];
+			df.astWeaponParam[i].dwLevel = owned != null ? owned.Level : 1u;
+		}
+		df.dwHPRecoveryRatio = 30;
+		df.bMaxHPRecoveryGenNum = 1;
+		df.dwOneMissileDamage = 500;
+		df.bMaxMissileGenNum = 6;
+		uint[] distances = { 300, 600, 1000, 1300, 1600, 2000 };
+		ushort[] types = { 1, 1, 3, 2, 1, 3 };
+		uint[] bosses = { 0, 0, 60010, 0, 0, 60020 };
+		df.stDFModeMapEvent.dwMapBlockNum = (uint)types.Length;
+		for (int i = 0; i < types.Length; i++)
+		{
+			MapBlockEvent block = df.stDFModeMapEvent.astMapBlockEvent[i];
+			block.dwDistance = distances[i];
+			block.dwEventID = (uint)(i + 1);
+			block.wEventType = types[i];
+			block.dwBossID = bosses[i];
 		}
 	}
 

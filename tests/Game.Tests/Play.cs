@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Drives the game as a user does, through the host: frames, taps, and what the screen shows.</summary>
+static class Play
+{
+	public const string Garage = "UIRoot/Camera/ViewGarage/";
+
+	/// <summary>
+	/// The start from the logo scene: a WeChat login on the login panel (the terms accepted), then the
+	/// garage's start-up queue answered to its end (the two login-award pop-ups wait for the player's tap).
+	/// </summary>
+	public static void ToGarage()
+	{
+		GameHost.Fast = true;
+		GameHost.Start(0);
+		Assert.NotNull(GameObject.Find("Zalvolio_Logo"));
+		ClickWhenShown("UIRoot/ViewSplash/m_PanelLogin/m_PanelLoginWX/ButtonWX");
+		ClickWhenShown("UIRoot/Camera/MenuTermPrivacy(Clone)/Agree");
+		ClickWhenShown(Garage + "MenuLoginTask(Clone)/receiveBtn");
+		ClickWhenShown(Garage + "MenuLoginTotal(Clone)/BtnReceiveAward");
+		System.Reflection.FieldInfo current = typeof(ssPlayerInfo).GetField("mCurrentTask", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Assert.True(RunUntil(() => current.GetValue(ssPlayerInfo.Instance).ToString() == "None", 900), "the start-up queue did not end");
+	}
+
+	/// <summary>Frames as fast as they go, with a short pause each so the server's answers come in.</summary>
+	public static bool RunUntil(Func<bool> done, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+		{
+			GameHost.RunFrames(1);
+			Thread.Sleep(2);
+		}
+		return done();
+	}
+
+	public static bool Shown(string path)
+	{
+		GameObject go = GameHost.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	public static void ClickWhenShown(string path)
+	{
+		Assert.True(RunUntil(() => Shown(path), 900), "not shown: " + path);
+		Assert.True(GameHost.Click(path));
+	}
+
+	public static string Label(string path)
+	{
+		return GameHost.Find(path).GetComponent<UILabel>().text;
+	}
+}
+
+/// <summary>
+/// A test of the game with the server stand-in of its class running: a data folder of its own, the game pointed at
+/// the server; at the end the game stopped and everything put back.
+/// </summary>
+public abstract class GameTest : IClassFixture<ServerStandIn>, IDisposable
+{
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+	readonly string m_OldSvr;
+	protected readonly ServerStandIn Server;
+
+	protected GameTest(ServerStandIn server)
+	{
+		Server = server;
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", m_Dir);
+		m_OldSvr = ServerStandIn.PointGameAt(Server.Address);
+	}
+
+	public void Dispose()
+	{
+		GameHost.Quit();
+		Player.Reset();
+		ServerStandIn.PointGameAt(m_OldSvr);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+		try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+	}
+}
