@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class GameHost
 {
@@ -52,15 +53,108 @@ public static class GameHost
 
 	public static void Start() { Start(FirstScene); }
 
-	/// <summary>Starts afresh (no objects, time 0, PlayerPrefs read again from the data folder) with scene N loaded.</summary>
+	/// <summary>Starts afresh, as a new launch of the program: the game's static state as a new process has it, no
+	/// objects, time 0, PlayerPrefs read again from the data folder; then scene N loaded.</summary>
 	public static void Start(int scene)
 	{
+		ResetStatics();
 		Player.Reset();
 		PlayerPrefs.Reload();
 		Player.SceneLoader = LoadScene;
 		Player.LoadLevelNow(scene);
 		s_Clock.Restart();
 		s_NextFrame = 0;
+	}
+
+	static Dictionary<FieldInfo, object> s_InitialStatics;
+	static readonly Dictionary<FieldInfo, List<object>> s_InitialItems = new Dictionary<FieldInfo, List<object>>();
+
+	/// <summary>
+	/// The static fields of the game's classes (not the engine's, not the host's) back to the values a new process
+	/// starts with: the first start notes them, each later start puts them back, with new collections and new objects
+	/// where the start made them (as their initializers do).
+	/// </summary>
+	static void ResetStatics()
+	{
+		if (s_InitialStatics != null)
+		{
+			foreach (KeyValuePair<FieldInfo, object> kv in s_InitialStatics) Restore(kv.Key, kv.Value);
+			return;
+		}
+		s_InitialStatics = new Dictionary<FieldInfo, object>();
+		Assembly game = typeof(GameHost).Assembly;
+		HashSet<Type> types = new HashSet<Type>();
+		foreach (Type t in game.GetTypes())
+		{
+			if (t.Namespace == "UnityEngine" || t == typeof(GameHost) || t.Name.Contains("<")) continue;
+			if (!t.ContainsGenericParameters) types.Add(t);
+			for (Type b = t.BaseType; b != null; b = b.BaseType)
+				if (b.IsConstructedGenericType && !b.ContainsGenericParameters && b.Assembly == game) types.Add(b);
+		}
+		foreach (Type t in types)
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsLiteral) continue;
+				object v = f.GetValue(null);
+				s_InitialStatics[f] = v;
+				if (v is System.Collections.IEnumerable && !(v is string)) s_InitialItems[f] = new List<object>(System.Linq.Enumerable.Cast<object>((System.Collections.IEnumerable)v));
+			}
+		}
+	}
+
+	static void Restore(FieldInfo f, object initial)
+	{
+		object now = f.GetValue(null);
+		List<object> items;
+		s_InitialItems.TryGetValue(f, out items);
+		if (f.IsInitOnly)
+		{
+			// A read-only collection: emptied and given its first items again.
+			if (items != null && now is System.Collections.IDictionary)
+			{
+				System.Collections.IDictionary d = (System.Collections.IDictionary)now;
+				d.Clear();
+				foreach (System.Collections.DictionaryEntry e in items) d.Add(e.Key, e.Value);
+			}
+			else if (items != null && now is System.Collections.IList && !(now is Array))
+			{
+				System.Collections.IList l = (System.Collections.IList)now;
+				l.Clear();
+				foreach (object o in items) l.Add(o);
+			}
+			return;
+		}
+		if (initial == null || initial is Delegate || initial is Object || initial is Type || initial.GetType().IsValueType || initial is string)
+		{
+			f.SetValue(null, initial);
+			return;
+		}
+		Type type = initial.GetType();
+		if (items != null)
+		{
+			if (type.IsArray)
+			{
+				Array a = Array.CreateInstance(type.GetElementType(), items.Count);
+				for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
+				f.SetValue(null, a);
+				return;
+			}
+			object fresh = Activator.CreateInstance(type);
+			MethodInfo add = type.GetMethod("Add", new Type[] { typeof(object) }) ?? type.GetMethod("Add") ?? type.GetMethod("Enqueue") ?? type.GetMethod("Push");
+			foreach (object o in items)
+			{
+				if (o is System.Collections.DictionaryEntry) ((System.Collections.IDictionary)fresh).Add(((System.Collections.DictionaryEntry)o).Key, ((System.Collections.DictionaryEntry)o).Value);
+				else if (add != null && add.GetParameters().Length == 1) add.Invoke(fresh, new object[] { o });
+				else if (add != null && add.GetParameters().Length == 2)
+					add.Invoke(fresh, new object[] { o.GetType().GetProperty("Key").GetValue(o), o.GetType().GetProperty("Value").GetValue(o) });
+			}
+			f.SetValue(null, fresh);
+			return;
+		}
+		// Another object its initializer made: a new one, as `new T()` gives.
+		f.SetValue(null, type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : initial);
 	}
 
 	/// <summary>Runs n frames (fewer if the game quits).</summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Pool of copies of the object it sits on. On a template (a prefab or a kept scene object) it
 /// is the pool: Alloc hands out an active copy, reusing a recycled one when there is one. On a
 /// copy it is the way back: Recycle deactivates the copy and returns it to its pool, now or after
-/// a delay. Recycle on an object that came from no pool destroys it.
+/// a delay. Recycle on an object that came from no pool destroys it; on a pool itself it does nothing.
 /// </summary>
 public class ssObjectPool : MonoBehaviour
 {
@@ -130,7 +130,10 @@ public class ssObjectPool : MonoBehaviour
         mRecycleTime = -1f;
         if (mOwner == null)
         {
-            Destroy(gameObject);
+            if (mFree == null)
+            {
+                Destroy(gameObject);
+            }
             return;
         }
 

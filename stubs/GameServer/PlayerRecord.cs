@@ -19,6 +19,73 @@ public class PlayerRecord
 		public byte Level;
 	}
 
+	/// <summary>Another player the record knows: a friend, or a player nearby.</summary>
+	public class Other
+	{
+		public uint UID;
+		public string Name;
+		public byte Gender;
+		public uint Score;
+		public uint LastScore;
+		public uint CarID;
+		public uint RacerID;
+		public byte FundStatus;
+		public uint FundGold;
+		public int Distance;
+	}
+
+	/// <summary>A mail in the inbox (ENMMAILTYPE), keyed by ID, with one award (ENMAWARDCONTENTTYPE; ItemID for an item).</summary>
+	public class Mail
+	{
+		public uint ID;
+		public uint Time;
+		public byte Type;
+		public uint SrcUID;
+		public string Text;
+		public bool HasAward;
+		public byte AwardType;
+		public uint ItemID;
+		public uint Value;
+	}
+
+	/// <summary>A friend challenge (FRIEND_CHALLENGE_INFO_TYPE) with the friend's score.</summary>
+	public class Challenge
+	{
+		public uint FriendUID;
+		public byte Type;
+		public uint Score;
+		public uint CarID;
+		public uint RacerID;
+	}
+
+	/// <summary>An invitation award: the friends it needs, its diamonds and its status (1 can take, 2 taken).</summary>
+	public class Invitation
+	{
+		public byte ID;
+		public ushort Friends;
+		public uint Trophy;
+		public byte Status;
+	}
+
+	/// <summary>An achievement (AchievementCfg ID): the level reached (0 none .. 3 gold) and the value counted.</summary>
+	public class Achievement
+	{
+		public ushort ID;
+		public byte Level;
+		public uint Value;
+	}
+
+	/// <summary>A car's state (by its first id): its rate (upgrades), its three stat levels, its R-car refit level and power change.</summary>
+	public class Car
+	{
+		public uint ID;
+		public byte Rate;
+		public List<byte> Levels = new List<byte> { 0, 0, 0 };
+		public byte RefitLevel;
+		public byte PowerLvl;
+		public uint PowerStartTime;
+	}
+
 	public uint UID;
 	public string Name;
 	public byte Gender;
@@ -34,9 +101,31 @@ public class PlayerRecord
 	public byte CarRate;
 	public uint RacerID;
 	public uint WeaponID;
+	public uint VipEndTime;
+	public uint LotteryDraws;
 	public List<Thing> Items = new List<Thing>();
 	public List<Owned> Racers = new List<Owned>();
 	public List<Owned> Weapons = new List<Owned>();
+	public List<Other> Friends = new List<Other>();
+	public List<Other> NearPlayers = new List<Other>();
+	public List<Mail> Mails = new List<Mail>();
+	public List<Challenge> Challenges = new List<Challenge>();
+	public List<Invitation> Invitations = new List<Invitation>();
+	public List<Achievement> Achievements = new List<Achievement>();
+	/// <summary>Quests whose award was taken.</summary>
+	public List<uint> AwardedTasks = new List<uint>();
+	/// <summary>Last week's places among friends (race, flight); nonzero: the week summary is due until the player has seen it.</summary>
+	public ushort LastWeekRank;
+	public ushort LastWeekRankDF;
+	public ushort StarTeamID;
+	/// <summary>The best score submitted in the star race.</summary>
+	public uint StarScore;
+	public bool PrixJoined;
+	public bool PrixAwardTaken;
+	public List<Car> Cars = new List<Car>();
+	/// <summary>Single races finished, and the commodities whose gold-buy race count started at 0 races.</summary>
+	public uint SingleGames;
+	public List<uint> GoldBuyUnlocks = new List<uint>();
 
 	private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 

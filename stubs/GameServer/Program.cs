@@ -1,5 +1,6 @@
 // Stand-in for the game server: a console program on 127.0.0.1 that answers the game's CSMsg requests.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -10,7 +11,8 @@ using tsf4g_tdr_csharp;
 /// <summary>
 /// Listens on 127.0.0.1, port from the first argument or GAME_SERVER=host:port (default 18200).
 /// Each message on the wire is a 4-byte big-endian length, then the packed CSMsg. The player record
-/// is read from and saved to GAME_SERVER_DATA (default: data/ beside the program).
+/// is read from and saved to GAME_SERVER_DATA (default: data/ beside the program). A line "kick" on
+/// standard input sends every connected client NTY_SVR_KICK_OFF (reason: logged in on another client).
 /// </summary>
 public static class Program
 {
@@ -18,6 +20,7 @@ public static class Program
 	private const int MaxMsgLength = 307200;
 
 	private static int ms_LastSession = 0;
+	private static readonly List<NetworkStream> ms_Clients = new List<NetworkStream>();
 
 	public static void Main(string[] args)
 	{
@@ -32,6 +35,9 @@ public static class Program
 		TcpListener listener = new TcpListener(IPAddress.Loopback, port);
 		listener.Start();
 		Console.WriteLine("GameServer listening on 127.0.0.1:" + port);
+		Thread commands = new Thread(ReadCommands);
+		commands.IsBackground = true;
+		commands.Start();
 		while (true)
 		{
 			TcpClient client = listener.AcceptTcpClient();
@@ -52,6 +58,37 @@ public static class Program
 		return int.Parse(setting.Substring(setting.LastIndexOf(':') + 1));
 	}
 
+	private static void ReadCommands()
+	{
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (line.Trim() != "kick")
+			{
+				continue;
+			}
+			CSMsg nty = new CSMsg();
+			nty.stHead.wMsgID = (ushort)CSMSGIDS.CS_MSG_NTY_SVR_KICK_OFF;
+			nty.stMsgPara.select(nty.stHead.wMsgID);
+			nty.stMsgPara.stNtySvrKickOffPara.stReasonInfo.wID = ProtocolMacros.ERR_CLIENT_KICKOFF_BYRELOGIN;
+			lock (ms_Clients)
+			{
+				foreach (NetworkStream stream in ms_Clients)
+				{
+					try
+					{
+						Send(stream, nty, new byte[MaxMsgLength]);
+					}
+					catch (IOException)
+					{
+						// That client is going away.
+					}
+				}
+				Console.WriteLine("kick -> " + (CSMSGIDS)nty.stHead.wMsgID + " to " + ms_Clients.Count + " client(s)");
+			}
+		}
+	}
+
 	private static void Serve(TcpClient client, Responder responder)
 	{
 		using (client)
@@ -59,6 +96,10 @@ public static class Program
 			NetworkStream stream = client.GetStream();
 			byte[] head = new byte[4];
 			byte[] packBuf = new byte[MaxMsgLength];
+			lock (ms_Clients)
+			{
+				ms_Clients.Add(stream);
+			}
 			try
 			{
 				while (ReadAll(stream, head))
@@ -84,21 +125,7 @@ public static class Program
 					foreach (CSMsg answer in responder.Answer(req))
 					{
 						Console.WriteLine((CSMSGIDS)req.stHead.wMsgID + " -> " + (CSMSGIDS)answer.stHead.wMsgID);
-						TdrWriteBuf writeBuf = new TdrWriteBuf(ref packBuf, packBuf.Length);
-						ret = answer.pack(ref writeBuf, 0);
-						if (ret != TdrError.ErrorType.TDR_NO_ERROR)
-						{
-							Console.WriteLine("pack failed: " + ret);
-							continue;
-						}
-						int size = writeBuf.getUsedSize();
-						byte[] frame = new byte[4 + size];
-						frame[0] = (byte)(size >> 24);
-						frame[1] = (byte)(size >> 16);
-						frame[2] = (byte)(size >> 8);
-						frame[3] = (byte)size;
-						Buffer.BlockCopy(packBuf, 0, frame, 4, size);
-						stream.Write(frame, 0, frame.Length);
+						Send(stream, answer, packBuf);
 					}
 				}
 			}
@@ -106,6 +133,32 @@ public static class Program
 			{
 				// The client went away.
 			}
+			lock (ms_Clients)
+			{
+				ms_Clients.Remove(stream);
+			}
+		}
+	}
+
+	private static void Send(NetworkStream stream, CSMsg msg, byte[] packBuf)
+	{
+		TdrWriteBuf writeBuf = new TdrWriteBuf(ref packBuf, packBuf.Length);
+		TdrError.ErrorType ret = msg.pack(ref writeBuf, 0);
+		if (ret != TdrError.ErrorType.TDR_NO_ERROR)
+		{
+			Console.WriteLine("pack failed: " + ret);
+			return;
+		}
+		int size = writeBuf.getUsedSize();
+		byte[] frame = new byte[4 + size];
+		frame[0] = (byte)(size >> 24);
+		frame[1] = (byte)(size >> 16);
+		frame[2] = (byte)(size >> 8);
+		frame[3] = (byte)size;
+		Buffer.BlockCopy(packBuf, 0, frame, 4, size);
+		lock (stream)
+		{
+			stream.Write(frame, 0, frame.Length);
 		}
 	}
 

@@ -9,9 +9,9 @@ using Protocol;
 /// The response to request id N is message N + 1. Its slot is built by select, so its result
 /// fields stay 0; fields of the request's slot with the same name and type are copied; the
 /// player's own fields (name, gold, car ...) come from the record wherever the slot holds them.
-/// No game rules: nothing is bought, won or spent.
+/// No game rules beyond the shop's (ShopFillers.cs): only purchases and lottery draws spend or win.
 /// </summary>
-public class Responder
+public partial class Responder
 {
 	private const int StarTeamNum = 3;
 
@@ -27,6 +27,7 @@ public class Responder
 	public List<CSMsg> Answer(CSMsg req)
 	{
 		List<CSMsg> answers = new List<CSMsg>();
+		List<CSMsg> notices = new List<CSMsg>();
 		int reqID = req.stHead.wMsgID;
 		string resName = Enum.GetName(typeof(CSMSGIDS), reqID + 1);
 		if (resName == null || !resName.Contains("_RES_"))
@@ -41,6 +42,10 @@ public class Responder
 		{
 			FillFromRecord(resPara, 0);
 			CopyFields(reqPara, resPara);
+			FillSocial((CSMSGIDS)reqID, req.stMsgPara, res.stMsgPara, notices);
+			FillShop((CSMSGIDS)reqID, req.stMsgPara, res.stMsgPara, notices);
+			FillMatches((CSMSGIDS)reqID, req.stMsgPara, res.stMsgPara, notices);
+			FillGarage((CSMSGIDS)reqID, req.stMsgPara, res.stMsgPara);
 			switch ((CSMSGIDS)reqID)
 			{
 				case CSMSGIDS.CS_MSG_REQ_HELLO:
@@ -51,6 +56,7 @@ public class Responder
 					m_Record.Save();
 					res.stMsgPara.stResLoginPara.dwLoginCount = m_Record.LoginCount;
 					res.stMsgPara.stResLoginPara.ullServerTime = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+					FillServerList(res.stMsgPara.stResLoginPara);
 					break;
 				case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
 					FillPlayerInfo(res.stMsgPara.stResPlayerInfoPara);
@@ -88,16 +94,8 @@ public class Responder
 			}
 		}
 		answers.Add(res);
+		answers.AddRange(notices);
 
-		// The client waits in the match screen for this notice after joining.
-		if (reqID == (int)CSMSGIDS.CS_MSG_GAME_REQ_JOIN_PVP_MATCH)
-		{
-			CSMsg nty = NewMsg((int)CSMSGIDS.CS_MSG_GAME_NTY_PVP_MATCH_READY);
-			object ntyPara = nty.stMsgPara.select((long)CSMSGIDS.CS_MSG_GAME_NTY_PVP_MATCH_READY);
-			CopyFields(reqPara, ntyPara);
-			CopyFields(resPara, ntyPara);
-			answers.Add(nty);
-		}
 		return answers;
 	}
 
@@ -130,6 +128,26 @@ public class Responder
 		{
 			para.astWeaponInfo[i].dwID = m_Record.Weapons[i].ID;
 			para.astWeaponInfo[i].bLevel = m_Record.Weapons[i].Level;
+		}
+	}
+
+	/// <summary>
+	/// The world servers of the setting GAME_SERVER_LIST ("host:port,host:port"), when set, as the reply's new IP list.
+	/// </summary>
+	private static void FillServerList(CSResLoginPara para)
+	{
+		string setting = Environment.GetEnvironmentVariable("GAME_SERVER_LIST");
+		if (string.IsNullOrEmpty(setting))
+		{
+			return;
+		}
+		string[] servers = setting.Split(',');
+		para.bNeedUpdateIPList = 1;
+		para.stIPListInfo.bIPNum = (byte)servers.Length;
+		for (int i = 0; i < servers.Length; i++)
+		{
+			byte[] addr = Encoding.UTF8.GetBytes(servers[i].Trim());
+			Array.Copy(addr, para.stIPListInfo.astIPAddr[i].szIPAddr, addr.Length);
 		}
 	}
 
@@ -232,10 +250,17 @@ public class Responder
 			case "dwLuckPoint": return m_Record.LuckPoint;
 			case "ullExp": return m_Record.Exp;
 			case "dwTire": return m_Record.Tire;
+			case "dwNewTireNum": return m_Record.Tire;
 			case "dwEnergy": return m_Record.Energy;
 			case "dwCurEnergy": return m_Record.Energy;
 			case "dwRemainGold": return m_Record.Gold;
 			case "dwRemainTrophy": return (uint)m_Record.Diamonds;
+			case "dwCurTrophy": return (uint)m_Record.Diamonds;
+			case "dwCurGold": return m_Record.Gold;
+			case "dwCurTire": return m_Record.Tire;
+			case "dwRemainLuckPoint": return m_Record.LuckPoint;
+			case "dwCurLuckPoint": return m_Record.LuckPoint;
+			case "dwCurStationKey": return m_Record.StationKey;
 			case "dwStationKey": return m_Record.StationKey;
 			case "dwCurRacerID": return m_Record.RacerID;
 			case "dwCurWeaponID": return m_Record.WeaponID;

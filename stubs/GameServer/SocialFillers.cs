@@ -1,0 +1,296 @@
+// Stand-in for the game server's mail, friend, challenge and nearby-player answers, filled from the player record's lists.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Protocol;
+
+public partial class Responder
+{
+	private const ushort GiftInterval = 3600;
+	private const ushort FundNumPerDay = 3;
+	// A refusal: no tip of this id reports a success.
+	private const ushort NoStarRaceTip = 15011;
+	// A bound friend drives the first seconds of a race for some gold; the same friend can be bound again after the interval.
+	private const uint RelayTime = 10;
+	private const ushort RelayGold = 100;
+	private const ushort RelayInterval = 3600;
+
+	/// <summary>
+	/// Fills the answer to a mail, friend, challenge or nearby-player request from the record. A mail
+	/// deleted or claimed leaves the inbox; the notice that its type changed follows the answer.
+	/// </summary>
+	private void FillSocial(CSMSGIDS reqID, CSMsgPara reqPara, CSMsgPara resPara, List<CSMsg> notices)
+	{
+		switch (reqID)
+		{
+			case CSMSGIDS.CS_MSG_REQ_LOGIN:
+				resPara.stResLoginPara.dwFlag |= 1u << ProtocolMacros.ELFI_CAN_SHARE_SNS;
+				break;
+			case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
+				// With no score this week yet, the car shown beside the player's (zero) score is the current one.
+				resPara.stResPlayerInfoPara.stPlayerBaseInfo.stVisibleInfo.dwMaxSingleGameScoreVehicleThisWeek = m_Record.CarID;
+				break;
+			case CSMSGIDS.CS_MSG_MATCH_REQ_MATCH_INFO:
+				// GAME_SERVER_STAR_RACE=0: no star race runs, so the home board shows its usual buttons.
+				if (Environment.GetEnvironmentVariable("GAME_SERVER_STAR_RACE") == "0")
+				{
+					resPara.stResGetMatchBaseInfoPara.stResultInfo.wID = NoStarRaceTip;
+				}
+				break;
+			case CSMSGIDS.CS_MSG_REQ_GET_MAIL:
+				FillMails(resPara.stResGetMailPara);
+				break;
+			case CSMSGIDS.CS_MSG_REQ_DELETE_MAIL:
+				TakeMail(reqPara.stReqDeleteMailPara.stMailVersion, null);
+				notices.Add(MailNotice(reqPara.stReqDeleteMailPara.bType));
+				break;
+			case CSMSGIDS.CS_MSG_REQ_DELETE_MAIL_BATCH:
+				{
+					CSReqDeleteMailBatchPara req = reqPara.stReqDeleteMailBatchPara;
+					CSResDeleteMailBatchPara res = resPara.stResDeleteMailBatchPara;
+					for (int i = 0; i < req.wNum; i++)
+					{
+						TakeMail(req.astMailVersion[i], res);
+					}
+					notices.Add(MailNotice(req.bType));
+				}
+				break;
+			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_FRIEND_LIST:
+				FillFriendList(resPara.stResGetFriendListPara);
+				break;
+			case CSMSGIDS.CS_MSG_FRIEND_REQ_SEND_TIRE_GIFT:
+				resPara.stResSendFriendTireGiftPara.wTimeToNextGift = GiftInterval;
+				resPara.stResSendFriendTireGiftPara.bCanShareTips = 1;
+				break;
+			case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_GET_VISIBLE_INFO:
+				{
+					// The card shows one car: the one of the player's best score this week.
+					PlayerVisibleBaseInfo info = resPara.stResGetPlayerVisibleInfoPara.stInfo;
+					PlayerRecord.Other other = FindOther(reqPara.stReqGetPlayerVisibleInfoPara.dwUID);
+					if (other != null)
+					{
+						FillVisibleInfo(info, other);
+					}
+					info.stVehicleRefitDisplayInfo.wVehicleRefitNum = 1;
+					info.stVehicleRefitDisplayInfo.astVehicleRefit[0].dwVehicleID = other != null ? other.CarID : m_Record.CarID;
+					info.stVehicleRefitDisplayInfo.astVehicleRefit[0].bRate = other != null ? (byte)0 : m_Record.CarRate;
+				}
+				break;
+			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_FUND:
+				resPara.stResFriendGetFundPara.dwCurGold = m_Record.Gold;
+				break;
+			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_INVITATION_INFO:
+				{
+					CSResFriendGetInvitationInfoPara res = resPara.stResFriendGetInvitationInfoPara;
+					res.bInfoNum = (byte)Math.Min(m_Record.Invitations.Count, res.astFriendInvitationAwardInfo.Length);
+					for (int i = 0; i < res.bInfoNum; i++)
+					{
+						PlayerRecord.Invitation invitation = m_Record.Invitations[i];
+						res.astFriendInvitationAwardInfo[i].bAwardID = invitation.ID;
+						res.astFriendInvitationAwardInfo[i].wTgtFriendNum = invitation.Friends;
+						res.astFriendInvitationAwardInfo[i].dwAwardTrophyNum = invitation.Trophy;
+						res.astFriendInvitationAwardInfo[i].bAwardStatus = invitation.Status;
+					}
+				}
+				break;
+			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_INVITATION_AWARD:
+				{
+					PlayerRecord.Invitation invitation = m_Record.Invitations.Find(x => x.ID == reqPara.stReqFriendGetInvitationAwardPara.bAwardID);
+					if (invitation != null)
+					{
+						invitation.Status = 2;
+						m_Record.Save();
+					}
+				}
+				break;
+			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_RELAYINFO:
+				resPara.stResGetFriendRelayInfoPara.dwRelayBaseTime = RelayTime;
+				resPara.stResGetFriendRelayInfoPara.wRelayGoldConsume = RelayGold;
+				resPara.stResGetFriendRelayInfoPara.wRelayInterval = RelayInterval;
+				break;
+			case CSMSGIDS.CS_MSG_FRIEND_REQ_RELAY_BIND:
+				resPara.stResFriendRelayBindPara.dwTimeToNextBind = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + RelayInterval;
+				break;
+			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_CHALLENGE_INFO:
+				FillChallenges(resPara.stResGetFriendChallengeInfoPara);
+				break;
+			case CSMSGIDS.CS_MSG_LBS_REQ_GET_NEARPLAYERLIST:
+				{
+					CSResGetNearPlayerListPara res = resPara.stResGetNearPlayerListPara;
+					res.bPlayerNum = (byte)Math.Min(m_Record.NearPlayers.Count, res.astPlayerList.Length);
+					for (int i = 0; i < res.bPlayerNum; i++)
+					{
+						PlayerRecord.Other other = m_Record.NearPlayers[i];
+						FillLbsInfo(res.astPlayerList[i].stPlayerVisibleBaseInfoForLbsList, other);
+						res.astPlayerList[i].stLBSPlayerPos.iDistance = other.Distance;
+						res.astPlayerList[i].bRemainSendMsgNum = 3;
+					}
+				}
+				break;
+		}
+	}
+
+	private CSMsg MailNotice(byte mailType)
+	{
+		CSMsg nty = NewMsg((int)CSMSGIDS.CS_MSG_NTY_MAIL_UPDATED);
+		((CSNtyMailUpdatedPara)nty.stMsgPara.select((long)CSMSGIDS.CS_MSG_NTY_MAIL_UPDATED)).bMailType = mailType;
+		return nty;
+	}
+
+	/// <summary>
+	/// A mail with no time in the record arrived its ID in hours before it is first listed.
+	/// </summary>
+	private void FillMails(CSResGetMailPara res)
+	{
+		uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		res.wNum = 0;
+		foreach (PlayerRecord.Mail mail in m_Record.Mails)
+		{
+			if (mail.Type != res.bType || res.wNum >= res.astMailInfo.Length)
+			{
+				continue;
+			}
+			if (mail.Time == 0)
+			{
+				mail.Time = now - mail.ID * 3600;
+			}
+			MailInfo info = res.astMailInfo[res.wNum++];
+			info.stHead.stVersion.dwMajor = mail.Time;
+			info.stHead.stVersion.dwMinor = mail.ID;
+			info.stHead.dwSrcUID = mail.SrcUID;
+			info.stContent.bType = mail.Type;
+			if (mail.HasAward)
+			{
+				info.stContent.bAttachAwardNum = 1;
+				SetAward(info.stContent.astAttachAward[0], mail);
+			}
+			object data = info.stContent.stData.select(mail.Type);
+			if (data is STSystemMsgInfo)
+			{
+				SetText(((STSystemMsgInfo)data).szContent, mail.Text);
+			}
+			else if (data is STStrangerMsgInfo)
+			{
+				SetText(((STStrangerMsgInfo)data).szContent, mail.Text);
+				PlayerRecord.Other sender = FindOther(mail.SrcUID);
+				if (sender != null)
+				{
+					FillLbsInfo(((STStrangerMsgInfo)data).stPlayerVisibleBaseInfoForLbsList, sender);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Removes the mail of that version from the inbox; a batch answer also gets its award.
+	/// </summary>
+	private void TakeMail(DataVersion version, CSResDeleteMailBatchPara batch)
+	{
+		PlayerRecord.Mail mail = m_Record.Mails.Find(x => x.ID == version.dwMinor && x.Time == version.dwMajor);
+		if (mail == null)
+		{
+			return;
+		}
+		if (batch != null && mail.HasAward && batch.bAttachAwardNum < batch.astAttachAward.Length)
+		{
+			SetAward(batch.astAttachAward[batch.bAttachAwardNum++], mail);
+		}
+		m_Record.Mails.Remove(mail);
+		m_Record.Save();
+	}
+
+	private static void SetAward(AwardInfo award, PlayerRecord.Mail mail)
+	{
+		award.bContentType = mail.AwardType;
+		switch ((ENMAWARDCONTENTTYPE)mail.AwardType)
+		{
+			case ENMAWARDCONTENTTYPE.EACT_TIRE: award.stContent.dwTireNum = mail.Value; break;
+			case ENMAWARDCONTENTTYPE.EACT_GOLD: award.stContent.dwGoldNum = mail.Value; break;
+			case ENMAWARDCONTENTTYPE.EACT_EXP: award.stContent.dwExpNum = mail.Value; break;
+			case ENMAWARDCONTENTTYPE.EACT_TROPHY: award.stContent.dwTrophyNum = mail.Value; break;
+			case ENMAWARDCONTENTTYPE.EACT_ITEM:
+				ItemValueInfo item = (ItemValueInfo)award.stContent.select(mail.AwardType);
+				item.dwItemID = mail.ItemID;
+				item.iItemValue = (int)mail.Value;
+				break;
+		}
+	}
+
+	private void FillFriendList(CSResGetFriendListPara res)
+	{
+		res.bByIncrement = 0;
+		res.wAddNum = (ushort)Math.Min(m_Record.Friends.Count, res.astAddInfo.Length);
+		for (int i = 0; i < res.wAddNum; i++)
+		{
+			PlayerRecord.Other friend = m_Record.Friends[i];
+			ClientFriendInfo info = res.astAddInfo[i];
+			PlayerVisibleBaseInfoForFriendList visible = info.stVisibleInfo;
+			visible.dwUID = friend.UID;
+			SetText(visible.szName, friend.Name);
+			visible.bGender = friend.Gender;
+			visible.dwCurRacerID = friend.RacerID;
+			visible.dwMaxSingleGameScoreThisWeek = friend.Score;
+			visible.dwMaxSingleGameScoreLastWeek = friend.LastScore;
+			visible.dwMaxSingleGameScoreVehicleThisWeek = friend.CarID;
+			info.bFriendFundStatus = friend.FundStatus;
+			info.dwFriendFundGoldNum = friend.FundGold;
+		}
+		res.wMaxFriendFundNum = FundNumPerDay;
+		res.wRemainFriendFundNum = FundNumPerDay;
+	}
+
+	private void FillChallenges(CSResGetFriendChallengeInfoPara res)
+	{
+		res.wNum = (ushort)Math.Min(m_Record.Challenges.Count, res.astChallengeInfo.Length);
+		for (int i = 0; i < res.wNum; i++)
+		{
+			PlayerRecord.Challenge challenge = m_Record.Challenges[i];
+			STFriendChallengeInfo info = res.astChallengeInfo[i];
+			info.dwFriendUID = challenge.FriendUID;
+			info.bInfoType = challenge.Type;
+			FriendChallengeData data = info.stData.select(challenge.Type) as FriendChallengeData;
+			if (data != null)
+			{
+				data.dwScore = challenge.Score;
+				data.dwVehicleID = challenge.CarID;
+				data.dwRacerID = challenge.RacerID;
+			}
+		}
+	}
+
+	private PlayerRecord.Other FindOther(uint uid)
+	{
+		PlayerRecord.Other other = m_Record.Friends.Find(x => x.UID == uid);
+		return other != null ? other : m_Record.NearPlayers.Find(x => x.UID == uid);
+	}
+
+	private static void FillVisibleInfo(PlayerVisibleBaseInfo info, PlayerRecord.Other other)
+	{
+		info.stID.dwUID = other.UID;
+		SetText(info.szName, other.Name);
+		info.bGender = other.Gender;
+		info.ullExp = 0;
+		info.dwCurRacerID = other.RacerID;
+		info.dwCurWeaponID = 0;
+		info.dwMaxSingleGameScore = Math.Max(other.Score, other.LastScore);
+		info.dwMaxSingleGameScoreThisWeek = other.Score;
+		info.dwMaxSingleGameScoreLastWeek = other.LastScore;
+		info.dwMaxSingleGameScoreVehicleThisWeek = other.CarID;
+	}
+
+	private static void FillLbsInfo(PlayerVisibleBaseInfoForLbsList info, PlayerRecord.Other other)
+	{
+		info.dwUID = other.UID;
+		SetText(info.szName, other.Name);
+		info.bGender = other.Gender;
+		info.dwMaxSingleGameScoreThisWeek = other.Score;
+		info.dwMaxSingleGameScoreVehicleThisWeek = other.CarID;
+	}
+
+	private static void SetText(byte[] field, string text)
+	{
+		Array.Clear(field, 0, field.Length);
+		byte[] bytes = Encoding.UTF8.GetBytes(text != null ? text : string.Empty);
+		Array.Copy(bytes, field, Math.Min(bytes.Length, field.Length - 1));
+	}
+}
