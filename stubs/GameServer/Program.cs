@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using Protocol;
 using tsf4g_tdr_csharp;
@@ -12,7 +13,8 @@ using tsf4g_tdr_csharp;
 /// Listens on 127.0.0.1, port from the first argument or GAME_SERVER=host:port (default 18200).
 /// Each message on the wire is a 4-byte big-endian length, then the packed CSMsg. The player record
 /// is read from and saved to GAME_SERVER_DATA (default: data/ beside the program). A line "kick" on
-/// standard input sends every connected client NTY_SVR_KICK_OFF (reason: logged in on another client).
+/// standard input sends every connected client NTY_SVR_KICK_OFF (reason: logged in on another client);
+/// a line "broadcast TEXT" sends them NTY_SYSTEM_BROADCAST with that text, shown once.
 /// </summary>
 public static class Program
 {
@@ -63,14 +65,27 @@ public static class Program
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
-			if (line.Trim() != "kick")
+			line = line.Trim();
+			CSMsg nty = new CSMsg();
+			if (line == "kick")
+			{
+				nty.stHead.wMsgID = (ushort)CSMSGIDS.CS_MSG_NTY_SVR_KICK_OFF;
+				nty.stMsgPara.select(nty.stHead.wMsgID);
+				nty.stMsgPara.stNtySvrKickOffPara.stReasonInfo.wID = ProtocolMacros.ERR_CLIENT_KICKOFF_BYRELOGIN;
+			}
+			else if (line.StartsWith("broadcast "))
+			{
+				nty.stHead.wMsgID = (ushort)CSMSGIDS.CS_MSG_NTY_SYSTEM_BROADCAST;
+				nty.stMsgPara.select(nty.stHead.wMsgID);
+				SystemBroadcast broadcast = nty.stMsgPara.stNtySystemBroadcastPara.stSystemBroadcast;
+				broadcast.bLoopNum = 1;
+				byte[] text = Encoding.UTF8.GetBytes(line.Substring("broadcast ".Length).Trim());
+				Array.Copy(text, broadcast.szContent, Math.Min(text.Length, broadcast.szContent.Length - 1));
+			}
+			else
 			{
 				continue;
 			}
-			CSMsg nty = new CSMsg();
-			nty.stHead.wMsgID = (ushort)CSMSGIDS.CS_MSG_NTY_SVR_KICK_OFF;
-			nty.stMsgPara.select(nty.stHead.wMsgID);
-			nty.stMsgPara.stNtySvrKickOffPara.stReasonInfo.wID = ProtocolMacros.ERR_CLIENT_KICKOFF_BYRELOGIN;
 			lock (ms_Clients)
 			{
 				foreach (NetworkStream stream in ms_Clients)
@@ -84,7 +99,7 @@ public static class Program
 						// That client is going away.
 					}
 				}
-				Console.WriteLine("kick -> " + (CSMSGIDS)nty.stHead.wMsgID + " to " + ms_Clients.Count + " client(s)");
+				Console.WriteLine(line.Split(' ')[0] + " -> " + (CSMSGIDS)nty.stHead.wMsgID + " to " + ms_Clients.Count + " client(s)");
 			}
 		}
 	}

@@ -58,6 +58,9 @@ public partial class Responder
 					res.stMsgPara.stResLoginPara.ullServerTime = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 					FillServerList(res.stMsgPara.stResLoginPara);
 					break;
+				case CSMSGIDS.CS_MSG_REQ_GET_FLOATING_LAYER_AD:
+					FillFloatingLayerAD(res.stMsgPara.stResGetFloatingLayerADPara);
+					break;
 				case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
 					FillPlayerInfo(res.stMsgPara.stResPlayerInfoPara);
 					break;
@@ -152,7 +155,30 @@ public partial class Responder
 	}
 
 	/// <summary>
-	/// A flight-mode start: the asked weapons at the record's levels, the attack-item values, and the map: one block
+	/// The floating layer of the settings GAME_SERVER_AD_PAGE (a web page's address) and GAME_SERVER_AD
+	/// ("title|text|link", the link optional), when set; none otherwise.
+	/// </summary>
+	private static void FillFloatingLayerAD(CSResGetFloatingLayerADPara para)
+	{
+		string page = Environment.GetEnvironmentVariable("GAME_SERVER_AD_PAGE");
+		string ad = Environment.GetEnvironmentVariable("GAME_SERVER_AD");
+		if (!string.IsNullOrEmpty(page))
+		{
+			para.bURLNum = 1;
+			SetText(para.astStURL[0].szStrURL, page);
+		}
+		if (!string.IsNullOrEmpty(ad))
+		{
+			string[] parts = ad.Split('|');
+			para.bContentNum = 1;
+			SetText(para.astStContent[0].szTitle, parts[0]);
+			SetText(para.astStContent[0].szStrContent, parts.Length > 1 ? parts[1] : string.Empty);
+			SetText(para.astStContent[0].szURL, parts.Length > 2 ? parts[2] : string.Empty);
+		}
+	}
+
+	/// <summary>
+	/// A flight-mode start: the asked weapons at the record's levels, the bomb and attack-item values, and the map: one block
 	/// for each row of the bundled FlightModeEvent table (waves, boss 60010, award mechas, a wave, boss 60020), looping.
 	/// </summary>
 	private void FillDFStart(CSReqStartGamePara req, StartGameData data)
@@ -166,6 +192,8 @@ public partial class Responder
 			df.astWeaponParam[i].dwWeaponID = req.WeaponIDArray[i];
 			df.astWeaponParam[i].dwLevel = owned != null ? owned.Level : 1u;
 		}
+		df.dwNuclearBoomDamage = 1000;
+		df.dwNuclearBoomCDFlushTime = 10000;
 		df.dwHPRecoveryRatio = 30;
 		df.bMaxHPRecoveryGenNum = 1;
 		df.dwOneMissileDamage = 500;

@@ -148,7 +148,7 @@ public static class GarageTests
 			Tap("MenuRefitting(Clone)/m_ButtonRefit");
 			Assert.True(ShowsText("MenuRefitting(Clone)/m_Level", "Lv.1/3"));
 			Assert.Equal("220 Km/h", Text("MenuRefitting(Clone)/m_Attributes/SPEED/Value"));
-			Assert.Equal("3,000", Text("MenuTopNav(Clone)/m_ShowClass/m_LabelGold"));
+			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowClass/m_LabelGold", "3,000"));
 			NoErrorLogged();
 		}
 	}
@@ -176,11 +176,11 @@ public static class GarageTests
 			Assert.True(ShowsText(start + "m_labCost", "10"));
 			Assert.True(Play.Shown(G + start + "m_TrophyIcon"));
 			Assert.True(Play.Shown(G + "MenuVChangePower(Clone)/m_ProcingPanel/m_labTimes"));
-			Assert.Equal("4,000", Text("MenuTopNav(Clone)/m_ShowTire/m_LabelGold2"));
+			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowTire/m_LabelGold2", "4,000"));
 
 			Tap(start.TrimEnd('/'));
 			Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuVChangePower(Clone)/m_CompletePanel/BtnUpgrade"), 300));
-			Assert.Equal("90", Text("MenuTopNav(Clone)/m_ShowDiamend/m_LabelTrophy2"));
+			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowDiamend/m_LabelTrophy2", "90"));
 			NoErrorLogged();
 		}
 	}
@@ -204,7 +204,7 @@ public static class GarageTests
 			Tap(racer2 + "ButtonBuyRacer");
 			Answer("ButtonYes");
 			Assert.True(Play.RunUntil(() => Play.Shown(G + racer2 + "ButtonUpgrade"), 300));
-			Assert.Equal("70", Text("MenuTopNav(Clone)/m_ShowDiamend/m_LabelTrophy2"));
+			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowDiamend/m_LabelTrophy2", "70"));
 			Tap(racer2 + "ButtonSelect");
 			Assert.True(Play.Shown(G + racer2 + "SelectedMask"));
 			Assert.Equal(20002u, ssPlayerInfo.CurRacerID);
@@ -251,7 +251,7 @@ public static class GarageTests
 			Tap("MenuArsenal(Clone)/m_NotHasWeapon/m_ButtonBuyWeapon");
 			Tap("MenuShareWeapon(Clone)/m_Back");
 			Assert.True(ShowsText("MenuArsenal(Clone)/m_HasWeapon/m_LabelHarm1", "300"));
-			Assert.Equal("20", Text(top + "m_LabelTrophy"));
+			Assert.True(ShowsText(top + "m_LabelTrophy", "20"));
 			NoErrorLogged();
 		}
 	}

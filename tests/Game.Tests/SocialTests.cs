@@ -1,0 +1,323 @@
+using System;
+using System.IO;
+using System.Linq;
+using Protocol;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Mail, friends, relay, friend challenge and share from the start, against the record's friends, mails and
+/// challenge (stubs/GameServer/player.json).
+/// </summary>
+public class SocialTests : GameTest
+{
+	const string Camera = "UIRoot/Camera/";
+	const string Friend = Play.Garage + "MenuFriend(Clone)/";
+	const string Rank = Friend + "m_FriendRankList/m_Grid/";
+	const string Mail = Play.Garage + "MenuMail(Clone)/";
+	const string QuickStart = Play.Garage + "MenuQuickStart(Clone)/m_StartButton";
+
+	public SocialTests(ServerStandIn server) : base(server) { }
+
+	internal static void Home()
+	{
+		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/m_TopBackButton");
+		Assert.True(Play.RunUntil(() => Play.Shown(Friend + "BtnMessage"), 300));
+	}
+
+	internal static string Sprite(string path)
+	{
+		return GameHost.Find(path).GetComponent<UISprite>().spriteName;
+	}
+
+	/// <summary>Frames until the server has answered a request with that line since the count given.</summary>
+	internal static bool Answered(ServerStandIn server, int since, string line)
+	{
+		return Play.RunUntil(() => server.Lines.Skip(since).Contains(line), 300);
+	}
+
+	static bool NoErrorLogged()
+	{
+		return !File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog"));
+	}
+
+	[Fact]
+	public void MailClaimsOneHeartThenAllSystemMailAndRefreshesOnTheServersNotice()
+	{
+		Play.ToGarage();
+		Home();
+		GameHost.Click(Friend + "BtnMessage");
+		Assert.True(Play.RunUntil(() => Play.Shown(Mail + "mailTip"), 300));
+		Assert.Equal("2", Play.Label(Mail + "BtnGiftMail/m_objGiftFlag/count"));
+		Assert.Equal("2", Play.Label(Mail + "BtnSysMail/m_objMailFlag/count"));
+
+		// One heart: Anna's, an hour old. Claimed, it is the player's; the server's notice brings the list again.
+		GameHost.Click(Mail + "BtnGiftMail");
+		Assert.Equal("Anna", Play.Label(Mail + "Panel/m_Grid/1/mailSender"));
+		int tire = ssPlayerInfo.Tire;
+		int lines = Server.Lines.Count;
+		GameHost.Click(Mail + "Panel/m_Grid/1");
+		Assert.True(Answered(Server, lines, "CS_MSG_REQ_DELETE_MAIL -> CS_MSG_NTY_MAIL_UPDATED"));
+		Assert.True(Answered(Server, lines, "CS_MSG_REQ_GET_MAIL -> CS_MSG_RES_GET_MAIL"));
+		Assert.True(Play.RunUntil(() => !Play.Shown(Mail + "Panel/m_Grid/1") && Play.Shown(Mail + "Panel/m_Grid/2"), 300));
+		Assert.Equal("1", Play.Label(Mail + "BtnGiftMail/m_objGiftFlag/count"));
+		Assert.Equal(tire + 1, ssPlayerInfo.Tire);
+
+		// All system mail at once: 500 and 300 gold.
+		GameHost.Click(Mail + "BtnSysMail");
+		Assert.Equal("Welcome to the new season", Play.Label(Mail + "Panel/m_Grid/3/sysMsgContent"));
+		int gold = ssPlayerInfo.Gold;
+		lines = Server.Lines.Count;
+		GameHost.Click(Mail + "m_ButtonGetAll");
+		Assert.True(Answered(Server, lines, "CS_MSG_REQ_DELETE_MAIL_BATCH -> CS_MSG_NTY_MAIL_UPDATED"));
+		Assert.True(Play.RunUntil(() => Play.Shown(Mail + "mailTip"), 300));
+		Assert.Equal("NonSystemMail", Play.Label(Mail + "mailTip/m_MailTipsText"));
+		Assert.Equal(gold + 800, ssPlayerInfo.Gold);
+		Assert.Equal(ssUtil.FmtNum(gold + 800), Play.Label(Play.Garage + "MenuTopNav(Clone)/m_ShowTire/m_LabelGold2"));
+		Assert.True(NoErrorLogged());
+	}
+
+	[Fact]
+	public void FriendsRankedWithAHeartSentAnInviteThePrivacySwitchAndACard()
+	{
+		Play.ToGarage();
+		Home();
+		// Anna and Ben by this week's score, then the player (no score yet), then the invite row.
+		Assert.Equal("Anna", Play.Label(Rank + "1200000/Name"));
+		Assert.Equal("120,000", Play.Label(Rank + "1200000/Score"));
+		Assert.Equal("Ben", Play.Label(Rank + "600000/Name"));
+		Assert.Equal("Player", Play.Label(Rank + "-42949672949/Name"));
+
+		// A heart for Anna (a tip the first time); the server lets the player tell her on WeChat.
+		int lines = Server.Lines.Count;
+		GameHost.Click(Rank + "1200000/ButtonPass");
+		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
+		Play.ClickWhenShown(Camera + "MenuShareWeiXin(Clone)/BtnShare");
+		Assert.True(Answered(Server, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.Contains("CS_MSG_FRIEND_REQ_SEND_TIRE_GIFT -> CS_MSG_FRIEND_RES_SEND_TIRE_GIFT", Server.Lines.Skip(lines));
+		Assert.Equal("PassOK", Sprite(Rank + "1200000/ButtonPass/Background"));
+
+		// The player's own heart button switches gifts to the player off.
+		lines = Server.Lines.Count;
+		GameHost.Click(Rank + "-42949672949/ButtonPass");
+		Assert.True(Answered(Server, lines, "CS_MSG_PLAYERINFO_REQ_SET_PRIVACY_FLAG -> CS_MSG_PLAYERINFO_RES_SET_PRIVACY_FLAG"));
+		Assert.True(Play.RunUntil(() => Sprite(Rank + "-42949672949/ButtonPass/Background") == "PassOff", 60));
+
+		// An invitation through WeChat: the share stand-in reports it sent, and the server is told.
+		lines = Server.Lines.Count;
+		GameHost.Click(Rank + "-42949673950/m_WXInviteButton");
+		Assert.True(Answered(Server, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+
+		// Anna's card.
+		GameHost.Click(Rank + "1200000");
+		Assert.True(Play.RunUntil(() => Play.Shown(Play.Garage + "MenuPlayerInfo(Clone)/NameLabel"), 300));
+		Assert.Equal("Anna", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/NameLabel"));
+		Assert.Equal("120,000", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/ScoreLabel"));
+		Assert.Equal("Car 2", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/m_CarName"));
+		Assert.True(NoErrorLogged());
+	}
+
+	/// <summary>The garage for a race, then on through the relay page; the start is sent from the shop page.</summary>
+	static void StartFromGarageBindingAnna()
+	{
+		Play.ClickWhenShown(QuickStart);
+		Assert.True(Play.RunUntil(() => Play.Shown(Play.Garage + "MenuRelay(Clone)/m_Grid/1200000"), 300));
+		Assert.Equal("100", Play.Label(Play.Garage + "MenuRelay(Clone)/m_Grid/1200000/GoldConsume"));
+		GameHost.Click(Play.Garage + "MenuRelay(Clone)/m_Grid/1200000");
+		Assert.True(Play.RunUntil(() => ssFriendRelayInfo.dwCurrentBindFriendUID == 10002, 300));
+		GameHost.Click(QuickStart);
+		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.SHOP, 60));
+		GameHost.Click(QuickStart);
+	}
+
+	[Fact]
+	public void RelayFriendIsBoundAndItsGoldPaidAtTheRaceStart()
+	{
+		Play.ToGarage();
+		Home();
+		Play.ClickWhenShown(Play.Garage + "MenuStartInHall(Clone)/m_ModeRacing");
+		int gold = ssPlayerInfo.Gold;
+		int lines = Server.Lines.Count;
+		StartFromGarageBindingAnna();
+		Assert.True(Play.RunUntil(() => ssPlayerInfo.Gold == gold - 100, 300), "no relay gold paid at the start");
+		Assert.Contains("CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME", Server.Lines.Skip(lines));
+		Assert.Contains("CS_MSG_FRIEND_REQ_RELAY_BIND -> CS_MSG_FRIEND_RES_RELAY_BIND", Server.Lines.Skip(lines));
+	}
+
+	[Fact]
+	public void FriendChallengeIsTakenAndItsRaceStarted()
+	{
+		Play.ToGarage();
+		Home();
+		Play.ClickWhenShown(Friend + "m_OtherButtonPanel/ButtonPrix");
+		Play.ClickWhenShown(Play.Garage + "WorldPVP(Clone)/BtnPVPFriend");
+		const string row = Play.Garage + "MenuPVP(Clone)/Panel/m_Grid/0/";
+		Assert.True(Play.RunUntil(() => Play.Shown(row + "Left/Name"), 300));
+		Assert.Equal("Anna", Play.Label(row + "Left/Name"));
+		Assert.Equal("50,000", Play.Label(row + "Left/Score"));
+
+		GameHost.Click(row + "ButtonPVP");
+		Assert.Equal(GameMode.GM_TAKEN_FRIEND_CHALLENGE, ssPlayerInfo.m_RaceMode);
+		Assert.True(Play.RunUntil(() => Play.Shown(QuickStart) && Sprite(QuickStart + "/BG") == "PKStartButton", 60));
+		int lines = Server.Lines.Count;
+		StartFromGarageBindingAnna();
+		Assert.True(Answered(Server, lines, "CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME"));
+		Assert.Equal(10002u, ssPvpData.m_PvpInfo.m_OthorID);
+		Assert.Equal(50000u, ssPvpData.m_PvpInfo.m_OthorScore);
+	}
+
+	[Fact]
+	public void CarAndStarRaceTeamAreSharedToWeChatWithTheirScreenshots()
+	{
+		Play.ToGarage();
+		Home();
+		Play.ClickWhenShown(Play.Garage + "MenuStartInHall(Clone)/m_ModeRacing");
+		Play.ClickWhenShown(Play.Garage + "MenuArrow(Clone)/BtnViewCar");
+		Play.ClickWhenShown(Play.Garage + "MenuViewCar(Clone)/m_objShareBtn");
+		const string car = Play.Garage + "MenuShareCar(Clone)/m_WXPanel/";
+		int lines = Server.Lines.Count;
+		Play.ClickWhenShown(car + "BtnShareWXOne");
+		Assert.True(Answered(Server, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.Equal("ButtonCommonGrey", Sprite(car + "BtnShareWXOne/m_ShareToFriendBG"));
+		Assert.Single(Directory.GetFiles(Utility.streamingAssetsPath, "*.bin"));
+
+		// The star race: a team joined, then shared.
+		GameHost.Click(Play.Garage + "MenuShareCar(Clone)/m_Back");
+		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/m_TopBackButton");
+		Play.ClickWhenShown(Friend + "m_OtherButtonPanel/StarRace/BtnStarRacePanel");
+		Play.ClickWhenShown(Friend + "m_StarRaceList/StarTeamGrid/ItemStarTeam");
+		Play.ClickWhenShown(Play.Garage + "MenuStarInfo(Clone)/m_ButtonJoin");
+		Play.ClickWhenShown(Camera + "MenuStarSelect(Clone)/m_PanelSelect/m_GridStar/ItemStarSelect(Clone)/m_btnJoin");
+		lines = Server.Lines.Count;
+		Play.ClickWhenShown(Camera + "MenuStarShare(Clone)/m_ButtonShare");
+		Assert.True(Answered(Server, lines, "CS_MSG_MATCH_REQ_SHARE -> CS_MSG_MATCH_RES_SHARE"));
+		Assert.True(Play.Shown(Camera + "MenuStarShare(Clone)/m_ButtonShareDisabled"));
+		Assert.True(NoErrorLogged());
+	}
+
+	[Fact]
+	public void WeaponIsSharedToFacebookWithItsScreenshot()
+	{
+		GameHost.Fast = true;
+		GameHost.Start(0);
+		Play.ClickWhenShown("UIRoot/ViewSplash/m_PanelLogin/m_PanelLoginFB/ButtonFB");
+		Play.ClickWhenShown(Camera + "MenuTermPrivacy(Clone)/Agree");
+		Play.ClickWhenShown(Play.Garage + "MenuLoginTask(Clone)/receiveBtn");
+		Play.ClickWhenShown(Play.Garage + "MenuLoginTotal(Clone)/BtnReceiveAward");
+		Home();
+		Play.ClickWhenShown(Play.Garage + "MenuStartInHall(Clone)/m_ModeFighter");
+		Play.ClickWhenShown(Play.Garage + "MenuQuickStart(Clone)/m_StartButton_Fighter");
+		Play.ClickWhenShown(Play.Garage + "MenuArsenal(Clone)/DragArea");
+		Play.ClickWhenShown(Play.Garage + "MenuViewWeapon(Clone)/m_objShareBtn");
+		const string fb = Play.Garage + "MenuShareWeapon(Clone)/m_FBPanel/BtnShareFBAll";
+		int lines = Server.Lines.Count;
+		Play.ClickWhenShown(fb);
+		Assert.True(Answered(Server, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.Equal("FBShareBtn_Grey", Sprite(fb + "/m_FBShareToAllBG"));
+		Assert.Single(Directory.GetFiles(Utility.streamingAssetsPath, "*.bin"));
+		Assert.True(NoErrorLogged());
+	}
+}
+
+/// <summary>The server stand-in with no star race running (GAME_SERVER_STAR_RACE=0): the home board offers its other buttons.</summary>
+public sealed class ServerWithoutStarRace : IDisposable
+{
+	public readonly ServerStandIn Server;
+
+	public ServerWithoutStarRace()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_STAR_RACE", "0");
+		try { Server = new ServerStandIn(); }
+		finally { Environment.SetEnvironmentVariable("GAME_SERVER_STAR_RACE", null); }
+	}
+
+	public void Dispose()
+	{
+		Server.Dispose();
+	}
+}
+
+/// <summary>Friend fund, invitation bonus and nearby players: the home board's "more" buttons, shown when no star race runs.</summary>
+public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
+{
+	const string Camera = "UIRoot/Camera/";
+	const string More = Play.Garage + "MenuFriend(Clone)/m_OtherButtonPanel/Normal/";
+
+	public SocialMoreTests(ServerWithoutStarRace server) : base(server.Server) { }
+
+	static void OpenMore()
+	{
+		Play.ToGarage();
+		Play.ClickWhenShown(More + "m_MoreOptionButton");
+	}
+
+	[Fact]
+	public void FundIsTakenAFriendInvitedAndAnInvitationBonusTaken()
+	{
+		OpenMore();
+		Play.ClickWhenShown(More + "MoreOption/BtnFriendFundPanel");
+		const string fund = Play.Garage + "MenuFriend(Clone)/m_FriendFundList/m_Grid_Fund/";
+		Assert.True(Play.RunUntil(() => Play.Shown(fund + "0/ButtonGet"), 300));
+		Assert.Equal("Anna", Play.Label(fund + "0/Name"));
+		Assert.Equal("300", Play.Label(fund + "0/ButtonGet/TextVal"));
+		Assert.Equal("Ben", Play.Label(fund + "-1/Name"));
+
+		// Anna's fund taken (a tip the first time), she leaves the list; Ben, not in today, is invited and awaited.
+		int lines = Server.Lines.Count;
+		GameHost.Click(fund + "0/ButtonGet");
+		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
+		Assert.Contains("CS_MSG_FRIEND_REQ_GET_FUND -> CS_MSG_FRIEND_RES_GET_FUND", Server.Lines.Skip(lines));
+		Assert.Equal("Ben", Play.Label(fund + "0/Name"));
+		GameHost.Click(fund + "0/ButtonInvite");
+		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
+		Assert.True(Play.RunUntil(() => Play.Shown(fund + "0/ButtonWaiting"), 300));
+
+		// The invitation bonus: the first award (one friend invited) taken, the second still locked.
+		GameHost.Click(More + "MoreOption/BtnBonus");
+		const string bonus = Play.Garage + "MenuFriendBonus(Clone)/Panel/m_Grid/ItemFriendBonus(Clone)/";
+		Assert.True(Play.RunUntil(() => Play.Shown(bonus + "canGetBk"), 300));
+		Assert.Equal("x10", Play.Label(bonus + "BounsNum"));
+		GameHost.Click(bonus + "BtnGetAward");
+		Assert.True(Play.RunUntil(() => Play.Shown(bonus + "alreadyGotBk"), 300));
+		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+	}
+
+	[Fact]
+	public void NearbyPlayerGetsAMessageAndAStrangersMessageIsDeleted()
+	{
+		OpenMore();
+		GameHost.Click(More + "MoreOption/m_NearPlayerButton");
+		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
+		const string location = Play.Garage + "MenuLocation(Clone)/";
+		Assert.True(Play.RunUntil(() => Play.Shown(location + "Panel/m_Grid/45000"), 300));
+		Assert.Contains("CS_MSG_LBS_REQ_SET_PLAYERPOSITION -> CS_MSG_LBS_RES_SET_PLAYERPOSITION", Server.Lines);
+		Assert.Equal("Cleo", Play.Label(location + "Panel/m_Grid/45000/nameLabel"));
+		Assert.Equal("1", Play.Label(location + "m_objBackPanel/NearPlayer/NearBottom/NearMessage/m_NearMessageNum/Num"));
+
+		// A message to Cleo from her card.
+		const string card = Play.Garage + "MenuPlayerInfo(Clone)/";
+		GameHost.Click(location + "Panel/m_Grid/45000");
+		Play.ClickWhenShown(card + "SendMsgBtn");
+		Assert.True(GameHost.TypeText(card + "InputDlg/input", "Hello Cleo"));
+		int lines = Server.Lines.Count;
+		GameHost.Click(card + "InputDlg/BtnSubMsg");
+		Assert.True(Answered(lines, "CS_MSG_REQ_SEND_MSG_TO_STRANGER -> CS_MSG_RES_SEND_MSG_TO_STRANGER"));
+		Assert.True(Play.RunUntil(() => Play.Shown(card + "m_objSendedMsgIcon"), 60));
+
+		// Her message to the player, deleted.
+		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/m_TopBackButton");
+		Play.ClickWhenShown(location + "m_objBackPanel/NearPlayer/NearBottom/NearMessage");
+		Assert.True(Play.RunUntil(() => Play.Shown(location + "Panel/m_Grid/5/msg"), 60));
+		Assert.Equal("Hi, race with me?", Play.Label(location + "Panel/m_Grid/5/msg"));
+		lines = Server.Lines.Count;
+		GameHost.Click(location + "Panel/m_Grid/5/BtnDelMsg");
+		Assert.True(Answered(lines, "CS_MSG_REQ_DELETE_MAIL -> CS_MSG_NTY_MAIL_UPDATED"));
+		Assert.True(Play.RunUntil(() => !Play.Shown(location + "Panel/m_Grid/5"), 60));
+		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+	}
+
+	bool Answered(int since, string line)
+	{
+		return SocialTests.Answered(Server, since, line);
+	}
+}
