@@ -67,18 +67,25 @@ public static class GameHost
 	}
 
 	static Dictionary<FieldInfo, object> s_InitialStatics;
-	static readonly Dictionary<FieldInfo, List<object>> s_InitialItems = new Dictionary<FieldInfo, List<object>>();
+
+	/// <summary>The statics are noted as the program loads, before any of the game's code has run.</summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void NoteInitialStatics() { ResetStatics(); }
 
 	/// <summary>
 	/// The static fields of the game's classes (not the engine's, not the host's) back to the values a new process
-	/// starts with: the first start notes them, each later start puts them back, with new collections and new objects
-	/// where the start made them (as their initializers do).
+	/// starts with: the first start keeps a copy of them, each later start puts a new copy of that back.
 	/// </summary>
 	static void ResetStatics()
 	{
 		if (s_InitialStatics != null)
 		{
-			foreach (KeyValuePair<FieldInfo, object> kv in s_InitialStatics) Restore(kv.Key, kv.Value);
+			foreach (KeyValuePair<FieldInfo, object> kv in s_InitialStatics)
+			{
+				object fresh = Copy(kv.Value, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+				if (!kv.Key.IsInitOnly) kv.Key.SetValue(null, fresh);
+				else if (fresh != null && !fresh.GetType().IsValueType) CopyFields(fresh, kv.Key.GetValue(null));
+			}
 			return;
 		}
 		s_InitialStatics = new Dictionary<FieldInfo, object>();
@@ -95,66 +102,46 @@ public static class GameHost
 		{
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (f.IsLiteral) continue;
-				object v = f.GetValue(null);
-				s_InitialStatics[f] = v;
-				if (v is System.Collections.IEnumerable && !(v is string)) s_InitialItems[f] = new List<object>(System.Linq.Enumerable.Cast<object>((System.Collections.IEnumerable)v));
-			}
+				if (!f.IsLiteral) s_InitialStatics[f] = Copy(f.GetValue(null), new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
 		}
 	}
 
-	static void Restore(FieldInfo f, object initial)
+	/// <summary>A deep copy of plain data; engine objects, types, delegates and strings are shared.</summary>
+	static object Copy(object v, Dictionary<object, object> done)
 	{
-		object now = f.GetValue(null);
-		List<object> items;
-		s_InitialItems.TryGetValue(f, out items);
-		if (f.IsInitOnly)
+		if (v == null || v is string || v is Type || v is Delegate || v is Object || v is Pointer || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
+		object copy;
+		if (done.TryGetValue(v, out copy)) return copy;
+		Array a = v as Array;
+		if (a != null)
 		{
-			// A read-only collection: emptied and given its first items again.
-			if (items != null && now is System.Collections.IDictionary)
-			{
-				System.Collections.IDictionary d = (System.Collections.IDictionary)now;
-				d.Clear();
-				foreach (System.Collections.DictionaryEntry e in items) d.Add(e.Key, e.Value);
-			}
-			else if (items != null && now is System.Collections.IList && !(now is Array))
-			{
-				System.Collections.IList l = (System.Collections.IList)now;
-				l.Clear();
-				foreach (object o in items) l.Add(o);
-			}
+			Array c = (Array)a.Clone();
+			done[v] = c;
+			if (!a.GetType().GetElementType().IsPrimitive)
+				for (int i = 0; i < a.Length; i++) c.SetValue(Copy(a.GetValue(i), done), i);
+			return c;
+		}
+		copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
+		done[v] = copy;
+		for (Type t = v.GetType(); t != null; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				f.SetValue(copy, Copy(f.GetValue(v), done));
+		return copy;
+	}
+
+	/// <summary>A read-only static's own object given the fields (or items) of a fresh copy.</summary>
+	static void CopyFields(object from, object to)
+	{
+		if (to == null) return;
+		Array a = to as Array;
+		if (a != null)
+		{
+			Array.Copy((Array)from, a, Math.Min(a.Length, ((Array)from).Length));
 			return;
 		}
-		if (initial == null || initial is Delegate || initial is Object || initial is Type || initial.GetType().IsValueType || initial is string)
-		{
-			f.SetValue(null, initial);
-			return;
-		}
-		Type type = initial.GetType();
-		if (items != null)
-		{
-			if (type.IsArray)
-			{
-				Array a = Array.CreateInstance(type.GetElementType(), items.Count);
-				for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
-				f.SetValue(null, a);
-				return;
-			}
-			object fresh = Activator.CreateInstance(type);
-			MethodInfo add = type.GetMethod("Add", new Type[] { typeof(object) }) ?? type.GetMethod("Add") ?? type.GetMethod("Enqueue") ?? type.GetMethod("Push");
-			foreach (object o in items)
-			{
-				if (o is System.Collections.DictionaryEntry) ((System.Collections.IDictionary)fresh).Add(((System.Collections.DictionaryEntry)o).Key, ((System.Collections.DictionaryEntry)o).Value);
-				else if (add != null && add.GetParameters().Length == 1) add.Invoke(fresh, new object[] { o });
-				else if (add != null && add.GetParameters().Length == 2)
-					add.Invoke(fresh, new object[] { o.GetType().GetProperty("Key").GetValue(o), o.GetType().GetProperty("Value").GetValue(o) });
-			}
-			f.SetValue(null, fresh);
-			return;
-		}
-		// Another object its initializer made: a new one, as `new T()` gives.
-		f.SetValue(null, type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : initial);
+		for (Type t = to.GetType(); t != null; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				f.SetValue(to, f.GetValue(from));
 	}
 
 	/// <summary>Runs n frames (fewer if the game quits).</summary>

@@ -95,6 +95,8 @@ public class GameObjectPool : MonoBehaviour
         {
             if (go != null)
             {
+                // As Del does: what hangs below a pooled root (the player car under the compass) is not destroyed with it.
+                go.transform.DetachChildren();
                 Destroy(go);
             }
         }

@@ -31,6 +31,12 @@ public class UIToggleSwitch : MonoBehaviour
 		}
 	}
 
+	/// <summary>Showing the switch again (its menu re-shown) shows its state again.</summary>
+	void OnEnable()
+	{
+		SwitchOn = mOn;
+	}
+
 	void OnClick()
 	{
 		SwitchOn = !mOn;

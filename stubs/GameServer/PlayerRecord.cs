@@ -31,7 +31,9 @@ public class PlayerRecord
 		public uint RacerID;
 		public byte FundStatus;
 		public uint FundGold;
-		public int Distance;
+		/// <summary>Where a nearby player is, in degrees.</summary>
+		public double Longitude;
+		public double Latitude;
 	}
 
 	/// <summary>A mail in the inbox (ENMMAILTYPE), keyed by ID, with one award (ENMAWARDCONTENTTYPE; ItemID for an item).</summary>

@@ -58,6 +58,9 @@ public partial class Responder
 					res.stMsgPara.stResLoginPara.ullServerTime = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 					FillServerList(res.stMsgPara.stResLoginPara);
 					break;
+				case CSMSGIDS.CS_MSG_REQ_SWITCH_LANGUAGE:
+					res.stMsgPara.stResSwitchLanguagePara.bCurLanguage = req.stMsgPara.stReqSwitchLanguagePara.bLanguage;
+					break;
 				case CSMSGIDS.CS_MSG_REQ_GET_FLOATING_LAYER_AD:
 					FillFloatingLayerAD(res.stMsgPara.stResGetFloatingLayerADPara);
 					break;
@@ -213,7 +216,7 @@ public partial class Responder
 	}
 
 	/// <summary>
-	/// A star race that began a day ago and runs for a week, its end page a day more, with a few
+	/// A star race that began a day ago and runs for a week, its end page a day more, with a note and a few
 	/// teams (ids from 1) that the team list ranks in id order.
 	/// </summary>
 	private void FillStarRace(CSResGetMatchBaseInfoPara para)
@@ -222,6 +225,7 @@ public partial class Responder
 		para.dwBeginTime = now - 86400;
 		para.dwEndTime = now + 7 * 86400;
 		para.dwCloseTime = para.dwEndTime + 86400;
+		SetText(para.szStarNoteContent, "Race for your team: each race adds your score to its total.");
 		para.bTeamNum = StarTeamNum;
 		for (int i = 0; i < StarTeamNum; i++)
 		{

@@ -15,6 +15,14 @@ public partial class Responder
 	private const ushort RelayGold = 100;
 	private const ushort RelayInterval = 3600;
 
+	private const double EarthRadius = 6371000;
+
+	/// <summary>The friend whose challenge the race of this session runs against (0: none).</summary>
+	private uint m_ChallengedUID;
+	/// <summary>The player's position as last set, in degrees.</summary>
+	private double m_Longitude;
+	private double m_Latitude;
+
 	/// <summary>
 	/// Fills the answer to a mail, friend, challenge or nearby-player request from the record. A mail
 	/// deleted or claimed leaves the inbox; the notice that its type changed follows the answer.
@@ -114,6 +122,19 @@ public partial class Responder
 			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_CHALLENGE_INFO:
 				FillChallenges(resPara.stResGetFriendChallengeInfoPara);
 				break;
+			case CSMSGIDS.CS_MSG_GAME_REQ_START_GAME:
+				m_ChallengedUID = reqPara.stReqStartGamePara.dwChallengeFriendUID;
+				break;
+			case CSMSGIDS.CS_MSG_GAME_REQ_END_GAME:
+				if (m_ChallengedUID != 0)
+				{
+					EndChallenge(reqPara.stReqEndGamePara, resPara.stResEndGamePara);
+				}
+				break;
+			case CSMSGIDS.CS_MSG_LBS_REQ_SET_PLAYERPOSITION:
+				m_Longitude = reqPara.stReqSetPlayerPositionPara.iLongitude / 1000000.0;
+				m_Latitude = reqPara.stReqSetPlayerPositionPara.iLatitude / 1000000.0;
+				break;
 			case CSMSGIDS.CS_MSG_LBS_REQ_GET_NEARPLAYERLIST:
 				{
 					CSResGetNearPlayerListPara res = resPara.stResGetNearPlayerListPara;
@@ -122,12 +143,30 @@ public partial class Responder
 					{
 						PlayerRecord.Other other = m_Record.NearPlayers[i];
 						FillLbsInfo(res.astPlayerList[i].stPlayerVisibleBaseInfoForLbsList, other);
-						res.astPlayerList[i].stLBSPlayerPos.iDistance = other.Distance;
+						res.astPlayerList[i].stLBSPlayerPos.iDistance = DistanceTo(other);
 						res.astPlayerList[i].bRemainSendMsgNum = 3;
 					}
 				}
 				break;
 		}
+	}
+
+	/// <summary>
+	/// A challenge race against a friend's score is won by a higher score; the challenge is then done. A new
+	/// challenge (no score of the friend's yet) has no winner.
+	/// </summary>
+	private void EndChallenge(CSReqEndGamePara req, CSResEndGamePara res)
+	{
+		PlayerRecord.Challenge taken = m_Record.Challenges.Find(x => x.FriendUID == m_ChallengedUID && x.Type == ProtocolMacros.FCIT_CHALLENGED);
+		res.bHasFriendChallengeResult = 1;
+		res.stFriendChallengeResult.dwFriendUID = m_ChallengedUID;
+		res.stFriendChallengeResult.bWin = (byte)(taken != null && req.stEndGameData.dwScore > taken.Score ? 1 : 0);
+		if (taken != null)
+		{
+			m_Record.Challenges.Remove(taken);
+			m_Record.Save();
+		}
+		m_ChallengedUID = 0;
 	}
 
 	private CSMsg MailNotice(byte mailType)
@@ -256,6 +295,14 @@ public partial class Responder
 				data.dwRacerID = challenge.RacerID;
 			}
 		}
+	}
+
+	/// <summary>Metres from the position the player set to the other player's (the plane near the two).</summary>
+	private int DistanceTo(PlayerRecord.Other other)
+	{
+		double x = (other.Longitude - m_Longitude) * Math.Cos((other.Latitude + m_Latitude) * Math.PI / 360);
+		double y = other.Latitude - m_Latitude;
+		return (int)(Math.Sqrt(x * x + y * y) * Math.PI / 180 * EarthRadius);
 	}
 
 	private PlayerRecord.Other FindOther(uint uid)

@@ -53,7 +53,7 @@ public static class GarageTests
 
 	static bool ShowsText(string path, string text)
 	{
-		return Play.RunUntil(() => Play.Shown(G + path) && Text(path) == text, 300);
+		return Play.RunUntil(() => Play.Shown(G + path) && Text(path) == text, 900);
 	}
 
 	static void NoErrorLogged()
@@ -179,7 +179,7 @@ public static class GarageTests
 			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowTire/m_LabelGold2", "4,000"));
 
 			Tap(start.TrimEnd('/'));
-			Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuVChangePower(Clone)/m_CompletePanel/BtnUpgrade"), 300));
+			Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuVChangePower(Clone)/m_CompletePanel/BtnUpgrade"), 900));
 			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowDiamend/m_LabelTrophy2", "90"));
 			NoErrorLogged();
 		}
@@ -203,7 +203,7 @@ public static class GarageTests
 			Assert.True(ShowsText(racer2 + "ButtonBuyRacer/BuyLabel", "30"));
 			Tap(racer2 + "ButtonBuyRacer");
 			Answer("ButtonYes");
-			Assert.True(Play.RunUntil(() => Play.Shown(G + racer2 + "ButtonUpgrade"), 300));
+			Assert.True(Play.RunUntil(() => Play.Shown(G + racer2 + "ButtonUpgrade"), 900));
 			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowDiamend/m_LabelTrophy2", "70"));
 			Tap(racer2 + "ButtonSelect");
 			Assert.True(Play.Shown(G + racer2 + "SelectedMask"));

@@ -22,19 +22,15 @@ public class RaceTests : IDisposable
 
 	public void Dispose()
 	{
-		if (ssPlayerInfo.Instance != null) ssPlayerInfo.Instance.StartGameDataParam = null;
 		GameHost.Quit();
 		Player.Reset();
-		ssGame.bGuest = false;
-		ssPlayerInfo.m_RaceMode = GameMode.GM_ENDLESS;
-		ssLevelData.m_LevelCfg.Clear();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
 		try { Directory.Delete(m_Dir, true); } catch (IOException) { }
 	}
 
 	static bool NoErrorLogged()
 	{
-		return !File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog"));
+		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
 	}
 
 	static bool Racing()
@@ -126,6 +122,7 @@ public class RaceTests : IDisposable
 		rate.stEndConds.astConds[0].dwParamValue = Mileage;
 		SingleStationCfg local = new SingleStationCfg();
 		local.dwStationID = Station;
+		local.bRateNum = 1;
 		ssLevelData.m_LevelCfg[Station] = local;
 		ssLevelData.m_SelectedLevelID = Station;
 
@@ -143,7 +140,7 @@ public class RaceTests : IDisposable
 		Assert.True(ssPlayerVehicle.Instance.GetRunMileage() >= Mileage);
 		Assert.True(ssPlayerVehicle.Instance.HasGas);
 		Assert.True(Play.RunUntil(() => ssGameWorld.IsGameOver, 300), "the stage did not end");
-		Assert.True(Play.RunUntil(() => Play.Shown(EndScreen), 300), "no end screen");
+		Assert.True(Play.RunUntil(() => Play.Shown(EndScreen + "/m_Step1_Level"), 300), "no station end screen");
 		Assert.True(NoErrorLogged());
 	}
 }

@@ -285,13 +285,26 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 	[Fact]
 	public void NearbyPlayerGetsAMessageAndAStrangersMessageIsDeleted()
 	{
+		// The phone is 0.01 degrees (1.1 km) south of Cleo (the record has her at 116.4, 39.91).
+		Environment.SetEnvironmentVariable("GAME_LONGITUDE", "116.4");
+		Environment.SetEnvironmentVariable("GAME_LATITUDE", "39.9");
+		try { NearbyPlayers(); }
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_LONGITUDE", null);
+			Environment.SetEnvironmentVariable("GAME_LATITUDE", null);
+		}
+	}
+
+	void NearbyPlayers()
+	{
 		OpenMore();
 		GameHost.Click(More + "MoreOption/m_NearPlayerButton");
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
 		const string location = Play.Garage + "MenuLocation(Clone)/";
 		Assert.True(Play.RunUntil(() => Play.Shown(location + "Panel/m_Grid/45000"), 300));
-		Assert.Contains("CS_MSG_LBS_REQ_SET_PLAYERPOSITION -> CS_MSG_LBS_RES_SET_PLAYERPOSITION", Server.Lines);
 		Assert.Equal("Cleo", Play.Label(location + "Panel/m_Grid/45000/nameLabel"));
+		Assert.Equal("1200 m away", Play.Label(location + "Panel/m_Grid/45000/distance"));
 		Assert.Equal("1", Play.Label(location + "m_objBackPanel/NearPlayer/NearBottom/NearMessage/m_NearMessageNum/Num"));
 
 		// A message to Cleo from her card.
