@@ -1,6 +1,6 @@
 // The engine player's part for the game: the scene table (host/Scenes/<index>.scene), real-time frame pacing, and the commands.
 // API (tests use it as Program does): GameHost.Start(scene) or Start() (scene 0 if Zalvolio_Logo is built, else 10), RunFrames(n),
-// Click(path), Key(name), TypeText(path, text), Show(path) -> the screen as text, Find(path); Quit() at the end. Setting GAME_FAST=1: no pacing.
+// Click(path) (a tap over one frame), Key(name), TypeText(path, text), Show(path) -> the screen as text, Find(path); Quit() at the end. Setting GAME_FAST=1: no pacing.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -177,16 +177,25 @@ public static class GameHost
 		return null;
 	}
 
-	/// <summary>An NGUI click on an active object: UICamera.Click(go) when NGUI is built, else OnPress(true), OnPress(false), OnClick.</summary>
+	/// <summary>
+	/// An NGUI tap on an active object as a finger makes it: UICamera.Press(go), one frame run with the press held,
+	/// then UICamera.Release(go) (when NGUI is built; else OnPress(true), OnPress(false), OnClick at once).
+	/// </summary>
 	public static bool Click(string path)
 	{
 		GameObject go = Find(path);
 		if (go == null || !go.activeInHierarchy) return false;
 		Type camera = Player.FindComponentType("UICamera");
-		MethodInfo click = camera != null ? camera.GetMethod("Click", BindingFlags.Public | BindingFlags.Static, null, new Type[] { typeof(GameObject) }, null) : null;
-		if (click != null)
+		if (camera != null)
 		{
-			try { click.Invoke(null, new object[] { go }); }
+			try
+			{
+				if ((bool)camera.GetMethod("Press").Invoke(null, new object[] { go }))
+				{
+					RunFrames(1);
+					camera.GetMethod("Release").Invoke(null, new object[] { go });
+				}
+			}
 			catch (TargetInvocationException e) { UnityEngine.Debug.LogException(e.InnerException ?? e); }
 			return true;
 		}

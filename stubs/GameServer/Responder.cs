@@ -9,7 +9,8 @@ using Protocol;
 /// The response to request id N is message N + 1. Its slot is built by select, so its result
 /// fields stay 0; fields of the request's slot with the same name and type are copied; the
 /// player's own fields (name, gold, car ...) come from the record wherever the slot holds them.
-/// No game rules beyond the shop's (ShopFillers.cs): only purchases and lottery draws spend or win.
+/// No game rules beyond the shop's (ShopFillers.cs): only purchases and lottery draws spend or win, and
+/// claimed mail and friend funds give (SocialFillers.cs).
 /// </summary>
 public partial class Responder
 {
@@ -46,6 +47,7 @@ public partial class Responder
 			FillShop((CSMSGIDS)reqID, req.stMsgPara, res.stMsgPara, notices);
 			FillMatches((CSMSGIDS)reqID, req.stMsgPara, res.stMsgPara, notices);
 			FillGarage((CSMSGIDS)reqID, req.stMsgPara, res.stMsgPara);
+			FillRace((CSMSGIDS)reqID, req.stMsgPara, res.stMsgPara);
 			switch ((CSMSGIDS)reqID)
 			{
 				case CSMSGIDS.CS_MSG_REQ_HELLO:

@@ -85,7 +85,17 @@ public partial class Responder
 				}
 				break;
 			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_FUND:
-				resPara.stResFriendGetFundPara.dwCurGold = m_Record.Gold;
+				{
+					// A fund a friend gave is the player's once, today.
+					PlayerRecord.Other friend = m_Record.Friends.Find(x => x.UID == reqPara.stReqFriendGetFundPara.dwFriendUID);
+					if (friend != null && friend.FundStatus == ProtocolMacros.FFS_CAN_TAKE)
+					{
+						m_Record.Gold += friend.FundGold;
+						friend.FundStatus = ProtocolMacros.FFS_ALREADY_TAKEN_TODAY;
+						m_Record.Save();
+					}
+					resPara.stResFriendGetFundPara.dwCurGold = m_Record.Gold;
+				}
 				break;
 			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_INVITATION_INFO:
 				{
@@ -221,7 +231,7 @@ public partial class Responder
 	}
 
 	/// <summary>
-	/// Removes the mail of that version from the inbox; a batch answer also gets its award.
+	/// Removes the mail of that version from the inbox and gives the player its award (a batch answer lists it).
 	/// </summary>
 	private void TakeMail(DataVersion version, CSResDeleteMailBatchPara batch)
 	{
@@ -233,6 +243,16 @@ public partial class Responder
 		if (batch != null && mail.HasAward && batch.bAttachAwardNum < batch.astAttachAward.Length)
 		{
 			SetAward(batch.astAttachAward[batch.bAttachAwardNum++], mail);
+		}
+		if (mail.HasAward)
+		{
+			switch ((ENMAWARDCONTENTTYPE)mail.AwardType)
+			{
+				case ENMAWARDCONTENTTYPE.EACT_TIRE: m_Record.Tire += mail.Value; break;
+				case ENMAWARDCONTENTTYPE.EACT_GOLD: m_Record.Gold += mail.Value; break;
+				case ENMAWARDCONTENTTYPE.EACT_EXP: m_Record.Exp += mail.Value; break;
+				case ENMAWARDCONTENTTYPE.EACT_TROPHY: m_Record.Diamonds += (int)mail.Value; break;
+			}
 		}
 		m_Record.Mails.Remove(mail);
 		m_Record.Save();

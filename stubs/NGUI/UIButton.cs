@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIButton: whether the button takes clicks (UICamera.Click skips a disabled one).
+// Stand-in for NGUI's UIButton: whether the button takes clicks (UICamera.Press skips a disabled one).
 using UnityEngine;
 
 public class UIButton : MonoBehaviour

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: delivers a tap (OnPress true, OnPress false, OnClick) to an object as NGUI does, with no screen or raycast.
+// Stand-in for NGUI's UICamera: delivers a tap (OnPress true; a frame later OnPress false, OnClick) to an object as NGUI does, with no screen or raycast.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -7,28 +7,36 @@ public class UICamera : MonoBehaviour
 	public static GameObject genericEventHandler;
 
 	/// <summary>
-	/// A tap on go, as the host's "click PATH" command sends it: OnPress(true), OnPress(false) and
-	/// OnClick go to go by SendMessage (so its UIButtonMessage, UICheckbox, ... components act on
-	/// them) and to genericEventHandler. An object that is inactive, whose collider is disabled or
-	/// whose UIButton is disabled gets nothing.
+	/// The first half of a tap on go, as the host's "click PATH" command sends it: a finger on the
+	/// screen (Input) and OnPress(true) to go by SendMessage (so its UIButtonMessage, UICheckbox, ...
+	/// components act on it) and to genericEventHandler. An object that is inactive, whose collider
+	/// is disabled or whose UIButton is disabled gets nothing: then false.
 	/// </summary>
-	public static void Click(GameObject go)
+	public static bool Press(GameObject go)
 	{
 		if (go == null || !go.activeInHierarchy)
 		{
-			return;
+			return false;
 		}
 		Collider c = go.collider;
 		if (c != null && !c.enabled)
 		{
-			return;
+			return false;
 		}
 		UIButton button = go.GetComponent<UIButton>();
 		if (button != null && !button.isEnabled)
 		{
-			return;
+			return false;
 		}
+		Input.HoldTouch(true);
 		Notify(go, "OnPress", true);
+		return true;
+	}
+
+	/// <summary>The second half of the tap, a frame after Press: the finger lifted, OnPress(false) and OnClick.</summary>
+	public static void Release(GameObject go)
+	{
+		Input.HoldTouch(false);
 		Notify(go, "OnPress", false);
 		Notify(go, "OnClick", null);
 	}

@@ -25,7 +25,8 @@ public class UIGrid : MonoBehaviour
 	/// <summary>
 	/// Places each child (inactive ones are skipped when hideInactive) at its cell: x grows by
 	/// cellWidth to the right, y by cellHeight downwards; a new line starts after maxPerLine cells
-	/// (0 = one line). Sorted grids order the children by name first. The children keep their z.
+	/// (0 = one line). Sorted grids order the children by name first. The children keep their z and are
+	/// sent OnOrderChange(their index).
 	/// </summary>
 	public void Reposition()
 	{
@@ -45,8 +46,11 @@ public class UIGrid : MonoBehaviour
 		}
 		int x = 0;
 		int y = 0;
+		int order = 0;
 		foreach (Transform child in list)
 		{
+			// Each row is told its place in the list (the game's rows show it as their rank).
+			child.SendMessage("OnOrderChange", order++, SendMessageOptions.DontRequireReceiver);
 			float z = child.localPosition.z;
 			child.localPosition = (arrangement == Arrangement.Horizontal) ?
 				new Vector3(cellWidth * x, -cellHeight * y, z) :

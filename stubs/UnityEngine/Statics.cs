@@ -50,7 +50,7 @@ namespace UnityEngine
 		public TouchPhase phase { get; internal set; }
 	}
 
-	/// <summary>Keys come from the host (a key is held down for one frame); no touches, the mouse stays put, the phone lies flat.</summary>
+	/// <summary>Keys come from the host (a key is held down for one frame); a finger is on the screen while an NGUI press is held (UICamera.Press .. Release); the mouse stays put, the phone lies flat.</summary>
 	public sealed class Input
 	{
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
@@ -58,8 +58,17 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
 		static readonly Touch[] s_NoTouches = new Touch[0];
+		static Touch[] s_Touches = s_NoTouches;
 
 		internal static void PressKey(KeyCode key) { s_Pending.Add(key); }
+
+		/// <summary>One finger held still on the screen, or none.</summary>
+		internal static void HoldTouch(bool down)
+		{
+			Touch touch = new Touch();
+			touch.phase = TouchPhase.Stationary;
+			s_Touches = down ? new Touch[] { touch } : s_NoTouches;
+		}
 
 		internal static void NextFrame()
 		{
@@ -78,9 +87,9 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return s_NoTouches; } }
-		public static Touch GetTouch(int index) { return s_NoTouches[index]; }
+		public static int touchCount { get { return s_Touches.Length; } }
+		public static Touch[] touches { get { return s_Touches; } }
+		public static Touch GetTouch(int index) { return s_Touches[index]; }
 	}
 
 	public sealed class Screen

@@ -58,7 +58,7 @@ public static class GarageTests
 
 	static void NoErrorLogged()
 	{
-		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
 	}
 
 	public class Cars : GameTest

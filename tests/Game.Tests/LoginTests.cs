@@ -157,6 +157,12 @@ public class LoginTests : GameTest
 		FromGarageBackToLogin();
 		Assert.Equal(logins + 1, Logins(Server));
 
+		// 5090, optional upgrade: the same pop-up with its link; declining goes on to the garage.
+		Reply(5090, "http://127.0.0.1/upgrade", 0);
+		Assert.True(Play.Shown(PopUp + "ButtonNo"));
+		GameHost.Click(PopUp + "ButtonNo");
+		FromGarageBackToLogin();
+
 		// 5072, a named world: the login goes again, to that server.
 		string world = "localhost" + Server.Address.Substring(Server.Address.LastIndexOf(':'));
 		Reply(5072, world, 0);
@@ -236,7 +242,22 @@ public class LoginTests : GameTest
 		Play.ClickWhenShown(PopUp + "ButtonYes");
 		Assert.True(Play.RunUntil(AtLoginPanel, 900));
 		Assert.False(File.Exists(Record));
-		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+	}
+
+	[Fact]
+	public void LanguageSwitchLogsInAgainByItself()
+	{
+		Play.ToGarage();
+		int logins = Logins(Server);
+		ViewGarage garage = ViewGarage.Instance;
+		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/BtnSetting");
+		Play.ClickWhenShown(Play.Garage + "MenuSetting(Clone)/BtnSetLanguage");
+		Play.ClickWhenShown("UIRoot/Camera/MenuLanguage(Clone)/BtnChinese");
+		GameHost.Click("UIRoot/Camera/MenuLanguage(Clone)/BtnConfirm");
+		Assert.True(Play.RunUntil(() => ViewGarage.Instance != garage && InGarage() && Logins(Server) > logins, 1800), "not back in the garage");
+		Assert.Equal("Chinese", Localization.instance.currentLanguage);
+		Assert.Equal(logins + 1, Logins(Server));
 	}
 
 	[Fact]
@@ -269,7 +290,7 @@ public class LoginTests : GameTest
 	}
 
 	/// <summary>The server stand-in as a person runs it, with lines typed on its standard input.</summary>
-	static Process StartTypedServer(out string address)
+	internal static Process StartTypedServer(out string address)
 	{
 		int port = ServerStandIn.FreePort();
 		address = "127.0.0.1:" + port;

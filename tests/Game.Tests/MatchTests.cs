@@ -63,7 +63,7 @@ public class MatchTests : GameTest
 
 	static void NoErrorLogged()
 	{
-		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
 	}
 
 	/// <summary>

@@ -34,7 +34,7 @@ public class QuestTests : GameTest
 		// Taken, also in the list the server sent again.
 		Assert.True(Play.Shown(row + "m_Button2") && Play.Shown(row + "m_Mask2"));
 		Assert.False(Play.Shown(row + "m_Button"));
-		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
 	}
 
 	[Fact]
@@ -62,6 +62,6 @@ public class QuestTests : GameTest
 		Assert.All(Enumerable.Range(0, 7), i => Assert.Equal(i < today, Play.Shown(total + "Award" + i + "/Pickup")));
 		GameHost.Click(total + "BtnReceiveAward");
 		Assert.True(Play.RunUntil(() => GameHost.Find(total) == null, 60));
-		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
 	}
 }

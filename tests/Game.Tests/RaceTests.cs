@@ -144,3 +144,56 @@ public class RaceTests : IDisposable
 		Assert.True(NoErrorLogged());
 	}
 }
+
+public class RaceFromGarageTests : GameTest
+{
+	const string G = Play.Garage;
+	const string InGame = "ViewInGame(Clone)/MenuInGame(Clone)/";
+
+	public RaceFromGarageTests(ServerStandIn server) : base(server) { }
+
+	[Fact]
+	public void Explore()
+	{
+		Play.ToGarage();
+		GameHost.Click(G + "MenuTopNav(Clone)/m_TopBackButton");
+		Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeRacing");
+		Play.ClickWhenShown(G + "MenuQuickStart(Clone)/m_StartButton");
+		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.RELAY, 60));
+		GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
+		const string rows = G + "MenuShop2(Clone)/Panel/m_Grid1/";
+		Assert.True(Play.RunUntil(() => Play.Shown(rows + "0/ButtonBuy"), 300));
+		GameHost.Click(rows + "0/ButtonBuy");
+		Assert.True(Play.RunUntil(() => ssItemData.m_ItemList.ContainsKey(10) && ssItemData.m_ItemList[10].Count == 1, 300));
+		GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
+		Assert.True(Play.RunUntil(() => Play.Shown("ViewInGame(Clone)/MenuTutorialCombo(Clone)/Panel0/BtnContinue"), 1500));
+		Console.WriteLine("state " + ssGameWorld.Instance.m_GameTimeLineState + " items " + ssPlayerInfo.Instance.GetItemCount(10) + " ts " + Time.timeScale);
+		GameHost.Click("ViewInGame(Clone)/MenuTutorialCombo(Clone)/Panel0/BtnContinue");
+		Assert.True(Play.RunUntil(() => Play.Shown(InGame + "m_ButtonTurbo"), 300));
+		ssPlayerVehicle car = ssPlayerVehicle.Instance;
+		Console.WriteLine("lane " + car.TargetSubTrack + " v " + car.Velocity.z + " max " + car.MaxSpeed + " gas " + car.Gas);
+		GameHost.Click(InGame + "m_ButtonTurbo");
+		Console.WriteLine("turbo active " + ssBufferMgr.Instance.IsBufferActive(EBufferType.EBT_TURBO) + " items " + ssPlayerInfo.Instance.GetItemCount(10));
+		GameHost.Click(InGame + "LeftButton");
+		Console.WriteLine("lane after left " + car.TargetSubTrack);
+		GameHost.RunFrames(30);
+		GameHost.Click(InGame + "RightButton");
+		GameHost.Click(InGame + "RightButton");
+		Console.WriteLine("lane after right x2 " + car.TargetSubTrack);
+		GameHost.RunFrames(30);
+		int jumps = GameDataStaticMgr.totalJumpCount;
+		GameHost.Click(InGame + "JumpButton");
+		Console.WriteLine("jumps " + jumps + " -> " + GameDataStaticMgr.totalJumpCount + " y " + car.Position.y);
+		GameHost.Click(InGame + "m_objPauseBtn");
+		Console.WriteLine("paused ts " + Time.timeScale + " pause shown " + Play.Shown("ViewInGame(Clone)/MenuPause(Clone)/BtnContinue"));
+		GameHost.Click("ViewInGame(Clone)/MenuPause(Clone)/BtnContinue");
+		Console.WriteLine("resumed ts " + Time.timeScale);
+		for (int i = 0; i < 40; i++)
+		{
+			GameHost.RunFrames(100);
+			Console.WriteLine("f" + Time.frameCount + " state " + ssGameWorld.Instance.m_GameTimeLineState + " gas " + car.Gas + " v " + car.Velocity.z + " score " + GameDataStaticMgr.Score + " coins " + GameDataStaticMgr.TotalCoinCount + " combo " + GameDataStaticMgr.MaxComboChaCount + " hits " + GameDataStaticMgr.CollisionCount + " energy " + car.AccumulateEnergy + " emergent " + Play.Shown(InGame + "EmergentGas") + " over " + ssGameWorld.IsGameOver);
+			if (ssGameWorld.Instance.m_GameTimeLineState == ssGameWorld.GameTimelineState.ASK_GAS) break;
+		}
+		Console.WriteLine(GameHost.Show("ViewInGame(Clone)/MenuInGame(Clone)/EmergentGas"));
+	}
+}

@@ -37,7 +37,7 @@ public class ShopTests : GameTest
 
 	static void AssertNoErrorLogged()
 	{
-		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
 	}
 
 	[Fact]

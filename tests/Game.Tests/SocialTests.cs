@@ -38,7 +38,7 @@ public class SocialTests : GameTest
 
 	static bool NoErrorLogged()
 	{
-		return !File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog"));
+		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
 	}
 
 	[Fact]
@@ -73,7 +73,7 @@ public class SocialTests : GameTest
 		Assert.True(Play.RunUntil(() => Play.Shown(Mail + "mailTip"), 300));
 		Assert.Equal("NonSystemMail", Play.Label(Mail + "mailTip/m_MailTipsText"));
 		Assert.Equal(gold + 800, ssPlayerInfo.Gold);
-		Assert.Equal(ssUtil.FmtNum(gold + 800), Play.Label(Play.Garage + "MenuTopNav(Clone)/m_ShowTire/m_LabelGold2"));
+		Assert.True(Play.RunUntil(() => Play.Label(Play.Garage + "MenuTopNav(Clone)/m_ShowTire/m_LabelGold2") == ssUtil.FmtNum(gold + 800), 60));
 		Assert.True(NoErrorLogged());
 	}
 
@@ -262,11 +262,13 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 		Assert.Equal("300", Play.Label(fund + "0/ButtonGet/TextVal"));
 		Assert.Equal("Ben", Play.Label(fund + "-1/Name"));
 
-		// Anna's fund taken (a tip the first time), she leaves the list; Ben, not in today, is invited and awaited.
+		// Anna's 300 gold taken (a tip the first time), she leaves the list; Ben, not in today, is invited and awaited.
 		int lines = Server.Lines.Count;
+		int gold = ssPlayerInfo.Gold;
 		GameHost.Click(fund + "0/ButtonGet");
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
 		Assert.Contains("CS_MSG_FRIEND_REQ_GET_FUND -> CS_MSG_FRIEND_RES_GET_FUND", Server.Lines.Skip(lines));
+		Assert.Equal(gold + 300, ssPlayerInfo.Gold);
 		Assert.Equal("Ben", Play.Label(fund + "0/Name"));
 		GameHost.Click(fund + "0/ButtonInvite");
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
@@ -279,7 +281,7 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 		Assert.Equal("x10", Play.Label(bonus + "BounsNum"));
 		GameHost.Click(bonus + "BtnGetAward");
 		Assert.True(Play.RunUntil(() => Play.Shown(bonus + "alreadyGotBk"), 300));
-		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
 	}
 
 	[Fact]
@@ -326,7 +328,7 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 		GameHost.Click(location + "Panel/m_Grid/5/BtnDelMsg");
 		Assert.True(Answered(lines, "CS_MSG_REQ_DELETE_MAIL -> CS_MSG_NTY_MAIL_UPDATED"));
 		Assert.True(Play.RunUntil(() => !Play.Shown(location + "Panel/m_Grid/5"), 60));
-		Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "cache.crashlog")));
+		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
 	}
 
 	bool Answered(int since, string line)
