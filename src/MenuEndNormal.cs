@@ -810,6 +810,7 @@ public class MenuEndNormal : MenuComponent<MenuEndNormal>
             // 显示奖励背景
             string name = "Award" + (rateCfg.stFirstReachAwards.bAwardNum + rateCfg.stClearAwards.bAwardNum);
             UnityEngine.Transform award = m_LevelSuccess.transform.Find(name);
+            award.gameObject.SetActiveRecursively(true);
             // 填充奖励
             for (int i = 0; i < rateCfg.stFirstReachAwards.bAwardNum; i++)
             {
@@ -831,6 +832,7 @@ public class MenuEndNormal : MenuComponent<MenuEndNormal>
             // 显示奖励背景
             string name = "Award" + rateCfg.stClearAwards.bAwardNum;
             UnityEngine.Transform award = m_LevelSuccess.transform.Find(name);
+            award.gameObject.SetActiveRecursively(true);
 
             for (int i = 0; i < rateCfg.stClearAwards.bAwardNum; i++)
             {

@@ -251,7 +251,8 @@ public class ssPickupItemManager : MonoBehaviour
     void Update()
     {
         ssPlayerVehicle player = ssPlayerVehicle.Instance;
-        if (player == null)
+        // once the race is over no station is passed (its gas would start the race again)
+        if (player == null || ssGameWorld.IsGameOver)
         {
             return;
         }

@@ -2,11 +2,12 @@ namespace Protocol
 {
 	/// <summary>
 	/// Score kinds, indexing CheckPointStatData.ScoreType; the values are the EST_ constants of
-	/// ProtocolMacros, and EST_INVALID names none.
+	/// ProtocolMacros, and EST_INVALID (a rival's car destroyed, no kind of its own) counts in the
+	/// last slot, the statistics one no kind names.
 	/// </summary>
 	public enum ScoreType
 	{
-		EST_INVALID = -1,
+		EST_INVALID = ProtocolMacros.EST_BOSS_BONUS_DESTROY,
 		EST_PASS = ProtocolMacros.EST_PASS,
 		EST_CHA = ProtocolMacros.EST_CHA,
 		EST_HARDDESTROY = ProtocolMacros.EST_HARDDESTROY,

@@ -128,10 +128,11 @@ public class PlayerRecord
 	/// <summary>Single races finished, and the commodities whose gold-buy race count started at 0 races.</summary>
 	public uint SingleGames;
 	public List<uint> GoldBuyUnlocks = new List<uint>();
-	/// <summary>The star record of each station (0 not passed, 1..4 the rates passed), the latest one unlocked, and when the running heart refill began (Unix seconds).</summary>
+	/// <summary>The star record of each station (0 not passed, 1..4 the rates passed), the latest one unlocked, and when the running heart refill and energy recharge began (Unix seconds).</summary>
 	public List<byte> StationRates = new List<byte>();
 	public uint LatestStation;
 	public uint TireTime;
+	public uint EnergyTime;
 
 	private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 

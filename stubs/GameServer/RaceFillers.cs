@@ -9,7 +9,12 @@ public partial class Responder
 {
 	private const uint HeartRefillSeconds = 600;
 	private const uint MaxHearts = 5;
+	private const uint EnergyRechargeSeconds = 300;
+	private const byte BuyEnergyPerDay = 3;
 	private const int StationNum = 3;
+	private const uint EmergencyGasGold = 500;
+	private const int EmergencyGasTrophy = 5;
+	private const byte EmergencyGasRatio = 40;
 
 	private static VehicleParam[] ms_Cars;
 
@@ -17,12 +22,15 @@ public partial class Responder
 	private byte m_RaceMode;
 	private ushort m_RaceStation;
 	private byte m_RaceRate;
+	private uint m_RaceTank;
 
 	/// <summary>
 	/// A race start spends a heart (not the tutorial's) and a station race its energy; the start data carries the car at
-	/// the record's stat levels, the racer, the items used, the combo or station config. The end pays the race's score
+	/// the record's stat levels, the racer, the items used, the combo or station config; emergency gas is bought at the
+	/// start data's price and fills the share of the tank the car's bEmergentGasRatio names. The end pays the race's score
 	/// and coins; a station race won raises the station's star record and pays its first-reach awards. Hearts come back
-	/// one each HeartRefillSeconds after one was spent.
+	/// one each HeartRefillSeconds after one was spent, energy a point each EnergyRechargeSeconds; energy can be bought
+	/// BuyEnergyPerDay times at any time.
 	/// </summary>
 	private void FillRace(CSMSGIDS reqID, CSMsgPara reqPara, CSMsgPara resPara)
 	{
@@ -32,6 +40,7 @@ public partial class Responder
 			case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
 				{
 					PlayerBaseInfo info = resPara.stResPlayerInfoPara.stPlayerBaseInfo;
+					info.bBuyEnergyRemainNum = BuyEnergyPerDay;
 					info.stVisibleInfo.dwLatestUnlockedStationID = m_Record.LatestStation;
 					info.stStationInfo.wStationNum = (ushort)m_Record.StationRates.Count;
 					for (int i = 0; i < m_Record.StationRates.Count; i++)
@@ -49,6 +58,10 @@ public partial class Responder
 					m_RaceRate = req.bStartRateID;
 					if (req.bGameMode == ProtocolMacros.GM_STATION)
 					{
+						if (m_Record.Energy == ProtocolMacros.MAX_ENERGY_VALUE)
+						{
+							m_Record.EnergyTime = now;
+						}
 						m_Record.Energy -= Math.Min(m_Record.Energy, StationCfg(req.wStartStationID).astRateCfgs[req.bStartRateID].wEnergyCost);
 					}
 					else if (req.bGameMode != ProtocolMacros.GM_ROOKIE_TUTORIAL && m_Record.Tire > 0)
@@ -61,19 +74,36 @@ public partial class Responder
 					}
 					res.dwCurTireNum = m_Record.Tire;
 					UseItems(req, res);
-					if (req.bGameMode != ProtocolMacros.GM_DF)
-					{
-						FillStartData(req, res.stStartGameData);
-					}
+					FillStartData(req, res.stStartGameData);
 					m_Record.Save();
 				}
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_END_GAME:
 				EndRace(reqPara.stReqEndGamePara, resPara.stResEndGamePara);
 				break;
+			case CSMSGIDS.CS_MSG_GAME_REQ_BUY_EMERGENCY_GAS:
+				// The price the race's start data named, in the currency asked.
+				if (reqPara.stReqBuyEmergencyGasPara.bPayType == ProtocolMacros.EPT_PAY_GOLD)
+				{
+					m_Record.Gold -= Math.Min(m_Record.Gold, EmergencyGasGold);
+				}
+				else
+				{
+					m_Record.Diamonds -= Math.Min(m_Record.Diamonds, EmergencyGasTrophy);
+				}
+				resPara.stResBuyEmergencyGasPara.dwRemainGold = m_Record.Gold;
+				resPara.stResBuyEmergencyGasPara.dwRemainTrophy = (uint)m_Record.Diamonds;
+				m_Record.Save();
+				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_USE_EMERGENCY_GAS:
-				// A full tank (thousandths, as the client reads it).
-				resPara.stResUseEmergencyGasPara.dwCurGas = 100000;
+				// The car's gas after it (thousandths, as the client reads it): the emergency share of its tank.
+				resPara.stResUseEmergencyGasPara.dwCurGas = m_RaceTank * EmergencyGasRatio / 100;
+				break;
+			case CSMSGIDS.CS_MSG_REQ_GET_GAMEMODE_INFO:
+				// The combo race runs as the speed kind, for a week more.
+				resPara.stResGetGameModeInfoPara.bGameModeNum = 1;
+				resPara.stResGetGameModeInfoPara.astGameModeArray[0].bGameMode = 0;
+				resPara.stResGetGameModeInfoPara.astGameModeArray[0].dwGameModeEndTime = now + 7 * 86400;
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_GET_STATION_CFG:
 				{
@@ -101,8 +131,26 @@ public partial class Responder
 					resPara.stResUnlockStation.dwStationKeyNum = m_Record.StationKey;
 				}
 				break;
+			case CSMSGIDS.CS_MSG_REQ_RECHARGE_ENERGY:
+				{
+					// a recharge not yet running starts now
+					m_Record.EnergyTime = m_Record.EnergyTime == 0 ? now : m_Record.EnergyTime;
+					while (m_Record.Energy < ProtocolMacros.MAX_ENERGY_VALUE && now - m_Record.EnergyTime >= EnergyRechargeSeconds)
+					{
+						m_Record.Energy++;
+						m_Record.EnergyTime += EnergyRechargeSeconds;
+					}
+					resPara.stResRechargeEnergyPara.dwCurEnergy = m_Record.Energy;
+					resPara.stResRechargeEnergyPara.dwRemainRechargeTime = m_Record.Energy < ProtocolMacros.MAX_ENERGY_VALUE ? EnergyRechargeSeconds - (now - m_Record.EnergyTime) : 0;
+					m_Record.Save();
+				}
+				break;
+			case CSMSGIDS.CS_MSG_SHOP_REQ_BUY_COMMODITY:
+				resPara.stResBuyCommodityPara.bRemainBuyEnergyNum = BuyEnergyPerDay;
+				break;
 			case CSMSGIDS.CS_MSG_REQ_REFILL_TIRE:
 				{
+					m_Record.TireTime = m_Record.TireTime == 0 ? now : m_Record.TireTime;
 					while (m_Record.Tire < MaxHearts && now - m_Record.TireTime >= HeartRefillSeconds)
 					{
 						m_Record.Tire++;
@@ -144,25 +192,25 @@ public partial class Responder
 		data.wGoldRatio = 1000;
 		data.wScoreRatio = 1000;
 		data.wBuyInGameRatio = 1000;
-		data.dwEmergencyGasGoldPrice = 500;
-		data.dwEmergencyGasTrophyPrice = 5;
+		data.dwEmergencyGasGoldPrice = EmergencyGasGold;
+		data.dwEmergencyGasTrophyPrice = EmergencyGasTrophy;
 		FillCar(req.bGameMode == ProtocolMacros.GM_ROOKIE_TUTORIAL ? m_Record.CarID : req.dwVehicleID, data.stVehicleParam);
 		if (req.bGameMode == ProtocolMacros.GM_COMBO)
 		{
-			// Energy (of 1000): 10 a coin, 50 a car destroyed, 100 lost in a crash; 20 for a combo of 2, 50 for 5.
+			// Energy (of 1000): 50 a coin, 100 a car destroyed, 50 lost in a crash; 50 for a combo of 2, 100 for 5.
 			ComboModeCfg combo = data.stComboModeCfg;
 			data.bHasComboModeCfg = 1;
-			combo.dwAddPowerValueEachGold = 10000;
-			combo.dwAddPowerValueDestroyCar = 50000;
-			combo.dwConsumePowerValueCrashCar = 100000;
+			combo.dwAddPowerValueEachGold = 50000;
+			combo.dwAddPowerValueDestroyCar = 100000;
+			combo.dwConsumePowerValueCrashCar = 50000;
 			combo.dwFirstLvlPowerThreshold = 300;
 			combo.dwSecondLvlPowerThreshold = 600;
 			combo.dwLargerTime = 8000;
 			combo.dwAddPowerValueComboNum = 2;
 			combo.astAddPowerComboArray[0].dwComboNum = 2;
-			combo.astAddPowerComboArray[0].dwPowerValue = 20000;
+			combo.astAddPowerComboArray[0].dwPowerValue = 50000;
 			combo.astAddPowerComboArray[1].dwComboNum = 5;
-			combo.astAddPowerComboArray[1].dwPowerValue = 50000;
+			combo.astAddPowerComboArray[1].dwPowerValue = 100000;
 		}
 		if (req.bGameMode == ProtocolMacros.GM_STATION)
 		{
@@ -203,10 +251,10 @@ public partial class Responder
 		param.dwChangeSubTrackMinSpeed = Milli(row.fChangeSubTrackMinSpeed);
 		param.dwJumpSpeed = Milli(row.fJumpSpeed);
 		param.dwJumpCD = Milli(row.fJumpCD);
-		param.dwTankCapacity = Milli(row.fTankCapacity);
+		param.dwTankCapacity = m_RaceTank = Milli(row.fTankCapacity);
 		param.dwGasConsumSpeed = Milli(row.GasConsumSpeed[gas]);
 		param.bCheckPointGasRatio = 50;
-		param.bEmergentGasRatio = 100;
+		param.bEmergentGasRatio = EmergencyGasRatio;
 		param.dwLife = (uint)row.HP[0];
 		param.dwBigBoostTime = 3000;
 		param.dwBigBoostForce = 50000;

@@ -10,7 +10,7 @@ using Protocol;
 /// fields stay 0; fields of the request's slot with the same name and type are copied; the
 /// player's own fields (name, gold, car ...) come from the record wherever the slot holds them.
 /// No game rules beyond the shop's (ShopFillers.cs): only purchases and lottery draws spend or win, and
-/// claimed mail and friend funds give (SocialFillers.cs).
+/// claimed mail and friend funds give (SocialFillers.cs), and races spend hearts and energy and pay (RaceFillers.cs).
 /// </summary>
 public partial class Responder
 {
@@ -68,9 +68,6 @@ public partial class Responder
 					break;
 				case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
 					FillPlayerInfo(res.stMsgPara.stResPlayerInfoPara);
-					break;
-				case CSMSGIDS.CS_MSG_REQ_RECHARGE_ENERGY:
-					res.stMsgPara.stResRechargeEnergyPara.dwRemainRechargeTime = 300;
 					break;
 				case CSMSGIDS.CS_MSG_MATCH_REQ_MATCH_INFO:
 					FillStarRace(res.stMsgPara.stResGetMatchBaseInfoPara);

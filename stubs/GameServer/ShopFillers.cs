@@ -93,7 +93,8 @@ public partial class Responder
 
 	/// <summary>
 	/// A purchase at the table's price (the discount on offer taken off): gold packs (ids 1-6) add gold, heart packs
-	/// (20-25) hearts, a pack of EVTID_VIP VIP time in seconds; anything else is handed over as the thing it packs.
+	/// (20-25) hearts, a pack of EVTID_ENERGY energy (up to the most), of EVTID_VIP VIP time in seconds; anything else
+	/// is handed over as the thing it packs.
 	/// The luck points the table returns are added.
 	/// </summary>
 	private void Buy(CSReqBuyCommodityPara req, CSResBuyCommodityPara res)
@@ -123,6 +124,10 @@ public partial class Responder
 		else if (commodity.iID >= 20 && commodity.iID <= 25)
 		{
 			m_Record.Tire += (uint)(packed.iItemValue * num);
+		}
+		else if (packed.iItemID == ProtocolMacros.EVTID_ENERGY)
+		{
+			m_Record.Energy = Math.Min(m_Record.Energy + (uint)(packed.iItemValue * num), ProtocolMacros.MAX_ENERGY_VALUE);
 		}
 		else if (packed.iItemID == ProtocolMacros.EVTID_VIP)
 		{

@@ -145,55 +145,157 @@ public class RaceTests : IDisposable
 	}
 }
 
-public class RaceFromGarageTests : GameTest
+/// <summary>
+/// The races from the garage as a user runs them, with the server stand-in: the racing mode's race with a shop item,
+/// its combo energy, the level map and a station race, the tutorial, and hearts and energy. A driver taps the lane
+/// buttons as a player does, and the combo tips' continue buttons when they stop the race.
+/// </summary>
+public class RaceJobTests : GameTest
 {
 	const string G = Play.Garage;
+	const string C = "UIRoot/Camera/";
+	const string PopUp = C + "MenuPopUp(Clone)/";
+	const string TopBar = G + "MenuTopNav(Clone)/";
 	const string InGame = "ViewInGame(Clone)/MenuInGame(Clone)/";
+	const string Tips = "ViewInGame(Clone)/MenuTutorialCombo(Clone)/";
+	const string End = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/";
 
-	public RaceFromGarageTests(ServerStandIn server) : base(server) { }
+	public RaceJobTests(ServerStandIn server) : base(server) { }
 
-	[Fact]
-	public void Explore()
+	static bool NoErrorLogged()
+	{
+		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
+	}
+
+	static void Home()
 	{
 		Play.ToGarage();
-		GameHost.Click(G + "MenuTopNav(Clone)/m_TopBackButton");
+		GameHost.Click(TopBar + "m_TopBackButton");
+		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.HOME, 60));
+	}
+
+	/// <summary>The racing mode's start button: the relay page, then the item shop.</summary>
+	static void ToItemShop()
+	{
 		Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeRacing");
 		Play.ClickWhenShown(G + "MenuQuickStart(Clone)/m_StartButton");
 		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.RELAY, 60));
 		GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
-		const string rows = G + "MenuShop2(Clone)/Panel/m_Grid1/";
-		Assert.True(Play.RunUntil(() => Play.Shown(rows + "0/ButtonBuy"), 300));
-		GameHost.Click(rows + "0/ButtonBuy");
+		Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuShop2(Clone)/Panel/m_Grid1/0/ButtonBuy"), 300));
+	}
+
+	static bool Racing()
+	{
+		return ssGameWorld.Instance != null && ssPlayerVehicle.Instance != null && ssGameWorld.Instance.m_GameTimeLineState == ssGameWorld.GameTimelineState.PLAY;
+	}
+
+	/// <summary>
+	/// Frames of a player's driving until done: back to the middle lane when it is clear, else away from a car
+	/// close ahead; a combo tip's continue button tapped when it stops the race.
+	/// </summary>
+	static bool Drive(Func<bool> done, int maxFrames)
+	{
+		return Play.RunUntil(() =>
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				if (Play.Shown(Tips + "Panel" + i + "/BtnContinue")) GameHost.Click(Tips + "Panel" + i + "/BtnContinue");
+			}
+			ssPlayerVehicle car = ssPlayerVehicle.Instance;
+			if (car != null && Racing() && Time.timeScale > 0f && car.TargetSubTrack == car.CurrentSubTrack && Time.frameCount % 3 == 0)
+			{
+				GameObject[] traffic = GameObject.FindGameObjectsWithTag("NPCVehicle");
+				int lane = car.CurrentSubTrack, to = lane;
+				if (lane != 0 && Clear(car, traffic, lane - Math.Sign(lane))) to = lane - Math.Sign(lane);
+				else if (!Clear(car, traffic, lane)) to = Clear(car, traffic, lane - 1) ? lane - 1 : Clear(car, traffic, lane + 1) ? lane + 1 : lane;
+				if (to != lane) GameHost.Click(InGame + (to < lane ? "LeftButton" : "RightButton"));
+			}
+			return done();
+		}, maxFrames);
+	}
+
+	static bool Clear(ssPlayerVehicle car, GameObject[] traffic, int lane)
+	{
+		if (lane < -2 || lane > 2) return false;
+		foreach (GameObject go in traffic)
+		{
+			ssNPCVehicle npc = go.GetComponent<ssNPCVehicle>();
+			float dz = npc != null ? npc.Position.z - car.Position.z : 0f;
+			if (npc != null && go.activeInHierarchy && npc.GetChannel() == lane && dz > -2f && dz < 35f) return false;
+		}
+		return true;
+	}
+
+	[Fact]
+	public void ARacingModeRaceUsesTheShopsTurboSteersJumpsPausesBuysGasAndEndsWithTheServersRewards()
+	{
+		Home();
+		ToItemShop();
+		// Turbo (row 0) bought in the shop before the race.
+		GameHost.Click(G + "MenuShop2(Clone)/Panel/m_Grid1/0/ButtonBuy");
 		Assert.True(Play.RunUntil(() => ssItemData.m_ItemList.ContainsKey(10) && ssItemData.m_ItemList[10].Count == 1, 300));
 		GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
-		Assert.True(Play.RunUntil(() => Play.Shown("ViewInGame(Clone)/MenuTutorialCombo(Clone)/Panel0/BtnContinue"), 1500));
-		Console.WriteLine("state " + ssGameWorld.Instance.m_GameTimeLineState + " items " + ssPlayerInfo.Instance.GetItemCount(10) + " ts " + Time.timeScale);
-		GameHost.Click("ViewInGame(Clone)/MenuTutorialCombo(Clone)/Panel0/BtnContinue");
-		Assert.True(Play.RunUntil(() => Play.Shown(InGame + "m_ButtonTurbo"), 300));
+		Assert.True(Play.RunUntil(() => Play.Shown(Tips + "Panel0/BtnContinue"), 1500), "no race");
+		Assert.Contains("CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME", Server.Lines);
+		int track = GameDataStaticMgr.bSceneID;
+		Assert.True(track >= 3 && track <= 7 || track >= 11 && track <= 15, "not a track scene: " + track);
+		// The server's start data drives the record's car; the race took a heart.
+		Assert.Equal(10040u, ssPlayerInfo.Instance.StartGameDataParam.stVehicleParam.dwVehicleID);
+		Assert.Equal(4, ssPlayerInfo.Tire);
+		GameHost.Click(Tips + "Panel0/BtnContinue");
+
+		// The turbo on its button, the lane buttons and the jump, as a finger taps them.
 		ssPlayerVehicle car = ssPlayerVehicle.Instance;
-		Console.WriteLine("lane " + car.TargetSubTrack + " v " + car.Velocity.z + " max " + car.MaxSpeed + " gas " + car.Gas);
+		Assert.True(Play.RunUntil(() => Play.Shown(InGame + "m_ButtonTurbo"), 300), "no turbo button");
+		Assert.Equal("X1", Play.Label(InGame + "m_ButtonTurbo/turboCount"));
 		GameHost.Click(InGame + "m_ButtonTurbo");
-		Console.WriteLine("turbo active " + ssBufferMgr.Instance.IsBufferActive(EBufferType.EBT_TURBO) + " items " + ssPlayerInfo.Instance.GetItemCount(10));
+		Assert.True(ssBufferMgr.Instance.IsBufferActive(EBufferType.EBT_TURBO));
+		Assert.Equal(0, ssPlayerInfo.Instance.GetItemCount(10));
 		GameHost.Click(InGame + "LeftButton");
-		Console.WriteLine("lane after left " + car.TargetSubTrack);
-		GameHost.RunFrames(30);
+		Assert.True(Play.RunUntil(() => car.CurrentSubTrack == -1 && car.Position.x == -5f, 30), "no lane change");
 		GameHost.Click(InGame + "RightButton");
-		GameHost.Click(InGame + "RightButton");
-		Console.WriteLine("lane after right x2 " + car.TargetSubTrack);
-		GameHost.RunFrames(30);
-		int jumps = GameDataStaticMgr.totalJumpCount;
+		Assert.True(Play.RunUntil(() => car.CurrentSubTrack == 0 && car.Position.x == 0f, 30));
 		GameHost.Click(InGame + "JumpButton");
-		Console.WriteLine("jumps " + jumps + " -> " + GameDataStaticMgr.totalJumpCount + " y " + car.Position.y);
+		Assert.Equal(1, GameDataStaticMgr.totalJumpCount);
+		Assert.True(car.Position.y > 0f);
+
+		// Paused, the race stands; on again after the pause menu's countdown.
 		GameHost.Click(InGame + "m_objPauseBtn");
-		Console.WriteLine("paused ts " + Time.timeScale + " pause shown " + Play.Shown("ViewInGame(Clone)/MenuPause(Clone)/BtnContinue"));
+		Assert.True(Play.Shown("ViewInGame(Clone)/MenuPause(Clone)/BtnContinue"));
+		Assert.Equal(0f, Time.timeScale);
 		GameHost.Click("ViewInGame(Clone)/MenuPause(Clone)/BtnContinue");
-		Console.WriteLine("resumed ts " + Time.timeScale);
-		for (int i = 0; i < 40; i++)
-		{
-			GameHost.RunFrames(100);
-			Console.WriteLine("f" + Time.frameCount + " state " + ssGameWorld.Instance.m_GameTimeLineState + " gas " + car.Gas + " v " + car.Velocity.z + " score " + GameDataStaticMgr.Score + " coins " + GameDataStaticMgr.TotalCoinCount + " combo " + GameDataStaticMgr.MaxComboChaCount + " hits " + GameDataStaticMgr.CollisionCount + " energy " + car.AccumulateEnergy + " emergent " + Play.Shown(InGame + "EmergentGas") + " over " + ssGameWorld.IsGameOver);
-			if (ssGameWorld.Instance.m_GameTimeLineState == ssGameWorld.GameTimelineState.ASK_GAS) break;
-		}
-		Console.WriteLine(GameHost.Show("ViewInGame(Clone)/MenuInGame(Clone)/EmergentGas"));
+		Assert.True(Play.RunUntil(() => Time.timeScale == 1f, 300));
+
+		// Driving on: coins, cut-ins and a nitro can or a magnet, until the gas runs out and the offer comes.
+		bool pickedBuffer = false;
+		Assert.True(Drive(() => (pickedBuffer |= ssBufferMgr.Instance.IsBufferActive(EBufferType.EBT_BIGBOOST) || ssBufferMgr.Instance.IsBufferActive(EBufferType.EBT_MAGNITUDE))
+			&& Play.Shown(InGame + "EmergentGas/btnGoldBuyUse"), 30000), "no gas offer");
+		Assert.True(GameDataStaticMgr.TotalCoinCount > 0);
+		Assert.True(GameDataStaticMgr.MaxComboChaCount > 0, "no combo");
+		Assert.Equal("500", Play.Label(InGame + "EmergentGas/btnGoldBuyUse/useGoldCount"));
+		int gold = ssPlayerInfo.Gold;
+		GameHost.Click(InGame + "EmergentGas/btnGoldBuyUse");
+		Assert.True(Play.RunUntil(() => Racing() && car.HasGas, 300), "no gas bought");
+		Assert.Equal(gold - 500, ssPlayerInfo.Gold);
+		Assert.Contains("CS_MSG_GAME_REQ_USE_EMERGENCY_GAS -> CS_MSG_GAME_RES_USE_EMERGENCY_GAS", Server.Lines);
+		Assert.InRange(car.Gas, 39f, 40.1f);
+
+		// Out of gas again, the diamond offer runs out and the race ends on the end screen with the server's award.
+		Assert.True(Drive(() => Play.Shown(End + "m_Step1/m_Step1Next"), 30000), "no end screen");
+		Protocol.CSResEndGamePara result = ssGameData.m_SingleEndGameResult;
+		Assert.Equal((uint)GameDataStaticMgr.Score, result.dwFinalScore);
+		Assert.Equal(ssUtil.FmtNum((int)result.dwFinalScore), Play.Label(End + "m_Step1/m_Step1Normal/m_TotalScore"));
+		Assert.Equal((uint)GameDataStaticMgr.TotalCoinCount, result.dwFinalGold);
+		Assert.Equal(result.dwFinalGold.ToString(), Play.Label(End + "m_Step1/m_Score1"));
+		Assert.Equal((int)result.dwCurGold, ssPlayerInfo.Gold);
+		GameHost.Click(End + "m_Step1/m_Step1Next");
+		const string teams = "ViewGameEnd(Clone)/m_UICamera/MenuStarSelect(Clone)/m_ButtonSkip";
+		Assert.True(Play.RunUntil(() => Play.Shown(teams), 60));
+		GameHost.Click(teams);
+		Play.ClickWhenShown(End + "m_Step2/m_Step2Next");
+		Play.ClickWhenShown(End + "m_Step5/BtnHome");
+		Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuStartInHall(Clone)/m_ModeRacing"), 1500), "not home");
+		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelGold2") == ssUtil.FmtNum((int)result.dwCurGold), 300));
+		Assert.True(NoErrorLogged());
 	}
 }
