@@ -277,7 +277,11 @@ public class ssPickupItemManager : MonoBehaviour
                 {
                     Destroy(station);
                 }
-                PassGasStation(player);
+                // a car that has died passes it by: its gas would bring it back before its race ends
+                if (!player.HasDieInBossBattle)
+                {
+                    PassGasStation(player);
+                }
             }
         }
     }

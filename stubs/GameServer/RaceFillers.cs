@@ -12,6 +12,7 @@ public partial class Responder
 	private const uint EnergyRechargeSeconds = 300;
 	private const byte BuyEnergyPerDay = 3;
 	private const int StationNum = 3;
+	private const int FlightStation = 1;
 	private const uint EmergencyGasGold = 500;
 	private const int EmergencyGasTrophy = 5;
 	private const byte EmergencyGasRatio = 40;
@@ -220,6 +221,8 @@ public partial class Responder
 			start.wStartStationID = req.wStartStationID;
 			start.bStartRateID = req.bStartRateID;
 			start.stSingleStationCfg.dwStationID = station.dwStationID;
+			start.stSingleStationCfg.dwBossID = station.dwBossID;
+			start.stSingleStationCfg.bIsDFMode = station.bIsDFMode;
 			start.stSingleStationCfg.stRateCfg = station.astRateCfgs[req.bStartRateID];
 		}
 	}
@@ -379,7 +382,8 @@ public partial class Responder
 
 	/// <summary>
 	/// Station id's config: the first is open, each next one takes a key to unlock; the first has a talk before its
-	/// first race. Four rates (the standard race and three stars), each a run of 1000 more than the one before that
+	/// first race; the second is a flight station (its race a shooting one, the player's weapon on the car). Four
+	/// rates (the standard race and three stars), each a run of 1000 more than the one before that
 	/// ends and is won at that mileage, for energy 10 + 5 a star; winning a rate the first time pays 200 gold and a key.
 	/// </summary>
 	private static SingleStationCfg StationCfg(int id)
@@ -393,13 +397,20 @@ public partial class Responder
 		SetText(cfg.szFailTips, "Pick up gas on the way.");
 		cfg.wKeyNum = (ushort)(id > 0 ? 1 : 0);
 		cfg.wDialogID = (ushort)(id == 0 ? 3 : 0);
+		cfg.bIsDFMode = (byte)(id == FlightStation ? 1 : 0);
+		if (cfg.bIsDFMode == 1)
+		{
+			SetText(cfg.szDesc, "Reach the mileage shooting your way through.");
+		}
 		cfg.bRateNum = 4;
 		for (byte r = 0; r < cfg.bRateNum; r++)
 		{
 			SingleRateCfg rate = cfg.astRateCfgs[r];
 			uint mileage = 1000u * (uint)(r + 1);
 			rate.bRateStar = r;
-			rate.bLogicType = ProtocolMacros.ESLT_LIMITMILAGE_BARRIER;
+			rate.bLogicType = (byte)(cfg.bIsDFMode == 1 ? ProtocolMacros.ESLT_DF_MODE : ProtocolMacros.ESLT_LIMITMILAGE_BARRIER);
+			// a flight station's traffic comes in the rows of the station formation group 2 (StationBaseFormation)
+			rate.dwFormationID = (uint)(cfg.bIsDFMode == 1 ? 2 : 0);
 			rate.wEnergyCost = (ushort)(10 + 5 * r);
 			rate.stEndConds.bCondNum = 1;
 			rate.stEndConds.astConds[0].bParamType = ProtocolMacros.ECPT_MILAGE;

@@ -91,7 +91,9 @@ public partial class Responder
 					}
 					break;
 				case CSMSGIDS.CS_MSG_GAME_REQ_START_GAME:
-					if (req.stMsgPara.stReqStartGamePara.bGameMode == ProtocolMacros.GM_DF)
+					// a flight mission, or a flight station's race (its shooting car takes the same weapon data)
+					if (req.stMsgPara.stReqStartGamePara.bGameMode == ProtocolMacros.GM_DF
+						|| req.stMsgPara.stReqStartGamePara.bGameMode == ProtocolMacros.GM_STATION && StationCfg(req.stMsgPara.stReqStartGamePara.wStartStationID).bIsDFMode == 1)
 					{
 						FillDFStart(req.stMsgPara.stReqStartGamePara, res.stMsgPara.stResStartGamePara.stStartGameData);
 					}

@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Protocol;
 using UnityEngine;
 using Xunit;
@@ -184,18 +189,34 @@ public class RaceJobTests : GameTest
 		Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuShop2(Clone)/Panel/m_Grid1/0/ButtonBuy"), 300));
 	}
 
+	/// <summary>
+	/// Back in the garage from a race: its start-up queue runs again, each award pop-up taken as at the start, to the
+	/// home screen.
+	/// </summary>
+	static void GarageAgain()
+	{
+		FieldInfo current = typeof(ssPlayerInfo).GetField("mCurrentTask", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.True(Play.RunUntil(() =>
+		{
+			if (Play.Shown(G + "MenuLoginTask(Clone)/receiveBtn")) GameHost.Click(G + "MenuLoginTask(Clone)/receiveBtn");
+			if (Play.Shown(G + "MenuLoginTotal(Clone)/BtnReceiveAward")) GameHost.Click(G + "MenuLoginTotal(Clone)/BtnReceiveAward");
+			return ViewGarage.Instance != null && current.GetValue(ssPlayerInfo.Instance).ToString() == "None" && Play.Shown(G + "MenuStartInHall(Clone)/m_ModeRacing");
+		}, 1500), "not home");
+	}
+
 	static bool Racing()
 	{
 		return ssGameWorld.Instance != null && ssPlayerVehicle.Instance != null && ssGameWorld.Instance.m_GameTimeLineState == ssGameWorld.GameTimelineState.PLAY;
 	}
 
 	/// <summary>
-	/// Frames of a player's driving until done: back to the middle lane when it is clear, else away from a car
-	/// close ahead; a combo tip's continue button tapped when it stops the race.
+	/// Frames of a player's driving until done (as fast as they go: the race needs no answers but the gas's, which
+	/// it waits for paused): back to the middle lane when it is clear, else away from a car close ahead; a combo
+	/// tip's continue button tapped when it stops the race.
 	/// </summary>
 	static bool Drive(Func<bool> done, int maxFrames)
 	{
-		return Play.RunUntil(() =>
+		for (int f = 0; f < maxFrames && !done(); f++)
 		{
 			for (int i = 0; i < 4; i++)
 			{
@@ -210,8 +231,9 @@ public class RaceJobTests : GameTest
 				else if (!Clear(car, traffic, lane)) to = Clear(car, traffic, lane - 1) ? lane - 1 : Clear(car, traffic, lane + 1) ? lane + 1 : lane;
 				if (to != lane) GameHost.Click(InGame + (to < lane ? "LeftButton" : "RightButton"));
 			}
-			return done();
-		}, maxFrames);
+			GameHost.RunFrames(1);
+		}
+		return done();
 	}
 
 	static bool Clear(ssPlayerVehicle car, GameObject[] traffic, int lane)
@@ -230,6 +252,7 @@ public class RaceJobTests : GameTest
 	public void ARacingModeRaceUsesTheShopsTurboSteersJumpsPausesBuysGasAndEndsWithTheServersRewards()
 	{
 		Home();
+		int hearts = ssPlayerInfo.Tire;
 		ToItemShop();
 		// Turbo (row 0) bought in the shop before the race.
 		GameHost.Click(G + "MenuShop2(Clone)/Panel/m_Grid1/0/ButtonBuy");
@@ -241,7 +264,7 @@ public class RaceJobTests : GameTest
 		Assert.True(track >= 3 && track <= 7 || track >= 11 && track <= 15, "not a track scene: " + track);
 		// The server's start data drives the record's car; the race took a heart.
 		Assert.Equal(10040u, ssPlayerInfo.Instance.StartGameDataParam.stVehicleParam.dwVehicleID);
-		Assert.Equal(4, ssPlayerInfo.Tire);
+		Assert.Equal(hearts - 1, ssPlayerInfo.Tire);
 		GameHost.Click(Tips + "Panel0/BtnContinue");
 
 		// The turbo on its button, the lane buttons and the jump, as a finger taps them.
@@ -297,5 +320,272 @@ public class RaceJobTests : GameTest
 		Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuStartInHall(Clone)/m_ModeRacing"), 1500), "not home");
 		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelGold2") == ssUtil.FmtNum((int)result.dwCurGold), 300));
 		Assert.True(NoErrorLogged());
+	}
+
+	[Fact]
+	public void TheRacingModeRaceIsTheComboRaceWhoseEnergyBringsTheOilFreeAndAQuitFromThePauseGoesHome()
+	{
+		Home();
+		ToItemShop();
+		// The shop shows the combo mode, the loading screen the server's combo event with its time left.
+		Assert.True(Play.Shown(G + "MenuQuickStart(Clone)/m_CheSheng"));
+		int hearts = ssPlayerInfo.Tire;
+		GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
+		Assert.True(Play.RunUntil(() => Play.Shown("ViewLoading/cheShen/Time"), 600), "no combo panel");
+		Assert.Equal("7Day", Play.Label("ViewLoading/cheShen/Time"));
+		Assert.True(Play.RunUntil(() => Play.Shown(Tips + "Panel0/BtnContinue"), 1500), "no race");
+		Assert.Equal(GameMode.GM_COMBO, ssPlayerInfo.m_RaceMode);
+		Assert.Equal(ssGameWorld.GameMode.GAMEMODE_COMBO_OIL, ssGameWorld.gameMode);
+		// The combo tips show in the first combo race only.
+		Assert.Equal(1, PlayerPrefs.GetInt("iComboTutor"));
+		GameHost.Click(Tips + "Panel0/BtnContinue");
+
+		// Coins and cut-ins fill the energy bar: the 30% tip, then at 60% the oil-free button.
+		bool tip30 = false;
+		Assert.True(Drive(() => (tip30 |= Play.Shown(Tips + "Panel1/BtnContinue")) && Play.Shown(InGame + "mOilFreeBtn"), 20000), "no oil-free button");
+		Assert.True(ssPlayerVehicle.Instance.AccumulateEnergy >= ssPlayerVehicle.Instance.minOilFreeEnergy);
+		GameHost.Click(InGame + "mOilFreeBtn");
+		Assert.True(ssBufferMgr.Instance.IsBufferActive(EBufferType.EBT_OILFREE));
+		Assert.False(Play.Shown(InGame + "mOilFreeBtn"));
+
+		// Quit from the pause menu (the 60% tip out of the way): the server is told, the garage's home screen comes back.
+		Assert.True(Drive(() => Play.Shown(InGame + "m_objPauseBtn") && Time.timeScale == 1f, 300));
+		GameHost.Click(InGame + "m_objPauseBtn");
+		GameHost.Click("ViewInGame(Clone)/MenuPause(Clone)/BtnHome");
+		GarageAgain();
+		Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", Server.Lines);
+		// The race took a heart: the top bar counts down to the server's refill of it.
+		Assert.Equal(hearts - 1, ssPlayerInfo.Tire);
+		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelTime").StartsWith("9:"), 120), "no heart countdown");
+		Assert.True(NoErrorLogged());
+	}
+
+	/// <summary>The lines of the talk on screen, a tap on the next button after each, until it closes.</summary>
+	static string Talk()
+	{
+		const string talks = G + "MenuTalks(Clone)/";
+		string said = "";
+		Assert.True(Play.RunUntil(() => Play.Shown(talks + "BtnMoveNext"), 60), "no talk");
+		for (int i = 0; i < 10 && Play.Shown(talks + "BtnMoveNext"); i++)
+		{
+			GameHost.RunFrames(15);
+			foreach (string side in new[] { "m_Left/m_LeftName", "m_Right/m_RightName" })
+			{
+				if (Play.Shown(talks + side) && !said.Contains(Play.Label(talks + side) + ":")) said += Play.Label(talks + side) + ": ";
+			}
+			GameHost.Click(talks + "BtnMoveNext");
+		}
+		Assert.False(Play.Shown(talks + "BtnMoveNext"));
+		GameHost.RunFrames(5);
+		return said;
+	}
+
+	[Fact]
+	public void TheLevelMapTalksAndAStationRaceWonAtItsMileageGiveAStarAndAKeyThatUnlocksTheNextStation()
+	{
+		Home();
+		const string Map = G + "MenuSelectLevel(Clone)/m_MapRoot1/Level/";
+		const string LevelBar = G + "MenuLevelTopNav(Clone)/";
+		Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeLevel");
+		// The map from the server's station config: the first station open, the others not reached.
+		Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level1/m_Normal"), 300), "no map");
+		Assert.Contains("CS_MSG_GAME_REQ_GET_STATION_CFG -> CS_MSG_GAME_RES_GET_STATION_CFG", Server.Lines);
+		Assert.Equal("1", Play.Label(Map + "Level1/m_Normal/Label"));
+		Assert.True(Play.Shown(Map + "Level2/m_Unreach") && Play.Shown(Map + "Level3/m_Unreach"));
+		Assert.Equal("10", Play.Label(LevelBar + "m_CurrentEnergy"));
+		Assert.Equal("x0", Play.Label(LevelBar + "m_Key/m_LabelKey"));
+		// The first visit's talk, then the first station's own before its first race.
+		Assert.Equal("Coach: You: ", Talk());
+		Play.ClickWhenShown(Map + "Level1");
+		Assert.Equal("Rival: ", Talk());
+
+		// Its level info: the standard race open, the star rates locked; its goal, energy and first-reach awards.
+		const string Info = G + "MenuLevelInfo(Clone)/";
+		Assert.True(Play.RunUntil(() => Play.Shown(Info + "BtnChallenge"), 60));
+		Assert.True(Play.Shown(Info + "m_ButtonCommon/UnPass") && Play.Shown(Info + "m_ButtonOneStar/Lock") && Play.Shown(Info + "m_ButtonThreeStar/Lock"));
+		Assert.Equal("Run 1000", Play.Label(Info + "m_target/Target1/Target"));
+		Assert.Equal("10", Play.Label(Info + "m_EnergyConsume"));
+		Assert.Equal("200", Play.Label(Info + "m_Award/Award1/LabelAward"));
+
+		// The station race (scene 17) ends at its mileage, won: a star and the awards.
+		GameHost.Click(Info + "BtnChallenge");
+		Assert.True(Play.RunUntil(Racing, 1500), "no race");
+		Assert.True(ssGameWorld.Instance.IsInStationMode);
+		Assert.Equal("1000", Play.Label(InGame + "MileType/LabelGoal"));
+		Assert.True(Drive(() => Play.Shown(End + "m_Step1_Level/m_LevelSuccess/BtnNextLevel"), 6000), "no end screen");
+		Assert.True(ssGameWorld.Instance.EndByStationCondition);
+		Assert.True(ssPlayerVehicle.Instance.GetRunMileage() >= 1000f);
+		Assert.True(ssUtil.HasCertainInfo(ssGameData.m_SingleEndGameResult.dwFlag, ENMENDGAMEFLAG.EEGF_WIN_STATION));
+		Assert.Equal("1", Play.Label(End + "m_Step1_Level/m_LevelID"));
+		Assert.True(Play.Shown(End + "m_Step1_Level/m_levelStar0"));
+		Assert.Equal("200", Play.Label(End + "m_Step1_Level/m_LevelSuccess/Award2/Award1/Label"));
+		Assert.Equal("1", Play.Label(End + "m_Step1_Level/m_LevelSuccess/Award2/Award2/Label"));
+
+		// Back on the map: the station's star, the key, the next station locked behind it; the key unlocks it.
+		GameHost.Click(End + "m_Step1_Level/m_LevelSuccess/BtnNextLevel");
+		Play.ClickWhenShown(PopUp + "ButtonYes");
+		Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level2/m_Lock"), 300), "no lock");
+		Assert.True(Play.Shown(Map + "Level1/RankStar/0"));
+		Assert.Equal("x1", Play.Label(LevelBar + "m_Key/m_LabelKey"));
+		Assert.Equal("0", Play.Label(LevelBar + "m_CurrentEnergy"));
+		GameHost.Click(Map + "Level2");
+		Assert.Equal("SelectLevel_ChargeKey", Play.Label(PopUp + "Message"));
+		GameHost.Click(PopUp + "ButtonYes");
+		Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level2/m_Normal"), 300), "not unlocked");
+		Assert.Equal("UnlockStationOK", Play.Label(PopUp + "Message"));
+		Assert.Equal("x0", Play.Label(LevelBar + "m_Key/m_LabelKey"));
+		Assert.True(NoErrorLogged());
+	}
+
+	/// <summary>
+	/// The tutorial race as a new player rides it: each dialog closed, the highlighted lane button or the jump pressed
+	/// when the script waits for it, to its last panel; the lanes and jump it took are returned.
+	/// </summary>
+	static string RideTutorial()
+	{
+		const string Tut = "ViewInGame(Clone)/MenuTutorialStart(Clone)/";
+		string pressed = "";
+		// frames as fast as they go: the ride asks the server nothing until its end, whose answer it waits for
+		for (int f = 0; f < 20000 && !Play.Shown(Tut + "Panels/m_objLastPanel/BtnOk"); f++)
+		{
+			for (int d = 0; d < 5; d++)
+			{
+				if (Play.Shown(Tut + "Panels/Dlg" + d + "/BtnClose")) GameHost.Click(Tut + "Panels/Dlg" + d + "/BtnClose");
+			}
+			if (MenuToturialStart.HasInstance && MenuToturialStart.Instance.IsNotifyBtnProcing())
+			{
+				foreach (string b in new[] { "Left", "Right", "Jump" })
+				{
+					if (!Play.Shown(Tut + "m_obj" + b + "Tip")) continue;
+					GameHost.Click(InGame + b + "Button");
+					pressed += b == "Jump" ? "jump " : ssPlayerVehicle.Instance.TargetSubTrack + " ";
+					break;
+				}
+			}
+			GameHost.RunFrames(1);
+		}
+		Assert.True(Play.Shown(Tut + "Panels/m_objLastPanel/BtnOk"), "the tutorial did not end");
+		return pressed;
+	}
+
+	[Fact]
+	public void ANewPlayersFirstLoginRidesTheTutorialToItsGoldAndTheSettingsRideItAgain()
+	{
+		// A new player: the server's record has never logged in (LoginCount 0), so its login is the first.
+		using (OwnServer server = new OwnServer(json => json.Replace("\"LoginCount\": 1,", "\"LoginCount\": 0,")))
+		{
+			GameHost.Fast = true;
+			GameHost.Start(0);
+			Play.ClickWhenShown("UIRoot/ViewSplash/m_PanelLogin/m_PanelLoginWX/ButtonWX");
+			Play.ClickWhenShown("UIRoot/Camera/MenuTermPrivacy(Clone)/Agree");
+			Assert.True(Play.RunUntil(() => MenuToturialStart.HasInstance, 1500), "no tutorial");
+			Assert.Equal(1, ssGame.LoginCount);
+			Assert.True(ssGame.bTutorial);
+			// Its dialogs, lane changes right, left, right, left, and the jump over the truck; its gold at the end.
+			Assert.Equal("1 0 1 0 jump ", RideTutorial());
+			const string Last = "ViewInGame(Clone)/MenuTutorialStart(Clone)/Panels/m_objLastPanel/";
+			Assert.True(Play.RunUntil(() => Play.Label(Last + "m_labelFinalGold") == "500", 300));
+			Assert.Equal((int)ssGameData.m_SingleEndGameResult.dwCurGold, ssPlayerInfo.Gold);
+			Assert.False(ssGame.bTutorial);
+			GameHost.Click(Last + "BtnOk");
+			Assert.True(Play.RunUntil(() => Play.Shown(TopBar + "BtnSetting"), 1500), "no garage");
+
+			// Settings replay it, to the same end.
+			GameHost.Click(TopBar + "BtnSetting");
+			Play.ClickWhenShown(G + "MenuSetting(Clone)/BtnTutorial");
+			Assert.True(Play.RunUntil(() => MenuToturialStart.HasInstance, 1500), "no replay");
+			Assert.Equal(2, ssGame.ms_iTutorialFrom);
+			Assert.Equal("1 0 1 0 jump ", RideTutorial());
+			Assert.Equal(2, server.Lines.Count(l => l == "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME"));
+			Assert.True(NoErrorLogged());
+		}
+	}
+
+	[Fact]
+	public void NoEnergyOffersEnergyNoHeartOffersHeartsAndTheBarsCountDownToTheirRefills()
+	{
+		// A player out of energy and hearts.
+		using (OwnServer server = new OwnServer(json => json.Replace("\"Tire\": 5,", "\"Tire\": 0,").Replace("\"Energy\": 10,", "\"Energy\": 0,")))
+		{
+			Home();
+			// The top bar counts down to the next heart, which the server's refill will give.
+			Assert.Contains("CS_MSG_REQ_REFILL_TIRE -> CS_MSG_RES_REFILL_TIRE", server.Lines);
+			Assert.Equal(0, ssPlayerInfo.Tire);
+			Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelTime").StartsWith("9:"), 120), "no heart countdown");
+
+			// No energy for a level race: its bar counts down to the next point, the offer buys the energy.
+			const string LevelBar = G + "MenuLevelTopNav(Clone)/";
+			Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeLevel");
+			Talk();
+			Play.ClickWhenShown(G + "MenuSelectLevel(Clone)/m_MapRoot1/Level/Level1");
+			Talk();
+			Assert.Contains("CS_MSG_REQ_RECHARGE_ENERGY -> CS_MSG_RES_RECHARGE_ENERGY", server.Lines);
+			Assert.Equal("0", Play.Label(LevelBar + "m_CurrentEnergy"));
+			Assert.StartsWith("4:", Play.Label(LevelBar + "m_LableTime"));
+			Play.ClickWhenShown(G + "MenuLevelInfo(Clone)/BtnChallenge");
+			Assert.Equal("NotEnoughEnergy_Gold", Play.Label(PopUp + "Message"));
+			GameHost.Click(PopUp + "ButtonYes");
+			Assert.True(Play.RunUntil(() => Play.Label(LevelBar + "m_CurrentEnergy") == "100", 300), "no energy bought");
+			Assert.Equal("4,500", Play.Label(LevelBar + "m_LabelGold"));
+
+			// No heart for a race: the offer opens the heart shop; five hearts for five diamonds, then the race takes one.
+			GameHost.Click(LevelBar + "BtnBackHome");
+			GameHost.Click(LevelBar + "BtnBackHome");
+			ToItemShop();
+			GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
+			Assert.Equal("NotEnoughTire", Play.Label(PopUp + "Message"));
+			GameHost.Click(PopUp + "ButtonYes");
+			const string Hearts = C + "MenuShopGold(Clone)/";
+			Play.ClickWhenShown(Hearts + "m_InsidePanel/m_ItemsHeart/1");
+			Play.ClickWhenShown(PopUp + "ButtonYes");
+			Assert.True(Play.RunUntil(() => Play.Label(Hearts + "m_Label1") == "5", 300), "no hearts bought");
+			GameHost.Click(Hearts + "BtnExit");
+			Play.ClickWhenShown(G + "MenuQuickStart(Clone)/m_StartButton");
+			Assert.True(Play.RunUntil(() => Play.Shown(Tips + "Panel0/BtnContinue"), 1500), "no race");
+			Assert.Equal(4, ssPlayerInfo.Tire);
+			Assert.True(NoErrorLogged());
+		}
+	}
+}
+
+/// <summary>
+/// A server stand-in of a test's own (the class's server built it), on a data folder holding the shipped player
+/// record with a change: a new player, one out of hearts. The game is pointed at it; its lines are kept.
+/// </summary>
+sealed class OwnServer : IDisposable
+{
+	readonly Process m_Process;
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
+	public readonly ConcurrentQueue<string> Lines = new ConcurrentQueue<string>();
+
+	public OwnServer(Func<string, string> change)
+	{
+		string project = Path.Combine(Repo.Root, "stubs", "GameServer");
+		Directory.CreateDirectory(m_Dir);
+		File.WriteAllText(Path.Combine(m_Dir, "player.json"), change(File.ReadAllText(Path.Combine(project, "player.json"))));
+		int port = ServerStandIn.FreePort();
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "Debug", "net10.0", "GameServer.dll") + "\" " + port);
+		info.RedirectStandardOutput = true;
+		info.UseShellExecute = false;
+		info.Environment["GAME_SERVER_DATA"] = m_Dir;
+		m_Process = Process.Start(info);
+		ManualResetEventSlim listening = new ManualResetEventSlim();
+		m_Process.OutputDataReceived += (s, e) =>
+		{
+			if (e.Data == null) return;
+			Lines.Enqueue(e.Data);
+			if (e.Data.Contains("listening")) listening.Set();
+		};
+		m_Process.BeginOutputReadLine();
+		Assert.True(listening.Wait(TimeSpan.FromSeconds(30)), "the server stand-in did not start");
+		ServerStandIn.PointGameAt("127.0.0.1:" + port);
+	}
+
+	public void Dispose()
+	{
+		if (!m_Process.HasExited) m_Process.Kill();
+		m_Process.WaitForExit();
+		m_Process.Dispose();
+		try { Directory.Delete(m_Dir, true); } catch (IOException) { }
 	}
 }
