@@ -214,12 +214,13 @@ public static class GameHost
 		return true;
 	}
 
-	/// <summary>Sets the text of the UIInput on the object at path.</summary>
+	/// <summary>Sets the text of the UIInput on the object at path, or picks that item of its UIPopupList.</summary>
 	public static bool TypeText(string path, string text)
 	{
 		GameObject go = Find(path);
 		Component input = go != null ? go.GetComponent("UIInput") : null;
-		return input != null && SetMember(input, "text", text);
+		Component list = go != null ? go.GetComponent("UIPopupList") : null;
+		return input != null ? SetMember(input, "text", text) : list != null && SetMember(list, "selection", text);
 	}
 
 	/// <summary>The active hierarchy below path (or all roots), indented: names, labels' text, sprites' names.</summary>

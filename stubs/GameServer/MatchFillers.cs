@@ -11,6 +11,14 @@ public partial class Responder
 	private const uint PrixMatchID = 1;
 	private const uint LuckPointID = ProtocolMacros.EVTID_LUCK_POINT;
 
+	/// <summary>The prix match and the versus room of the race this session started (0: another race).</summary>
+	private uint m_PrixRace;
+	private uint m_VersusRace;
+
+	/// <summary>The day's login awards (a login's) were offered this session: later garage start-ups find them taken.</summary>
+	private bool m_DailyAwardOffered;
+	private bool m_TotalAwardOffered;
+
 	// The quests: ID, type (TASK_TYPE), progress, total, gold award; title and text by index.
 	private static readonly uint[,] Tasks = { { 1, 1, 1, 1, 200 }, { 2, 0, 3, 3, 500 }, { 3, 0, 2, 5, 800 } };
 	private static readonly string[] TaskTitles = { "Daily race", "Collector", "Marathon" };
@@ -65,6 +73,16 @@ public partial class Responder
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_GET_PVP_MATCH_RIVAL_INFO:
 				SetRival(resPara.stResGetPVPMatchRivalInfoPara.stRivalInfo);
+				// the first room's gold toll is paid once the rival is found; the client takes the gold left from the first slot
+				if (reqPara.stReqGetPVPMatchRivalInfoPara.dwMatchID == PVPRoomID)
+				{
+					MoneyUseInfoArray paid = resPara.stResGetPVPMatchRivalInfoPara.stMoneyUseInfoArray;
+					paid.bNum = 1;
+					paid.astMoneyUseInfo[0].dwUseValue = Math.Min(m_Record.Gold, 100u);
+					m_Record.Gold -= paid.astMoneyUseInfo[0].dwUseValue;
+					paid.astMoneyUseInfo[0].dwRemainValue = m_Record.Gold;
+					m_Record.Save();
+				}
 				break;
 			case CSMSGIDS.CS_MSG_REQ_GET_MAIL:
 				if (resPara.stResGetMailPara.bType == ProtocolMacros.EMT_PVP_MATCH_INFO)
@@ -76,6 +94,28 @@ public partial class Responder
 					FillPrixHistoryMail(resPara.stResGetMailPara, now);
 				}
 				break;
+			case CSMSGIDS.CS_MSG_GAME_REQ_START_GAME:
+				m_PrixRace = reqPara.stReqStartGamePara.dwMatchID;
+				m_VersusRace = reqPara.stReqStartGamePara.dwPVPMatchID;
+				break;
+			case CSMSGIDS.CS_MSG_GAME_REQ_END_GAME:
+				// A prix race keeps its best score and names its match; a versus race's score is settled in its result mail.
+				if (reqPara.stReqEndGamePara.bHasEndGameData == 1)
+				{
+					uint score = reqPara.stReqEndGamePara.stEndGameData.dwScore;
+					resPara.stResEndGamePara.dwMatchID = m_PrixRace;
+					if (m_PrixRace != 0)
+					{
+						m_Record.PrixScore = Math.Max(m_Record.PrixScore, score);
+					}
+					if (m_VersusRace != 0)
+					{
+						m_Record.VersusScore = score;
+					}
+					m_Record.Save();
+				}
+				m_PrixRace = m_VersusRace = 0;
+				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_GET_MATCH_INFO:
 				resPara.stResGetMatchInfoPara.bMatchNum = 1;
 				FillPrix(resPara.stResGetMatchInfoPara.astMatchDetailInfo[0], now);
@@ -85,6 +125,13 @@ public partial class Responder
 				m_Record.Save();
 				resPara.stResJoinMatchPara.bHasMatchInfo = 1;
 				FillPrix(resPara.stResJoinMatchPara.stMatchDetailInfo, now);
+				// the join toll is paid; the client takes the gold left from the first slot
+				MoneyUseInfoArray toll = resPara.stResJoinMatchPara.stMoneyUseInfoArray;
+				toll.bNum = 1;
+				toll.astMoneyUseInfo[0].dwUseValue = resPara.stResJoinMatchPara.stMatchDetailInfo.stMatchInfo.stMatchCondition.dwGoldToll;
+				m_Record.Gold -= Math.Min(m_Record.Gold, toll.astMoneyUseInfo[0].dwUseValue);
+				toll.astMoneyUseInfo[0].dwRemainValue = m_Record.Gold;
+				m_Record.Save();
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_GET_MATCH_AWARD:
 				m_Record.PrixAwardTaken = true;
@@ -152,6 +199,12 @@ public partial class Responder
 			case CSMSGIDS.CS_MSG_TASK_REQ_GET_ACC_LOGIN_TASK_INFO:
 				{
 					CSResGetAccLoginTaskInfoPara res = resPara.stResGetAccLoginTaskInfoPara;
+					if (m_DailyAwardOffered)
+					{
+						res.bAlreadyTakenAwardToday = 1;
+						break;
+					}
+					m_DailyAwardOffered = true;
 					res.bDayNum = ProtocolMacros.MAX_ACC_LOGIN_TASK_DAY_NUM;
 					res.bCurAwardIdx = (byte)((m_Record.LoginCount + res.bDayNum - 1) % res.bDayNum);
 					for (int i = 0; i < res.bDayNum; i++)
@@ -160,17 +213,35 @@ public partial class Responder
 					}
 					SetLoginAward(res.stAward, res.bCurAwardIdx);
 					res.dwCurTotalValue = (uint)m_Record.Exp + res.stAward.stContent.dwExpNum;
+					// today's award is the player's once offered: the client takes this total
+					m_Record.Exp = res.dwCurTotalValue;
+					m_Record.Save();
 				}
 				break;
 			case CSMSGIDS.CS_MSG_TASK_REQ_GET_CONTINUED_LOGIN_AWARD:
 				{
 					CSResGetContinuedLoginAwardPara res = resPara.stResGetContinuedLoginAwardPara;
+					if (m_TotalAwardOffered)
+					{
+						res.bAlreadyTakenAwardToday = 1;
+						break;
+					}
+					m_TotalAwardOffered = true;
 					res.bDayNum = ProtocolMacros.MAX_CONTINUED_LOGIN_DAY_NUM;
 					res.bCurAwardIdx = (byte)((m_Record.LoginCount + res.bDayNum - 1) % res.bDayNum);
 					for (int i = 0; i < res.bDayNum; i++)
 					{
 						SetLoginAward(res.astAwardInfo[i], i);
 					}
+				}
+				break;
+			case CSMSGIDS.CS_MSG_REQ_GET_CONTINUED_LOGIN_AWARD_IMPL:
+				{
+					// today's continuous login award taken (the client adds it to its own count)
+					AwardInfo today = new AwardInfo();
+					SetLoginAward(today, (int)((m_Record.LoginCount + ProtocolMacros.MAX_CONTINUED_LOGIN_DAY_NUM - 1) % ProtocolMacros.MAX_CONTINUED_LOGIN_DAY_NUM));
+					m_Record.Exp += today.stContent.dwExpNum;
+					m_Record.Save();
 				}
 				break;
 			case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
@@ -234,7 +305,7 @@ public partial class Responder
 	}
 
 	/// <summary>
-	/// The last versus: a result to settle (kind 2: won against the rival, the room's awards attached) and
+	/// The last versus: a result to settle (kind 2: its score against the rival's, the room's awards attached) and
 	/// its line in the player's history (kind 0).
 	/// </summary>
 	private void FillPVPResultMails(CSResGetMailPara res, uint now)
@@ -252,7 +323,7 @@ public partial class Responder
 			if (info is PVPMatchMailResultInfo)
 			{
 				PVPMatchMailResultInfo result = (PVPMatchMailResultInfo)info;
-				result.dwMyScore = 52000;
+				result.dwMyScore = m_Record.VersusScore;
 				result.dwRivalScore = 47500;
 				SetRival(result.stRivalInfo);
 				mail.stContent.bAttachAwardNum = 2;
@@ -262,7 +333,7 @@ public partial class Responder
 			else
 			{
 				PVPMatchMailMyResultInfo mine = (PVPMatchMailMyResultInfo)info;
-				mine.dwScore = 52000;
+				mine.dwScore = m_Record.VersusScore;
 				SetRival(mine.stRivalInfo);
 				mine.bWinAwardNum = 2;
 				SetAward(mine.astWinAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, 1000);
@@ -315,6 +386,7 @@ public partial class Responder
 		PlayerVisibleBaseInfoForMatch me = players.astPlayerInfo[players.bPlayerNum++];
 		me.dwUID = m_Record.UID;
 		SetText(me.szName, m_Record.Name);
+		me.dwScore = m_Record.PrixScore;
 		me.dwCarID = m_Record.CarID;
 		me.dwRacerID = m_Record.RacerID;
 		me.bMatchHonorTitleID = 1;
@@ -343,8 +415,8 @@ public partial class Responder
 	}
 
 	/// <summary>
-	/// The world board of the week (updated hourly): the record's friends and nearby players by score; the
-	/// player is not ranked yet.
+	/// The world board of the week (updated hourly): the record's friends and nearby players by score, and the
+	/// player once a race gave a best score.
 	/// </summary>
 	private void FillWorldRank(CSReqMatchWorldRankingPara req, CSResMatchWorldRankingPara res, uint now)
 	{
@@ -361,6 +433,10 @@ public partial class Responder
 		data.stBaseInfo.dwPhase3Len = 3600;
 		List<PlayerRecord.Other> board = new List<PlayerRecord.Other>(m_Record.Friends);
 		board.AddRange(m_Record.NearPlayers);
+		if (m_Record.BestScore > 0)
+		{
+			board.Add(new PlayerRecord.Other { UID = m_Record.UID, Name = m_Record.Name, Score = m_Record.BestScore, CarID = m_Record.CarID, RacerID = m_Record.RacerID });
+		}
 		board.Sort((a, b) => b.Score.CompareTo(a.Score));
 		data.stBoard.dwTimestamp = data.stBaseInfo.dwBeginTime;
 		data.stBoard.dwMaxLimitIdx = (uint)board.Count;
@@ -378,6 +454,14 @@ public partial class Responder
 		}
 		data.stMe.dwUID = m_Record.UID;
 		SetText(data.stMe.szNickName, m_Record.Name);
+		int me = board.FindIndex(x => x.UID == m_Record.UID);
+		if (me >= 0)
+		{
+			data.stMe.dwIndex = data.stMe.dwPlace = (uint)me + 1;
+			data.stMe.dwScore = m_Record.BestScore;
+			data.stMe.dwCarID = m_Record.CarID;
+			data.stMe.dwRacerID = m_Record.RacerID;
+		}
 	}
 
 	private void FillTasks(CSResGetTaskListPara res, uint now)

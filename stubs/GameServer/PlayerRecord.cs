@@ -122,8 +122,13 @@ public class PlayerRecord
 	public ushort StarTeamID;
 	/// <summary>The best score submitted in the star race.</summary>
 	public uint StarScore;
+	/// <summary>The best single race score, the player's score on the world board (none before a race).</summary>
+	public uint BestScore;
 	public bool PrixJoined;
 	public bool PrixAwardTaken;
+	/// <summary>The best score raced in the prix, and the score of the last versus race.</summary>
+	public uint PrixScore;
+	public uint VersusScore;
 	public List<Car> Cars = new List<Car>();
 	/// <summary>Single races finished, and the commodities whose gold-buy race count started at 0 races.</summary>
 	public uint SingleGames;

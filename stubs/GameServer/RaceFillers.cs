@@ -160,7 +160,8 @@ public partial class Responder
 					CSResRefillTirePara res = resPara.stResRefillTirePara;
 					res.dwNewTireNum = m_Record.Tire;
 					res.dwRefillTime = HeartRefillSeconds;
-					res.dwRemainRefillTime = m_Record.Tire < MaxHearts ? HeartRefillSeconds - (now - m_Record.TireTime) : 0;
+					// at full hearts the whole period: the client's countdown runs from the race start that spends one
+					res.dwRemainRefillTime = m_Record.Tire < MaxHearts ? HeartRefillSeconds - (now - m_Record.TireTime) : HeartRefillSeconds;
 					m_Record.Save();
 				}
 				break;
@@ -330,6 +331,11 @@ public partial class Responder
 			res.ullBaseExp = data.dwScore / 1000;
 			m_Record.Exp += res.ullBaseExp;
 			m_Record.SingleGames++;
+			if (m_RaceMode != ProtocolMacros.GM_STATION && m_RaceMode != ProtocolMacros.GM_DF && data.dwScore > m_Record.BestScore)
+			{
+				m_Record.BestScore = data.dwScore;
+				res.dwFlag |= 1u << ProtocolMacros.EEGF_NEW_RECORD | 1u << ProtocolMacros.EEGF_CAN_SHOWOFF_NEW_RECORD;
+			}
 			if (m_RaceMode == ProtocolMacros.GM_STATION && data.bHasStationStat == 1)
 			{
 				EndStation(data.stStationStat, res);

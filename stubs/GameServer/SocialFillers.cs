@@ -134,6 +134,12 @@ public partial class Responder
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_START_GAME:
 				m_ChallengedUID = reqPara.stReqStartGamePara.dwChallengeFriendUID;
+				// a race with a relay friend costs the relay gold (the client takes it off its own count too)
+				if (reqPara.stReqStartGamePara.dwFriendIDofRelay != 0)
+				{
+					m_Record.Gold -= Math.Min(m_Record.Gold, RelayGold);
+					m_Record.Save();
+				}
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_END_GAME:
 				if (m_ChallengedUID != 0)

@@ -20,12 +20,12 @@ public class UILabel : UIWidget
 	public string text
 	{
 		get { return mText; }
-		set { mText = value ?? ""; }
+		set { mText = value ?? ""; mSmoothing = false; }
 	}
 
 	/// <summary>
 	/// Counts the text from one number to another over duration * timeScale seconds, with thousands
-	/// separators when separator is set. A time of zero or less shows the end value at once.
+	/// separators when separator is set. A time of zero or less shows the end value at once; a text set later ends the count.
 	/// </summary>
 	public void BeginSmoothNumber(int from, int to, bool separator, float duration, float timeScale)
 	{
@@ -59,6 +59,6 @@ public class UILabel : UIWidget
 
 	void ShowNumber(int value)
 	{
-		text = mSmoothSeparator ? value.ToString("#,0", CultureInfo.InvariantCulture) : value.ToString(CultureInfo.InvariantCulture);
+		mText = mSmoothSeparator ? value.ToString("#,0", CultureInfo.InvariantCulture) : value.ToString(CultureInfo.InvariantCulture);
 	}
 }

@@ -214,3 +214,174 @@ public class FlightTests : IDisposable
 		Assert.True(NoErrorLogged());
 	}
 }
+
+/// <summary>
+/// Flight-mode jobs from the garage as a user runs them, with the server stand-in: the flight mode's garage, arsenal and
+/// shop; a mission to its end screen; a flight station of the level map. (The fighter hangar menus FighterHangar,
+/// FighterShop and FighterTopNav have no way in: only the uncreated MenuEndFighter leads to them.)
+/// </summary>
+public class FlightJobTests : GameTest
+{
+	const string G = Play.Garage;
+	const string Start = G + "MenuQuickStart(Clone)/m_StartButton_Fighter";
+	const string TopBar = G + "MenuTopNav(Clone)/";
+	const string InGame = "ViewInGame(Clone)/MenuInGameDF(Clone)/";
+
+	public FlightJobTests(ServerStandIn server) : base(server) { }
+
+	static bool NoErrorLogged()
+	{
+		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
+	}
+
+	static void Home()
+	{
+		Play.ToGarage();
+		GameHost.Click(TopBar + "m_TopBackButton");
+		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.HOME, 60));
+	}
+
+	static bool Flying()
+	{
+		return ssGameWorld.Instance != null && ssPlayerVehicle.Instance != null && ssGameWorld.Instance.IsInDFBossMode;
+	}
+
+	[Fact]
+	public void TheFlightModesGaragePicksTheCarItsArsenalAnOwnedGunAndItsShopSellsAnItemForTheMission()
+	{
+		Home();
+		Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeFighter");
+		Assert.True(Play.RunUntil(() => Play.Shown(Start), 60));
+		Assert.Equal(ViewGarage.UIState.GARAGE, ViewGarage.m_CurrentUIState);
+		Assert.Equal("Car 1", Play.Label(TopBar + "m_ShowClass/m_CarName"));
+
+		// The garage's arrows (each flip waits out the slide): a car not owned offers no start; the player's Car 4,
+		// next in the list of normal cars (Car 3 is of another kind), does.
+		GameHost.Click(G + "MenuArrow(Clone)/BtnRight");
+		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowClass/m_CarName") == "Car 2", 60));
+		Assert.False(Play.Shown(Start));
+		GameHost.RunFrames(20);
+		GameHost.Click(G + "MenuArrow(Clone)/BtnRight");
+		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowClass/m_CarName") == "Car 4" && Play.Shown(Start), 60), "not on car 4");
+		Assert.Equal(10070u, ssPlayerInfo.CurVehicleID);
+		GameHost.Click(Start);
+
+		// The arsenal: the laser is not owned (its buy button, no start); back on the gun, the start.
+		const string Arsenal = G + "MenuArsenal(Clone)/";
+		const string Weapon = G + "MenuArsenalTopNav(Clone)/m_LabelWeaponName";
+		Assert.True(Play.RunUntil(() => Play.Shown(Weapon) && Play.Label(Weapon) == "Gun", 60), "no arsenal");
+		GameHost.Click(Arsenal + "BtnRight");
+		Assert.True(Play.RunUntil(() => Play.Label(Weapon) == "Laser", 60));
+		Assert.True(Play.Shown(Arsenal + "m_NotHasWeapon/m_ButtonBuyWeapon"));
+		Assert.False(Play.Shown(Start));
+		GameHost.RunFrames(20);
+		GameHost.Click(Arsenal + "BtnLeft");
+		Assert.True(Play.RunUntil(() => Play.Label(Weapon) == "Gun" && Play.Shown(Start), 60));
+		GameHost.Click(Start);
+		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.RELAY, 60));
+		GameHost.Click(Start);
+
+		// The flight shop lists the flight items; the third (item 41, 20 diamonds) is bought and ticked (a flight start
+		// does not send item 41: ssGameData.StartGame).
+		const string Row = G + "MenuShop2(Clone)/Panel/m_Grid1/2/";
+		Assert.True(Play.RunUntil(() => Play.Shown(Row + "ButtonBuy"), 60), "no shop");
+		Assert.Equal("20", Play.Label(Row + "Cost"));
+		GameHost.Click(Row + "ButtonBuy");
+		Assert.True(Play.RunUntil(() => ssItemData.m_ItemList.ContainsKey(41) && ssItemData.m_ItemList[41].Count > 0, 300), "not bought");
+		Assert.Equal(80, ssPlayerInfo.Trophy);
+		Assert.True(MenuShop.m_Checked[41]);
+
+		// The start: the server's start data has the car picked and the gun; the mission flies them.
+		GameHost.Click(Start);
+		Assert.True(Play.RunUntil(Flying, 1500), "no mission");
+		Assert.Equal(10070u, ssPlayerInfo.Instance.StartGameDataParam.stVehicleParam.dwVehicleID);
+		Assert.Equal(40001u, ssPlayerInfo.Instance.StartGameDataParam.stDFModeInfo.astWeaponParam[0].dwWeaponID);
+		Assert.True(Play.RunUntil(() => ssPlayerVehicle.Instance.HasEquipWeapon, 600), "no gun");
+		Assert.Equal(40001u, ssPlayerVehicle.Instance.weaponSocket.GetComponentInChildren<LauncherBase>().dwWeaponID);
+		Assert.True(Play.Shown(InGame + "m_DFBossHead"));
+		Assert.True(NoErrorLogged());
+	}
+	/// <summary>The flight entry's garage to the mission: the car shown, the arsenal's gun, the relay, the shop.</summary>
+	static void ToMission()
+	{
+		Home();
+		Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeFighter");
+		for (int i = 0; i < 4; i++)
+		{
+			GameHost.RunFrames(20);
+			Play.ClickWhenShown(Start);
+		}
+		Assert.True(Play.RunUntil(Flying, 1500), "no mission");
+	}
+
+	/// <summary>Frames until done, tapping away the change-view hint when it holds the run.</summary>
+	static bool Fly(Func<bool> done, int maxFrames)
+	{
+		return Play.RunUntil(() =>
+		{
+			if (Time.timeScale == 0f && Play.Shown("HelpRoot/ChangeView")) GameHost.Click("HelpRoot/ChangeView");
+			return done();
+		}, maxFrames);
+	}
+
+	[Fact]
+	public void AMissionFlownToTheCarsDeathEndsOnTheFlightEndScreenWithTheScoreEndGameReturns()
+	{
+		ToMission();
+		// The waves and the bosses' fire wear the car's HP down: it dies in a boss battle and the run is over.
+		Assert.True(Fly(() => ssGameWorld.IsGameOver, 9000), "the car did not die");
+		Assert.True(ssPlayerVehicle.Instance.HasDieInBossBattle);
+		const string End = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/m_Step1/";
+		Assert.True(Play.RunUntil(() => Play.Shown(End + "m_Step1DF/m_TotalScoreDF"), 900), "no end screen");
+		Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", Server.Lines);
+		// The server's answer carries the score and coins the end request reported; the flight step shows them.
+		CSResEndGamePara result = ssGameData.m_SingleEndGameResult;
+		Assert.True(GameDataStaticMgr.Score > 0);
+		Assert.Equal((uint)GameDataStaticMgr.Score, result.dwFinalScore);
+		Assert.Equal((uint)GameDataStaticMgr.TotalCoinCount, result.dwFinalGold);
+		Assert.Equal(ssUtil.FmtNum(GameDataStaticMgr.Score), Play.Label(End + "m_Step1DF/m_TotalScoreDF"));
+		Assert.Equal(GameDataStaticMgr.TotalCoinCount.ToString(), Play.Label(End + "m_Score1"));
+		Assert.Equal(ssGameWorld.Instance.fCurDistance.ToString("f0") + "m", Play.Label(End + "m_Step1DF/m_DistenceDF"));
+		Assert.False(Play.Shown(End + "m_Step1Normal"));
+		Assert.True(NoErrorLogged());
+	}
+
+	[Fact]
+	public void TheLevelMapsFlightStationRunsAShootingRaceWonAtItsMileage()
+	{
+		// A player who has won the first station and unlocked the second, the flight station.
+		using (OwnServer server = new OwnServer(json => json.Replace("\"StationKey\": 0,", "\"StationKey\": 0, \"LatestStation\": 1, \"StationRates\": [ 1 ],")))
+		{
+			Home();
+			const string Map = G + "MenuSelectLevel(Clone)/m_MapRoot1/Level/";
+			const string Talk = G + "MenuTalks(Clone)/BtnMoveNext";
+			const string Info = G + "MenuLevelInfo(Clone)/";
+			Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeLevel");
+			Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level2/m_Normal"), 300), "no map");
+			// the first visit's talk, tapped through
+			for (int i = 0; i < 20; i++)
+			{
+				GameHost.RunFrames(15);
+				if (Play.Shown(Talk)) GameHost.Click(Talk);
+			}
+			GameHost.Click(Map + "Level2");
+			Assert.True(Play.RunUntil(() => Play.Shown(Info + "BtnChallenge"), 60), "no level info");
+			Assert.Equal("Reach the mileage shooting your way through.", Play.Label(Info + "m_LabelLevelDesc"));
+
+			// The start: a station race of the flight station, the player's gun on the car; won at its mileage.
+			GameHost.Click(Info + "BtnChallenge");
+			Assert.True(Play.RunUntil(() => ssGameWorld.Instance != null && ssPlayerVehicle.Instance != null, 1500), "no race");
+			Assert.Equal(1, ssPlayerInfo.Instance.StartGameDataParam.stStationStartParam.stSingleStationCfg.bIsDFMode);
+			Assert.True(ssGameWorld.Instance.IsInStationShootingMode);
+			Assert.True(Fly(() => ssPlayerVehicle.Instance.HasEquipWeapon, 300), "no gun");
+			Assert.Equal(40001u, ssPlayerVehicle.Instance.weaponSocket.GetComponentInChildren<LauncherBase>().dwWeaponID);
+			const string End = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/m_Step1_Level/";
+			Assert.True(Fly(() => Play.Shown(End + "m_LevelSuccess/BtnNextLevel"), 6000), "no end screen");
+			Assert.True(ssGameWorld.Instance.EndByStationCondition);
+			Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", server.Lines);
+			Assert.Equal("2", Play.Label(End + "m_LevelID"));
+			Assert.Equal("200", Play.Label(End + "m_LevelSuccess/Award2/Award1/Label"));
+			Assert.True(NoErrorLogged());
+		}
+	}
+}

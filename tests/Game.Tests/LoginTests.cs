@@ -174,7 +174,7 @@ public class LoginTests : GameTest
 		Reply(0, null, 1u << ProtocolMacros.ELFI_SHOW_TUTORIAL);
 		Assert.True(Play.RunUntil(() => ssSceneLoader.IsLoading && ssSceneLoader.SceneTypeToLoad == ESceneType.ST_Tutorial, 300));
 		Assert.Contains("CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME", Server.Lines);
-		// Scene 9 is not in the host's scene table yet: the load ends here, before the curtain's fade loads the next scene.
+		// The load ends here, before the curtain's fade loads the tutorial scene (the race tests ride it).
 		ssSceneLoader.OnLoadingComplete();
 	}
 

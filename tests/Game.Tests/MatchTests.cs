@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 using System.Threading;
 using UnityEngine;
@@ -8,8 +9,8 @@ using Xunit;
 /// <summary>
 /// The match jobs from the garage: world versus (rooms, join, the rival or the time-out, the settlement from mail),
 /// the prix (match, join, rank, awards, cheat report, history), the star race (team, quests), the world rank board,
-/// the week summary, and the player's medals and prix honour. Races stop at their start request (the race itself
-/// is the race's own job).
+/// the week summary, and the player's medals and prix honour. The match races run to their ends (a driver as in
+/// RaceJobTests) on a server of their own, as they change its record.
 /// </summary>
 public class MatchTests : GameTest
 {
@@ -272,5 +273,136 @@ public class MatchTests : GameTest
 		Assert.Equal("1", Play.Label(G + "MenuPrixHonor(Clone)/m_Grid/0/Crown/1"));
 		ForgetCard();
 		NoErrorLogged();
+	}
+
+	const string InGame = "ViewInGame(Clone)/MenuInGame(Clone)/";
+	const string EndNormal = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/";
+
+	/// <summary>
+	/// Back in the garage from a race, on the page the end screen named, once its start-up queue has run again to its
+	/// end (the star quests last; the login awards were offered at the login).
+	/// </summary>
+	static void BackAt(ViewGarage.UIState state, OwnServer server)
+	{
+		FieldInfo current = typeof(ssPlayerInfo).GetField("mCurrentTask", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.True(Play.RunUntil(() => server.Lines.Count(l => l.StartsWith("CS_MSG_MATCH_REQ_TASK_PACKAGES")) == 2
+			&& current.GetValue(ssPlayerInfo.Instance).ToString() == "None", 1500), "no start-up queue");
+		Assert.Equal(state, ViewGarage.m_CurrentUIState);
+	}
+
+	/// <summary>
+	/// The end screen of a race, from its score on: the team offer skipped, the friends passed, then home or again.
+	/// </summary>
+	static uint EndScreen(bool again)
+	{
+		// The start's answer comes in real time; the race then goes as fast as it may.
+		Assert.True(Play.RunUntil(() => Play.Shown(InGame + "LeftButton"), 1500), "no race");
+		Assert.True(RaceJobTests.Drive(() => Play.Shown(EndNormal + "m_Step1/m_Step1Next"), 60000), "no end screen");
+		uint score = ssGameData.m_SingleEndGameResult.dwFinalScore;
+		Assert.Equal(ssUtil.FmtNum((int)score), Play.Label(EndNormal + "m_Step1/m_Step1Normal/m_TotalScore"));
+		GameHost.Click(EndNormal + "m_Step1/m_Step1Next");
+		string skip = "ViewGameEnd(Clone)/m_UICamera/MenuStarSelect(Clone)/m_ButtonSkip";
+		if (Play.RunUntil(() => Play.Shown(skip), 30)) GameHost.Click(skip);
+		if (Play.Shown(EndNormal + "m_Step2/m_Step2Next")) GameHost.Click(EndNormal + "m_Step2/m_Step2Next");
+		string button = Play.Shown(EndNormal + "m_Step5") ? (again ? "m_Step5/BtnAgain" : "m_Step5/BtnHome") : (again ? "m_Step4/m_Step4Button2" : "m_Step4/m_Step4Button1");
+		Play.ClickWhenShown(EndNormal + button);
+		return score;
+	}
+
+	/// <summary>
+	/// The race of a versus room, to its end: no pause in it; its end screen is the settlement, waiting for the rival's
+	/// race. The room's results then settle it: the race's score against the rival's.
+	/// </summary>
+	[Fact]
+	public void WorldVersusRaceEndsOnTheSettlementAndTheResultsSettleItsScoreAgainstTheRival()
+	{
+		using (OwnServer server = new OwnServer(json => json))
+		{
+			ToHome();
+			ToRoomAndJoin(0);
+			Assert.True(Play.RunUntil(() => Play.Shown(Versus + "m_Right/m_Name2"), 300));
+			const string settle = "ViewGameEnd(Clone)/WorldPVPSettle(Clone)/";
+			Assert.True(Play.RunUntil(() => Play.Shown(InGame + "LeftButton"), 1500), "no race");
+			Assert.False(Play.Shown(InGame + "m_objPauseBtn"));
+			Assert.True(RaceJobTests.Drive(() => Play.Shown(settle + "BtnDone"), 60000), "no settlement");
+			Assert.True(Play.Shown(settle + "m_Wait"));
+			Assert.False(Play.Shown(settle + "m_Winner") || Play.Shown(settle + "m_Loser"));
+			uint score = ssGameData.m_SingleEndGameResult.dwFinalScore;
+			Assert.True(score > 0);
+			GameHost.Click(settle + "BtnDone");
+			BackAt(ViewGarage.UIState.WORLD_PVP, server);
+
+			Step(G + "WorldPVP(Clone)/BtnWorldPVP", ViewGarage.UIState.WORLD_PVP_ROOM);
+			GameHost.Click(Room + "BtnPVPList");
+			Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.WORLD_PVP_SETTLE, 300));
+			string side = score > 47500 ? "m_Winner/m_WinScore" : "m_Loser/m_LoseScore";
+			Assert.Equal(ssUtil.FmtNum(score), Play.Label(G + "WorldPVPSettle(Clone)/" + side + "1"));
+			Assert.Equal("47,500", Play.Label(G + "WorldPVPSettle(Clone)/" + side + "2"));
+			NoErrorLogged();
+		}
+	}
+
+	/// <summary>A prix race to its end: its score ranks the player among the match's racers, for the place's award.</summary>
+	[Fact]
+	public void PrixRaceEndsWithItsScoreRankedAmongTheMatchsRacers()
+	{
+		using (OwnServer server = new OwnServer(json => json))
+		{
+			ToHome();
+			Step(G + "MenuFriend(Clone)/m_OtherButtonPanel/ButtonPrix", ViewGarage.UIState.WORLD_PVP);
+			Step(G + "WorldPVP(Clone)/BtnPrix", ViewGarage.UIState.PRIX);
+			Step(G + "MenuPrix(Clone)/m_Panel1/m_Grid/1", ViewGarage.UIState.PRIX_DETAIL);
+			GameHost.Click(G + "MenuPrixDetail(Clone)/m_Content/ButtonJoin");
+			Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.PRIX_RANK, 300));
+			Step(Start + "m_StartPrix", ViewGarage.UIState.GARAGE);
+			Step(Start + "m_StartPrix", ViewGarage.UIState.RELAY);
+			Step(Start + "m_StartPrix", ViewGarage.UIState.SHOP);
+			Play.ClickWhenShown(Start + "m_StartPrix");
+
+			// Again from the end screen: the prix's rank, the player first with the race's score.
+			uint score = EndScreen(true);
+			BackAt(ViewGarage.UIState.PRIX_RANK, server);
+			Assert.Contains("CS_MSG_GAME_REQ_GET_MATCH_INFO -> CS_MSG_GAME_RES_GET_MATCH_INFO", server.Lines);
+			const string rank = G + "MenuPrixRank(Clone)/m_PlayerListPanel/m_Grid/0/";
+			Assert.True(Play.RunUntil(() => Play.Shown(rank + "Score"), 300), "no score");
+			Assert.Equal(Record.GetProperty("Name").GetString(), Play.Label(rank + "Name"));
+			Assert.Equal("1", Play.Label(rank + "Rank"));
+			Assert.Equal(ssUtil.FmtNum((int)score), Play.Label(rank + "Score"));
+			Assert.Equal("x3,000", Play.Label(G + "MenuPrixRank(Clone)/m_AwardGrid/0/Num"));
+			NoErrorLogged();
+		}
+	}
+
+	/// <summary>
+	/// A race of a star race team's racer: its end screen submits the score for the team, which finishes the first
+	/// bronze quest; home again, the team rank shows the player's team.
+	/// </summary>
+	[Fact]
+	public void StarRaceRaceSubmitsItsScoreForTheTeamFinishingAQuestAndTheTeamRankShowsTheirTeam()
+	{
+		using (OwnServer server = new OwnServer(json => json.Replace("\"SingleGames\": 3,", "\"SingleGames\": 3, \"StarTeamID\": 1,")))
+		{
+			ToHome();
+			Assert.Equal(1, ssStarRaceData.MyTeamID);
+			// A team's racer starts the racing mode's race by the star race's start button (the relay page's is the usual).
+			Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeRacing");
+			Step(Start + "m_StartButton_StarRace", ViewGarage.UIState.RELAY);
+			Step(Start + "m_StartButton", ViewGarage.UIState.SHOP);
+			Play.ClickWhenShown(Start + "m_StartButton_StarRace");
+			uint score = EndScreen(false);
+			Assert.Equal("Ranking_1", GameHost.Find(EndNormal + "m_Step1/m_StarSharePanel/Rank").GetComponent<UISprite>().spriteName);
+			Assert.Contains("CS_MSG_MATCH_REQ_SUBMIT -> CS_MSG_MATCH_RES_SUBMIT", server.Lines);
+			RaceJobTests.GarageAgain();
+
+			// Home: the board's team rank (asked for at most hourly) with the player's team; the bronze quest done by the score.
+			GameHost.Click(G + "MenuFriend(Clone)/m_OtherButtonPanel/StarRace/BtnStarRacePanel");
+			const string team = G + "MenuFriend(Clone)/m_StarRaceList/StarTeamGrid/ItemStarTeam/";
+			Assert.True(Play.RunUntil(() => Play.Shown(team + "MyTeam"), 300), "no team");
+			Assert.Equal("Ranking_1", GameHost.Find(team + "Rank").GetComponent<UISprite>().spriteName);
+			Step(G + "MenuFriend(Clone)/m_OtherButtonPanel/StarRace/ButtonStarQuest", ViewGarage.UIState.STARQUEST);
+			Assert.True(Play.Shown(G + "MenuStarQuest(Clone)/Bronze/Task0/Finished"));
+			Assert.Equal(ssUtil.FmtNum(score), Play.Label(G + "MenuStarQuest(Clone)/Bronze/Task0/Progress"));
+			NoErrorLogged();
+		}
 	}
 }

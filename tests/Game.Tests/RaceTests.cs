@@ -172,7 +172,7 @@ public class RaceJobTests : GameTest
 		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
 	}
 
-	static void Home()
+	internal static void Home()
 	{
 		Play.ToGarage();
 		GameHost.Click(TopBar + "m_TopBackButton");
@@ -180,7 +180,7 @@ public class RaceJobTests : GameTest
 	}
 
 	/// <summary>The racing mode's start button: the relay page, then the item shop.</summary>
-	static void ToItemShop()
+	internal static void ToItemShop()
 	{
 		Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeRacing");
 		Play.ClickWhenShown(G + "MenuQuickStart(Clone)/m_StartButton");
@@ -193,7 +193,7 @@ public class RaceJobTests : GameTest
 	/// Back in the garage from a race: its start-up queue runs again, each award pop-up taken as at the start, to the
 	/// home screen.
 	/// </summary>
-	static void GarageAgain()
+	internal static void GarageAgain()
 	{
 		FieldInfo current = typeof(ssPlayerInfo).GetField("mCurrentTask", BindingFlags.Instance | BindingFlags.NonPublic);
 		Assert.True(Play.RunUntil(() =>
@@ -214,7 +214,7 @@ public class RaceJobTests : GameTest
 	/// it waits for paused): back to the middle lane when it is clear, else away from a car close ahead; a combo
 	/// tip's continue button tapped when it stops the race.
 	/// </summary>
-	static bool Drive(Func<bool> done, int maxFrames)
+	internal static bool Drive(Func<bool> done, int maxFrames)
 	{
 		for (int f = 0; f < maxFrames && !done(); f++)
 		{
@@ -489,6 +489,11 @@ public class RaceJobTests : GameTest
 			Assert.False(ssGame.bTutorial);
 			GameHost.Click(Last + "BtnOk");
 			Assert.True(Play.RunUntil(() => Play.Shown(TopBar + "BtnSetting"), 1500), "no garage");
+			// A first login's start-up queue: the login awards, then the news with the day's star.
+			Play.ClickWhenShown(G + "MenuLoginTask(Clone)/receiveBtn");
+			Play.ClickWhenShown(G + "MenuLoginTotal(Clone)/BtnReceiveAward");
+			Assert.True(Play.RunUntil(() => Play.Shown("UIRoot/Camera/MenuNews(Clone)/BtnDone"), 900), "no news");
+			Assert.Equal(ssPlayerInfo.NickName, Play.Label("UIRoot/Camera/MenuNews(Clone)/m_objStarName0"));
 
 			// Settings replay it, to the same end.
 			GameHost.Click(TopBar + "BtnSetting");

@@ -63,6 +63,12 @@ public class ShopTests : GameTest
 		GameHost.Click(rows + "-1000/ButtonBuy");
 		Assert.True(Play.RunUntil(() => Play.Label(rows + "-1000/Detail") == "RandItemV2_GOLD_BONUS", 300));
 		Assert.True(Play.RunUntil(() => LabelIs(TopBar + "m_ShowTire/m_LabelGold2", ssUtil.FmtNum(gold - 700)), 300));
+
+		// Back in the garage its gold shows the same: the login award's count-up left on it doesn't bring back the old sum.
+		GameHost.Click(G + "MenuShop2(Clone)/BtnBackHome");
+		Assert.True(Play.RunUntil(() => Play.Shown(TopBar + "m_ShowClass/m_LabelGold"), 60));
+		GameHost.RunFrames(90);
+		Assert.Equal(ssUtil.FmtNum(gold - 700), Play.Label(TopBar + "m_ShowClass/m_LabelGold"));
 		AssertNoErrorLogged();
 	}
 

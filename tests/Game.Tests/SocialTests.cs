@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Protocol;
@@ -31,9 +32,9 @@ public class SocialTests : GameTest
 	}
 
 	/// <summary>Frames until the server has answered a request with that line since the count given.</summary>
-	internal static bool Answered(ServerStandIn server, int since, string line)
+	internal static bool Answered(IEnumerable<string> said, int since, string line)
 	{
-		return Play.RunUntil(() => server.Lines.Skip(since).Contains(line), 300);
+		return Play.RunUntil(() => said.Skip(since).Contains(line), 300);
 	}
 
 	static bool NoErrorLogged()
@@ -57,8 +58,8 @@ public class SocialTests : GameTest
 		int tire = ssPlayerInfo.Tire;
 		int lines = Server.Lines.Count;
 		GameHost.Click(Mail + "Panel/m_Grid/1");
-		Assert.True(Answered(Server, lines, "CS_MSG_REQ_DELETE_MAIL -> CS_MSG_NTY_MAIL_UPDATED"));
-		Assert.True(Answered(Server, lines, "CS_MSG_REQ_GET_MAIL -> CS_MSG_RES_GET_MAIL"));
+		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_DELETE_MAIL -> CS_MSG_NTY_MAIL_UPDATED"));
+		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_GET_MAIL -> CS_MSG_RES_GET_MAIL"));
 		Assert.True(Play.RunUntil(() => !Play.Shown(Mail + "Panel/m_Grid/1") && Play.Shown(Mail + "Panel/m_Grid/2"), 300));
 		Assert.Equal("1", Play.Label(Mail + "BtnGiftMail/m_objGiftFlag/count"));
 		Assert.Equal(tire + 1, ssPlayerInfo.Tire);
@@ -69,7 +70,7 @@ public class SocialTests : GameTest
 		int gold = ssPlayerInfo.Gold;
 		lines = Server.Lines.Count;
 		GameHost.Click(Mail + "m_ButtonGetAll");
-		Assert.True(Answered(Server, lines, "CS_MSG_REQ_DELETE_MAIL_BATCH -> CS_MSG_NTY_MAIL_UPDATED"));
+		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_DELETE_MAIL_BATCH -> CS_MSG_NTY_MAIL_UPDATED"));
 		Assert.True(Play.RunUntil(() => Play.Shown(Mail + "mailTip"), 300));
 		Assert.Equal("NonSystemMail", Play.Label(Mail + "mailTip/m_MailTipsText"));
 		Assert.Equal(gold + 800, ssPlayerInfo.Gold);
@@ -93,20 +94,20 @@ public class SocialTests : GameTest
 		GameHost.Click(Rank + "1200000/ButtonPass");
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
 		Play.ClickWhenShown(Camera + "MenuShareWeiXin(Clone)/BtnShare");
-		Assert.True(Answered(Server, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
 		Assert.Contains("CS_MSG_FRIEND_REQ_SEND_TIRE_GIFT -> CS_MSG_FRIEND_RES_SEND_TIRE_GIFT", Server.Lines.Skip(lines));
 		Assert.Equal("PassOK", Sprite(Rank + "1200000/ButtonPass/Background"));
 
 		// The player's own heart button switches gifts to the player off.
 		lines = Server.Lines.Count;
 		GameHost.Click(Rank + "-42949672949/ButtonPass");
-		Assert.True(Answered(Server, lines, "CS_MSG_PLAYERINFO_REQ_SET_PRIVACY_FLAG -> CS_MSG_PLAYERINFO_RES_SET_PRIVACY_FLAG"));
+		Assert.True(Answered(Server.Lines, lines, "CS_MSG_PLAYERINFO_REQ_SET_PRIVACY_FLAG -> CS_MSG_PLAYERINFO_RES_SET_PRIVACY_FLAG"));
 		Assert.True(Play.RunUntil(() => Sprite(Rank + "-42949672949/ButtonPass/Background") == "PassOff", 60));
 
 		// An invitation through WeChat: the share stand-in reports it sent, and the server is told.
 		lines = Server.Lines.Count;
 		GameHost.Click(Rank + "-42949673950/m_WXInviteButton");
-		Assert.True(Answered(Server, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
 
 		// Anna's card.
 		GameHost.Click(Rank + "1200000");
@@ -145,7 +146,7 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void FriendChallengeIsTakenAndItsRaceStarted()
+	public void FriendChallengeIsTakenAndItsRaceWonOnTheChallengeEndScreen()
 	{
 		Play.ToGarage();
 		Home();
@@ -161,13 +162,100 @@ public class SocialTests : GameTest
 		Assert.True(Play.RunUntil(() => Play.Shown(QuickStart) && Sprite(QuickStart + "/BG") == "PKStartButton", 60));
 		int lines = Server.Lines.Count;
 		StartFromGarageBindingAnna();
-		Assert.True(Answered(Server, lines, "CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME"));
+		Assert.True(Answered(Server.Lines, lines, "CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME"));
 		Assert.Equal(10002u, ssPvpData.m_PvpInfo.m_OthorID);
-		Assert.Equal(50000u, ssPvpData.m_PvpInfo.m_OthorScore);
+
+		// Raced to its end: a score above Anna's 50,000 wins, the end screen shows both.
+		const string end = "ViewGameEnd(Clone)/MenuEndPVP(Clone)/";
+		Assert.True(RaceJobTests.Drive(() => ssGameWorld.IsGameOver, 30000), "the challenge race did not end");
+		Assert.True(Play.RunUntil(() => Play.Shown(end + "BtnHome"), 900), "no challenge end screen");
+		Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", Server.Lines.Skip(lines));
+		Assert.True(ssGameData.m_SingleEndGameResult.dwFinalScore > 50000);
+		Assert.Equal(ssUtil.FmtNum(ssGameData.m_SingleEndGameResult.dwFinalScore), Play.Label(end + "m_SelfScore"));
+		Assert.Equal("Anna", Play.Label(end + "m_OtherName"));
+		Assert.Equal("50,000", Play.Label(end + "m_OtherResult/m_OtherScore"));
+		Assert.True(Play.Shown(end + "m_Win") && !Play.Shown(end + "m_Lose") && !Play.Shown(end + "m_Sent"));
+		GameHost.Click(end + "BtnHome");
+		RaceJobTests.GarageAgain();
+		Assert.Equal(GameMode.GM_ENDLESS, ssPlayerInfo.m_RaceMode);
+		Assert.True(NoErrorLogged());
+	}
+
+	[Fact]
+	public void ANewRecordScoreAndTheWorldRankItPlacesAreSharedToQQWithTheirScreenshots()
+	{
+		// A server of its own: the class's challenge race would have set the record to beat already.
+		using (OwnServer server = new OwnServer(json => json))
+		{
+			ShareScoreAndRank(server);
+		}
+	}
+
+	static void ShareScoreAndRank(OwnServer server)
+	{
+		GameHost.Fast = true;
+		GameHost.Start(0);
+		Play.ClickWhenShown("UIRoot/ViewSplash/m_PanelLogin/m_PanelLoginQQ/ButtonQQ");
+		Play.ClickWhenShown(Play.Garage + "MenuLoginTask(Clone)/receiveBtn");
+		Play.ClickWhenShown(Play.Garage + "MenuLoginTotal(Clone)/BtnReceiveAward");
+		Home();
+		RaceJobTests.ToItemShop();
+		int lines = server.Lines.Count;
+		GameHost.Click(QuickStart);
+		Assert.True(Answered(server.Lines, lines, "CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME"));
+		const string end = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/";
+		Assert.True(RaceJobTests.Drive(() => ssGameWorld.IsGameOver, 30000), "the race did not end");
+		Assert.True(Play.RunUntil(() => Play.Shown(end + "m_Step1/m_Step1Next"), 900), "no end screen");
+
+		// The first race is a new record: its share page, to QZone.
+		uint score = ssGameData.m_SingleEndGameResult.dwFinalScore;
+		GameHost.Click(end + "m_Step1/m_Step1Share");
+		const string page = end + "MenuEndGameShare(Clone)/";
+		Assert.True(Play.RunUntil(() => Play.Shown(page + "btShareToAll"), 60));
+		Assert.Equal(ssUtil.FmtNum(score), Play.Label(page + "m_NormalRoot/CurrentScore"));
+		Assert.Equal("ShareCarIcon_QQzone", Sprite(page + "btShareToAll/m_SharePlatZone"));
+		lines = server.Lines.Count;
+		GameHost.Click(page + "btShareToAll");
+		Assert.True(Answered(server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.Equal("ButtonCommonGrey", Sprite(page + "btShareToAll/m_ShareToTimelineBG"));
+		string shot = Assert.Single(Directory.GetFiles(Utility.streamingAssetsPath, "*.bin"));
+		GameHost.Click(page + "btBack");
+		Assert.Equal("ButtonCommonGrey", Sprite(end + "m_Step1/m_Step1Share/Background"));
+
+		// Home, the world board puts the player first; its rank shared to QQ friends.
+		GameHost.Click(end + "m_Step1/m_Step1Next");
+		Play.ClickWhenShown("ViewGameEnd(Clone)/m_UICamera/MenuStarSelect(Clone)/m_ButtonSkip");
+		Play.ClickWhenShown(end + "m_Step2/m_Step2Next");
+		lines = server.Lines.Count;
+		Play.ClickWhenShown(end + "m_Step5/BtnHome");
+		RaceJobTests.GarageAgain();
+		// the board's rows are made again when the friends' last places come in
+		Assert.True(Answered(server.Lines, lines, "CS_MSG_REQ_FRIEND_LAST_WORLD_RANK -> CS_MSG_RES_FRIEND_LAST_WORLD_RANK"));
+		GameHost.Click(Friend + "m_RankPanel/m_WorldRankTab");
+		const string me = Friend + "m_WorldRankList/WorldRankGrid/1/";
+		Assert.True(Play.RunUntil(() => Play.Shown(me + "m_ButtonShare"), 300), "the player is not on the world board");
+		Assert.Equal(ssUtil.FmtNum(score), Play.Label(me + "m_Score"));
+		GameHost.Click(me + "m_ButtonShare");
+		const string rank = Camera + "MenuWorldRankShare(Clone)/";
+		Assert.Equal("Crown1", Sprite(rank + "m_Crown"));
+		lines = server.Lines.Count;
+		GameHost.Click(rank + "m_SharePanel/m_BtnShareToFriend");
+		Assert.True(Answered(server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.NotEqual(shot, Assert.Single(Directory.GetFiles(Utility.streamingAssetsPath, "*.bin")));
+		Assert.True(NoErrorLogged());
 	}
 
 	[Fact]
 	public void CarAndStarRaceTeamAreSharedToWeChatWithTheirScreenshots()
+	{
+		// A server of its own: the star team joined would make the class's other races star races.
+		using (OwnServer server = new OwnServer(json => json))
+		{
+			ShareCarAndStarTeam(server);
+		}
+	}
+
+	static void ShareCarAndStarTeam(OwnServer server)
 	{
 		Play.ToGarage();
 		Home();
@@ -175,9 +263,9 @@ public class SocialTests : GameTest
 		Play.ClickWhenShown(Play.Garage + "MenuArrow(Clone)/BtnViewCar");
 		Play.ClickWhenShown(Play.Garage + "MenuViewCar(Clone)/m_objShareBtn");
 		const string car = Play.Garage + "MenuShareCar(Clone)/m_WXPanel/";
-		int lines = Server.Lines.Count;
+		int lines = server.Lines.Count;
 		Play.ClickWhenShown(car + "BtnShareWXOne");
-		Assert.True(Answered(Server, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.True(Answered(server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
 		Assert.Equal("ButtonCommonGrey", Sprite(car + "BtnShareWXOne/m_ShareToFriendBG"));
 		Assert.Single(Directory.GetFiles(Utility.streamingAssetsPath, "*.bin"));
 
@@ -188,9 +276,9 @@ public class SocialTests : GameTest
 		Play.ClickWhenShown(Friend + "m_StarRaceList/StarTeamGrid/ItemStarTeam");
 		Play.ClickWhenShown(Play.Garage + "MenuStarInfo(Clone)/m_ButtonJoin");
 		Play.ClickWhenShown(Camera + "MenuStarSelect(Clone)/m_PanelSelect/m_GridStar/ItemStarSelect(Clone)/m_btnJoin");
-		lines = Server.Lines.Count;
+		lines = server.Lines.Count;
 		Play.ClickWhenShown(Camera + "MenuStarShare(Clone)/m_ButtonShare");
-		Assert.True(Answered(Server, lines, "CS_MSG_MATCH_REQ_SHARE -> CS_MSG_MATCH_RES_SHARE"));
+		Assert.True(Answered(server.Lines, lines, "CS_MSG_MATCH_REQ_SHARE -> CS_MSG_MATCH_RES_SHARE"));
 		Assert.True(Play.Shown(Camera + "MenuStarShare(Clone)/m_ButtonShareDisabled"));
 		Assert.True(NoErrorLogged());
 	}
@@ -212,7 +300,7 @@ public class SocialTests : GameTest
 		const string fb = Play.Garage + "MenuShareWeapon(Clone)/m_FBPanel/BtnShareFBAll";
 		int lines = Server.Lines.Count;
 		Play.ClickWhenShown(fb);
-		Assert.True(Answered(Server, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
+		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
 		Assert.Equal("FBShareBtn_Grey", Sprite(fb + "/m_FBShareToAllBG"));
 		Assert.Single(Directory.GetFiles(Utility.streamingAssetsPath, "*.bin"));
 		Assert.True(NoErrorLogged());
@@ -333,6 +421,6 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 
 	bool Answered(int since, string line)
 	{
-		return SocialTests.Answered(Server, since, line);
+		return SocialTests.Answered(Server.Lines, since, line);
 	}
 }
