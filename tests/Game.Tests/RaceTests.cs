@@ -190,8 +190,8 @@ public class RaceJobTests : GameTest
 	}
 
 	/// <summary>
-	/// Back in the garage from a race: its start-up queue runs again, each award pop-up taken as at the start, to the
-	/// home screen.
+	/// Back in the garage from a race: its start-up queue runs again, an award pop-up that shows taken as at the start,
+	/// to the home screen.
 	/// </summary>
 	internal static void GarageAgain()
 	{
