@@ -326,6 +326,10 @@ public class RaceJobTests : GameTest
 	public void TheRacingModeRaceIsTheComboRaceWhoseEnergyBringsTheOilFreeAndAQuitFromThePauseGoesHome()
 	{
 		Home();
+		// A friend's card seen first: the garage after the race makes its menu anew.
+		GameHost.Click(G + "MenuFriend(Clone)/m_FriendRankList/m_Grid/1200000");
+		Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuPlayerInfo(Clone)/NameLabel"), 300), "no card");
+		GameHost.Click(TopBar + "m_TopBackButton");
 		ToItemShop();
 		// The shop shows the combo mode, the loading screen the server's combo event with its time left.
 		Assert.True(Play.Shown(G + "MenuQuickStart(Clone)/m_CheSheng"));
