@@ -163,7 +163,7 @@ public class MenuQuest : MenuComponent<MenuQuest>
     void OnBackHome()
     {
         // 返回主選單
-        ViewGarage.Instance.SetUIState(MenuEndNormal.m_AfterShowTaskPanel);   // 由設定解鎖訊息決定開哪個介面(登出或返回主介面)
+        ViewGarage.Instance.SetUIState(MenuEndNormal.m_AfterShowTaskPanel != ViewGarage.UIState.STATE_NULL ? MenuEndNormal.m_AfterShowTaskPanel : ViewGarage.UIState.HOME);   // 由設定解鎖訊息決定開哪個介面(登出或返回主介面)
     }
 
     /// <summary>

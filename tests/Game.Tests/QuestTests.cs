@@ -34,6 +34,9 @@ public class QuestTests : GameTest
 		// Taken, also in the list the server sent again.
 		Assert.True(Play.Shown(row + "m_Button2") && Play.Shown(row + "m_Mask2"));
 		Assert.False(Play.Shown(row + "m_Button"));
+		// The page's home button, with no race ended yet: the home screen.
+		GameHost.Click(G + "MenuQuest(Clone)/BtnBackHome");
+		Assert.Equal(ViewGarage.UIState.HOME, ViewGarage.m_CurrentUIState);
 		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
 	}
 

@@ -505,7 +505,8 @@ public class RaceJobTests : GameTest
 			Assert.True(Play.RunUntil(() => MenuToturialStart.HasInstance, 1500), "no replay");
 			Assert.Equal(2, ssGame.ms_iTutorialFrom);
 			Assert.Equal("1 0 1 0 jump ", RideTutorial());
-			Assert.Equal(2, server.Lines.Count(l => l == "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME"));
+			// (the server's line comes on its own thread)
+			Assert.True(Play.RunUntil(() => server.Lines.Count(l => l == "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME") == 2, 300));
 			Assert.True(NoErrorLogged());
 		}
 	}
