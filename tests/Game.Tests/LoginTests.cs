@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -292,18 +293,9 @@ public class LoginTests : GameTest
 	/// <summary>The server stand-in as a person runs it, with lines typed on its standard input.</summary>
 	internal static Process StartTypedServer(out string address)
 	{
-		int port = ServerStandIn.FreePort();
+		int port;
+		Process process = ServerStandIn.Launch(Path.Combine(Application.persistentDataPath, "server"), new ConcurrentQueue<string>(), out port);
 		address = "127.0.0.1:" + port;
-		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(Repo.Root, "stubs", "GameServer", "bin", "Debug", "net10.0", "GameServer.dll") + "\" " + port);
-		info.RedirectStandardInput = true;
-		info.RedirectStandardOutput = true;
-		info.UseShellExecute = false;
-		info.Environment["GAME_SERVER_DATA"] = Path.Combine(Application.persistentDataPath, "server");
-		Process process = Process.Start(info);
-		ManualResetEventSlim listening = new ManualResetEventSlim();
-		process.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("listening")) listening.Set(); };
-		process.BeginOutputReadLine();
-		Assert.True(listening.Wait(TimeSpan.FromSeconds(30)), "the server stand-in did not start");
 		return process;
 	}
 }

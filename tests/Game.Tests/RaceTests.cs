@@ -573,21 +573,8 @@ sealed class OwnServer : IDisposable
 		string project = Path.Combine(Repo.Root, "stubs", "GameServer");
 		Directory.CreateDirectory(m_Dir);
 		File.WriteAllText(Path.Combine(m_Dir, "player.json"), change(File.ReadAllText(Path.Combine(project, "player.json"))));
-		int port = ServerStandIn.FreePort();
-		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "Debug", "net10.0", "GameServer.dll") + "\" " + port);
-		info.RedirectStandardOutput = true;
-		info.UseShellExecute = false;
-		info.Environment["GAME_SERVER_DATA"] = m_Dir;
-		m_Process = Process.Start(info);
-		ManualResetEventSlim listening = new ManualResetEventSlim();
-		m_Process.OutputDataReceived += (s, e) =>
-		{
-			if (e.Data == null) return;
-			Lines.Enqueue(e.Data);
-			if (e.Data.Contains("listening")) listening.Set();
-		};
-		m_Process.BeginOutputReadLine();
-		Assert.True(listening.Wait(TimeSpan.FromSeconds(30)), "the server stand-in did not start");
+		int port;
+		m_Process = ServerStandIn.Launch(m_Dir, Lines, out port);
 		ServerStandIn.PointGameAt("127.0.0.1:" + port);
 	}
 

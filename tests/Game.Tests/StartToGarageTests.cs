@@ -56,7 +56,6 @@ public sealed class ServerStandIn : IDisposable
 	public ServerStandIn()
 	{
 		string project = Path.Combine(Repo.Root, "stubs", "GameServer");
-		string dll = Path.Combine(project, "bin", "Debug", "net10.0", "GameServer.dll");
 		ProcessStartInfo make = new ProcessStartInfo("dotnet", "build \"" + Path.Combine(project, "GameServer.csproj") + "\" -nologo -v q");
 		make.RedirectStandardOutput = true;
 		make.UseShellExecute = false;
@@ -66,22 +65,35 @@ public sealed class ServerStandIn : IDisposable
 			build.WaitForExit();
 			if (build.ExitCode != 0) throw new InvalidOperationException("the server stand-in did not build");
 		}
-		int port = FreePort();
+		int port;
+		m_Process = Launch(m_DataDir, Lines, out port);
 		Address = "127.0.0.1:" + port;
+	}
+
+	/// <summary>
+	/// Starts the built server stand-in on a free port over a data folder, its input open for typed lines; its lines go
+	/// to lines.
+	/// </summary>
+	public static Process Launch(string dataDir, ConcurrentQueue<string> lines, out int port)
+	{
+		port = FreePort();
+		string dll = Path.Combine(Repo.Root, "stubs", "GameServer", "bin", "Debug", "net10.0", "GameServer.dll");
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port);
+		info.RedirectStandardInput = true;
 		info.RedirectStandardOutput = true;
 		info.UseShellExecute = false;
-		info.Environment["GAME_SERVER_DATA"] = m_DataDir;
-		m_Process = Process.Start(info);
+		info.Environment["GAME_SERVER_DATA"] = dataDir;
+		Process process = Process.Start(info);
 		ManualResetEventSlim listening = new ManualResetEventSlim();
-		m_Process.OutputDataReceived += (s, e) =>
+		process.OutputDataReceived += (s, e) =>
 		{
 			if (e.Data == null) return;
-			Lines.Enqueue(e.Data);
+			lines.Enqueue(e.Data);
 			if (e.Data.Contains("listening")) listening.Set();
 		};
-		m_Process.BeginOutputReadLine();
+		process.BeginOutputReadLine();
 		if (!listening.Wait(TimeSpan.FromSeconds(30))) throw new InvalidOperationException("the server stand-in did not start");
+		return process;
 	}
 
 	public static int FreePort()
