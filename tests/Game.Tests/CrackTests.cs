@@ -34,6 +34,6 @@ public class CrackTests : GameTest
 		Assert.Equal("Crack", Play.Label(PopUp + "Message"));
 		Assert.False(Play.Shown("ViewGameEnd(Clone)/MenuEndNormal(Clone)"));
 		Assert.DoesNotContain(Server.Lines, l => l.StartsWith("CS_MSG_GAME_REQ_END_GAME"));
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 }

@@ -147,10 +147,6 @@ public class FlightTests : IDisposable
 	}
 
 	/// <summary>ssGame's log handler writes each logged error to its crash log (and then crashes the game).</summary>
-	static bool NoErrorLogged()
-	{
-		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
-	}
 
 	[Fact]
 	public void TheFirstWaveComesAtItsDistanceAndTheCarsGunShootsItsMechaDown()
@@ -185,7 +181,7 @@ public class FlightTests : IDisposable
 			Assert.False(m.IsActivated());
 			if (m != ahead) Assert.True(m.HP > 0.0f);
 		}
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -211,7 +207,7 @@ public class FlightTests : IDisposable
 		Assert.Equal(3, beaten.AssessStar);
 		Assert.False(beaten.DieInBoss);
 		Assert.Equal(before + (uint)cfg.Score[2], ScoreOf(ScoreType.EST_BOSSBONUS));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 }
 
@@ -228,11 +224,6 @@ public class FlightJobTests : GameTest
 	const string InGame = "ViewInGame(Clone)/MenuInGameDF(Clone)/";
 
 	public FlightJobTests(ServerStandIn server) : base(server) { }
-
-	static bool NoErrorLogged()
-	{
-		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
-	}
 
 	static void Home()
 	{
@@ -299,7 +290,7 @@ public class FlightJobTests : GameTest
 		Assert.True(Play.RunUntil(() => ssPlayerVehicle.Instance.HasEquipWeapon, 600), "no gun");
 		Assert.Equal(40001u, ssPlayerVehicle.Instance.weaponSocket.GetComponentInChildren<LauncherBase>().dwWeaponID);
 		Assert.True(Play.Shown(InGame + "m_DFBossHead"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 	/// <summary>The flight entry's garage to the mission: the car shown, the arsenal's gun, the relay, the shop.</summary>
 	static void ToMission()
@@ -343,7 +334,7 @@ public class FlightJobTests : GameTest
 		Assert.Equal(GameDataStaticMgr.TotalCoinCount.ToString(), Play.Label(End + "m_Score1"));
 		Assert.Equal(ssGameWorld.Instance.fCurDistance.ToString("f0") + "m", Play.Label(End + "m_Step1DF/m_DistenceDF"));
 		Assert.False(Play.Shown(End + "m_Step1Normal"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -381,7 +372,7 @@ public class FlightJobTests : GameTest
 			Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", server.Lines);
 			Assert.Equal("2", Play.Label(End + "m_LevelID"));
 			Assert.Equal("200", Play.Label(End + "m_LevelSuccess/Award2/Award1/Label"));
-			Assert.True(NoErrorLogged());
+			Assert.True(Play.NoErrorLogged());
 		}
 	}
 }

@@ -28,11 +28,6 @@ public class FrameTests : GameTest
 		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.HOME, 60));
 	}
 
-	static bool NoErrorLogged()
-	{
-		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
-	}
-
 	[Fact]
 	public void TheFloatingAdShowsItsPageAndNoticeAndAnnouncementsWaitBehindIt()
 	{
@@ -75,7 +70,7 @@ public class FrameTests : GameTest
 			Assert.False(Play.Shown(note + "warningObj"));
 			GameHost.Click(note + "BtnDone");
 			Assert.True(Play.RunUntil(() => GameHost.Find(note + "Title") == null, 5));
-			Assert.True(NoErrorLogged());
+			Assert.True(Play.NoErrorLogged());
 		}
 	}
 
@@ -93,7 +88,7 @@ public class FrameTests : GameTest
 			Assert.Equal("Welcome to the race weekend", Play.Label("ViewBroadcast(Clone)/BroadcastLabel"));
 			// 100 units a second from x 1100 past the left edge: about 11 s.
 			Assert.True(Play.RunUntil(() => !Play.Shown("ViewBroadcast(Clone)"), 30 * 15));
-			Assert.True(NoErrorLogged());
+			Assert.True(Play.NoErrorLogged());
 		}
 		finally
 		{
@@ -140,7 +135,7 @@ public class FrameTests : GameTest
 		Assert.Equal(GameMode.GM_STATION, ssPlayerInfo.m_RaceMode);
 		Assert.False(Play.Shown(TopBar + "BtnSetting"));
 		Assert.True(Play.Shown(G + "MenuLevelTopNav(Clone)/BtnBackHome"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -159,7 +154,7 @@ public class FrameTests : GameTest
 		GameHost.Click(turbo + "ButtonBuy");
 		Assert.True(Play.RunUntil(() => !Play.Shown(turbo + "10"), 300), "the red point stayed");
 		Assert.Equal(1, PlayerPrefs.GetInt("RedPoint_10"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]

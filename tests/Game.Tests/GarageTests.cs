@@ -58,7 +58,7 @@ public static class GarageTests
 
 	static void NoErrorLogged()
 	{
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	public class Cars : GameTest

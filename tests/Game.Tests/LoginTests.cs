@@ -243,7 +243,7 @@ public class LoginTests : GameTest
 		Play.ClickWhenShown(PopUp + "ButtonYes");
 		Assert.True(Play.RunUntil(AtLoginPanel, 900));
 		Assert.False(File.Exists(Record));
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]

@@ -36,6 +36,6 @@ public class LotteryTests : GameTest
 		Assert.False(Play.Shown(Cards + "1"));
 		Assert.Equal(ssUtil.FmtNum(gold - 300 + 1000), Play.Label(Lottery + "m_labCost"));
 		Assert.Equal("Player won 1000 gold in the lottery!", Play.Label(Lottery + "Broadcast/m_labMove"));
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 }

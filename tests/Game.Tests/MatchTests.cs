@@ -64,7 +64,7 @@ public class MatchTests : GameTest
 
 	static void NoErrorLogged()
 	{
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	/// <summary>

@@ -37,6 +37,12 @@ static class Play
 		return done();
 	}
 
+	/// <summary>No error was logged: ssGame's log handler writes no crash log.</summary>
+	public static bool NoErrorLogged()
+	{
+		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
+	}
+
 	public static bool Shown(string path)
 	{
 		GameObject go = GameHost.Find(path);

@@ -37,7 +37,7 @@ public class QuestTests : GameTest
 		// The page's home button, with no race ended yet: the home screen.
 		GameHost.Click(G + "MenuQuest(Clone)/BtnBackHome");
 		Assert.Equal(ViewGarage.UIState.HOME, ViewGarage.m_CurrentUIState);
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -65,6 +65,6 @@ public class QuestTests : GameTest
 		Assert.All(Enumerable.Range(0, 7), i => Assert.Equal(i < today, Play.Shown(total + "Award" + i + "/Pickup")));
 		GameHost.Click(total + "BtnReceiveAward");
 		Assert.True(Play.RunUntil(() => GameHost.Find(total) == null, 60));
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 }

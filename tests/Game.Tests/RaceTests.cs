@@ -33,11 +33,6 @@ public class RaceTests : IDisposable
 		try { Directory.Delete(m_Dir, true); } catch (IOException) { }
 	}
 
-	static bool NoErrorLogged()
-	{
-		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
-	}
-
 	static bool Racing()
 	{
 		return ssGameWorld.Instance != null && ssPlayerVehicle.Instance != null && ssGameWorld.Instance.m_GameTimeLineState == ssGameWorld.GameTimelineState.PLAY;
@@ -72,7 +67,7 @@ public class RaceTests : IDisposable
 		Assert.True(final > 0);
 		Assert.Equal(ssUtil.FmtNum((int)final), Play.Label(EndScreen + "/m_Step1/m_Step1Normal/m_TotalScore"));
 		Assert.True(Play.Shown(EndScreen + "/m_Step1/m_ButtonGuestBack"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -146,7 +141,7 @@ public class RaceTests : IDisposable
 		Assert.True(ssPlayerVehicle.Instance.HasGas);
 		Assert.True(Play.RunUntil(() => ssGameWorld.IsGameOver, 300), "the stage did not end");
 		Assert.True(Play.RunUntil(() => Play.Shown(EndScreen + "/m_Step1_Level"), 300), "no station end screen");
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 }
 
@@ -166,11 +161,6 @@ public class RaceJobTests : GameTest
 	const string End = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/";
 
 	public RaceJobTests(ServerStandIn server) : base(server) { }
-
-	static bool NoErrorLogged()
-	{
-		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
-	}
 
 	internal static void Home()
 	{
@@ -319,7 +309,7 @@ public class RaceJobTests : GameTest
 		Play.ClickWhenShown(End + "m_Step5/BtnHome");
 		Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuStartInHall(Clone)/m_ModeRacing"), 1500), "not home");
 		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelGold2") == ssUtil.FmtNum((int)result.dwCurGold), 300));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -361,7 +351,7 @@ public class RaceJobTests : GameTest
 		// The race took a heart: the top bar counts down to the server's refill of it.
 		Assert.Equal(hearts - 1, ssPlayerInfo.Tire);
 		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelTime").StartsWith("9:"), 120), "no heart countdown");
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	/// <summary>The lines of the talk on screen, a tap on the next button after each, until it closes.</summary>
@@ -438,7 +428,7 @@ public class RaceJobTests : GameTest
 		Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level2/m_Normal"), 300), "not unlocked");
 		Assert.Equal("UnlockStationOK", Play.Label(PopUp + "Message"));
 		Assert.Equal("x0", Play.Label(LevelBar + "m_Key/m_LabelKey"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	/// <summary>
@@ -507,7 +497,7 @@ public class RaceJobTests : GameTest
 			Assert.Equal("1 0 1 0 jump ", RideTutorial());
 			// (the server's line comes on its own thread)
 			Assert.True(Play.RunUntil(() => server.Lines.Count(l => l == "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME") == 2, 300));
-			Assert.True(NoErrorLogged());
+			Assert.True(Play.NoErrorLogged());
 		}
 	}
 
@@ -553,7 +543,7 @@ public class RaceJobTests : GameTest
 			Play.ClickWhenShown(G + "MenuQuickStart(Clone)/m_StartButton");
 			Assert.True(Play.RunUntil(() => Play.Shown(Tips + "Panel0/BtnContinue"), 1500), "no race");
 			Assert.Equal(4, ssPlayerInfo.Tire);
-			Assert.True(NoErrorLogged());
+			Assert.True(Play.NoErrorLogged());
 		}
 	}
 }

@@ -24,11 +24,6 @@ public class SettingsTests : GameTest
 		Assert.True(Play.Shown(S + "BtnClose"));
 	}
 
-	static bool NoErrorLogged()
-	{
-		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
-	}
-
 	[Fact]
 	public void MusicAndEffectsSwitchesAreKeptAndHeardByTheAudioManager()
 	{
@@ -59,7 +54,7 @@ public class SettingsTests : GameTest
 		Assert.True(Play.RunUntil(() => Localization.instance.currentLanguage == "Chinese", 300));
 		Assert.Contains("CS_MSG_REQ_SWITCH_LANGUAGE -> CS_MSG_RES_SWITCH_LANGUAGE", Server.Lines);
 		Assert.Equal("Chinese", PlayerPrefs.GetString("Language"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -102,7 +97,7 @@ public class SettingsTests : GameTest
 		Assert.Equal(Localization.instance.Get("FeedBack_Sent"), Play.Label(PopUp + "Message"));
 		Assert.Equal(string.Empty, GameHost.Find(F + "m_Input").GetComponent<UIInput>().text);
 		Assert.Equal(ViewGarage.UIState.SETTING, ViewGarage.m_CurrentUIState);
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -136,6 +131,6 @@ public class SettingsTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal("B", Play.Label(button + "/m_ChangeCameraLabel"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ChangeView"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 }

@@ -35,11 +35,6 @@ public class ShopTests : GameTest
 		return Play.Shown(path) && Play.Label(path) == text;
 	}
 
-	static void AssertNoErrorLogged()
-	{
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
-	}
-
 	[Fact]
 	public void ItemShopSellsTheDiscountedItemAndRollsTheRandomItem()
 	{
@@ -69,7 +64,7 @@ public class ShopTests : GameTest
 		Assert.True(Play.RunUntil(() => Play.Shown(TopBar + "m_ShowClass/m_LabelGold"), 60));
 		GameHost.RunFrames(90);
 		Assert.Equal(ssUtil.FmtNum(gold - 700), Play.Label(TopBar + "m_ShowClass/m_LabelGold"));
-		AssertNoErrorLogged();
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -115,7 +110,7 @@ public class ShopTests : GameTest
 		Play.ClickWhenShown(PopUp + "ButtonYes");
 		Assert.True(Play.RunUntil(() => LabelIs(G + "MenuBuyVIP(Clone)/m_VIP/m_Day", "7Day"), 300));
 		Assert.Equal(ssUtil.FmtNum(diamonds - 55), Play.Label(TopBar + "m_ShowDiamend/m_LabelTrophy2"));
-		AssertNoErrorLogged();
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -168,7 +163,7 @@ public class ShopTests : GameTest
 			Assert.True(Play.RunUntil(() => resumed && GameHost.Find(C + "MenuBuyTrophyInGame(Clone)") == null, 60));
 			Assert.Equal(diamonds, ssPlayerInfo.Trophy);
 			Assert.False(Android.SSGamePluginManager.Paid);
-			AssertNoErrorLogged();
+			Assert.True(Play.NoErrorLogged());
 		}
 		finally
 		{

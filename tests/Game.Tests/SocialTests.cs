@@ -37,11 +37,6 @@ public class SocialTests : GameTest
 		return Play.RunUntil(() => said.Skip(since).Contains(line), 300);
 	}
 
-	static bool NoErrorLogged()
-	{
-		return !File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog"));
-	}
-
 	[Fact]
 	public void MailClaimsOneHeartThenAllSystemMailAndRefreshesOnTheServersNotice()
 	{
@@ -75,7 +70,7 @@ public class SocialTests : GameTest
 		Assert.Equal("NonSystemMail", Play.Label(Mail + "mailTip/m_MailTipsText"));
 		Assert.Equal(gold + 800, ssPlayerInfo.Gold);
 		Assert.True(Play.RunUntil(() => Play.Label(Play.Garage + "MenuTopNav(Clone)/m_ShowTire/m_LabelGold2") == ssUtil.FmtNum(gold + 800), 60));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -115,7 +110,7 @@ public class SocialTests : GameTest
 		Assert.Equal("Anna", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/NameLabel"));
 		Assert.Equal("120,000", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/ScoreLabel"));
 		Assert.Equal("Car 2", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/m_CarName"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	/// <summary>The garage for a race, then on through the relay page; the start is sent from the shop page.</summary>
@@ -178,7 +173,7 @@ public class SocialTests : GameTest
 		GameHost.Click(end + "BtnHome");
 		RaceJobTests.GarageAgain();
 		Assert.Equal(GameMode.GM_ENDLESS, ssPlayerInfo.m_RaceMode);
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -242,7 +237,7 @@ public class SocialTests : GameTest
 		GameHost.Click(rank + "m_SharePanel/m_BtnShareToFriend");
 		Assert.True(Answered(server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
 		Assert.NotEqual(shot, Assert.Single(Directory.GetFiles(Utility.streamingAssetsPath, "*.bin")));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -280,7 +275,7 @@ public class SocialTests : GameTest
 		Play.ClickWhenShown(Camera + "MenuStarShare(Clone)/m_ButtonShare");
 		Assert.True(Answered(server.Lines, lines, "CS_MSG_MATCH_REQ_SHARE -> CS_MSG_MATCH_RES_SHARE"));
 		Assert.True(Play.Shown(Camera + "MenuStarShare(Clone)/m_ButtonShareDisabled"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -303,7 +298,7 @@ public class SocialTests : GameTest
 		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
 		Assert.Equal("FBShareBtn_Grey", Sprite(fb + "/m_FBShareToAllBG"));
 		Assert.Single(Directory.GetFiles(Utility.streamingAssetsPath, "*.bin"));
-		Assert.True(NoErrorLogged());
+		Assert.True(Play.NoErrorLogged());
 	}
 }
 
@@ -369,7 +364,7 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 		Assert.Equal("x10", Play.Label(bonus + "BounsNum"));
 		GameHost.Click(bonus + "BtnGetAward");
 		Assert.True(Play.RunUntil(() => Play.Shown(bonus + "alreadyGotBk"), 300));
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
@@ -416,7 +411,7 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 		GameHost.Click(location + "Panel/m_Grid/5/BtnDelMsg");
 		Assert.True(Answered(lines, "CS_MSG_REQ_DELETE_MAIL -> CS_MSG_NTY_MAIL_UPDATED"));
 		Assert.True(Play.RunUntil(() => !Play.Shown(location + "Panel/m_Grid/5"), 60));
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	bool Answered(int since, string line)

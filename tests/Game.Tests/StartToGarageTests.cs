@@ -38,7 +38,7 @@ public class StartToGarageTests : GameTest
 		Assert.Contains(GameHost.Find(garage + "MenuFriend(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == name);
 
 		// No error or exception was logged on the way: ssGame's log handler would have written its crash log.
-		Assert.False(File.Exists(Path.Combine(Utility.streamingAssetsPath, "cache.crashlog")));
+		Assert.True(Play.NoErrorLogged());
 	}
 }
 
