@@ -405,6 +405,9 @@ public class MenuToturialStart : MenuComponent<MenuToturialStart>
 			TutorRoutineProc.Instance.StartRout();
 			
 			m_bInitInGameUI = true;
+			PresentBtnState(ETutCtrlBtn.EFB_Left);
+			PresentBtnState(ETutCtrlBtn.EFB_Right);
+			PresentBtnState(ETutCtrlBtn.EFB_Jump);
 		}
 
 		m_tutStartStateMgr.Update(this);

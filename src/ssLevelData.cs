@@ -321,7 +321,7 @@ public class ssLevelData
 
         // All stages are passed when the latest unlocked ID is the last index and that stage is
         // itself passed. With 10 configs, ID 9 must be unlocked and passed.
-        return (ssPlayerInfo.m_SelfPlayerBaseInfo.stVisibleInfo.dwLatestUnlockedStationID >= (m_LevelCfg.Count - 1) && IsLevelPassed(ssPlayerInfo.m_SelfPlayerBaseInfo.stVisibleInfo.dwLatestUnlockedStationID));
+        return (m_LevelCfg.Count > 0 && ssPlayerInfo.m_SelfPlayerBaseInfo.stVisibleInfo.dwLatestUnlockedStationID >= (m_LevelCfg.Count - 1) && IsLevelPassed(ssPlayerInfo.m_SelfPlayerBaseInfo.stVisibleInfo.dwLatestUnlockedStationID));
     }
 
     /// <summary>

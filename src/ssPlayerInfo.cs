@@ -338,6 +338,8 @@ public class ssPlayerInfo
         m_stFriendInvitationInfo = null;
         m_stPurchaseBonus = null;
         ssTaskData.m_EndGameTaskList.Clear();
+        mCurrentTask = SingleTask.None;
+        mTaskQueue.Clear();
         //------------------------------------------------------------------------------
         ID              = 0;
         Gender          = GENDER.GENDER_UNKNOWN;

@@ -269,12 +269,20 @@ public class LoginTests : GameTest
 		try
 		{
 			ServerStandIn.PointGameAt(address);
-			Play.ToGarage();
+			// Kicked off with the login-award pop-up still open.
+			StartAtLoginPanel();
+			GameHost.Click(WX);
+			Play.ClickWhenShown(Terms + "Agree");
+			Assert.True(Play.RunUntil(() => Play.Shown(Play.Garage + "MenuLoginTask(Clone)/receiveBtn"), 1800), "no login-award pop-up");
 			typed.StandardInput.WriteLine("kick");
 			Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "ButtonYes"), 300), "no kick-off pop-up");
 			Assert.Equal(Localization.instance.Get("TipsFormat_" + ProtocolMacros.ERR_CLIENT_KICKOFF_BYRELOGIN), Play.Label(PopUp + "Message"));
 			GameHost.Click(PopUp + "ButtonYes");
 			Assert.True(Play.RunUntil(AtLoginPanel, 900));
+			// The next login's start-up queue starts afresh: its pop-ups again, no error.
+			GameHost.Click(WX);
+			FromGarageBackToLogin();
+			Assert.True(Play.NoErrorLogged());
 
 			// The server stopped: the login ends in the login screen's network-error box.
 			typed.Kill();

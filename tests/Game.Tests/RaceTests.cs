@@ -422,6 +422,16 @@ public class RaceJobTests : GameTest
 		Assert.True(Play.Shown(Map + "Level1/RankStar/0"));
 		Assert.Equal("x1", Play.Label(LevelBar + "m_Key/m_LabelKey"));
 		Assert.Equal("0", Play.Label(LevelBar + "m_CurrentEnergy"));
+		// A new device (a data folder of its own): the map opened first, before its station list comes, gives the
+		// first visit's talk, not the all-passed one, though a station is passed.
+		Assert.True(Play.NoErrorLogged());
+		GameHost.Quit();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "device2"));
+		Home();
+		Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeLevel");
+		Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level2/m_Lock"), 300), "no lock");
+		Assert.Equal("Coach: You: ", Talk());
+		Assert.False(PlayerPrefs.HasKey("Talks2HasShow"));
 		GameHost.Click(Map + "Level2");
 		Assert.Equal("SelectLevel_ChargeKey", Play.Label(PopUp + "Message"));
 		GameHost.Click(PopUp + "ButtonYes");
