@@ -1,6 +1,7 @@
 // The engine player's part for the game: the scene table (host/Scenes/<index>.scene), real-time frame pacing, and the commands.
 // API (tests use it as Program does): GameHost.Start(scene) or Start() (scene 0 if Zalvolio_Logo is built, else 10), RunFrames(n),
 // Click(path) (a tap over one frame), Key(name), TypeText(path, text), Show(path) -> the screen as text, Find(path); Quit() at the end. Setting GAME_FAST=1: no pacing.
+// A path is names separated by '/'; "Name#2" is the second object of that name at its level, "Name#3" the third.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -164,16 +165,38 @@ public static class GameHost
 	/// <summary>Sends OnApplicationQuit and saves PlayerPrefs.</summary>
 	public static void Quit() { Player.Shutdown(); }
 
-	/// <summary>The object at a hierarchy path "Root/Child/...", active or not; null if none.</summary>
+	/// <summary>The object at a hierarchy path "Root/Child#2/...", active or not; null if none.</summary>
 	public static GameObject Find(string path)
 	{
-		string[] parts = path.Trim('/').Split(new char[] { '/' }, 2);
+		string[] parts = path.Trim('/').Split('/');
+		string name;
+		int nth = Nth(parts[0], out name), seen = 0;
 		foreach (GameObject root in Player.Roots())
 		{
-			if (root.name != parts[0]) continue;
-			Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+			if (root.name != name || (nth > 0 && ++seen != nth)) continue;
+			Transform t = root.transform;
+			for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
 			if (t != null) return t.gameObject;
 		}
+		return null;
+	}
+
+	/// <summary>"Name#N" gives Name and N (from 1); a plain name gives itself and 0.</summary>
+	static int Nth(string part, out string name)
+	{
+		int cut = part.LastIndexOf('#'), n;
+		name = part;
+		if (cut <= 0 || !int.TryParse(part.Substring(cut + 1), out n) || n < 1) return 0;
+		name = part.Substring(0, cut);
+		return n;
+	}
+
+	static Transform Child(Transform parent, string part)
+	{
+		string name;
+		int n = Math.Max(Nth(part, out name), 1);
+		foreach (Transform c in parent)
+			if (c.name == name && --n == 0) return c;
 		return null;
 	}
 
@@ -210,6 +233,8 @@ public static class GameHost
 	{
 		KeyCode key;
 		if (!Enum.TryParse(name, true, out key)) return false;
+		// an open web page takes the back key before the game sees it
+		if (key == KeyCode.Escape && Android.SSGamePluginManager.BackKey()) return true;
 		Input.PressKey(key);
 		return true;
 	}
@@ -223,35 +248,55 @@ public static class GameHost
 		return input != null ? SetMember(input, "text", text) : list != null && SetMember(list, "selection", text);
 	}
 
-	/// <summary>The active hierarchy below path (or all roots), indented: names, labels' text, sprites' names.</summary>
+	/// <summary>
+	/// What is on the screen: the web page over the game if one is open, then the active hierarchy below path (or all
+	/// roots), indented: names (the second and later of a name with "#N"), enabled labels' text and sprites' names.
+	/// </summary>
 	public static string Show(string path = null)
 	{
 		StringBuilder sb = new StringBuilder();
 		if (string.IsNullOrEmpty(path))
 		{
-			foreach (GameObject root in Player.Roots()) Print(root.transform, 0, sb);
+			if (Android.SSGamePluginManager.WebPage != null) sb.Append("web page: ").Append(Android.SSGamePluginManager.WebPage).Append('\n');
+			List<Transform> roots = new List<Transform>();
+			foreach (GameObject root in Player.Roots()) roots.Add(root.transform);
+			PrintLevel(roots, 0, sb);
 		}
 		else
 		{
 			GameObject go = Find(path);
 			if (go == null) sb.Append("no object at ").Append(path).Append('\n');
-			else Print(go.transform, 0, sb);
+			else Print(go.transform, "", 0, sb);
 		}
 		return sb.ToString();
 	}
 
-	static void Print(Transform t, int depth, StringBuilder sb)
+	static void PrintLevel(System.Collections.IEnumerable level, int depth, StringBuilder sb)
+	{
+		Dictionary<string, int> seen = new Dictionary<string, int>();
+		foreach (Transform t in level)
+		{
+			int n;
+			seen.TryGetValue(t.name, out n);
+			seen[t.name] = ++n;
+			Print(t, n > 1 ? "#" + n : "", depth, sb);
+		}
+	}
+
+	static void Print(Transform t, string nth, int depth, StringBuilder sb)
 	{
 		if (!t.gameObject.activeInHierarchy) return;
-		sb.Append(' ', depth * 2).Append(t.name);
+		sb.Append(' ', depth * 2).Append(t.name).Append(nth);
 		foreach (Component c in t.GetComponents<Component>())
 		{
+			Behaviour b = c as Behaviour;
+			if (b != null && !b.enabled) continue;
 			string kind = c.GetType().Name;
 			if (kind == "UILabel") sb.Append("  \"").Append(GetMember(c, "text")).Append('"');
 			else if (kind == "UISprite" || kind == "UISlicedSprite" || kind == "UIFilledSprite") sb.Append("  [").Append(GetMember(c, "spriteName")).Append(']');
 		}
 		sb.Append('\n');
-		foreach (Transform child in t) Print(child, depth + 1, sb);
+		PrintLevel(t, depth + 1, sb);
 	}
 
 	static object GetMember(object o, string name)

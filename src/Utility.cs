@@ -138,10 +138,17 @@ public class Utility
     }
 
     /// <summary>
-    /// There is no native web view here: the page counts as shown and its address is logged.
+    /// Opens the page in the Java side's web view, over the game; when the user closes it, the Java side
+    /// sends CloseWebView to MenuWebView.
     /// </summary>
     public static void LaunchWebView(string url, int width, int height)
     {
-        Debug.Log("WebView " + width + "x" + height + ": " + url);
+        IntPtr clazz = AndroidJNI.FindClass("com/tencent/game/wrecklessracer/SSGamePluginManager");
+        IntPtr mid = AndroidJNI.GetStaticMethodID(clazz, "LaunchWebView", "(Ljava/lang/String;II)V");
+        jvalue[] jargs = new jvalue[3];
+        jargs[0].l = AndroidJNI.NewStringUTF(url);
+        jargs[1].i = width;
+        jargs[2].i = height;
+        AndroidJNI.CallStaticVoidMethod(clazz, mid, jargs);
     }
 }

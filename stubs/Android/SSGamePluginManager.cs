@@ -1,4 +1,4 @@
-// Stand-in for the Java plugin manager behind AndroidJNI: sign-in, share, channel, store and pay calls, answered as Unity messages.
+// Stand-in for the Java plugin manager behind AndroidJNI: sign-in, share, channel, store, pay and web view calls, answered as Unity messages.
 using System;
 using System.IO;
 using UnityEngine;
@@ -18,6 +18,7 @@ namespace Android
 		const string GameObjectName = "ssGame";
 		const string LogoObjectName = "Zalvolio_Logo";
 		const string StoreObjectName = "IAPManager";
+		const string WebViewObjectName = "MenuWebView";
 		const int QuickPlatform = 3;
 
 		static string Setting(string name, string fallback)
@@ -49,6 +50,25 @@ namespace Android
 		public static void ShowAlertDialog(string title, string message, string button)
 		{
 			Debug.Log("Alert: " + title + ": " + message + " [" + button + "]");
+		}
+
+		/// <summary>The address of the web page shown over the game, null when none.</summary>
+		public static string WebPage;
+
+		/// <summary>Shows the page over the game (its address is its one line) until the back key closes it.</summary>
+		public static void LaunchWebView(string url, int width, int height)
+		{
+			WebPage = url;
+			Debug.Log("WebView " + width + "x" + height + ": " + url);
+		}
+
+		/// <summary>Android's back key: an open page takes it and closes, and the game is told (true); else it goes to the game.</summary>
+		public static bool BackKey()
+		{
+			if (WebPage == null) return false;
+			WebPage = null;
+			Answer(WebViewObjectName, "CloseWebView", "");
+			return true;
 		}
 
 		/// <summary>The platform of the last sign-in kept on disk, 0 when there is none.</summary>

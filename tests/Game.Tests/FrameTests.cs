@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using Protocol;
 using UnityEngine;
 using Xunit;
@@ -48,10 +47,8 @@ public class FrameTests : GameTest
 			Play.ToGarage();
 			Assert.Contains("CS_MSG_REQ_GET_FLOATING_LAYER_AD -> CS_MSG_RES_GET_FLOATING_LAYER_AD", ads.Lines);
 
-			// The page went to the web view (its native page is not drawn here), the notice to the roll pop-up: its link
-			// offers OK and Cancel.
-			FieldInfo page = typeof(MenuWebView).GetField("m_showPara", BindingFlags.Instance | BindingFlags.NonPublic);
-			Assert.Equal("http://127.0.0.1/news", ((MenuWebView.ShowPara)page.GetValue(MenuWebView.Instance)).murl);
+			// The page is over the game, the notice in the roll pop-up: its link offers OK and Cancel.
+			Assert.StartsWith("web page: http://127.0.0.1/news\n", GameHost.Show());
 			Assert.Equal("Race weekend", Play.Label(roll + "ShowGridObj/ItemObj1/Title"));
 			Assert.Equal("Double gold all weekend", Play.Label(roll + "ShowGridObj/ItemObj1/Content"));
 			Assert.True(Play.Shown(roll + "OKBtn") && Play.Shown(roll + "CancelBtn"));

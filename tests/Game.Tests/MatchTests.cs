@@ -197,18 +197,20 @@ public class MatchTests : GameTest
 		Assert.True(Play.Shown(G + "MenuStarQuest(Clone)/Silver/mSilverLock"));
 		Step(G + "MenuTopNav(Clone)/m_TopBackButton", ViewGarage.UIState.HOME);
 
-		// The team rank on the home board; a team's page offers to join it.
+		// The team rank on the home board, its rows of one name; the second team's page offers to join it.
 		GameHost.Click(G + "MenuFriend(Clone)/m_OtherButtonPanel/StarRace/BtnStarRacePanel");
 		const string teams = G + "MenuFriend(Clone)/m_StarRaceList/StarTeamGrid";
-		Assert.True(Play.RunUntil(() => Play.Shown(teams + "/ItemStarTeam"), 300));
-		Step(teams + "/ItemStarTeam", ViewGarage.UIState.STARINFO);
-		Assert.Equal("Team 1", Play.Label(G + "MenuStarInfo(Clone)/m_TeamName"));
+		Assert.True(Play.RunUntil(() => Play.Shown(teams + "/ItemStarTeam#3"), 300));
+		Assert.Contains("\n  ItemStarTeam#2\n    Rank  [Ranking_2]\n    Name  \"Team 2\"\n", GameHost.Show(teams));
+		Step(teams + "/ItemStarTeam#2", ViewGarage.UIState.STARINFO);
+		Assert.Equal("Team 2", Play.Label(G + "MenuStarInfo(Clone)/m_TeamName"));
 		GameHost.Click(G + "MenuStarInfo(Clone)/m_ButtonJoin");
-		Play.ClickWhenShown("UIRoot/Camera/MenuStarSelect(Clone)/m_PanelSelect/m_GridStar/ItemStarSelect(Clone)/m_btnJoin");
+		Play.ClickWhenShown("UIRoot/Camera/MenuStarSelect(Clone)/m_PanelSelect/m_GridStar/ItemStarSelect(Clone)#2/m_btnJoin");
 		Play.ClickWhenShown("UIRoot/Camera/MenuStarShare(Clone)/m_ButtonOK");
 		Assert.Contains("CS_MSG_MATCH_REQ_CHANGE_TEAM -> CS_MSG_MATCH_RES_CHANGE_TEAM", Server.Lines);
-		Assert.Equal(1, ssStarRaceData.MyTeamID);
-		Assert.True(Play.RunUntil(() => Play.Shown(teams + "/ItemStarTeam/MyTeam"), 60));
+		Assert.Equal(2, ssStarRaceData.MyTeamID);
+		Assert.True(Play.RunUntil(() => Play.Shown(teams + "/ItemStarTeam#2/MyTeam"), 60));
+		Assert.False(Play.Shown(teams + "/ItemStarTeam/MyTeam"));
 		NoErrorLogged();
 	}
 

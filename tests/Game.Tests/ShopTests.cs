@@ -116,58 +116,48 @@ public class ShopTests : GameTest
 	[Fact]
 	public void RechargesEndUnpaidOrAtTheOrderPage()
 	{
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try
-		{
-			ToHome();
-			int diamonds = ssPlayerInfo.Trophy;
-			const string shop = C + "MenuShopDiamond(Clone)/";
-			GameHost.Click(TopBar + "m_ShowDiamend/BtnAddTrophy");
+		ToHome();
+		int diamonds = ssPlayerInfo.Trophy;
+		const string shop = C + "MenuShopDiamond(Clone)/";
+		GameHost.Click(TopBar + "m_ShowDiamend/BtnAddTrophy");
 
-			// Google Wallet: the store answers unpaid (user cancel); the game says so and adds nothing.
-			Play.ClickWhenShown(shop + "PayPanel_1/Grid/1");
-			Assert.True(Play.RunUntil(() => LabelIs(PopUp + "Message", "GPUserCancel"), 300));
+		// Google Wallet: the store answers unpaid (user cancel); the game says so and adds nothing.
+		Play.ClickWhenShown(shop + "PayPanel_1/Grid/1");
+		Assert.True(Play.RunUntil(() => LabelIs(PopUp + "Message", "GPUserCancel"), 300));
+		Assert.Equal(ssUtil.FmtNum(diamonds), Play.Label(shop + "m_DiamondNum"));
+		GameHost.Click(PopUp + "ButtonYes");
+
+		// MOL Cash, MOL Direct, Boku, one after another: the server's order page opens over the game; the back key
+		// closes it without reaching the game (no quit dialog), and the balance is read again, unchanged.
+		string[][] channels = {
+			new string[] { "PayChannel_2", "PayPanel_2/Grid/1", "http://127.0.0.1/pay/mol?channel=1&product=mol_diamond_60&quantity=60" },
+			new string[] { "PayChannel_3", "PayPanel_3/BtnBuy", "http://127.0.0.1/pay/mol?channel=3&product=0&quantity=1" },
+			new string[] { "PayChannel_4", "PayPanel_4/Grid/1", "http://127.0.0.1/pay/boku?product=1&country=MY&currency=MYR" } };
+		foreach (string[] channel in channels)
+		{
+			GameHost.Click(shop + channel[0]);
+			Play.ClickWhenShown(shop + channel[1]);
+			Assert.True(Play.RunUntil(() => GameHost.Show().StartsWith("web page: " + channel[2] + "\n"), 300));
+			int balances = Server.Lines.Count(l => l.StartsWith("CS_MSG_PLAYERINFO_REQ_GETBLANCE"));
+			GameHost.Key("Escape");
+			Assert.True(Play.RunUntil(() => Server.Lines.Count(l => l.StartsWith("CS_MSG_PLAYERINFO_REQ_GETBLANCE")) == balances + 4 && GameHost.Find(C + "MenuLoading(Clone)") == null, 300));
+			Assert.False(Play.Shown(G + "MenuWebView") || Play.Shown(PopUp + "ButtonNo"));
+			Assert.DoesNotContain("web page", GameHost.Show());
 			Assert.Equal(ssUtil.FmtNum(diamonds), Play.Label(shop + "m_DiamondNum"));
-			GameHost.Click(PopUp + "ButtonYes");
-
-			// MOL Cash, MOL Direct, Boku: the server's order page opens in the web view; closing it (as the
-			// native view does) re-reads the balance, unchanged.
-			string[][] channels = {
-				new string[] { "PayChannel_2", "PayPanel_2/Grid/1", "http://127.0.0.1/pay/mol?channel=1&product=mol_diamond_60&quantity=60" },
-				new string[] { "PayChannel_3", "PayPanel_3/BtnBuy", "http://127.0.0.1/pay/mol?channel=3&product=0&quantity=1" },
-				new string[] { "PayChannel_4", "PayPanel_4/Grid/1", "http://127.0.0.1/pay/boku?product=1&country=MY&currency=MYR" } };
-			foreach (string[] channel in channels)
-			{
-				GameHost.Click(shop + channel[0]);
-				Play.ClickWhenShown(shop + channel[1]);
-				Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuWebView"), 300));
-				Assert.Contains(": " + channel[2], log.ToString());
-				int balances = Server.Lines.Count(l => l.StartsWith("CS_MSG_PLAYERINFO_REQ_GETBLANCE"));
-				GameObject.Find("MenuWebView").SendMessage("CloseWebView");
-				Assert.True(Play.RunUntil(() => Server.Lines.Count(l => l.StartsWith("CS_MSG_PLAYERINFO_REQ_GETBLANCE")) == balances + 4 && GameHost.Find(C + "MenuLoading(Clone)") == null, 300));
-				Assert.False(Play.Shown(G + "MenuWebView"));
-				Assert.Equal(ssUtil.FmtNum(diamonds), Play.Label(shop + "m_DiamondNum"));
-			}
-			GameHost.Click(shop + "BtnExit");
-
-			// The in-race top-up, opened as a race opens it (with the callback that resumes the race): unpaid too.
-			bool resumed = false;
-			MenuBuyTrophyInGame.Create(() => resumed = true);
-			const string topUp = C + "MenuBuyTrophyInGame(Clone)/";
-			Play.ClickWhenShown(topUp + "mProductList/mGrid/6");
-			Assert.True(Play.RunUntil(() => LabelIs(PopUp + "Message", "GPUserCancel"), 300));
-			GameHost.Click(PopUp + "ButtonYes");
-			GameHost.Click(topUp + "BtnExit");
-			Assert.True(Play.RunUntil(() => resumed && GameHost.Find(C + "MenuBuyTrophyInGame(Clone)") == null, 60));
-			Assert.Equal(diamonds, ssPlayerInfo.Trophy);
-			Assert.False(Android.SSGamePluginManager.Paid);
-			Assert.True(Play.NoErrorLogged());
 		}
-		finally
-		{
-			Console.SetOut(console);
-		}
+		GameHost.Click(shop + "BtnExit");
+
+		// The in-race top-up, opened as a race opens it (with the callback that resumes the race): unpaid too.
+		bool resumed = false;
+		MenuBuyTrophyInGame.Create(() => resumed = true);
+		const string topUp = C + "MenuBuyTrophyInGame(Clone)/";
+		Play.ClickWhenShown(topUp + "mProductList/mGrid/6");
+		Assert.True(Play.RunUntil(() => LabelIs(PopUp + "Message", "GPUserCancel"), 300));
+		GameHost.Click(PopUp + "ButtonYes");
+		GameHost.Click(topUp + "BtnExit");
+		Assert.True(Play.RunUntil(() => resumed && GameHost.Find(C + "MenuBuyTrophyInGame(Clone)") == null, 60));
+		Assert.Equal(diamonds, ssPlayerInfo.Trophy);
+		Assert.False(Android.SSGamePluginManager.Paid);
+		Assert.True(Play.NoErrorLogged());
 	}
 }

@@ -110,6 +110,14 @@ public class SocialTests : GameTest
 		Assert.Equal("Anna", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/NameLabel"));
 		Assert.Equal("120,000", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/ScoreLabel"));
 		Assert.Equal("Car 2", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/m_CarName"));
+
+		// Then the player's own card, with no score yet: her score, left on its hidden score label, is not on the screen.
+		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/m_TopBackButton");
+		Play.ClickWhenShown(Rank + "-42949672949");
+		Assert.True(Play.RunUntil(() => Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/NameLabel") == "Player", 300));
+		string card = GameHost.Show(Play.Garage + "MenuPlayerInfo(Clone)");
+		Assert.Contains("\n  ScoreLabel\n  NoScoreLabel  \"", card);
+		Assert.DoesNotContain("120,000", card);
 		Assert.True(Play.NoErrorLogged());
 	}
 
