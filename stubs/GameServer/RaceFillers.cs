@@ -387,7 +387,7 @@ public partial class Responder
 	}
 
 	/// <summary>
-	/// Station id's config: the first is open, each next one takes a key to unlock; the first has a talk before its
+	/// Station id's config: the first is open, each next one takes two keys to unlock; the first has a talk before its
 	/// first race; the second is a flight station (its race a shooting one, the player's weapon on the car). Four
 	/// rates (the standard race and three stars), each a run of 1000 more than the one before that
 	/// ends and is won at that mileage, for energy 10 + 5 a star; winning a rate the first time pays 200 gold and a key.
@@ -401,7 +401,7 @@ public partial class Responder
 		SetText(cfg.szTitle, "Station " + (id + 1));
 		SetText(cfg.szDesc, "Reach the mileage before the gas runs out.");
 		SetText(cfg.szFailTips, "Pick up gas on the way.");
-		cfg.wKeyNum = (ushort)(id > 0 ? 1 : 0);
+		cfg.wKeyNum = (ushort)(id > 0 ? 2 : 0);
 		cfg.wDialogID = (ushort)(id == 0 ? 3 : 0);
 		cfg.bIsDFMode = (byte)(id == FlightStation ? 1 : 0);
 		if (cfg.bIsDFMode == 1)

@@ -93,8 +93,8 @@ public partial class Responder
 
 	/// <summary>
 	/// A purchase at the table's price (the discount on offer taken off): gold packs (ids 1-6) add gold, heart packs
-	/// (20-25) hearts, a pack of EVTID_ENERGY energy (up to the most), of EVTID_VIP VIP time in seconds; anything else
-	/// is handed over as the thing it packs.
+	/// (20-25) hearts, a pack of EVTID_ENERGY energy (up to the most), of EVTID_VIP VIP time in seconds, of
+	/// EVTID_STATION_KEY station keys; anything else is handed over as the thing it packs.
 	/// The luck points the table returns are added.
 	/// </summary>
 	private void Buy(CSReqBuyCommodityPara req, CSResBuyCommodityPara res)
@@ -133,6 +133,10 @@ public partial class Responder
 		{
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			m_Record.VipEndTime = (uint)(Math.Max(now, (long)m_Record.VipEndTime) + packed.iItemValue * num);
+		}
+		else if (packed.iItemID == ProtocolMacros.EVTID_STATION_KEY)
+		{
+			m_Record.StationKey += (uint)(packed.iItemValue * num);
 		}
 		else
 		{

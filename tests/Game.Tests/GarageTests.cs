@@ -89,7 +89,7 @@ public static class GarageTests
 			Assert.Equal("Car 5", Text(name));
 			Tap("MenuGarage(Clone)/m_ButtonBuyCar");
 			Answer("ButtonYes");
-			Assert.Equal("NotEnoughGold", Play.Label(PopUp + "Message"));
+			Assert.Equal("Not enough gold. Get more?", Play.Label(PopUp + "Message"));
 			Answer("ButtonNo");
 			Assert.DoesNotContain(Server.Lines, l => l.StartsWith("CS_MSG_SHOP_REQ_BUY_COMMODITY"));
 
@@ -195,8 +195,9 @@ public static class GarageTests
 			// Car 2's own skill and this week's special.
 			ToCarScreen();
 			Tap("MenuArrow(Clone)/BtnRight");
-			Assert.True(ShowsText("MenuGarage(Clone)/m_WeekSpecialCar/m_WeekSpecialCarDisc", "VehicleSkill2"));
-			Assert.Equal("VehicleSkill_1", Text("MenuGarage(Clone)/m_VehicleSkillUIRoot/ItemVehicleSkill(Clone)/vehicleSkillDesc"));
+			const string week = "MenuGarage(Clone)/m_WeekSpecialCar/m_WeekSpecialCarDisc";
+			Assert.True(Play.RunUntil(() => Play.Shown(G + week) && Text(week).StartsWith("This week: Passing score +20, "), 900));
+			Assert.Equal("Gold +1.0%", Text("MenuGarage(Clone)/m_VehicleSkillUIRoot/ItemVehicleSkill(Clone)/vehicleSkillDesc"));
 
 			const string racer2 = "MenuRacer(Clone)/Panel/m_Grid/20002/";
 			Tap("MenuQuickStart(Clone)/m_RacerButton/RacerButton");

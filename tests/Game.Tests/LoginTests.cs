@@ -259,6 +259,11 @@ public class LoginTests : GameTest
 		Assert.True(Play.RunUntil(() => ViewGarage.Instance != garage && InGarage() && Logins(Server) > logins, 1800), "not back in the garage");
 		Assert.Equal("Chinese", Localization.instance.currentLanguage);
 		Assert.Equal(logins + 1, Logins(Server));
+		// The garage made again in Chinese: the help page's entry in Chinese.
+		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/BtnSetting");
+		Play.ClickWhenShown(Play.Garage + "MenuSetting(Clone)/BtnHelp");
+		Assert.Equal("操控", Play.Label(Play.Garage + "MenuHelp(Clone)/m_Grid/100/Title"));
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]

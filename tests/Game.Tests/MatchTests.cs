@@ -266,7 +266,7 @@ public class MatchTests : GameTest
 		// The first achievement (display priority 4): its level's title and description.
 		GameHost.Click(G + "MenuMedal(Clone)/Panel/m_Grid/4");
 		Assert.Equal("AchievementTitle_1", Play.Label(G + "MenuAchievementInfo(Clone)/m_Title"));
-		Assert.Equal("AchievementDesc_Silver_1", Play.Label(G + "MenuAchievementInfo(Clone)/m_Desc"));
+		Assert.Equal("Reach 20,000 for gold.", Play.Label(G + "MenuAchievementInfo(Clone)/m_Desc"));
 		GameHost.Click(G + "MenuAchievementInfo(Clone)/BtnClose");
 		Step(G + "MenuMedal(Clone)/BtnClose", ViewGarage.UIState.PLAYER_INFO);
 		Step(G + "MenuPlayerInfo(Clone)/m_HonorButton", ViewGarage.UIState.PRIX_HONOR);

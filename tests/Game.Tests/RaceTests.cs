@@ -326,7 +326,7 @@ public class RaceJobTests : GameTest
 		int hearts = ssPlayerInfo.Tire;
 		GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
 		Assert.True(Play.RunUntil(() => Play.Shown("ViewLoading/cheShen/Time"), 600), "no combo panel");
-		Assert.Equal("7Day", Play.Label("ViewLoading/cheShen/Time"));
+		Assert.Equal("7d", Play.Label("ViewLoading/cheShen/Time"));
 		Assert.True(Play.RunUntil(() => Play.Shown(Tips + "Panel0/BtnContinue"), 1500), "no race");
 		Assert.Equal(GameMode.GM_COMBO, ssPlayerInfo.m_RaceMode);
 		Assert.Equal(ssGameWorld.GameMode.GAMEMODE_COMBO_OIL, ssGameWorld.gameMode);
@@ -422,8 +422,20 @@ public class RaceJobTests : GameTest
 		Assert.True(Play.Shown(Map + "Level1/RankStar/0"));
 		Assert.Equal("x1", Play.Label(LevelBar + "m_Key/m_LabelKey"));
 		Assert.Equal("0", Play.Label(LevelBar + "m_CurrentEnergy"));
+		// It takes two keys: the one short is bought (the station key, commodity 10000009) for 10 diamonds.
+		int diamonds = ssPlayerInfo.Trophy;
 		GameHost.Click(Map + "Level2");
-		Assert.Equal("SelectLevel_ChargeKey", Play.Label(PopUp + "Message"));
+		Assert.Equal("Unlock this station with 2 key(s)?", Play.Label(PopUp + "Message"));
+		GameHost.Click(PopUp + "ButtonYes");
+		// (the answered pop-up goes away at the end of the frame)
+		GameHost.RunFrames(1);
+		Assert.Equal("It takes 2 key(s). Buy 1 for 10 diamonds?", Play.Label(PopUp + "Message"));
+		GameHost.Click(PopUp + "ButtonYes");
+		Assert.True(Play.RunUntil(() => Play.Label(LevelBar + "m_Key/m_LabelKey") == "x2", 300), "no key bought");
+		Assert.Contains("CS_MSG_SHOP_REQ_BUY_COMMODITY -> CS_MSG_SHOP_RES_BUY_COMMODITY", Server.Lines);
+		Assert.Equal(ssUtil.FmtNum(diamonds - 10), Play.Label(LevelBar + "m_LabelTrophy"));
+		GameHost.Click(Map + "Level2");
+		Assert.Equal("Unlock this station with 2 key(s)?", Play.Label(PopUp + "Message"));
 		GameHost.Click(PopUp + "ButtonYes");
 		Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level2/m_Normal"), 300), "not unlocked");
 		Assert.Equal("UnlockStationOK", Play.Label(PopUp + "Message"));
@@ -523,7 +535,7 @@ public class RaceJobTests : GameTest
 			Assert.Equal("0", Play.Label(LevelBar + "m_CurrentEnergy"));
 			Assert.StartsWith("4:", Play.Label(LevelBar + "m_LableTime"));
 			Play.ClickWhenShown(G + "MenuLevelInfo(Clone)/BtnChallenge");
-			Assert.Equal("NotEnoughEnergy_Gold", Play.Label(PopUp + "Message"));
+			Assert.Equal("Not enough energy. Buy energy for 500 gold?", Play.Label(PopUp + "Message"));
 			GameHost.Click(PopUp + "ButtonYes");
 			Assert.True(Play.RunUntil(() => Play.Label(LevelBar + "m_CurrentEnergy") == "100", 300), "no energy bought");
 			Assert.Equal("4,500", Play.Label(LevelBar + "m_LabelGold"));

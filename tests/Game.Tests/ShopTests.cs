@@ -56,7 +56,7 @@ public class ShopTests : GameTest
 
 		// The random item for 300 gold: its roll shows on the tile.
 		GameHost.Click(rows + "-1000/ButtonBuy");
-		Assert.True(Play.RunUntil(() => Play.Label(rows + "-1000/Detail") == "RandItemV2_GOLD_BONUS", 300));
+		Assert.True(Play.RunUntil(() => Play.Label(rows + "-1000/Detail") == "Gold +20% in the next race", 300));
 		Assert.True(Play.RunUntil(() => LabelIs(TopBar + "m_ShowTire/m_LabelGold2", ssUtil.FmtNum(gold - 700)), 300));
 
 		// Back in the garage its gold shows the same: the login award's count-up left on it doesn't bring back the old sum.
@@ -97,7 +97,7 @@ public class ShopTests : GameTest
 		Play.ClickWhenShown(points + "Short/BtnBuyShort");
 		Play.ClickWhenShown(PopUp + "ButtonYes");
 		Assert.True(Play.RunUntil(() => LabelIs(points + "labelCurrentPoint", "10"), 300));
-		Assert.Equal("MenuGetPoint_PopUpText", Play.Label(PopUp + "Message"));
+		Assert.Equal("You got Backdrop 7d and 10 luck points.", Play.Label(PopUp + "Message"));
 		GameHost.Click(PopUp + "ButtonYes");
 
 		// VIP for 7 days (30 diamonds) from the racers' screen: the VIP time shows once the player info is read again.
@@ -108,7 +108,7 @@ public class ShopTests : GameTest
 		Play.ClickWhenShown(G + "MenuRacer(Clone)/BtnBuyVIP");
 		Play.ClickWhenShown(G + "MenuBuyVIP(Clone)/30");
 		Play.ClickWhenShown(PopUp + "ButtonYes");
-		Assert.True(Play.RunUntil(() => LabelIs(G + "MenuBuyVIP(Clone)/m_VIP/m_Day", "7Day"), 300));
+		Assert.True(Play.RunUntil(() => LabelIs(G + "MenuBuyVIP(Clone)/m_VIP/m_Day", "7d"), 300));
 		Assert.Equal(ssUtil.FmtNum(diamonds - 55), Play.Label(TopBar + "m_ShowDiamend/m_LabelTrophy2"));
 		Assert.True(Play.NoErrorLogged());
 	}
