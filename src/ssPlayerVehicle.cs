@@ -2492,6 +2492,22 @@ public class ssPlayerVehicle : ssVehicle
 			_newVehicle.Velocity.z = Velocity.z;
 			_newVehicle.CurGasStationMileage = CurGasStationMileage;
 			
+			//a car swapped in mid-corner drives the rest of this car's drift
+			if(DriftStatus)
+			{
+				_newVehicle.ControlMode = ControlMode;
+				_newVehicle.DriftCfg = DriftCfg;
+				_newVehicle.DriftTrack = DriftTrack;
+				_newVehicle.Driftratio = Driftratio;
+				_newVehicle.rootMotion = rootMotion;
+				_newVehicle.RootMotionObject = RootMotionObject;
+				RootMotionObject.transform.parent = _newVehicle.selfTransform;
+				rootMotion.Owner = _newVehicle;
+				ControlMode = EPlayerVehicleControlMode.PVCM_Normal;
+				RootMotionObject = null;
+				rootMotion = null;
+			}
+			
 			//swap 3 Energe Value
 			_newVehicle.minDestroyEnergy = minDestroyEnergy;
 			_newVehicle.minOilFreeEnergy = minOilFreeEnergy;

@@ -19,6 +19,8 @@ public partial class Responder
 
 	/// <summary>The friend whose challenge the race of this session runs against (0: none).</summary>
 	private uint m_ChallengedUID;
+	/// <summary>The friend bound to relay the next race of this session (0: none).</summary>
+	private uint m_RelayUID;
 	/// <summary>The player's position as last set, in degrees.</summary>
 	private double m_Longitude;
 	private double m_Latitude;
@@ -127,6 +129,7 @@ public partial class Responder
 				resPara.stResGetFriendRelayInfoPara.wRelayInterval = RelayInterval;
 				break;
 			case CSMSGIDS.CS_MSG_FRIEND_REQ_RELAY_BIND:
+				m_RelayUID = reqPara.stReqFriendRelayBindPara.dwFriendUID;
 				resPara.stResFriendRelayBindPara.dwTimeToNextBind = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + RelayInterval;
 				break;
 			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_CHALLENGE_INFO:
@@ -134,11 +137,20 @@ public partial class Responder
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_START_GAME:
 				m_ChallengedUID = reqPara.stReqStartGamePara.dwChallengeFriendUID;
-				// a race with a relay friend costs the relay gold (the client takes it off its own count too)
-				if (reqPara.stReqStartGamePara.dwFriendIDofRelay != 0)
 				{
-					m_Record.Gold -= Math.Min(m_Record.Gold, RelayGold);
-					m_Record.Save();
+					// A binding serves the one race started after it: the friend's car (its best this week) takes over
+					// when the gas runs out, for the relay gold (the client takes it off its own count too). The
+					// player's car is filled after this one, so the race's tank stays the player's.
+					PlayerRecord.Other relay = m_Record.Friends.Find(x => x.UID == m_RelayUID);
+					if (relay != null && reqPara.stReqStartGamePara.dwFriendIDofRelay == m_RelayUID)
+					{
+						StartGameData data = resPara.stResStartGamePara.stStartGameData;
+						data.bHasFriendRelayCarParam = 1;
+						FillCar(relay.CarID, data.stFriendRelayCarVehicleParam);
+						m_Record.Gold -= Math.Min(m_Record.Gold, RelayGold);
+						m_Record.Save();
+					}
+					m_RelayUID = 0;
 				}
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_END_GAME:

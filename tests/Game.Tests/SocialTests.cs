@@ -127,7 +127,7 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
-	public void RelayFriendIsBoundAndItsGoldPaidAtTheRaceStart()
+	public void RelayFriendIsPaidAtTheRaceStartAndDrivesOnWhenTheGasIsOutForThatRaceOnly()
 	{
 		Play.ToGarage();
 		Home();
@@ -138,6 +138,43 @@ public class SocialTests : GameTest
 		Assert.True(Play.RunUntil(() => ssPlayerInfo.Gold == gold - 100, 300), "no relay gold paid at the start");
 		Assert.Contains("CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME", Server.Lines.Skip(lines));
 		Assert.Contains("CS_MSG_FRIEND_REQ_RELAY_BIND -> CS_MSG_FRIEND_RES_RELAY_BIND", Server.Lines.Skip(lines));
+
+		// Out of gas, the race's timeline starts the relay (StartFriendRelay): Anna's car, her best this week, takes over.
+		Assert.True(RaceJobTests.Drive(() => ssPlayerVehicle.Instance != null && ssPlayerVehicle.Instance.IsFriendVehicle || ssGameWorld.IsGameOver, 30000), "the race did not go on");
+		Assert.True(ssPlayerVehicle.Instance.IsFriendVehicle, "the friend's car did not take over");
+		Assert.Equal(ssGameWorld.GameTimelineState.FRIEND_RELAY, ssGameWorld.Instance.m_GameTimeLineState);
+		Assert.Equal(10050u, ssPlayerInfo.Instance.StartGameDataParam.stFriendRelayCarVehicleParam.dwVehicleID);
+		int score = GameDataStaticMgr.Score;
+
+		// It drives on for the relay time; the player's car back, still out of gas, ends the race. The end screen's
+		// score is that of both parts.
+		Assert.True(RaceJobTests.Drive(() => ssGameWorld.IsGameOver, 3000), "the race did not end");
+		Assert.True(GameDataStaticMgr.friendRelayMilage.Value > 100, "the friend's car did not drive on");
+		const string end = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/";
+		Assert.True(Play.RunUntil(() => Play.Shown(end + "m_Step1/m_Step1Next"), 900), "no end screen");
+		uint final = ssGameData.m_SingleEndGameResult.dwFinalScore;
+		Assert.True(final > score);
+		Assert.Equal(ssUtil.FmtNum((int)final), Play.Label(end + "m_Step1/m_Step1Normal/m_TotalScore"));
+		gold = ssPlayerInfo.Gold;
+		GameHost.Click(end + "m_Step1/m_Step1Next");
+		const string teams = "ViewGameEnd(Clone)/m_UICamera/MenuStarSelect(Clone)/m_ButtonSkip";
+		if (Play.RunUntil(() => Play.Shown(teams), 60)) GameHost.Click(teams);
+		Play.ClickWhenShown(end + "m_Step2/m_Step2Next");
+		Play.ClickWhenShown(end + "m_Step5/BtnHome");
+		RaceJobTests.GarageAgain();
+
+		// The binding served that race: the next, no friend picked, has no relay car and pays nothing (quit at once,
+		// the garage shows the server's gold).
+		RaceJobTests.ToItemShop();
+		GameHost.Click(QuickStart);
+		Assert.True(Play.RunUntil(() => ssGameWorld.Instance != null && ssGameWorld.Instance.m_GameTimeLineState == ssGameWorld.GameTimelineState.PLAY, 1500), "no race");
+		Assert.Equal(0, ssPlayerInfo.Instance.StartGameDataParam.bHasFriendRelayCarParam);
+		GameHost.Click("ViewInGame(Clone)/MenuInGame(Clone)/m_objPauseBtn");
+		Play.ClickWhenShown("ViewInGame(Clone)/MenuPause(Clone)/BtnHome");
+		RaceJobTests.GarageAgain();
+		Assert.True(Play.RunUntil(() => Play.Label(Play.Garage + "MenuTopNav(Clone)/m_ShowTire/m_LabelGold2") == ssUtil.FmtNum(gold), 300), "a relay paid again");
+		Assert.Equal(gold, ssPlayerInfo.Gold);
+		Assert.True(Play.NoErrorLogged());
 	}
 
 	[Fact]
