@@ -137,21 +137,19 @@ public partial class Responder
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_START_GAME:
 				m_ChallengedUID = reqPara.stReqStartGamePara.dwChallengeFriendUID;
+				// A binding serves the one race started after it: the friend's car (its best this week) takes over
+				// when the gas runs out, for the relay gold (the client takes it off its own count too). The
+				// player's car is filled after this one, so the race's tank stays the player's.
+				PlayerRecord.Other relay = m_Record.Friends.Find(x => x.UID == m_RelayUID);
+				if (relay != null && reqPara.stReqStartGamePara.dwFriendIDofRelay == m_RelayUID)
 				{
-					// A binding serves the one race started after it: the friend's car (its best this week) takes over
-					// when the gas runs out, for the relay gold (the client takes it off its own count too). The
-					// player's car is filled after this one, so the race's tank stays the player's.
-					PlayerRecord.Other relay = m_Record.Friends.Find(x => x.UID == m_RelayUID);
-					if (relay != null && reqPara.stReqStartGamePara.dwFriendIDofRelay == m_RelayUID)
-					{
-						StartGameData data = resPara.stResStartGamePara.stStartGameData;
-						data.bHasFriendRelayCarParam = 1;
-						FillCar(relay.CarID, data.stFriendRelayCarVehicleParam);
-						m_Record.Gold -= Math.Min(m_Record.Gold, RelayGold);
-						m_Record.Save();
-					}
-					m_RelayUID = 0;
+					StartGameData data = resPara.stResStartGamePara.stStartGameData;
+					data.bHasFriendRelayCarParam = 1;
+					FillCar(relay.CarID, data.stFriendRelayCarVehicleParam);
+					m_Record.Gold -= Math.Min(m_Record.Gold, RelayGold);
+					m_Record.Save();
 				}
+				m_RelayUID = 0;
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_END_GAME:
 				if (m_ChallengedUID != 0)
