@@ -1,16 +1,24 @@
 // Stand-in for the game server's garage answers: car refits, upgrades and power change, racer and weapon levels, car skills.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Protocol;
+using SSRes;
+using tsf4g_tdr_csharp;
 
 public partial class Responder
 {
 	private const uint PowerChangeSeconds = 600;
 	private const uint SkillCarID = 10050;
 
+	private static readonly RacerLevel[] RacerLevels = Table<RacerLevel>("RacerLevel.bytes");
+	private static readonly FlightModeWeaponLevel[] WeaponLevels = Table<FlightModeWeaponLevel>("FlightModeWeaponLevel.bytes");
+
 	/// <summary>
 	/// Fills the answer to a garage request from the player record, as bookkeeping: a refit, upgrade or level-up raises
-	/// the level it names by one; a price is paid only where the request carries it (R-car refit, power change).
+	/// the level it names by one at the price of the tables the client shows it from (the car table's enhance and upgrade
+	/// prices, the racer and weapon level tables), refused when the record can't pay it; the R-car refit and power change
+	/// pay what the request carries.
 	/// </summary>
 	private void FillGarage(CSMSGIDS reqID, CSMsgPara reqPara, CSMsgPara resPara)
 	{
@@ -24,7 +32,13 @@ public partial class Responder
 				{
 					PlayerRecord.Car car = CarOf(reqPara.stReqRefitVehiclePara.dwVehicleID);
 					CSResRefitVehiclePara res = resPara.stResRefitVehiclePara;
-					res.bLevel = ++car.Levels[reqPara.stReqRefitVehiclePara.bRefitType];
+					byte type = reqPara.stReqRefitVehiclePara.bRefitType;
+					res.dwConsumedGold = (uint)CarRow(car).EnhanceGold[car.Levels[type]];
+					if (!PayPrice(ProtocolMacros.EPT_PAY_GOLD, res.dwConsumedGold, 0, res.stResultInfo))
+					{
+						break;
+					}
+					res.bLevel = ++car.Levels[type];
 					res.stVehicleID.dwVehicleID = car.ID;
 					res.stVehicleID.bRate = car.Rate;
 				}
@@ -34,6 +48,14 @@ public partial class Responder
 					// The upgraded car is the next rate of the same car, its stats from level 0 again.
 					PlayerRecord.Car car = CarOf(reqPara.stReqUpgradeVehiclePara.dwVehicleID);
 					CSResUpgradeVehiclePara res = resPara.stResUpgradeVehiclePara;
+					byte payType = reqPara.stReqUpgradeVehiclePara.bPayType;
+					VehicleParam row = CarRow(car);
+					res.dwConsumedGold = payType == ProtocolMacros.EPT_PAY_GOLD ? (uint)row.iUpgradeGold : 0;
+					res.dwConsumedTrophy = payType == ProtocolMacros.EPT_PAY_GOLD ? 0 : (uint)row.iUpgradeTrophy;
+					if (!PayPrice(payType, res.dwConsumedGold, res.dwConsumedTrophy, res.stResultInfo))
+					{
+						break;
+					}
 					res.stOldVehicleID.dwVehicleID = car.ID;
 					res.stOldVehicleID.bRate = car.Rate++;
 					res.stNewVehicleID.dwVehicleID = car.ID;
@@ -94,7 +116,13 @@ public partial class Responder
 				{
 					RacerInfo racer = resPara.stResUpgradeRacerSkillPara.stRacerInfo;
 					racer.dwID = reqPara.stReqUpgradeRacerSkillPara.dwRacerID;
-					racer.bLevel = ++OwnedOf(m_Record.Racers, racer.dwID).Level;
+					PlayerRecord.Owned owned = OwnedOf(m_Record.Racers, racer.dwID);
+					RacerLevel next = Array.Find(RacerLevels, r => r.dwRacerID == racer.dwID && r.bLevel == owned.Level + 1);
+					if (!PayPrice(ProtocolMacros.EPT_PAY_GOLD, next != null ? next.dwUpgradeGold : 0, 0, resPara.stResUpgradeRacerSkillPara.stResultInfo))
+					{
+						break;
+					}
+					racer.bLevel = ++owned.Level;
 					racer.bSkillInfoNum = ProtocolMacros.ERST_MAX;
 					for (int i = 0; i < racer.bSkillInfoNum; i++)
 					{
@@ -104,7 +132,20 @@ public partial class Responder
 				}
 				break;
 			case CSMSGIDS.CS_MSG_ITEM_REQ_UPGRADE_WEAPON:
-				resPara.stResUpgradeWeaponPara.bCurLevel = ++OwnedOf(m_Record.Weapons, reqPara.stReqUpgradeWeaponPara.dwWeaponID).Level;
+				{
+					// The cost of going up from the weapon's level, in the currency the client picked.
+					CSReqUpgradeWeaponPara req = reqPara.stReqUpgradeWeaponPara;
+					CSResUpgradeWeaponPara res = resPara.stResUpgradeWeaponPara;
+					PlayerRecord.Owned weapon = OwnedOf(m_Record.Weapons, req.dwWeaponID);
+					FlightModeWeaponLevel level = Array.Find(WeaponLevels, w => w.dwWeaponID == weapon.ID && w.dwLevel == weapon.Level);
+					res.dwConsumedGold = req.bPayType == ProtocolMacros.EPT_PAY_GOLD && level != null ? level.dwUpgradeGold : 0;
+					res.dwConsumedTrophy = req.bPayType != ProtocolMacros.EPT_PAY_GOLD && level != null ? level.dwUpgradeDiamond : 0;
+					if (!PayPrice(req.bPayType, res.dwConsumedGold, res.dwConsumedTrophy, res.stResultInfo))
+					{
+						break;
+					}
+					res.bCurLevel = ++weapon.Level;
+				}
 				break;
 			case CSMSGIDS.CS_MSG_VEHICLE_REQ_DEFAULT_SKILL_INFO:
 				// Car 2 comes with a skill of its own.
@@ -181,6 +222,44 @@ public partial class Responder
 			list.Add(owned);
 		}
 		return owned;
+	}
+
+	/// <summary>The car table's row of the car at its rate.</summary>
+	private static VehicleParam CarRow(PlayerRecord.Car car)
+	{
+		return Array.Find(Cars, r => r.iVehicleID == car.ID + car.Rate - car.ID % 10);
+	}
+
+	/// <summary>
+	/// Takes a price in the currency asked (ENMPAYTYPE), or, when the record can't pay it, refuses as the client's own
+	/// checks do: the result names the currency short. True when paid.
+	/// </summary>
+	private bool PayPrice(int payType, uint gold, uint trophy, PromptInfo result)
+	{
+		bool byGold = payType == ProtocolMacros.EPT_PAY_GOLD;
+		if (byGold ? m_Record.Gold < gold : m_Record.Diamonds < trophy)
+		{
+			result.wID = (ushort)(byGold ? ProtocolMacros.ERR_CLIENT_GOLD_NOT_ENOUGH : ProtocolMacros.ERR_CLIENT_TROPHY_NOT_ENOUGH);
+			return false;
+		}
+		Pay(byGold ? gold : 0, byGold ? 0 : trophy);
+		return true;
+	}
+
+	/// <summary>A table bundled beside the program as the client reads it: a big-endian row count, then the rows.</summary>
+	private static T[] Table<T>(string file) where T : tsf4g_csharp_interface, new()
+	{
+		byte[] data = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, file));
+		TdrReadBuf buf = new TdrReadBuf(ref data, data.Length);
+		uint count = 0;
+		buf.readUInt32(ref count);
+		T[] rows = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			rows[i] = new T();
+			rows[i].unpack(ref buf, 0);
+		}
+		return rows;
 	}
 
 	/// <summary>

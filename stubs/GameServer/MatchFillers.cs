@@ -9,6 +9,11 @@ public partial class Responder
 	private const uint PVPRoomID = 1;
 	private const uint PVPEmptyRoomID = 2;
 	private const uint PrixMatchID = 1;
+	private const uint PrixGoldToll = 100;
+	private const uint PrixHistoryAward = 500;
+	private const uint RivalScore = 47500;
+	private const uint VersusGoldAward = 1000;
+	private const int VersusLuckAward = 20;
 	private const uint LuckPointID = ProtocolMacros.EVTID_LUCK_POINT;
 
 	/// <summary>The prix match and the versus room of the race this session started (0: another race).</summary>
@@ -84,6 +89,19 @@ public partial class Responder
 					m_Record.Save();
 				}
 				break;
+			case CSMSGIDS.CS_MSG_REQ_DELETE_MAIL:
+				// The only versus mail the client deletes is the result it settled: a won race's awards are the player's.
+				if (reqPara.stReqDeleteMailPara.bType == ProtocolMacros.EMT_PVP_MATCH_INFO && !m_Record.VersusSettled)
+				{
+					m_Record.VersusSettled = true;
+					if (m_Record.VersusScore > RivalScore)
+					{
+						m_Record.Gold += VersusGoldAward;
+						m_Record.LuckPoint += VersusLuckAward;
+					}
+					m_Record.Save();
+				}
+				break;
 			case CSMSGIDS.CS_MSG_REQ_GET_MAIL:
 				if (resPara.stResGetMailPara.bType == ProtocolMacros.EMT_PVP_MATCH_INFO)
 				{
@@ -111,6 +129,7 @@ public partial class Responder
 					if (m_VersusRace != 0)
 					{
 						m_Record.VersusScore = score;
+						m_Record.VersusSettled = false;
 					}
 					m_Record.Save();
 				}
@@ -121,23 +140,33 @@ public partial class Responder
 				FillPrix(resPara.stResGetMatchInfoPara.astMatchDetailInfo[0], now);
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_JOIN_MATCH:
-				m_Record.PrixJoined = true;
-				m_Record.Save();
-				resPara.stResJoinMatchPara.bHasMatchInfo = 1;
-				FillPrix(resPara.stResJoinMatchPara.stMatchDetailInfo, now);
-				// the join toll is paid; the client takes the gold left from the first slot
-				MoneyUseInfoArray toll = resPara.stResJoinMatchPara.stMoneyUseInfoArray;
-				toll.bNum = 1;
-				toll.astMoneyUseInfo[0].dwUseValue = resPara.stResJoinMatchPara.stMatchDetailInfo.stMatchInfo.stMatchCondition.dwGoldToll;
-				m_Record.Gold -= Math.Min(m_Record.Gold, toll.astMoneyUseInfo[0].dwUseValue);
-				toll.astMoneyUseInfo[0].dwRemainValue = m_Record.Gold;
-				m_Record.Save();
+				{
+					// the join toll is paid, or the join refused when the record can't pay it; the client takes the gold left from the first slot
+					if (m_Record.Gold < PrixGoldToll)
+					{
+						resPara.stResJoinMatchPara.stResultInfo.wID = ProtocolMacros.ERR_CLIENT_GOLD_NOT_ENOUGH;
+						break;
+					}
+					m_Record.PrixJoined = true;
+					resPara.stResJoinMatchPara.bHasMatchInfo = 1;
+					FillPrix(resPara.stResJoinMatchPara.stMatchDetailInfo, now);
+					MoneyUseInfoArray toll = resPara.stResJoinMatchPara.stMoneyUseInfoArray;
+					toll.bNum = 1;
+					toll.astMoneyUseInfo[0].dwUseValue = PrixGoldToll;
+					m_Record.Gold -= PrixGoldToll;
+					toll.astMoneyUseInfo[0].dwRemainValue = m_Record.Gold;
+					m_Record.Save();
+				}
 				break;
 			case CSMSGIDS.CS_MSG_GAME_REQ_GET_MATCH_AWARD:
-				m_Record.PrixAwardTaken = true;
-				m_Record.Save();
-				resPara.stResTakeMatchAwardPara.bAttachAwardNum = 1;
-				SetAward(resPara.stResTakeMatchAwardPara.astAttachAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, 500);
+				if (!m_Record.PrixAwardTaken)
+				{
+					m_Record.PrixAwardTaken = true;
+					m_Record.Gold += PrixHistoryAward;
+					m_Record.Save();
+					resPara.stResTakeMatchAwardPara.bAttachAwardNum = 1;
+					SetAward(resPara.stResTakeMatchAwardPara.astAttachAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, PrixHistoryAward);
+				}
 				break;
 			case CSMSGIDS.CS_MSG_MATCH_REQ_CHANGE_TEAM:
 				m_Record.StarTeamID = reqPara.stReqChangeMatchTeamPara.wTeamID;
@@ -188,6 +217,7 @@ public partial class Responder
 						if (Tasks[i, 0] == taskID && Tasks[i, 2] >= Tasks[i, 3] && !m_Record.AwardedTasks.Contains(taskID))
 						{
 							m_Record.AwardedTasks.Add(taskID);
+							m_Record.Gold += Tasks[i, 4];
 							m_Record.Save();
 							resPara.stResGetTaskAwardPara.bAwardNum = 1;
 							SetAward(resPara.stResGetTaskAwardPara.astAwardInfo[0], ENMAWARDCONTENTTYPE.EACT_GOLD, Tasks[i, 4]);
@@ -305,15 +335,15 @@ public partial class Responder
 	}
 
 	/// <summary>
-	/// The last versus: a result to settle (kind 2: its score against the rival's, the room's awards attached) and
-	/// its line in the player's history (kind 0).
+	/// The last versus: until it is settled, a result to settle (kind 2: its score against the rival's, the room's awards
+	/// attached when it won), and its line in the player's history (kind 0).
 	/// </summary>
 	private void FillPVPResultMails(CSResGetMailPara res, uint now)
 	{
-		res.wNum = 2;
-		for (int i = 0; i < res.wNum; i++)
+		res.wNum = 0;
+		for (int i = m_Record.VersusSettled ? 1 : 0; i < 2; i++)
 		{
-			MailInfo mail = res.astMailInfo[i];
+			MailInfo mail = res.astMailInfo[res.wNum++];
 			mail.stHead.stVersion.dwMajor = now;
 			mail.stHead.stVersion.dwMinor = (uint)(i + 1);
 			mail.stContent.bType = ProtocolMacros.EMT_PVP_MATCH_INFO;
@@ -324,11 +354,14 @@ public partial class Responder
 			{
 				PVPMatchMailResultInfo result = (PVPMatchMailResultInfo)info;
 				result.dwMyScore = m_Record.VersusScore;
-				result.dwRivalScore = 47500;
+				result.dwRivalScore = RivalScore;
 				SetRival(result.stRivalInfo);
-				mail.stContent.bAttachAwardNum = 2;
-				SetAward(mail.stContent.astAttachAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, 1000);
-				SetItemAward(mail.stContent.astAttachAward[1], LuckPointID, 20);
+				if (m_Record.VersusScore > RivalScore)
+				{
+					mail.stContent.bAttachAwardNum = 2;
+					SetAward(mail.stContent.astAttachAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, VersusGoldAward);
+					SetItemAward(mail.stContent.astAttachAward[1], LuckPointID, VersusLuckAward);
+				}
 			}
 			else
 			{
@@ -336,8 +369,8 @@ public partial class Responder
 				mine.dwScore = m_Record.VersusScore;
 				SetRival(mine.stRivalInfo);
 				mine.bWinAwardNum = 2;
-				SetAward(mine.astWinAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, 1000);
-				SetItemAward(mine.astWinAward[1], LuckPointID, 20);
+				SetAward(mine.astWinAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, VersusGoldAward);
+				SetItemAward(mine.astWinAward[1], LuckPointID, VersusLuckAward);
 			}
 		}
 	}
@@ -360,7 +393,7 @@ public partial class Responder
 		match.dwTotalPlayerNum = (uint)m_Record.Friends.Count + (m_Record.PrixJoined ? 1u : 0u);
 		match.bMaxPlayerNum = 10;
 		match.nRemainGameNum = 3;
-		match.stMatchCondition.dwGoldToll = 100;
+		match.stMatchCondition.dwGoldToll = PrixGoldToll;
 		match.bAwardRankNum = 3;
 		for (int i = 0; i < match.bAwardRankNum; i++)
 		{
@@ -403,7 +436,7 @@ public partial class Responder
 		mail.stHead.stVersion.dwMinor = PrixMatchID;
 		mail.stContent.bType = ProtocolMacros.EMT_MATCH_RESULT;
 		mail.stContent.bAttachAwardNum = 1;
-		SetAward(mail.stContent.astAttachAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, 500);
+		SetAward(mail.stContent.astAttachAward[0], ENMAWARDCONTENTTYPE.EACT_GOLD, PrixHistoryAward);
 		MatchResultInfo result = (MatchResultInfo)mail.stContent.stData.select(mail.stContent.bType);
 		SetText(result.szName, "Weekend Cup");
 		result.dwIconID = 1;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using Protocol;
 
 public class PlayerRecord
 {
@@ -34,6 +35,8 @@ public class PlayerRecord
 		/// <summary>Where a nearby player is, in degrees.</summary>
 		public double Longitude;
 		public double Latitude;
+		/// <summary>A friend's figures of yesterday (the news page's).</summary>
+		public PlayerDailyReportData Report;
 	}
 
 	/// <summary>A mail in the inbox (ENMMAILTYPE), keyed by ID, with one award (ENMAWARDCONTENTTYPE; ItemID for an item).</summary>
@@ -126,9 +129,10 @@ public class PlayerRecord
 	public uint BestScore;
 	public bool PrixJoined;
 	public bool PrixAwardTaken;
-	/// <summary>The best score raced in the prix, and the score of the last versus race.</summary>
+	/// <summary>The best score raced in the prix, and the score of the last versus race and whether its result was settled.</summary>
 	public uint PrixScore;
 	public uint VersusScore;
+	public bool VersusSettled;
 	public List<Car> Cars = new List<Car>();
 	/// <summary>Single races finished, and the commodities whose gold-buy race count started at 0 races.</summary>
 	public uint SingleGames;

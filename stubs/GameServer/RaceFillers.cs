@@ -314,10 +314,18 @@ public partial class Responder
 	/// The end of a race with its data: the score and coins as the client counted them, the coins added to the gold,
 	/// a point of experience a thousand points. A station race is won when every win condition holds; then the
 	/// station's record rises to the rate played (plus one), and the first time a rate is won its first-reach awards
-	/// are paid. The tutorial's end pays a fixed gold award.
+	/// are paid. The tutorial's end pays a fixed gold award. The items the client reports used in the race are spent.
 	/// </summary>
 	private void EndRace(CSReqEndGamePara req, CSResEndGamePara res)
 	{
+		for (int i = 0; i < req.bUsedGameItemNum; i++)
+		{
+			PlayerRecord.Thing item = m_Record.Items.Find(t => t.ID == req.astGameItemUseInfo[i].dwItemID);
+			if (item != null)
+			{
+				item.Value = Math.Max(0, item.Value - req.astGameItemUseInfo[i].wUsedNum);
+			}
+		}
 		res.ullPreExp = m_Record.Exp;
 		if (m_RaceMode == ProtocolMacros.GM_ROOKIE_TUTORIAL && req.bEndGameReason == 0)
 		{

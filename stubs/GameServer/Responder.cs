@@ -10,7 +10,9 @@ using Protocol;
 /// fields stay 0; fields of the request's slot with the same name and type are copied; the
 /// player's own fields (name, gold, car ...) come from the record wherever the slot holds them.
 /// No game rules beyond the shop's (ShopFillers.cs): only purchases and lottery draws spend or win, and
-/// claimed mail and friend funds give (SocialFillers.cs), and races spend hearts and energy and pay (RaceFillers.cs).
+/// claimed mail, friend funds and invitation awards give (SocialFillers.cs), garage refits and level-ups spend at the
+/// tables' prices (GarageFillers.cs), match, quest and versus awards give (MatchFillers.cs), and races spend hearts,
+/// energy and the items used and pay (RaceFillers.cs).
 /// </summary>
 public partial class Responder
 {
@@ -297,6 +299,8 @@ public partial class Responder
 			case "dwStationKey": return m_Record.StationKey;
 			case "dwCurRacerID": return m_Record.RacerID;
 			case "dwCurWeaponID": return m_Record.WeaponID;
+			case "dwMaxSingleGameScore": return m_Record.BestScore;
+			case "dwMaxSingleGameScoreThisWeek": return m_Record.BestScore;
 		}
 		return null;
 	}

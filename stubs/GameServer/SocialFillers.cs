@@ -113,11 +113,14 @@ public partial class Responder
 				break;
 			case CSMSGIDS.CS_MSG_FRIEND_REQ_GET_INVITATION_AWARD:
 				{
+					// The award's diamonds are the player's once; the client reads its new balance on the notice that follows.
 					PlayerRecord.Invitation invitation = m_Record.Invitations.Find(x => x.ID == reqPara.stReqFriendGetInvitationAwardPara.bAwardID);
-					if (invitation != null)
+					if (invitation != null && invitation.Status == 1)
 					{
 						invitation.Status = 2;
+						m_Record.Diamonds += (int)invitation.Trophy;
 						m_Record.Save();
+						notices.Add(Notice(CSMSGIDS.CS_MSG_NTY_TRIGGER_UPDATE_TROPHY));
 					}
 				}
 				break;
@@ -297,6 +300,10 @@ public partial class Responder
 			visible.dwMaxSingleGameScoreThisWeek = friend.Score;
 			visible.dwMaxSingleGameScoreLastWeek = friend.LastScore;
 			visible.dwMaxSingleGameScoreVehicleThisWeek = friend.CarID;
+			if (friend.Report != null)
+			{
+				visible.stYesPlayerDailyReportData = friend.Report;
+			}
 			info.bFriendFundStatus = friend.FundStatus;
 			info.dwFriendFundGoldNum = friend.FundGold;
 		}

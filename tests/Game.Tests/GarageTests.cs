@@ -115,8 +115,18 @@ public static class GarageTests
 		[Fact]
 		public void RefitTheThreeStatsUpgradeAndRefitTheRacingCar()
 		{
+			// A player with 20,000 gold: each step is paid at the price its row shows.
+			using (new OwnServer(json => json.Replace("\"Gold\": 5000,", "\"Gold\": 20000,")))
+			{
+				RefitUpgradeAndRefitTheRacingCar();
+			}
+		}
+
+		static void RefitUpgradeAndRefitTheRacingCar()
+		{
 			ToCarScreen();
 			const string row = "MenuModi(Clone)/m_RefitPanel/Item";
+			const string gold = "MenuTopNav(Clone)/m_ShowClass/m_LabelGold";
 			Tap("MenuGarage(Clone)/m_ButtonModi");
 			Assert.True(ShowsText(row + "1/Km", "3.9 Km/s"));
 			Assert.Equal("4.2 Km/s", Text(row + "1/Km2"));
@@ -127,14 +137,17 @@ public static class GarageTests
 				Tap(row + i + "/Button");
 				Assert.True(ShowsText(row + i + "/Km", full[i - 1]));
 				Assert.Equal("FullLevel", Text(row + i + "/Gold"));
+				Assert.Equal(20000 - 4000 * i, ssPlayerInfo.Gold);
 			}
 
 			// All three at the top: the car can be upgraded, for 2,000 gold, into Car 1+.
 			Tap("MenuModi(Clone)/BtnClose");
+			Assert.True(ShowsText(gold, "8,000"));
 			Assert.True(ShowsText("MenuGarage(Clone)/m_ButtonUpgrade/m_UpgradeCost", "2,000"));
 			Tap("MenuGarage(Clone)/m_ButtonUpgrade");
 			Answer("ButtonYes");
 			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowClass/m_CarName", "Car 1+"));
+			Assert.True(ShowsText(gold, "6,000"));
 			Assert.True(Play.Shown(G + "MenuGarage(Clone)/m_ButtonModi"));
 			// The upgraded car is offered for sharing.
 			Tap("MenuShareCar(Clone)/m_Back");
@@ -148,7 +161,7 @@ public static class GarageTests
 			Tap("MenuRefitting(Clone)/m_ButtonRefit");
 			Assert.True(ShowsText("MenuRefitting(Clone)/m_Level", "Lv.1/3"));
 			Assert.Equal("220 Km/h", Text("MenuRefitting(Clone)/m_Attributes/SPEED/Value"));
-			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowClass/m_LabelGold", "3,000"));
+			Assert.True(ShowsText(gold, "4,000"));
 			NoErrorLogged();
 		}
 	}
@@ -215,6 +228,14 @@ public static class GarageTests
 			Tap("MenuPowerUp(Clone)/m_objNextSkill/ButtonUpgrade");
 			Assert.True(ShowsText("MenuPowerUp(Clone)/m_objPortal/LvVal", "1"));
 			Assert.Equal("4,000", Text("MenuPowerUp(Clone)/m_objNextSkill/ButtonUpgrade/LabelVal"));
+			Assert.True(ShowsText("MenuTopNav(Clone)/m_ShowTire/m_LabelGold2", "3,500"));
+			// The next level's 4,000 is more than the player has: the server refuses it, the level stays.
+			Tap("MenuPowerUp(Clone)/m_objNextSkill/ButtonUpgrade");
+			Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "Message"), 300));
+			Assert.Equal("NotEnoughGold", Play.Label(PopUp + "Message"));
+			Answer("ButtonNo");
+			Assert.Equal("1", Text("MenuPowerUp(Clone)/m_objPortal/LvVal"));
+			Assert.Equal(3500, ssPlayerInfo.Gold);
 			Tap("MenuPowerUp(Clone)/BtnBackHome");
 			Assert.True(ShowsText(racer2 + "Level", "1"));
 			NoErrorLogged();
@@ -238,6 +259,7 @@ public static class GarageTests
 			Tap("MenuArsenal(Clone)/m_HasWeapon/ButtonEnhance");
 			Assert.True(ShowsText(top + "m_LabelWeaponLevel", "2/3"));
 			Assert.Equal("140", Text("MenuArsenal(Clone)/m_HasWeapon/m_LabelHarm1"));
+			Assert.True(ShowsText(top + "m_LabelGold", "3,000"));
 
 			// A tap on the weapon views it.
 			Tap("MenuArsenal(Clone)/DragArea");

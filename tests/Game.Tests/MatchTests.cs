@@ -27,10 +27,11 @@ public class MatchTests : GameTest
 		get { return JsonDocument.Parse(File.ReadAllText(Path.Combine(Repo.Root, "stubs", "GameServer", "player.json"))).RootElement; }
 	}
 
-	/// <summary>The start, then back from the star quests the start-up ends on, to the home screen.</summary>
-	static void ToHome()
+	/// <summary>The start (or the next), then back from the star quests the start-up ends on, to the home screen.</summary>
+	static void ToHome(bool again = false)
 	{
-		Play.ToGarage();
+		if (again) Play.StartAgain();
+		else Play.ToGarage();
 		if (ViewGarage.m_CurrentUIState != ViewGarage.UIState.HOME)
 		{
 			Play.ClickWhenShown(G + "MenuTopNav(Clone)/m_TopBackButton");
@@ -109,15 +110,27 @@ public class MatchTests : GameTest
 		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.WORLD_PVP_ROOM, 300));
 		Assert.Contains("CS_MSG_GAME_REQ_CANCEL_JOIN_PVP_MATCH -> CS_MSG_GAME_RES_CANCEL_JOIN_PVP_MATCH", Server.Lines);
 
-		// The results: the settlement of the last match, then the history with it.
+		// The results: the settlement of the last match, won, with the room's gold, then the history with it.
+		int gold = ssPlayerInfo.Gold;
 		Step(Room + "BtnPVPList", ViewGarage.UIState.WORLD_PVP_ROOM);
 		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.WORLD_PVP_SETTLE, 300));
 		const string settle = G + "WorldPVPSettle(Clone)/m_Winner/";
 		Assert.Equal("52,000", Play.Label(settle + "m_WinScore1"));
 		Assert.Equal("47,500", Play.Label(settle + "m_WinScore2"));
+		Assert.Equal("1,000", Play.Label(settle + "m_WinAward1"));
+		Assert.Equal(gold + 1000, ssPlayerInfo.Gold);
 		Step(G + "WorldPVPSettle(Clone)/BtnDone", ViewGarage.UIState.WORLD_PVP_LIST);
 		UILabel[] history = GameHost.Find(G + "WorldPVPList(Clone)/m_Panel/m_Grid").GetComponentsInChildren<UILabel>();
 		Assert.Contains(history, l => l.name == "Score" && l.text == "52,000");
+		Answered("CS_MSG_REQ_DELETE_MAIL -> CS_MSG_NTY_MAIL_UPDATED");
+
+		// The next start: the gold kept, the match settled (the results open on the history).
+		ToHome(true);
+		Assert.Equal(gold + 1000, ssPlayerInfo.Gold);
+		Step(G + "MenuFriend(Clone)/m_OtherButtonPanel/ButtonPrix", ViewGarage.UIState.WORLD_PVP);
+		Step(G + "WorldPVP(Clone)/BtnWorldPVP", ViewGarage.UIState.WORLD_PVP_ROOM);
+		Step(Room + "BtnPVPList", ViewGarage.UIState.WORLD_PVP_ROOM);
+		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.WORLD_PVP_LIST, 300));
 		NoErrorLogged();
 	}
 
@@ -184,7 +197,34 @@ public class MatchTests : GameTest
 		Assert.True(Play.RunUntil(() => Play.Shown(path + "Got"), 300));
 		Assert.False(Play.Shown(path + "Button"));
 		Assert.Equal(gold + 500, ssPlayerInfo.Gold);
+		// The next start: the award kept.
+		ToHome(true);
+		Assert.Equal(gold + 500, ssPlayerInfo.Gold);
 		NoErrorLogged();
+	}
+
+	/// <summary>
+	/// A prix join the record can't pay (another device spent the gold this client still shows): the server refuses it,
+	/// the gold and the match as they were.
+	/// </summary>
+	[Fact]
+	public void PrixJoinTheRecordCannotPayIsRefused()
+	{
+		using (OwnServer server = new OwnServer(json => json.Replace("\"Gold\": 5000,", "\"Gold\": 50,")))
+		{
+			ToHome();
+			Step(G + "MenuFriend(Clone)/m_OtherButtonPanel/ButtonPrix", ViewGarage.UIState.WORLD_PVP);
+			Step(G + "WorldPVP(Clone)/BtnPrix", ViewGarage.UIState.PRIX);
+			Step(G + "MenuPrix(Clone)/m_Panel1/m_Grid/1", ViewGarage.UIState.PRIX_DETAIL);
+			ssPlayerInfo.Gold = 5000;
+			GameHost.Click(G + "MenuPrixDetail(Clone)/m_Content/ButtonJoin");
+			Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "Message"), 300));
+			Assert.Contains("CS_MSG_GAME_REQ_JOIN_MATCH -> CS_MSG_GAME_RES_JOIN_MATCH", server.Lines);
+			Assert.Equal("TipsFormat_5012", Play.Label(PopUp + "Message"));
+			Assert.Equal(ViewGarage.UIState.PRIX_DETAIL, ViewGarage.m_CurrentUIState);
+			Assert.Equal(0, ssPrixData.m_MatchList[1].bHasJoinMatch);
+			NoErrorLogged();
+		}
 	}
 
 	[Fact]
@@ -332,12 +372,15 @@ public class MatchTests : GameTest
 			GameHost.Click(settle + "BtnDone");
 			BackAt(ViewGarage.UIState.WORLD_PVP, server);
 
+			// Only a won race gets the room's gold.
+			int gold = ssPlayerInfo.Gold;
 			Step(G + "WorldPVP(Clone)/BtnWorldPVP", ViewGarage.UIState.WORLD_PVP_ROOM);
 			GameHost.Click(Room + "BtnPVPList");
 			Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.WORLD_PVP_SETTLE, 300));
 			string side = score > 47500 ? "m_Winner/m_WinScore" : "m_Loser/m_LoseScore";
 			Assert.Equal(ssUtil.FmtNum(score), Play.Label(G + "WorldPVPSettle(Clone)/" + side + "1"));
 			Assert.Equal("47,500", Play.Label(G + "WorldPVPSettle(Clone)/" + side + "2"));
+			Assert.Equal(gold + (score > 47500 ? 1000 : 0), ssPlayerInfo.Gold);
 			NoErrorLogged();
 		}
 	}

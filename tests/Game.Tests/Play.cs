@@ -20,6 +20,19 @@ static class Play
 		Assert.NotNull(GameObject.Find("Zalvolio_Logo"));
 		ClickWhenShown("UIRoot/ViewSplash/m_PanelLogin/m_PanelLoginWX/ButtonWX");
 		ClickWhenShown("UIRoot/Camera/MenuTermPrivacy(Clone)/Agree");
+		StartUpQueue();
+	}
+
+	/// <summary>The next start of the game: it logs in by itself with the account it remembers, to the garage as at the first.</summary>
+	public static void StartAgain()
+	{
+		GameHost.Quit();
+		GameHost.Start(0);
+		StartUpQueue();
+	}
+
+	static void StartUpQueue()
+	{
 		ClickWhenShown(Garage + "MenuLoginTask(Clone)/receiveBtn");
 		ClickWhenShown(Garage + "MenuLoginTotal(Clone)/BtnReceiveAward");
 		System.Reflection.FieldInfo current = typeof(ssPlayerInfo).GetField("mCurrentTask", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);

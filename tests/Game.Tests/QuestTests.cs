@@ -38,6 +38,9 @@ public class QuestTests : GameTest
 		GameHost.Click(G + "MenuQuest(Clone)/BtnBackHome");
 		Assert.Equal(ViewGarage.UIState.HOME, ViewGarage.m_CurrentUIState);
 		Assert.True(Play.NoErrorLogged());
+		// The next start: the award's gold kept.
+		Play.StartAgain();
+		Assert.Equal(gold + 500, ssPlayerInfo.Gold);
 	}
 
 	[Fact]

@@ -309,6 +309,8 @@ public class RaceJobTests : GameTest
 		Play.ClickWhenShown(End + "m_Step5/BtnHome");
 		Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuStartInHall(Clone)/m_ModeRacing"), 1500), "not home");
 		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelGold2") == ssUtil.FmtNum((int)result.dwCurGold), 300));
+		// The turbo used in the race stays used in the player info read again from the server.
+		Assert.Equal(0, ssPlayerInfo.Instance.GetItemCount(10));
 		Assert.True(Play.NoErrorLogged());
 	}
 
@@ -483,11 +485,22 @@ public class RaceJobTests : GameTest
 			Assert.False(ssGame.bTutorial);
 			GameHost.Click(Last + "BtnOk");
 			Assert.True(Play.RunUntil(() => Play.Shown(TopBar + "BtnSetting"), 1500), "no garage");
-			// A first login's start-up queue: the login awards, then the news with the day's star.
+			// A first login's start-up queue: the login awards, then the news: its star and red man are the friends who led
+			// the page's two figures yesterday (their reports in the record; the new player has none).
 			Play.ClickWhenShown(G + "MenuLoginTask(Clone)/receiveBtn");
 			Play.ClickWhenShown(G + "MenuLoginTotal(Clone)/BtnReceiveAward");
-			Assert.True(Play.RunUntil(() => Play.Shown("UIRoot/Camera/MenuNews(Clone)/BtnDone"), 900), "no news");
-			Assert.Equal(ssPlayerInfo.NickName, Play.Label("UIRoot/Camera/MenuNews(Clone)/m_objStarName0"));
+			const string News = "UIRoot/Camera/MenuNews(Clone)/";
+			Assert.True(Play.RunUntil(() => Play.Shown(News + "BtnDone"), 900), "no news");
+			string[] figures = { "dwHighestScore", "dwTotalPickGoldCount", "dwFinlishTaskCount", "dwSendHeartCount", "dwRecvHeartCount",
+				"dwRefitVehicleCount", "dwUpgradeRacerCount", "dwDefeatFriendCount", "dwPKFriendCount", "dwWinFriendCount", "dwBePKCount",
+				"dwPassedCarCount", "dwDestroyCarCount", "dwDestroyedHelicopterCount", "dwTotalMileageCount", "dwContinueComboMaxNum" };
+			System.Text.Json.JsonElement friends = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(Repo.Root, "stubs", "GameServer", "player.json"))).RootElement.GetProperty("Friends");
+			foreach (string[] news in new[] { new[] { "m_objStarDetail", "m_objStarName0" }, new[] { "m_objRedManDetail", "m_objRedManName" } })
+			{
+				string figure = figures[int.Parse(Play.Label(News + news[0]).Substring("NewsReportStr_".Length))];
+				Assert.Equal(friends.EnumerateArray().OrderByDescending(f => f.GetProperty("Report").GetProperty(figure).GetUInt32()).First().GetProperty("Name").GetString(),
+					Play.Label(News + news[1]));
+			}
 
 			// Settings replay it, to the same end.
 			GameHost.Click(TopBar + "BtnSetting");

@@ -31,6 +31,13 @@ public class SocialTests : GameTest
 		return GameHost.Find(path).GetComponent<UISprite>().spriteName;
 	}
 
+	/// <summary>The path of the friend board's row of the player (its name follows the player's score), or null.</summary>
+	static string OwnRow()
+	{
+		ItemFriend own = GameHost.Find(Rank.TrimEnd('/')).GetComponentsInChildren<ItemFriend>().FirstOrDefault(f => f.UID == ssPlayerInfo.ID);
+		return own != null ? Rank + own.name + "/" : null;
+	}
+
 	/// <summary>Frames until the server has answered a request with that line since the count given.</summary>
 	internal static bool Answered(IEnumerable<string> said, int since, string line)
 	{
@@ -78,11 +85,12 @@ public class SocialTests : GameTest
 	{
 		Play.ToGarage();
 		Home();
-		// Anna and Ben by this week's score, then the player (no score yet), then the invite row.
+		// Anna and Ben by this week's score, the player's own row, then the invite row.
 		Assert.Equal("Anna", Play.Label(Rank + "1200000/Name"));
 		Assert.Equal("120,000", Play.Label(Rank + "1200000/Score"));
 		Assert.Equal("Ben", Play.Label(Rank + "600000/Name"));
-		Assert.Equal("Player", Play.Label(Rank + "-42949672949/Name"));
+		string own = OwnRow();
+		Assert.Equal("Player", Play.Label(own + "Name"));
 
 		// A heart for Anna (a tip the first time); the server lets the player tell her on WeChat.
 		int lines = Server.Lines.Count;
@@ -95,9 +103,9 @@ public class SocialTests : GameTest
 
 		// The player's own heart button switches gifts to the player off.
 		lines = Server.Lines.Count;
-		GameHost.Click(Rank + "-42949672949/ButtonPass");
+		GameHost.Click(own + "ButtonPass");
 		Assert.True(Answered(Server.Lines, lines, "CS_MSG_PLAYERINFO_REQ_SET_PRIVACY_FLAG -> CS_MSG_PLAYERINFO_RES_SET_PRIVACY_FLAG"));
-		Assert.True(Play.RunUntil(() => Sprite(Rank + "-42949672949/ButtonPass/Background") == "PassOff", 60));
+		Assert.True(Play.RunUntil(() => Sprite(own + "ButtonPass/Background") == "PassOff", 60));
 
 		// An invitation through WeChat: the share stand-in reports it sent, and the server is told.
 		lines = Server.Lines.Count;
@@ -226,6 +234,18 @@ public class SocialTests : GameTest
 		RaceJobTests.GarageAgain();
 		// the board's rows are made again when the friends' last places come in
 		Assert.True(Answered(server.Lines, lines, "CS_MSG_REQ_FRIEND_LAST_WORLD_RANK -> CS_MSG_RES_FRIEND_LAST_WORLD_RANK"));
+
+		// The friend board's own row and the player's own card show the record's best: this race's (once the start-up
+		// queue, the star quests last, has built the board for good).
+		Assert.True(Answered(server.Lines, lines, "CS_MSG_MATCH_REQ_TASK_PACKAGES -> CS_MSG_MATCH_RES_TASK_PACKAGES"));
+		string own = null;
+		Assert.True(Play.RunUntil(() => (own = OwnRow()) != null && Play.Shown(own + "Score") && Play.Label(own + "Score") == ssUtil.FmtNum(score), 300), "no score on the own row");
+		GameHost.Click(own.TrimEnd('/'));
+		const string card = Play.Garage + "MenuPlayerInfo(Clone)/";
+		Assert.True(Play.RunUntil(() => Play.Shown(card + "ScoreLabel") && Play.Label(card + "NameLabel") == "Player", 300), "no card");
+		Assert.Equal(ssUtil.FmtNum(score), Play.Label(card + "ScoreLabel"));
+		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/m_TopBackButton");
+		Assert.True(Play.RunUntil(() => Play.Shown(Friend + "m_RankPanel/m_WorldRankTab"), 60));
 		GameHost.Click(Friend + "m_RankPanel/m_WorldRankTab");
 		const string me = Friend + "m_WorldRankList/WorldRankGrid/1/";
 		Assert.True(Play.RunUntil(() => Play.Shown(me + "m_ButtonShare"), 300), "the player is not on the world board");
@@ -357,13 +377,17 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
 		Assert.True(Play.RunUntil(() => Play.Shown(fund + "0/ButtonWaiting"), 300));
 
-		// The invitation bonus: the first award (one friend invited) taken, the second still locked.
+		// The invitation bonus: the first award (one friend invited) taken, its 10 diamonds the player's; the second still locked.
 		GameHost.Click(More + "MoreOption/BtnBonus");
 		const string bonus = Play.Garage + "MenuFriendBonus(Clone)/Panel/m_Grid/ItemFriendBonus(Clone)/";
 		Assert.True(Play.RunUntil(() => Play.Shown(bonus + "canGetBk"), 300));
 		Assert.Equal("x10", Play.Label(bonus + "BounsNum"));
+		int diamonds = ssPlayerInfo.Trophy;
+		lines = Server.Lines.Count;
 		GameHost.Click(bonus + "BtnGetAward");
 		Assert.True(Play.RunUntil(() => Play.Shown(bonus + "alreadyGotBk"), 300));
+		Assert.True(Answered(lines, "CS_MSG_PLAYERINFO_REQ_GETBLANCE -> CS_MSG_PLAYERINFO_RES_GETBLANCE"));
+		Assert.True(Play.RunUntil(() => ssPlayerInfo.Trophy == diamonds + 10, 300));
 		Assert.True(Play.NoErrorLogged());
 	}
 
