@@ -1,9 +1,7 @@
 // Stand-in for the game server's race answers: a race's start data (the player's car from the bundled car table), its end, emergency gas, the station map, hearts and energy.
 using System;
-using System.IO;
 using Protocol;
 using SSRes;
-using tsf4g_tdr_csharp;
 
 public partial class Responder
 {
@@ -17,7 +15,7 @@ public partial class Responder
 	private const int EmergencyGasTrophy = 5;
 	private const byte EmergencyGasRatio = 40;
 
-	private static VehicleParam[] ms_Cars;
+	private static readonly VehicleParam[] Cars = Table<VehicleParam>("VehicleParam.bytes");
 
 	/// <summary>The mode and station of the race this session started, for its end.</summary>
 	private byte m_RaceMode;
@@ -286,28 +284,6 @@ public partial class Responder
 	private static uint Milli(float value)
 	{
 		return (uint)Math.Round(value * 1000);
-	}
-
-	private static VehicleParam[] Cars
-	{
-		get
-		{
-			if (ms_Cars == null)
-			{
-				byte[] data = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "VehicleParam.bytes"));
-				TdrReadBuf buf = new TdrReadBuf(ref data, data.Length);
-				uint count = 0;
-				buf.readUInt32(ref count);
-				VehicleParam[] rows = new VehicleParam[count];
-				for (int i = 0; i < count; i++)
-				{
-					rows[i] = new VehicleParam();
-					rows[i].unpack(ref buf, 0);
-				}
-				ms_Cars = rows;
-			}
-			return ms_Cars;
-		}
 	}
 
 	/// <summary>

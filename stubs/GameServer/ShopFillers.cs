@@ -1,10 +1,8 @@
 // Stand-in for the game server's shop, pay-order, VIP and lottery answers: prices from the bundled commodity table, balances in the player record.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Protocol;
 using SSRes;
-using tsf4g_tdr_csharp;
 
 public partial class Responder
 {
@@ -14,7 +12,7 @@ public partial class Responder
 	private const uint LotteryVersion = 1;
 	private const int LotteryWheelNum = 3;
 
-	private static readonly Commodity[] Commodities = LoadCommodities();
+	private static readonly Commodity[] Commodities = Table<Commodity>("commodity.bytes");
 
 	// The awards every wheel shows: content type (ENMAWARDCONTENTTYPE), amount, item id for an item.
 	private static readonly int[,] LotteryAwards = { { ProtocolMacros.EACT_GOLD, 1000, 0 }, { ProtocolMacros.EACT_TIRE, 5, 0 },
@@ -74,21 +72,6 @@ public partial class Responder
 				notices.Add(Draw(reqPara.stReqDrawLotteryPara, resPara.stResDrawLotteryPara));
 				break;
 		}
-	}
-
-	private static Commodity[] LoadCommodities()
-	{
-		byte[] data = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "commodity.bytes"));
-		TdrReadBuf buf = new TdrReadBuf(ref data, data.Length);
-		uint count = 0;
-		buf.readUInt32(ref count);
-		Commodity[] rows = new Commodity[count];
-		for (int i = 0; i < count; i++)
-		{
-			rows[i] = new Commodity();
-			rows[i].unpack(ref buf, 0);
-		}
-		return rows;
 	}
 
 	/// <summary>
