@@ -69,7 +69,13 @@ public class CoroutineManager
 
     public static void RemoveInvoke(object target, string method)
     {
-        mInvokes.RemoveAll(item => item.target == target && item.method == method);
+        for (int i = mInvokes.Count - 1; i >= 0; --i)
+        {
+            if (mInvokes[i].target == target && mInvokes[i].method == method)
+            {
+                mInvokes.RemoveAt(i);
+            }
+        }
     }
 
     public static void StartCoroutine(IEnumerator routine, string name)
@@ -83,7 +89,13 @@ public class CoroutineManager
 
     public static void RemoveCoroutine(string name)
     {
-        mCoroutines.RemoveAll(item => item.name == name);
+        for (int i = mCoroutines.Count - 1; i >= 0; --i)
+        {
+            if (mCoroutines[i].name == name)
+            {
+                mCoroutines.RemoveAt(i);
+            }
+        }
     }
 
     public static void Update(float realTime)
@@ -97,7 +109,14 @@ public class CoroutineManager
         mTime += Mathf.Max(0f, delta);
 
         // Items added by the calls below wait for the next update.
-        List<InvokeItem> dueInvokes = mInvokes.FindAll(item => item.time <= mTime);
+        List<InvokeItem> dueInvokes = new List<InvokeItem>();
+        foreach (InvokeItem item in mInvokes)
+        {
+            if (item.time <= mTime)
+            {
+                dueInvokes.Add(item);
+            }
+        }
         foreach (InvokeItem item in dueInvokes)
         {
             // Skip items removed (or cleared) by an earlier call of this update.
@@ -107,7 +126,14 @@ public class CoroutineManager
             }
         }
 
-        List<CoroutineItem> dueCoroutines = mCoroutines.FindAll(item => item.time <= mTime);
+        List<CoroutineItem> dueCoroutines = new List<CoroutineItem>();
+        foreach (CoroutineItem item in mCoroutines)
+        {
+            if (item.time <= mTime)
+            {
+                dueCoroutines.Add(item);
+            }
+        }
         foreach (CoroutineItem item in dueCoroutines)
         {
             if (!mCoroutines.Contains(item))

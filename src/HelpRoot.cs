@@ -9,8 +9,6 @@ using UnityEngine;
 public class HelpRoot : MonoBehaviour
 {
 	int m_HelpCount;
-	Transform m_Current;
-	Action m_OnClose;
 
 	/// <summary>
 	/// How many hints are still pending.
@@ -21,8 +19,7 @@ public class HelpRoot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the hint and pauses the race until the hint's button (OnHelpClose) closes it; onClose
-	/// then runs. Returns false when the hint is not pending.
+	/// Shows the hint and pauses the race. Returns false when the hint is not pending.
 	/// </summary>
 	public bool HelpPause(string name, Action onClose)
 	{
@@ -31,8 +28,6 @@ public class HelpRoot : MonoBehaviour
 		{
 			return false;
 		}
-		m_Current = item;
-		m_OnClose = onClose;
 		item.gameObject.SetActiveRecursively(true);
 		ssGame.Instance.PauseImmediatelly(true);
 		return true;
@@ -57,24 +52,6 @@ public class HelpRoot : MonoBehaviour
 		if (m_HelpCount <= 0)
 		{
 			PlayerPrefs.SetInt("HelpFinished", 1);
-		}
-	}
-
-	void OnHelpClose()
-	{
-		if (m_Current == null)
-		{
-			return;
-		}
-		ssGame.Instance.PauseImmediatelly(false);
-		HelpNoPause(m_Current.name);
-		m_Current = null;
-
-		Action onClose = m_OnClose;
-		m_OnClose = null;
-		if (onClose != null)
-		{
-			onClose();
 		}
 	}
 }

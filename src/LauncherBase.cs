@@ -181,7 +181,13 @@ public class LauncherBase : MonoBehaviour
         if (HoldBulet)
         {
             // Bullets that ended on their own (out of range) are dropped from the held list.
-            mHeldBullets.RemoveAll(b => b == null || !b.gameObject.active);
+            for (int i = mHeldBullets.Count - 1; i >= 0; --i)
+            {
+                if (mHeldBullets[i] == null || !mHeldBullets[i].gameObject.active)
+                {
+                    mHeldBullets.RemoveAt(i);
+                }
+            }
             if (mHeldBullets.Count == 0)
             {
                 for (int i = 0; i < mOuters.Count; ++i)

@@ -122,7 +122,7 @@ public class MenuPopUp : MenuComponentBase
 	public override void RebuildWidget()
 	{
 		Localization loc = Localization.instance;
-		Message.text = m_Text ?? string.Empty;
+		Message.text = m_Text != null ? m_Text : string.Empty;
 		ButtonYes.GetComponentInChildren<UILabel>().text = loc.Get(m_YesKey);
 		if (m_NoKey == null)
 		{

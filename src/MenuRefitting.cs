@@ -59,7 +59,8 @@ public class MenuRefitting : MenuComponent<MenuRefitting> {
 		}
 	}
 
-	public override void RebuildWidget(){
+	public override void RebuildWidget()
+	{
 		uint carID = CurCarID;
 		ssPlayerProfile profile = ssGame.Instance.m_PlayerProfile;
 		uint maxLevel = profile.GetRCarMaxLevel(carID);
@@ -204,11 +205,13 @@ public class MenuRefitting : MenuComponent<MenuRefitting> {
 		}
 	}
 
-	void OnClose(){
+	void OnClose()
+	{
 		MenuComponent<MenuGarage>.Instance.SwitchModi();
 	}
 
-	void OnRefit(GameObject sender){
+	void OnRefit(GameObject sender)
+	{
 		ssVehicleData.RequestVehicleRefitting(CurCarID);
 	}
 }

@@ -15,10 +15,6 @@ public class Network
 
     // Set from the login flag ELFI_NEED_ENCRYPT, which the protocol marks as not in use yet.
     public static bool bCryptProtocol = false;
-    private static uint ms_CryptUID = 0;
-    private static uint ms_CryptSessionID = 0;
-    // Zip dictionary size power from login flag bits ELFI_ZIP_SIZE_POW_BIT0..3.
-    private static uint ms_ZipSizePow = 0;
 
     private class PendingMsg
     {
@@ -57,13 +53,10 @@ public class Network
 
     public static void RefreshCryptKey(uint uid, uint sessionID)
     {
-        ms_CryptUID = uid;
-        ms_CryptSessionID = sessionID;
     }
 
     public static void RefreshPCT(uint loginFlag)
     {
-        ms_ZipSizePow = (loginFlag >> ProtocolMacros.ELFI_ZIP_SIZE_POW_BIT0) & 0xF;
     }
 
     public void SendCSMsg(ref CSMsg msg, CSMsgDelegate callback)

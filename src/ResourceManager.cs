@@ -44,7 +44,14 @@ public class ResourceManager
     public void Update()
     {
         // Delegates may start new requests; those are checked from the next Update.
-        List<WWWRequestHandle> finished = mRequests.FindAll(handle => handle.isDone);
+        List<WWWRequestHandle> finished = new List<WWWRequestHandle>();
+        foreach (WWWRequestHandle handle in mRequests)
+        {
+            if (handle.isDone)
+            {
+                finished.Add(handle);
+            }
+        }
         foreach (WWWRequestHandle handle in finished)
         {
             mRequests.Remove(handle);

@@ -2,8 +2,8 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Saves a picture of the screen as a PNG file for sharing, then calls back. Nothing is drawn when
-/// the game runs without a screen, so the picture is a blank one of the screen's size.
+/// Saves a picture of the capture rectangle of the screen (ScreenCaptureCenterRect) as a PNG file
+/// for sharing, then calls back.
 /// </summary>
 public class ScreenCapture
 {
@@ -25,7 +25,9 @@ public class ScreenCapture
 
 	public void StartScreenShoot(ScreenCaptureSuccessCallBack callback, string path)
 	{
-		Texture2D shot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+		Rect rect = ScreenCaptureCenterRect.GetCaptureRect();
+		Texture2D shot = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
+		shot.ReadPixels(rect, 0, 0);
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		File.WriteAllBytes(path, shot.EncodeToPNG());
 		if (callback != null)

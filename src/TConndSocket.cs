@@ -31,7 +31,7 @@ public class TConndSocket
 
 	private SocketState m_State = SocketState.StateInit;
 	private System.Net.Sockets.Socket m_Socket = null;
-	private System.Threading.Tasks.Task m_ConnectTask = null;
+	private System.IAsyncResult m_Connect = null;
 	private byte[] m_PackBuf = new byte[MaxMsgLength];
 	private byte[] m_SendBuf = new byte[4 + MaxMsgLength];
 	private int m_SendLen = 0;
@@ -49,7 +49,7 @@ public class TConndSocket
 		m_Socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
 		m_Socket.NoDelay = true;
 		m_State = SocketState.StateConnecting;
-		m_ConnectTask = m_Socket.ConnectAsync(host, port);
+		m_Connect = m_Socket.BeginConnect(host, port, null, null);
 	}
 
 	public void Close()
@@ -60,7 +60,7 @@ public class TConndSocket
 			m_Socket = null;
 			m_State = SocketState.StateShutDown;
 		}
-		m_ConnectTask = null;
+		m_Connect = null;
 		m_SendLen = 0;
 		m_RecvLen = 0;
 	}
@@ -133,17 +133,21 @@ public class TConndSocket
 	{
 		if (m_State == SocketState.StateConnecting)
 		{
-			if (!m_ConnectTask.IsCompleted)
+			if (!m_Connect.IsCompleted)
 			{
 				return;
 			}
-			if (m_ConnectTask.Exception != null || m_ConnectTask.IsCanceled)
+			try
 			{
-				System.Net.Sockets.SocketException e = m_ConnectTask.Exception == null ? null : m_ConnectTask.Exception.InnerException as System.Net.Sockets.SocketException;
+				m_Socket.EndConnect(m_Connect);
+			}
+			catch (System.Exception ex)
+			{
+				System.Net.Sockets.SocketException e = ex as System.Net.Sockets.SocketException;
 				Fail(e != null ? (int)e.SocketErrorCode : (int)System.Net.Sockets.SocketError.SocketError);
 				return;
 			}
-			m_ConnectTask = null;
+			m_Connect = null;
 			m_Socket.Blocking = false;
 			m_State = SocketState.StateConnected;
 			if (OnConnected != null)

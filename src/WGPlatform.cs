@@ -10,7 +10,7 @@ public class WGPlatform : MonoBehaviour {
     public const string kFBAppId = "YOUR_FB_APP_ID";
     public const string kQKAppId = "guest";
 
-    private const string kPluginManagerClass = "com/tencent/game/wrecklessracer/SSGamePluginManager";
+    public const string kPluginManagerClass = "com/tencent/game/wrecklessracer/SSGamePluginManager";
 
     public class AuthToken{
         public int type;

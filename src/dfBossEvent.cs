@@ -107,7 +107,13 @@ public class dfBossEvent : dfBaseEvent
                 break;
             case BossBattleState.AwardBattle:
                 List<dfPickupItem> awards = ssGameWorld.Instance.EventManager.AwardItemList;
-                awards.RemoveAll(item => item == null || !item.CachedGO.active);
+                for (int i = awards.Count - 1; i >= 0; --i)
+                {
+                    if (awards[i] == null || !awards[i].CachedGO.active)
+                    {
+                        awards.RemoveAt(i);
+                    }
+                }
                 if (mStateTime >= AwardTime || awards.Count == 0)
                 {
                     EndEvent();

@@ -128,7 +128,13 @@ public class dfItemManager : MonoBehaviour
     /// </summary>
     public int GetAttackBossItemCount(uint itemID)
     {
-        mAttackBossItems.RemoveAll(item => item == null || !item.CachedGO.active);
+        for (int i = mAttackBossItems.Count - 1; i >= 0; --i)
+        {
+            if (mAttackBossItems[i] == null || !mAttackBossItems[i].CachedGO.active)
+            {
+                mAttackBossItems.RemoveAt(i);
+            }
+        }
         int count = 0;
         for (int i = 0; i < mAttackBossItems.Count; ++i)
         {

@@ -236,7 +236,13 @@ public class ssNPCVehicleManager : MonoBehaviour
     /// </summary>
     void RecycleLeftBehind(ssGameWorld world, float playerZ)
     {
-        mLiveNPCs.RemoveAll(item => item.npc == null);
+        for (int i = mLiveNPCs.Count - 1; i >= 0; --i)
+        {
+            if (mLiveNPCs[i].npc == null)
+            {
+                mLiveNPCs.RemoveAt(i);
+            }
+        }
         mLiveNPCs.Sort(mCompare);
         foreach (SortNPC sortNPC in mLiveNPCs.ToArray())
         {

@@ -74,7 +74,13 @@ public class ssObjectPool : MonoBehaviour
             go.active = true;
         }
 
-        mAllocated.RemoveAll(item => item == null);
+        for (int i = mAllocated.Count - 1; i >= 0; --i)
+        {
+            if (mAllocated[i] == null)
+            {
+                mAllocated.RemoveAt(i);
+            }
+        }
         mAllocated.Add(go);
         return go;
     }

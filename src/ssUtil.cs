@@ -530,7 +530,7 @@ public class ssUtil
     /// </summary>
     public static void ShowAlertDialog(string title, string message, string button)
     {
-        IntPtr cls = AndroidJNI.FindClass("com/tencent/game/wrecklessracer/SSGamePluginManager");
+        IntPtr cls = AndroidJNI.FindClass(WGPlatform.kPluginManagerClass);
         IntPtr method = AndroidJNI.GetStaticMethodID(cls, "ShowAlertDialog", "(Ljava/lang/String;Ljava/lang/String;Ljava/lang/String;)V");
         jvalue[] jvs = new jvalue[3];
         jvs[0].l = AndroidJNI.NewStringUTF(title);

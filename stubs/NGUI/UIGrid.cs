@@ -1,17 +1,9 @@
-// Stand-in for NGUI's UIGrid: Reposition lays the children out on the cell size, row by row or column by column.
+// Stand-in for NGUI's UIGrid: Reposition lays the children out on the cell size, in one row.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool sorted;
@@ -24,9 +16,8 @@ public class UIGrid : MonoBehaviour
 
 	/// <summary>
 	/// Places each child (inactive ones are skipped when hideInactive) at its cell: x grows by
-	/// cellWidth to the right, y by cellHeight downwards; a new line starts after maxPerLine cells
-	/// (0 = one line). Sorted grids order the children by name first. The children keep their z and are
-	/// sent OnOrderChange(their index).
+	/// cellWidth to the right, in one line. Sorted grids order the children by name first. The children
+	/// keep their z and are sent OnOrderChange(their index).
 	/// </summary>
 	public void Reposition()
 	{
@@ -45,21 +36,13 @@ public class UIGrid : MonoBehaviour
 			list.Sort(delegate(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); });
 		}
 		int x = 0;
-		int y = 0;
 		int order = 0;
 		foreach (Transform child in list)
 		{
 			// Each row is told its place in the list (the game's rows show it as their rank).
 			child.SendMessage("OnOrderChange", order++, SendMessageOptions.DontRequireReceiver);
 			float z = child.localPosition.z;
-			child.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, z) :
-				new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			child.localPosition = new Vector3(cellWidth * x++, 0f, z);
 		}
 	}
 }

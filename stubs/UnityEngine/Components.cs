@@ -13,8 +13,6 @@ namespace UnityEngine
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public float farClipPlane { get; set; } = 1000f;
 		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
@@ -35,26 +33,17 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Plain perspective (or orthographic) projection into this camera's pixel rect; z is the depth in front of it.</summary>
+		/// <summary>Plain perspective projection into this camera's pixel rect; z is the depth in front of it.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Transform t = transform;
 			Vector3 p = Quaternion.Inverse(t.rotation) * (position - t.position);
 			float w = rect.width * Screen.width, h = rect.height * Screen.height;
 			float aspect = h > 0f ? w / h : 1f;
-			float nx, ny;
-			if (orthographic)
-			{
-				nx = p.x / (orthographicSize * aspect);
-				ny = p.y / orthographicSize;
-			}
-			else
-			{
-				float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-				float z = Math.Abs(p.z) > 1E-06f ? p.z : 1E-06f;
-				nx = p.x / (z * tan * aspect);
-				ny = p.y / (z * tan);
-			}
+			float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float z = Math.Abs(p.z) > 1E-06f ? p.z : 1E-06f;
+			float nx = p.x / (z * tan * aspect);
+			float ny = p.y / (z * tan);
 			return new Vector3(rect.x * Screen.width + (nx + 1f) * 0.5f * w, rect.y * Screen.height + (ny + 1f) * 0.5f * h, p.z);
 		}
 	}
@@ -163,6 +152,9 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
+		/// <summary>Nothing is drawn without a renderer, so the texture keeps its blank pixels.</summary>
+		public void ReadPixels(Rect source, int destX, int destY) { }
 
 		/// <summary>A valid PNG of the texture's size with blank (black, opaque) pixels: no pixels are kept here.</summary>
 		public byte[] EncodeToPNG()

@@ -54,7 +54,6 @@ namespace UnityEngine
 	public sealed class Input
 	{
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
 		static readonly Touch[] s_NoTouches = new Touch[0];
@@ -72,16 +71,14 @@ namespace UnityEngine
 
 		internal static void NextFrame()
 		{
-			s_Down.Clear();
 			s_Up.Clear();
 			foreach (KeyCode k in s_Held) s_Up.Add(k);
 			s_Held.Clear();
-			foreach (KeyCode k in s_Pending) { s_Held.Add(k); s_Down.Add(k); s_Up.Remove(k); }
+			foreach (KeyCode k in s_Pending) { s_Held.Add(k); s_Up.Remove(k); }
 			s_Pending.Clear();
 		}
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 		public static bool anyKey { get { return s_Held.Count > 0; } }
 
@@ -204,9 +201,7 @@ namespace UnityEngine
 		}
 
 		public static string persistentDataPath { get { return Folder("files"); } }
-		public static string temporaryCachePath { get { return Folder("cache"); } }
 		public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
-		public static string dataPath { get { return Folder("app"); } }
 
 		public static int loadedLevel { get { return m_LoadedLevel; } }
 

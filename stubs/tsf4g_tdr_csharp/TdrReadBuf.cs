@@ -67,7 +67,6 @@ public class TdrReadBuf
 	public TdrError.ErrorType readFloat(ref float dest) { uint v = 0; TdrError.ErrorType ret = readUInt32(ref v); if (TdrError.ErrorType.TDR_NO_ERROR == ret) { dest = System.BitConverter.UInt32BitsToSingle(v); } return ret; }
 	public TdrError.ErrorType readInt32(ref int dest) { ulong v; TdrError.ErrorType ret = read(4, out v); if (TdrError.ErrorType.TDR_NO_ERROR == ret) { dest = (int)v; } return ret; }
 	public TdrError.ErrorType readUInt64(ref ulong dest) { ulong v; TdrError.ErrorType ret = read(8, out v); if (TdrError.ErrorType.TDR_NO_ERROR == ret) { dest = v; } return ret; }
-	public TdrError.ErrorType readInt64(ref long dest) { ulong v; TdrError.ErrorType ret = read(8, out v); if (TdrError.ErrorType.TDR_NO_ERROR == ret) { dest = (long)v; } return ret; }
 
 	// Copies count bytes into dest (from its start); byte order does not apply.
 	public TdrError.ErrorType readCString(ref byte[] dest, int count)

@@ -34,11 +34,6 @@ public class TdrWriteBuf
 		return position;
 	}
 
-	public int getTotalSize()
-	{
-		return length;
-	}
-
 	// Skips n bytes (zeroed), to be filled in later with writeUInt32(v, pos).
 	public TdrError.ErrorType reserve(int n)
 	{
@@ -80,7 +75,6 @@ public class TdrWriteBuf
 	public TdrError.ErrorType writeInt32(int src) { return append(4, (ulong)src); }
 	public TdrError.ErrorType writeFloat(float src) { return append(4, System.BitConverter.SingleToUInt32Bits(src)); }
 	public TdrError.ErrorType writeUInt64(ulong src) { return append(8, src); }
-	public TdrError.ErrorType writeInt64(long src) { return append(8, (ulong)src); }
 
 	// Overwrites 4 bytes at pos (inside what is already written), e.g. a length reserved before a string.
 	public TdrError.ErrorType writeUInt32(uint src, int pos)
