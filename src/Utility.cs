@@ -143,7 +143,7 @@ public class Utility
     /// </summary>
     public static void LaunchWebView(string url, int width, int height)
     {
-        IntPtr clazz = AndroidJNI.FindClass("com/tencent/game/wrecklessracer/SSGamePluginManager");
+        IntPtr clazz = AndroidJNI.FindClass(WGPlatform.kPluginManagerClass);
         IntPtr mid = AndroidJNI.GetStaticMethodID(clazz, "LaunchWebView", "(Ljava/lang/String;II)V");
         jvalue[] jargs = new jvalue[3];
         jargs[0].l = AndroidJNI.NewStringUTF(url);
