@@ -1,6 +1,6 @@
 // The engine player's part for the game: the scene table (host/Scenes/<index>.scene), real-time frame pacing, and the commands.
 // API (tests use it as Program does): GameHost.Start(scene) or Start() (scene 0 if Zalvolio_Logo is built, else 10), RunFrames(n),
-// Click(path) (a tap over one frame), Key(name), TypeText(path, text), Show(path) -> the screen as text, Find(path); Quit() at the end. Setting GAME_FAST=1: no pacing.
+// Click(path) (a tap over one frame), Key(name), TypeText(path, text), Show(path) -> the screen as text, Find(path); Quit() at the end. Setting GAME_FAST=1: no pacing (a frame waits for the server's answer instead).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -17,7 +17,7 @@ public static class GameHost
 	static readonly Stopwatch s_Clock = new Stopwatch();
 	static double s_NextFrame;
 
-	/// <summary>Frames run as fast as they can (setting GAME_FAST=1), else about 30 a second so the network can answer.</summary>
+	/// <summary>Frames run as fast as they can, each once the server's answer the game waits on is in (setting GAME_FAST=1), else about 30 a second so the network can answer.</summary>
 	public static bool Fast { get; set; } = Environment.GetEnvironmentVariable("GAME_FAST") == "1";
 
 	public static int FirstScene
@@ -155,8 +155,53 @@ public static class GameHost
 				if (s_NextFrame > now) Thread.Sleep(TimeSpan.FromSeconds(s_NextFrame - now));
 				s_NextFrame = Math.Max(s_NextFrame, now) + FrameSeconds;
 			}
+			else AwaitServer();
 			Player.Frame();
 		}
+	}
+
+	static bool s_GaveUp;
+
+	/// <summary>
+	/// What a fast frame waits for instead of the clock, so that the game's time does not run ahead of the server: while
+	/// the game waits on the server and nothing has come. A server silent for a minute is not waited for again until
+	/// something comes or the game waits no more.
+	/// </summary>
+	public static void AwaitServer()
+	{
+		Stopwatch waited = Stopwatch.StartNew();
+		while (AwaitingServer && !ServerMoved())
+		{
+			if (s_GaveUp || waited.Elapsed.TotalSeconds > 60) { s_GaveUp = true; return; }
+			Thread.Sleep(1);
+		}
+		s_GaveUp = false;
+	}
+
+	const BindingFlags Own = BindingFlags.Instance | BindingFlags.NonPublic;
+
+	static TConndSocket Connection()
+	{
+		return (TConndSocket)typeof(Network).GetField("m_Socket", Own).GetValue(Network.Instance);
+	}
+
+	/// <summary>The game waits on the server: its connection is being made, or a request of it is unanswered.</summary>
+	public static bool AwaitingServer
+	{
+		get
+		{
+			SocketState state = Connection().State;
+			return state == SocketState.StateConnecting || state == SocketState.StateConnected
+				&& ((System.Collections.ICollection)typeof(Network).GetField("m_Pending", Own).GetValue(Network.Instance)).Count > 0;
+		}
+	}
+
+	/// <summary>The connect attempt has ended, or something has come in.</summary>
+	static bool ServerMoved()
+	{
+		TConndSocket conn = Connection();
+		if (conn.State == SocketState.StateConnecting) return ((System.Threading.Tasks.Task)typeof(TConndSocket).GetField("m_ConnectTask", Own).GetValue(conn)).IsCompleted;
+		return ((System.Net.Sockets.Socket)typeof(TConndSocket).GetField("m_Socket", Own).GetValue(conn)).Poll(0, System.Net.Sockets.SelectMode.SelectRead);
 	}
 
 	public static bool QuitRequested { get { return Player.QuitRequested; } }

@@ -82,12 +82,12 @@ public class ssScoreMgr : MonoBehaviour
         }
     }
 	/// <summary>
-	/// Returns the coins credited, or 0 while scoring is disabled; coins are counted before any
-	/// energy or UI work runs.
+	/// Returns the coins credited, or 0 while scoring is disabled or once the game is over; coins
+	/// are counted before any energy or UI work runs.
 	/// </summary>
 	public int AddCoins(int coin,Vector3 eventPos)
 	{
-		if(!mEnableScoreAndCoin)
+		if(!mEnableScoreAndCoin || ssGameWorld.IsGameOver)
 		{
 			return 0;
 		}

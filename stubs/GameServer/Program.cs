@@ -92,7 +92,7 @@ public static class Program
 				{
 					try
 					{
-						Send(stream, nty, new byte[MaxMsgLength]);
+						Send(stream, new List<CSMsg> { nty }, new byte[MaxMsgLength]);
 					}
 					catch (IOException)
 					{
@@ -137,11 +137,12 @@ public static class Program
 						Console.WriteLine("unpack failed: " + ret + " (msg " + req.stHead.wMsgID + ")");
 						continue;
 					}
-					foreach (CSMsg answer in responder.Answer(req))
+					List<CSMsg> answers = responder.Answer(req);
+					foreach (CSMsg answer in answers)
 					{
 						Console.WriteLine((CSMSGIDS)req.stHead.wMsgID + " -> " + (CSMSGIDS)answer.stHead.wMsgID);
-						Send(stream, answer, packBuf);
 					}
+					Send(stream, answers, packBuf);
 				}
 			}
 			catch (IOException)
@@ -155,25 +156,26 @@ public static class Program
 		}
 	}
 
-	private static void Send(NetworkStream stream, CSMsg msg, byte[] packBuf)
+	/// <summary>The messages go out in one write, so that a request's answers come in together.</summary>
+	private static void Send(NetworkStream stream, List<CSMsg> msgs, byte[] packBuf)
 	{
-		TdrWriteBuf writeBuf = new TdrWriteBuf(ref packBuf, packBuf.Length);
-		TdrError.ErrorType ret = msg.pack(ref writeBuf, 0);
-		if (ret != TdrError.ErrorType.TDR_NO_ERROR)
+		MemoryStream frames = new MemoryStream();
+		foreach (CSMsg msg in msgs)
 		{
-			Console.WriteLine("pack failed: " + ret);
-			return;
+			TdrWriteBuf writeBuf = new TdrWriteBuf(ref packBuf, packBuf.Length);
+			TdrError.ErrorType ret = msg.pack(ref writeBuf, 0);
+			if (ret != TdrError.ErrorType.TDR_NO_ERROR)
+			{
+				Console.WriteLine("pack failed: " + ret);
+				continue;
+			}
+			int size = writeBuf.getUsedSize();
+			frames.Write(new byte[] { (byte)(size >> 24), (byte)(size >> 16), (byte)(size >> 8), (byte)size }, 0, 4);
+			frames.Write(packBuf, 0, size);
 		}
-		int size = writeBuf.getUsedSize();
-		byte[] frame = new byte[4 + size];
-		frame[0] = (byte)(size >> 24);
-		frame[1] = (byte)(size >> 16);
-		frame[2] = (byte)(size >> 8);
-		frame[3] = (byte)size;
-		Buffer.BlockCopy(packBuf, 0, frame, 4, size);
 		lock (stream)
 		{
-			stream.Write(frame, 0, frame.Length);
+			stream.Write(frames.GetBuffer(), 0, (int)frames.Length);
 		}
 	}
 

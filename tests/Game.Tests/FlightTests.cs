@@ -324,7 +324,7 @@ public class FlightJobTests : GameTest
 		Assert.True(ssPlayerVehicle.Instance.HasDieInBossBattle);
 		const string End = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/m_Step1/";
 		Assert.True(Play.RunUntil(() => Play.Shown(End + "m_Step1DF/m_TotalScoreDF"), 900), "no end screen");
-		Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME");
 		// The server's answer carries the score and coins the end request reported; the flight step shows them.
 		CSResEndGamePara result = ssGameData.m_SingleEndGameResult;
 		Assert.True(GameDataStaticMgr.Score > 0);
@@ -369,7 +369,7 @@ public class FlightJobTests : GameTest
 			const string End = "ViewGameEnd(Clone)/MenuEndNormal(Clone)/m_Step1_Level/";
 			Assert.True(Fly(() => Play.Shown(End + "m_LevelSuccess/BtnNextLevel"), 6000), "no end screen");
 			Assert.True(ssGameWorld.Instance.EndByStationCondition);
-			Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", server.Lines);
+			Play.Said(server.Lines, "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME");
 			Assert.Equal("2", Play.Label(End + "m_LevelID"));
 			Assert.Equal("200", Play.Label(End + "m_LevelSuccess/Award2/Award1/Label"));
 			Assert.True(Play.NoErrorLogged());

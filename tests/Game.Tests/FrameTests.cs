@@ -46,7 +46,7 @@ public class FrameTests : GameTest
 		{
 			ServerStandIn.PointGameAt(ads.Address);
 			Play.ToGarage();
-			Assert.Contains("CS_MSG_REQ_GET_FLOATING_LAYER_AD -> CS_MSG_RES_GET_FLOATING_LAYER_AD", ads.Lines);
+			Play.Said(ads.Lines, "CS_MSG_REQ_GET_FLOATING_LAYER_AD -> CS_MSG_RES_GET_FLOATING_LAYER_AD");
 
 			// The page went to the web view (its native page is not drawn here), the notice to the roll pop-up: its link
 			// offers OK and Cancel.
@@ -78,12 +78,14 @@ public class FrameTests : GameTest
 	public void ABroadcastTypedOnTheServerCrossesTheTickerOnceAndHides()
 	{
 		string address;
-		Process typed = LoginTests.StartTypedServer(out address);
+		System.Collections.Concurrent.ConcurrentQueue<string> said = new System.Collections.Concurrent.ConcurrentQueue<string>();
+		Process typed = LoginTests.StartTypedServer(out address, said);
 		try
 		{
 			ServerStandIn.PointGameAt(address);
 			Play.ToGarage();
 			typed.StandardInput.WriteLine("broadcast Welcome to the race weekend");
+			Play.Said(said, "broadcast -> CS_MSG_NTY_SYSTEM_BROADCAST to 1 client(s)");
 			Assert.True(Play.RunUntil(() => Play.Shown("ViewBroadcast(Clone)/BroadcastLabel"), 300), "no broadcast");
 			Assert.Equal("Welcome to the race weekend", Play.Label("ViewBroadcast(Clone)/BroadcastLabel"));
 			// 100 units a second from x 1100 past the left edge: about 11 s.

@@ -89,7 +89,7 @@ public class LoginTests : GameTest
 		Play.ClickWhenShown(Terms + "Agree");
 		Assert.Equal(ssPlayerProfile.Instance.Ver.ToString(), PlayerPrefs.GetString("AcceptPolicy"));
 		Assert.True(Play.RunUntil(InGarage, 1800));
-		Assert.Equal(logins + 1, Logins(Server));
+		Assert.True(Play.Said(() => Logins(Server) == logins + 1));
 	}
 
 	[Fact]
@@ -106,7 +106,7 @@ public class LoginTests : GameTest
 				Play.ClickWhenShown(Terms + "Agree");
 			}
 			Assert.True(Play.RunUntil(InGarage, 1800), "not in the garage after " + plat);
-			Assert.Equal(logins + 1, Logins(Server));
+			Assert.True(Play.Said(() => Logins(Server) == logins + 1));
 			Assert.Equal((int)plat, LoginInfo.Instance.GetAuthRet().platform);
 			GameHost.Quit();
 			File.Delete(Record);
@@ -128,7 +128,7 @@ public class LoginTests : GameTest
 		GameHost.Start(0);
 		Assert.True(Play.RunUntil(() => { panelShown |= AtLoginPanel(); return InGarage(); }, 1800));
 		Assert.False(panelShown);
-		Assert.Equal(logins + 1, Logins(Server));
+		Assert.True(Play.Said(() => Logins(Server) == logins + 1));
 	}
 
 	[Fact]
@@ -156,7 +156,7 @@ public class LoginTests : GameTest
 		int logins = Logins(Server);
 		Reply(5078, null, 0);
 		FromGarageBackToLogin();
-		Assert.Equal(logins + 1, Logins(Server));
+		Assert.True(Play.Said(() => Logins(Server) == logins + 1));
 
 		// 5090, optional upgrade: the same pop-up with its link; declining goes on to the garage.
 		Reply(5090, "http://127.0.0.1/upgrade", 0);
@@ -169,12 +169,12 @@ public class LoginTests : GameTest
 		Reply(5072, world, 0);
 		FromGarageBackToLogin();
 		Assert.Equal(world, WorldSvrManager.Instance.CurWorldSvr);
-		Assert.Equal(logins + 2, Logins(Server));
+		Assert.True(Play.Said(() => Logins(Server) == logins + 2));
 
 		// The tutorial flag on the first login of the run: the tutorial race is asked for, then its scene.
 		Reply(0, null, 1u << ProtocolMacros.ELFI_SHOW_TUTORIAL);
 		Assert.True(Play.RunUntil(() => ssSceneLoader.IsLoading && ssSceneLoader.SceneTypeToLoad == ESceneType.ST_Tutorial, 300));
-		Assert.Contains("CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME");
 		// The load ends here, before the curtain's fade loads the tutorial scene (the race tests ride it).
 		ssSceneLoader.OnLoadingComplete();
 	}
@@ -256,21 +256,23 @@ public class LoginTests : GameTest
 		Play.ClickWhenShown(Play.Garage + "MenuSetting(Clone)/BtnSetLanguage");
 		Play.ClickWhenShown("UIRoot/Camera/MenuLanguage(Clone)/BtnChinese");
 		GameHost.Click("UIRoot/Camera/MenuLanguage(Clone)/BtnConfirm");
-		Assert.True(Play.RunUntil(() => ViewGarage.Instance != garage && InGarage() && Logins(Server) > logins, 1800), "not back in the garage");
+		Assert.True(Play.Said(() => ViewGarage.Instance != garage && InGarage() && Logins(Server) > logins, 1800), "not back in the garage");
 		Assert.Equal("Chinese", Localization.instance.currentLanguage);
-		Assert.Equal(logins + 1, Logins(Server));
+		Assert.True(Play.Said(() => Logins(Server) == logins + 1));
 	}
 
 	[Fact]
 	public void KickedOffReturnsToLoginAndNoServerEndsInTheNetworkErrorBox()
 	{
 		string address;
-		Process typed = StartTypedServer(out address);
+		ConcurrentQueue<string> said = new ConcurrentQueue<string>();
+		Process typed = StartTypedServer(out address, said);
 		try
 		{
 			ServerStandIn.PointGameAt(address);
 			Play.ToGarage();
 			typed.StandardInput.WriteLine("kick");
+			Play.Said(said, "kick -> CS_MSG_NTY_SVR_KICK_OFF to 1 client(s)");
 			Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "ButtonYes"), 300), "no kick-off pop-up");
 			Assert.Equal(Localization.instance.Get("TipsFormat_" + ProtocolMacros.ERR_CLIENT_KICKOFF_BYRELOGIN), Play.Label(PopUp + "Message"));
 			GameHost.Click(PopUp + "ButtonYes");
@@ -290,11 +292,11 @@ public class LoginTests : GameTest
 		}
 	}
 
-	/// <summary>The server stand-in as a person runs it, with lines typed on its standard input.</summary>
-	internal static Process StartTypedServer(out string address)
+	/// <summary>The server stand-in as a person runs it, with lines typed on its standard input; its lines go to said.</summary>
+	internal static Process StartTypedServer(out string address, ConcurrentQueue<string> said)
 	{
 		int port;
-		Process process = ServerStandIn.Launch(Path.Combine(Application.persistentDataPath, "server"), new ConcurrentQueue<string>(), out port);
+		Process process = ServerStandIn.Launch(Path.Combine(Application.persistentDataPath, "server"), said, out port);
 		address = "127.0.0.1:" + port;
 		return process;
 	}

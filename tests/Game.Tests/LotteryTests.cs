@@ -17,7 +17,7 @@ public class LotteryTests : GameTest
 	public void DrawFlipsTheAwardCardAndBroadcastsIt()
 	{
 		Play.ToGarage();
-		Assert.Contains("CS_MSG_REQ_GET_LOTTERY_INFO -> CS_MSG_RES_GET_LOTTERY_INFO", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_REQ_GET_LOTTERY_INFO -> CS_MSG_RES_GET_LOTTERY_INFO");
 		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/m_TopBackButton");
 		Play.ClickWhenShown(Play.Garage + "MenuFriend(Clone)/m_LotteryButton");
 

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -40,7 +39,7 @@ public class MatchTests : GameTest
 
 	void Answered(string line)
 	{
-		Assert.True(SpinWait.SpinUntil(() => Server.Lines.Contains(line), 5000), "no " + line);
+		Play.Said(Server.Lines, line);
 	}
 
 	static void Step(string path, ViewGarage.UIState next)
@@ -86,7 +85,7 @@ public class MatchTests : GameTest
 		Assert.Equal("1,000", Play.Label(Versus + "m_Cost1"));
 		Assert.Equal("20", Play.Label(Versus + "m_Cost2"));
 		Assert.True(Play.RunUntil(() => Play.Shown(Versus + "m_Right/m_Name2"), 300));
-		Assert.Contains("CS_MSG_GAME_REQ_JOIN_PVP_MATCH -> CS_MSG_GAME_NTY_PVP_MATCH_READY", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_JOIN_PVP_MATCH -> CS_MSG_GAME_NTY_PVP_MATCH_READY");
 		Assert.Equal(Record.GetProperty("NearPlayers")[0].GetProperty("Name").GetString(), Play.Label(Versus + "m_Right/m_Name2"));
 
 		// Two seconds later the race of that room is asked for.
@@ -104,10 +103,10 @@ public class MatchTests : GameTest
 		ToRoomAndJoin(1);
 		// The second room finds nobody: the time-out offers a retry (which times out again) or a cancel.
 		Play.ClickWhenShown(PopUp + "ButtonYes");
-		Assert.True(Play.RunUntil(() => Server.Lines.Count(l => l.EndsWith("NTY_PVP_MATCHING_TIMEOUT")) == 2 && Play.Shown(PopUp + "ButtonNo"), 300));
+		Assert.True(Play.Said(() => Server.Lines.Count(l => l.EndsWith("NTY_PVP_MATCHING_TIMEOUT")) == 2 && Play.Shown(PopUp + "ButtonNo"), 300));
 		GameHost.Click(PopUp + "ButtonNo");
 		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.WORLD_PVP_ROOM, 300));
-		Assert.Contains("CS_MSG_GAME_REQ_CANCEL_JOIN_PVP_MATCH -> CS_MSG_GAME_RES_CANCEL_JOIN_PVP_MATCH", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_CANCEL_JOIN_PVP_MATCH -> CS_MSG_GAME_RES_CANCEL_JOIN_PVP_MATCH");
 
 		// The results: the settlement of the last match, then the history with it.
 		Step(Room + "BtnPVPList", ViewGarage.UIState.WORLD_PVP_ROOM);
@@ -206,7 +205,7 @@ public class MatchTests : GameTest
 		GameHost.Click(G + "MenuStarInfo(Clone)/m_ButtonJoin");
 		Play.ClickWhenShown("UIRoot/Camera/MenuStarSelect(Clone)/m_PanelSelect/m_GridStar/ItemStarSelect(Clone)/m_btnJoin");
 		Play.ClickWhenShown("UIRoot/Camera/MenuStarShare(Clone)/m_ButtonOK");
-		Assert.Contains("CS_MSG_MATCH_REQ_CHANGE_TEAM -> CS_MSG_MATCH_RES_CHANGE_TEAM", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_MATCH_REQ_CHANGE_TEAM -> CS_MSG_MATCH_RES_CHANGE_TEAM");
 		Assert.Equal(1, ssStarRaceData.MyTeamID);
 		Assert.True(Play.RunUntil(() => Play.Shown(teams + "/ItemStarTeam/MyTeam"), 60));
 		NoErrorLogged();
@@ -285,7 +284,7 @@ public class MatchTests : GameTest
 	static void BackAt(ViewGarage.UIState state, OwnServer server)
 	{
 		FieldInfo current = typeof(ssPlayerInfo).GetField("mCurrentTask", BindingFlags.Instance | BindingFlags.NonPublic);
-		Assert.True(Play.RunUntil(() => server.Lines.Count(l => l.StartsWith("CS_MSG_MATCH_REQ_TASK_PACKAGES")) == 2
+		Assert.True(Play.Said(() => server.Lines.Count(l => l.StartsWith("CS_MSG_MATCH_REQ_TASK_PACKAGES")) == 2
 			&& current.GetValue(ssPlayerInfo.Instance).ToString() == "None", 1500), "no start-up queue");
 		Assert.Equal(state, ViewGarage.m_CurrentUIState);
 	}
@@ -362,7 +361,7 @@ public class MatchTests : GameTest
 			// Again from the end screen: the prix's rank, the player first with the race's score.
 			uint score = EndScreen(true);
 			BackAt(ViewGarage.UIState.PRIX_RANK, server);
-			Assert.Contains("CS_MSG_GAME_REQ_GET_MATCH_INFO -> CS_MSG_GAME_RES_GET_MATCH_INFO", server.Lines);
+			Play.Said(server.Lines, "CS_MSG_GAME_REQ_GET_MATCH_INFO -> CS_MSG_GAME_RES_GET_MATCH_INFO");
 			const string rank = G + "MenuPrixRank(Clone)/m_PlayerListPanel/m_Grid/0/";
 			Assert.True(Play.RunUntil(() => Play.Shown(rank + "Score"), 300), "no score");
 			Assert.Equal(Record.GetProperty("Name").GetString(), Play.Label(rank + "Name"));
@@ -391,7 +390,7 @@ public class MatchTests : GameTest
 			Play.ClickWhenShown(Start + "m_StartButton_StarRace");
 			uint score = EndScreen(false);
 			Assert.Equal("Ranking_1", GameHost.Find(EndNormal + "m_Step1/m_StarSharePanel/Rank").GetComponent<UISprite>().spriteName);
-			Assert.Contains("CS_MSG_MATCH_REQ_SUBMIT -> CS_MSG_MATCH_RES_SUBMIT", server.Lines);
+			Play.Said(server.Lines, "CS_MSG_MATCH_REQ_SUBMIT -> CS_MSG_MATCH_RES_SUBMIT");
 			RaceJobTests.GarageAgain();
 
 			// Home: the board's team rank (asked for at most hourly) with the player's team; the bronze quest done by the score.

@@ -41,14 +41,17 @@ public class NetworkTests : IClassFixture<ServerStandIn>, IDisposable
 		m_Answered = true;
 	}
 
-	/// <summary>Frames (1/30 s of game time each) with the network pumped, until the delegate is called.</summary>
-	void PumpUntilAnswered(int maxFrames)
+	/// <summary>
+	/// Frames (1/30 s of game time each) with the network pumped, until the delegate is called; from a server that
+	/// answers, each frame first waits for what the game waits on, as the host's fast frames do.
+	/// </summary>
+	void PumpUntilAnswered(int maxFrames, bool answers = true)
 	{
 		for (int i = 0; i < maxFrames && !m_Answered; i++)
 		{
+			if (answers) GameHost.AwaitServer();
 			Player.Frame();
 			WorldSvrManager.Instance.Update();
-			System.Threading.Thread.Sleep(2);
 		}
 		Assert.True(m_Answered, "the delegate was not called");
 	}
@@ -83,7 +86,7 @@ public class NetworkTests : IClassFixture<ServerStandIn>, IDisposable
 			ServerStandIn.PointGameAt("127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
 			CSMsg msg = ssProtocolUtility.BuildCSMsg(CSMSGIDS.CS_MSG_REQ_HELLO);
 			Network.Instance.SendCSMsg(ref msg, OnAnswer);
-			PumpUntilAnswered(600);
+			PumpUntilAnswered(600, false);
 			Assert.Equal(CSMsgResult.MsgTimeOut, m_Result);
 			Assert.True(Time.realtimeSinceStartup >= 10f);
 		}

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -22,19 +24,39 @@ static class Play
 		ClickWhenShown("UIRoot/Camera/MenuTermPrivacy(Clone)/Agree");
 		ClickWhenShown(Garage + "MenuLoginTask(Clone)/receiveBtn");
 		ClickWhenShown(Garage + "MenuLoginTotal(Clone)/BtnReceiveAward");
-		System.Reflection.FieldInfo current = typeof(ssPlayerInfo).GetField("mCurrentTask", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		Assert.True(RunUntil(() => current.GetValue(ssPlayerInfo.Instance).ToString() == "None", 900), "the start-up queue did not end");
+		Assert.True(RunUntil(StartUpEnded, 900), "the start-up queue did not end");
 	}
 
-	/// <summary>Frames as fast as they go, with a short pause each so the server's answers come in.</summary>
+	/// <summary>The garage's start-up queue has run to its end.</summary>
+	public static bool StartUpEnded()
+	{
+		System.Reflection.FieldInfo current = typeof(ssPlayerInfo).GetField("mCurrentTask", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		return current.GetValue(ssPlayerInfo.Instance).ToString() == "None";
+	}
+
+	/// <summary>Frames as fast as they go, each after the server's answer the game waits on (GameHost.Fast).</summary>
 	public static bool RunUntil(Func<bool> done, int maxFrames)
 	{
 		for (int i = 0; i < maxFrames && !done(); i++)
 		{
 			GameHost.RunFrames(1);
-			Thread.Sleep(2);
 		}
 		return done();
+	}
+
+	/// <summary>
+	/// Frames until done (none by default); then, as the server stand-in's lines come from its output in their own time,
+	/// a wait for done with no frames run, for up to half a minute.
+	/// </summary>
+	public static bool Said(Func<bool> done, int maxFrames = 0)
+	{
+		return RunUntil(done, maxFrames) || SpinWait.SpinUntil(done, TimeSpan.FromSeconds(30));
+	}
+
+	/// <summary>The server stand-in's lines hold that line (waited for as Said does).</summary>
+	public static void Said(IEnumerable<string> lines, string line)
+	{
+		Assert.True(Said(() => lines.Contains(line)), "not said: " + line);
 	}
 
 	/// <summary>No error was logged: ssGame's log handler writes no crash log.</summary>
@@ -49,9 +71,10 @@ static class Play
 		return go != null && go.activeInHierarchy;
 	}
 
+	/// <summary>A tap once the object shows and the screen is settled: no answer of the server's is still to come.</summary>
 	public static void ClickWhenShown(string path)
 	{
-		Assert.True(RunUntil(() => Shown(path), 900), "not shown: " + path);
+		Assert.True(RunUntil(() => Shown(path) && !GameHost.AwaitingServer, 900), "not shown: " + path);
 		Assert.True(GameHost.Click(path));
 	}
 

@@ -28,8 +28,8 @@ public class QuestTests : GameTest
 		int gold = ssPlayerInfo.Gold;
 		int lists = Server.Lines.Count(l => l.StartsWith("CS_MSG_TASK_REQ_GET_TASK_LIST "));
 		GameHost.Click(row + "m_Button");
-		Assert.True(Play.RunUntil(() => Server.Lines.Count(l => l.StartsWith("CS_MSG_TASK_REQ_GET_TASK_LIST ")) > lists && !MenuLoading.HasInstance(), 300));
-		Assert.Contains("CS_MSG_TASK_REQ_GET_TASK_AWARD -> CS_MSG_NTY_TASK_UPDATED", Server.Lines);
+		Assert.True(Play.Said(() => Server.Lines.Count(l => l.StartsWith("CS_MSG_TASK_REQ_GET_TASK_LIST ")) > lists && !MenuLoading.HasInstance(), 300));
+		Play.Said(Server.Lines, "CS_MSG_TASK_REQ_GET_TASK_AWARD -> CS_MSG_NTY_TASK_UPDATED");
 		Assert.Equal(gold + 500, ssPlayerInfo.Gold);
 		// Taken, also in the list the server sent again.
 		Assert.True(Play.Shown(row + "m_Button2") && Play.Shown(row + "m_Mask2"));

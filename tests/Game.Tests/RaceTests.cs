@@ -249,7 +249,7 @@ public class RaceJobTests : GameTest
 		Assert.True(Play.RunUntil(() => ssItemData.m_ItemList.ContainsKey(10) && ssItemData.m_ItemList[10].Count == 1, 300));
 		GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
 		Assert.True(Play.RunUntil(() => Play.Shown(Tips + "Panel0/BtnContinue"), 1500), "no race");
-		Assert.Contains("CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME");
 		int track = GameDataStaticMgr.bSceneID;
 		Assert.True(track >= 3 && track <= 7 || track >= 11 && track <= 15, "not a track scene: " + track);
 		// The server's start data drives the record's car; the race took a heart.
@@ -290,7 +290,7 @@ public class RaceJobTests : GameTest
 		GameHost.Click(InGame + "EmergentGas/btnGoldBuyUse");
 		Assert.True(Play.RunUntil(() => Racing() && car.HasGas, 300), "no gas bought");
 		Assert.Equal(gold - 500, ssPlayerInfo.Gold);
-		Assert.Contains("CS_MSG_GAME_REQ_USE_EMERGENCY_GAS -> CS_MSG_GAME_RES_USE_EMERGENCY_GAS", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_USE_EMERGENCY_GAS -> CS_MSG_GAME_RES_USE_EMERGENCY_GAS");
 		Assert.InRange(car.Gas, 39f, 40.1f);
 
 		// Out of gas again, the diamond offer runs out and the race ends on the end screen with the server's award.
@@ -347,7 +347,7 @@ public class RaceJobTests : GameTest
 		GameHost.Click(InGame + "m_objPauseBtn");
 		GameHost.Click("ViewInGame(Clone)/MenuPause(Clone)/BtnHome");
 		GarageAgain();
-		Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME");
 		// The race took a heart: the top bar counts down to the server's refill of it.
 		Assert.Equal(hearts - 1, ssPlayerInfo.Tire);
 		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelTime").StartsWith("9:"), 120), "no heart countdown");
@@ -383,7 +383,7 @@ public class RaceJobTests : GameTest
 		Play.ClickWhenShown(G + "MenuStartInHall(Clone)/m_ModeLevel");
 		// The map from the server's station config: the first station open, the others not reached.
 		Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level1/m_Normal"), 300), "no map");
-		Assert.Contains("CS_MSG_GAME_REQ_GET_STATION_CFG -> CS_MSG_GAME_RES_GET_STATION_CFG", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_GET_STATION_CFG -> CS_MSG_GAME_RES_GET_STATION_CFG");
 		Assert.Equal("1", Play.Label(Map + "Level1/m_Normal/Label"));
 		Assert.True(Play.Shown(Map + "Level2/m_Unreach") && Play.Shown(Map + "Level3/m_Unreach"));
 		Assert.Equal("10", Play.Label(LevelBar + "m_CurrentEnergy"));
@@ -496,7 +496,7 @@ public class RaceJobTests : GameTest
 			Assert.Equal(2, ssGame.ms_iTutorialFrom);
 			Assert.Equal("1 0 1 0 jump ", RideTutorial());
 			// (the server's line comes on its own thread)
-			Assert.True(Play.RunUntil(() => server.Lines.Count(l => l == "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME") == 2, 300));
+			Assert.True(Play.Said(() => server.Lines.Count(l => l == "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME") == 2, 300));
 			Assert.True(Play.NoErrorLogged());
 		}
 	}
@@ -509,7 +509,7 @@ public class RaceJobTests : GameTest
 		{
 			Home();
 			// The top bar counts down to the next heart, which the server's refill will give.
-			Assert.Contains("CS_MSG_REQ_REFILL_TIRE -> CS_MSG_RES_REFILL_TIRE", server.Lines);
+			Play.Said(server.Lines, "CS_MSG_REQ_REFILL_TIRE -> CS_MSG_RES_REFILL_TIRE");
 			Assert.Equal(0, ssPlayerInfo.Tire);
 			Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelTime").StartsWith("9:"), 120), "no heart countdown");
 
@@ -519,7 +519,7 @@ public class RaceJobTests : GameTest
 			Talk();
 			Play.ClickWhenShown(G + "MenuSelectLevel(Clone)/m_MapRoot1/Level/Level1");
 			Talk();
-			Assert.Contains("CS_MSG_REQ_RECHARGE_ENERGY -> CS_MSG_RES_RECHARGE_ENERGY", server.Lines);
+			Play.Said(server.Lines, "CS_MSG_REQ_RECHARGE_ENERGY -> CS_MSG_RES_RECHARGE_ENERGY");
 			Assert.Equal("0", Play.Label(LevelBar + "m_CurrentEnergy"));
 			Assert.StartsWith("4:", Play.Label(LevelBar + "m_LableTime"));
 			Play.ClickWhenShown(G + "MenuLevelInfo(Clone)/BtnChallenge");

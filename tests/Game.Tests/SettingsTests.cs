@@ -52,7 +52,7 @@ public class SettingsTests : GameTest
 		// The player's pick in the list, as NGUI's list sets it.
 		GameHost.Find(S + "LanguageList").GetComponent<UIPopupList>().selection = "Chinese";
 		Assert.True(Play.RunUntil(() => Localization.instance.currentLanguage == "Chinese", 300));
-		Assert.Contains("CS_MSG_REQ_SWITCH_LANGUAGE -> CS_MSG_RES_SWITCH_LANGUAGE", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_REQ_SWITCH_LANGUAGE -> CS_MSG_RES_SWITCH_LANGUAGE");
 		Assert.Equal("Chinese", PlayerPrefs.GetString("Language"));
 		Assert.True(Play.NoErrorLogged());
 	}

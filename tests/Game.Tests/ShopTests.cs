@@ -71,7 +71,7 @@ public class ShopTests : GameTest
 	public void DiamondsBuyGoldHeartsPointsAndVipAndTheTopBarFollows()
 	{
 		ToHome();
-		Assert.Contains("CS_MSG_PLAYERINFO_REQ_GETBLANCE -> CS_MSG_PLAYERINFO_RES_GETBLANCE", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_PLAYERINFO_REQ_GETBLANCE -> CS_MSG_PLAYERINFO_RES_GETBLANCE");
 		int diamonds = ssPlayerInfo.Trophy, gold = ssPlayerInfo.Gold, hearts = ssPlayerInfo.Tire;
 		Assert.Equal(ssUtil.FmtNum(diamonds), Play.Label(TopBar + "m_ShowDiamend/m_LabelTrophy2"));
 
@@ -146,7 +146,7 @@ public class ShopTests : GameTest
 				Assert.Contains(": " + channel[2], log.ToString());
 				int balances = Server.Lines.Count(l => l.StartsWith("CS_MSG_PLAYERINFO_REQ_GETBLANCE"));
 				GameObject.Find("MenuWebView").SendMessage("CloseWebView");
-				Assert.True(Play.RunUntil(() => Server.Lines.Count(l => l.StartsWith("CS_MSG_PLAYERINFO_REQ_GETBLANCE")) == balances + 4 && GameHost.Find(C + "MenuLoading(Clone)") == null, 300));
+				Assert.True(Play.Said(() => Server.Lines.Count(l => l.StartsWith("CS_MSG_PLAYERINFO_REQ_GETBLANCE")) == balances + 4 && GameHost.Find(C + "MenuLoading(Clone)") == null, 300));
 				Assert.False(Play.Shown(G + "MenuWebView"));
 				Assert.Equal(ssUtil.FmtNum(diamonds), Play.Label(shop + "m_DiamondNum"));
 			}

@@ -20,8 +20,10 @@ public class SocialTests : GameTest
 
 	public SocialTests(ServerStandIn server) : base(server) { }
 
+	/// <summary>Home from the garage, once its start-up queue has ended (it may end on a page of its own).</summary>
 	internal static void Home()
 	{
+		Assert.True(Play.RunUntil(Play.StartUpEnded, 900), "the start-up queue did not end");
 		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/m_TopBackButton");
 		Assert.True(Play.RunUntil(() => Play.Shown(Friend + "BtnMessage"), 300));
 	}
@@ -34,7 +36,7 @@ public class SocialTests : GameTest
 	/// <summary>Frames until the server has answered a request with that line since the count given.</summary>
 	internal static bool Answered(IEnumerable<string> said, int since, string line)
 	{
-		return Play.RunUntil(() => said.Skip(since).Contains(line), 300);
+		return Play.Said(() => said.Skip(since).Contains(line), 300);
 	}
 
 	[Fact]
@@ -90,7 +92,7 @@ public class SocialTests : GameTest
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
 		Play.ClickWhenShown(Camera + "MenuShareWeiXin(Clone)/BtnShare");
 		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
-		Assert.Contains("CS_MSG_FRIEND_REQ_SEND_TIRE_GIFT -> CS_MSG_FRIEND_RES_SEND_TIRE_GIFT", Server.Lines.Skip(lines));
+		Play.Said(Server.Lines.Skip(lines), "CS_MSG_FRIEND_REQ_SEND_TIRE_GIFT -> CS_MSG_FRIEND_RES_SEND_TIRE_GIFT");
 		Assert.Equal("PassOK", Sprite(Rank + "1200000/ButtonPass/Background"));
 
 		// The player's own heart button switches gifts to the player off.
@@ -136,8 +138,8 @@ public class SocialTests : GameTest
 		int lines = Server.Lines.Count;
 		StartFromGarageBindingAnna();
 		Assert.True(Play.RunUntil(() => ssPlayerInfo.Gold == gold - 100, 300), "no relay gold paid at the start");
-		Assert.Contains("CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME", Server.Lines.Skip(lines));
-		Assert.Contains("CS_MSG_FRIEND_REQ_RELAY_BIND -> CS_MSG_FRIEND_RES_RELAY_BIND", Server.Lines.Skip(lines));
+		Play.Said(Server.Lines.Skip(lines), "CS_MSG_GAME_REQ_START_GAME -> CS_MSG_GAME_RES_START_GAME");
+		Play.Said(Server.Lines.Skip(lines), "CS_MSG_FRIEND_REQ_RELAY_BIND -> CS_MSG_FRIEND_RES_RELAY_BIND");
 	}
 
 	[Fact]
@@ -164,7 +166,7 @@ public class SocialTests : GameTest
 		const string end = "ViewGameEnd(Clone)/MenuEndPVP(Clone)/";
 		Assert.True(RaceJobTests.Drive(() => ssGameWorld.IsGameOver, 30000), "the challenge race did not end");
 		Assert.True(Play.RunUntil(() => Play.Shown(end + "BtnHome"), 900), "no challenge end screen");
-		Assert.Contains("CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME", Server.Lines.Skip(lines));
+		Play.Said(Server.Lines.Skip(lines), "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME");
 		Assert.True(ssGameData.m_SingleEndGameResult.dwFinalScore > 50000);
 		Assert.Equal(ssUtil.FmtNum(ssGameData.m_SingleEndGameResult.dwFinalScore), Play.Label(end + "m_SelfScore"));
 		Assert.Equal("Anna", Play.Label(end + "m_OtherName"));
@@ -350,7 +352,7 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 		int gold = ssPlayerInfo.Gold;
 		GameHost.Click(fund + "0/ButtonGet");
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
-		Assert.Contains("CS_MSG_FRIEND_REQ_GET_FUND -> CS_MSG_FRIEND_RES_GET_FUND", Server.Lines.Skip(lines));
+		Play.Said(Server.Lines.Skip(lines), "CS_MSG_FRIEND_REQ_GET_FUND -> CS_MSG_FRIEND_RES_GET_FUND");
 		Assert.Equal(gold + 300, ssPlayerInfo.Gold);
 		Assert.Equal("Ben", Play.Label(fund + "0/Name"));
 		GameHost.Click(fund + "0/ButtonInvite");

@@ -25,8 +25,8 @@ public class StartToGarageTests : GameTest
 		JsonElement record = JsonDocument.Parse(File.ReadAllText(Path.Combine(Repo.Root, "stubs", "GameServer", "player.json"))).RootElement;
 		const string garage = Play.Garage;
 		Play.ToGarage();
-		Assert.Contains("CS_MSG_PLAYERINFO_REQ_PLAYERINFO -> CS_MSG_PLAYERINFO_RES_PLAYERINFO", Server.Lines);
-		Assert.Contains("CS_MSG_VEHICLE_REQ_ACTIVITY_INFO -> CS_MSG_VEHICLE_RES_ACTIVITY_INFO", Server.Lines);
+		Play.Said(Server.Lines, "CS_MSG_PLAYERINFO_REQ_PLAYERINFO -> CS_MSG_PLAYERINFO_RES_PLAYERINFO");
+		Play.Said(Server.Lines, "CS_MSG_VEHICLE_REQ_ACTIVITY_INFO -> CS_MSG_VEHICLE_RES_ACTIVITY_INFO");
 
 		// The top bar: gold and diamonds of the record; back home, the friend list shows the player's name.
 		Assert.Equal(ssUtil.FmtNum(record.GetProperty("Gold").GetInt64()), Play.Label(garage + "MenuTopNav(Clone)/m_ShowTire/m_LabelGold2"));
