@@ -348,9 +348,10 @@ public class RaceJobTests : GameTest
 		GameHost.Click("ViewInGame(Clone)/MenuPause(Clone)/BtnHome");
 		GarageAgain();
 		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME");
-		// The race took a heart: the top bar counts down to the server's refill of it.
+		// The race took a heart: the top bar counts down to the server's refill of it (the minutes left are the server's,
+		// from the first heart the class's races took).
 		Assert.Equal(hearts - 1, ssPlayerInfo.Tire);
-		Assert.True(Play.RunUntil(() => Play.Label(TopBar + "m_ShowTire/m_LabelTime").StartsWith("9:"), 120), "no heart countdown");
+		Assert.True(Play.RunUntil(() => System.Text.RegularExpressions.Regex.IsMatch(Play.Label(TopBar + "m_ShowTire/m_LabelTime"), "^[0-9]:[0-5][0-9]$"), 120), "no heart countdown");
 		Assert.True(Play.NoErrorLogged());
 	}
 
