@@ -233,7 +233,7 @@ public static class GarageTests
 			// The next level's 4,000 is more than the player has: the server refuses it, the level stays.
 			Tap("MenuPowerUp(Clone)/m_objNextSkill/ButtonUpgrade");
 			Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "Message"), 300));
-			Assert.Equal("NotEnoughGold", Play.Label(PopUp + "Message"));
+			Assert.Equal("Not enough gold. Get more?", Play.Label(PopUp + "Message"));
 			Answer("ButtonNo");
 			Assert.Equal("1", Text("MenuPowerUp(Clone)/m_objPortal/LvVal"));
 			Assert.Equal(3500, ssPlayerInfo.Gold);

@@ -520,7 +520,12 @@ public class RaceJobTests : GameTest
 			System.Text.Json.JsonElement friends = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(Repo.Root, "stubs", "GameServer", "player.json"))).RootElement.GetProperty("Friends");
 			foreach (string[] news in new[] { new[] { "m_objStarDetail", "m_objStarName0" }, new[] { "m_objRedManDetail", "m_objRedManName" } })
 			{
-				string figure = figures[int.Parse(Play.Label(News + news[0]).Substring("NewsReportStr_".Length))];
+				string detail = Play.Label(News + news[0]);
+				string figure = figures[Enumerable.Range(0, figures.Length).First(i =>
+				{
+					string[] text = Localization.instance.Get("NewsReportStr_" + i).Split("{0}");
+					return detail.StartsWith(text[0]) && detail.EndsWith(text[1]);
+				})];
 				Assert.Equal(friends.EnumerateArray().OrderByDescending(f => f.GetProperty("Report").GetProperty(figure).GetUInt32()).First().GetProperty("Name").GetString(),
 					Play.Label(News + news[1]));
 			}

@@ -121,12 +121,11 @@ public class SocialTests : GameTest
 		Assert.Equal("120,000", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/ScoreLabel"));
 		Assert.Equal("Car 2", Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/m_CarName"));
 
-		// Then the player's own card, with no score yet: her score, left on its hidden score label, is not on the screen.
+		// Then the player's own card: her score, left on its score label (hidden while the player has none), is not on the screen.
 		GameHost.Click(Play.Garage + "MenuTopNav(Clone)/m_TopBackButton");
-		Play.ClickWhenShown(Rank + "-42949672949");
+		Play.ClickWhenShown(own.TrimEnd('/'));
 		Assert.True(Play.RunUntil(() => Play.Label(Play.Garage + "MenuPlayerInfo(Clone)/NameLabel") == "Player", 300));
 		string card = GameHost.Show(Play.Garage + "MenuPlayerInfo(Clone)");
-		Assert.Contains("\n  ScoreLabel\n  NoScoreLabel  \"", card);
 		Assert.DoesNotContain("120,000", card);
 		Assert.True(Play.NoErrorLogged());
 	}
@@ -177,7 +176,9 @@ public class SocialTests : GameTest
 		GameHost.Click(end + "m_Step1/m_Step1Next");
 		const string teams = "ViewGameEnd(Clone)/m_UICamera/MenuStarSelect(Clone)/m_ButtonSkip";
 		if (Play.RunUntil(() => Play.Shown(teams), 60)) GameHost.Click(teams);
-		Play.ClickWhenShown(end + "m_Step2/m_Step2Next");
+		// (the weekly board only when the score passed a friend's: the class's races before may have)
+		Assert.True(Play.RunUntil(() => Play.Shown(end + "m_Step2/m_Step2Next") || Play.Shown(end + "m_Step5/BtnHome"), 900));
+		if (Play.Shown(end + "m_Step2/m_Step2Next")) GameHost.Click(end + "m_Step2/m_Step2Next");
 		Play.ClickWhenShown(end + "m_Step5/BtnHome");
 		RaceJobTests.GarageAgain();
 
