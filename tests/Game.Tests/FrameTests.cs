@@ -83,7 +83,7 @@ public class FrameTests : GameTest
 			Play.ToGarage();
 			typed.StandardInput.WriteLine("broadcast Welcome to the race weekend");
 			Play.Said(said, "broadcast -> CS_MSG_NTY_SYSTEM_BROADCAST to 1 client(s)");
-			Assert.True(Play.RunUntil(() => Play.Shown("ViewBroadcast(Clone)/BroadcastLabel"), 300), "no broadcast");
+			Assert.True(Play.Pushed(() => Play.Shown("ViewBroadcast(Clone)/BroadcastLabel")), "no broadcast");
 			Assert.Equal("Welcome to the race weekend", Play.Label("ViewBroadcast(Clone)/BroadcastLabel"));
 			// 100 units a second from x 1100 past the left edge: about 11 s.
 			Assert.True(Play.RunUntil(() => !Play.Shown("ViewBroadcast(Clone)"), 30 * 15));

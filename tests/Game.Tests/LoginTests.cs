@@ -282,7 +282,7 @@ public class LoginTests : GameTest
 			Assert.True(Play.RunUntil(() => Play.Shown(Play.Garage + "MenuLoginTask(Clone)/receiveBtn"), 1800), "no login-award pop-up");
 			typed.StandardInput.WriteLine("kick");
 			Play.Said(said, "kick -> CS_MSG_NTY_SVR_KICK_OFF to 1 client(s)");
-			Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "ButtonYes"), 300), "no kick-off pop-up");
+			Assert.True(Play.Pushed(() => Play.Shown(PopUp + "ButtonYes")), "no kick-off pop-up");
 			Assert.Equal(Localization.instance.Get("TipsFormat_" + ProtocolMacros.ERR_CLIENT_KICKOFF_BYRELOGIN), Play.Label(PopUp + "Message"));
 			GameHost.Click(PopUp + "ButtonYes");
 			Assert.True(Play.RunUntil(AtLoginPanel, 900));

@@ -66,6 +66,12 @@ static class Play
 		return RunUntil(done, maxFrames) || SpinWait.SpinUntil(done, TimeSpan.FromSeconds(30));
 	}
 
+	/// <summary>Frames until done, for up to half a minute: what the server pushed unasked reaches the socket in the machine's own time.</summary>
+	public static bool Pushed(Func<bool> done)
+	{
+		return SpinWait.SpinUntil(() => RunUntil(done, 1), TimeSpan.FromSeconds(30));
+	}
+
 	/// <summary>The server stand-in's lines hold that line (waited for as Said does).</summary>
 	public static void Said(IEnumerable<string> lines, string line)
 	{

@@ -242,6 +242,8 @@ public class RaceJobTests : GameTest
 	public void ARacingModeRaceUsesTheShopsTurboSteersJumpsPausesBuysGasAndEndsWithTheServersRewards()
 	{
 		Home();
+		// One track and one set of pickups: a boost picked up on the road would hold the turbo back.
+		UnityEngine.Random.seed = 7;
 		int hearts = ssPlayerInfo.Tire;
 		ToItemShop();
 		// Turbo (row 0) bought in the shop before the race.
