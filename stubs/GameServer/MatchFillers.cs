@@ -142,9 +142,8 @@ public partial class Responder
 			case CSMSGIDS.CS_MSG_GAME_REQ_JOIN_MATCH:
 				{
 					// the join toll is paid, or the join refused when the record can't pay it; the client takes the gold left from the first slot
-					if (m_Record.Gold < PrixGoldToll)
+					if (!PayPrice(ProtocolMacros.EPT_PAY_GOLD, PrixGoldToll, 0, resPara.stResJoinMatchPara.stResultInfo))
 					{
-						resPara.stResJoinMatchPara.stResultInfo.wID = ProtocolMacros.ERR_CLIENT_GOLD_NOT_ENOUGH;
 						break;
 					}
 					m_Record.PrixJoined = true;
@@ -153,7 +152,6 @@ public partial class Responder
 					MoneyUseInfoArray toll = resPara.stResJoinMatchPara.stMoneyUseInfoArray;
 					toll.bNum = 1;
 					toll.astMoneyUseInfo[0].dwUseValue = PrixGoldToll;
-					m_Record.Gold -= PrixGoldToll;
 					toll.astMoneyUseInfo[0].dwRemainValue = m_Record.Gold;
 					m_Record.Save();
 				}
