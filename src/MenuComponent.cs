@@ -21,12 +21,15 @@ public abstract class MenuComponent<T> : MenuComponentBase where T : MenuCompone
 	}
 
 	/// <summary>
-	/// Makes the menu from the prefab at prefabPath unless it already exists, hands its anchors the
-	/// camera and shows or hides it. Returns null when the prefab is missing.
+	/// Makes the menu from the prefab at prefabPath unless it already exists and hands its anchors the
+	/// camera. A new menu starts hidden. Callers that pass visible as true show the menu themselves
+	/// right after (Visable(true)), so it is shown once: such a menu is left as it is, and any other
+	/// is hidden. Returns null when the prefab is missing.
 	/// </summary>
 	public static T Create(MonoBehaviour owner, GameObject parent, Camera camera, string prefabPath, bool visible = false)
 	{
-		if (m_Instance == null)
+		bool created = m_Instance == null;
+		if (created)
 		{
 			GameObject prefab = Resources.Load(prefabPath) as GameObject;
 			if (prefab == null)
@@ -60,7 +63,10 @@ public abstract class MenuComponent<T> : MenuComponentBase where T : MenuCompone
 		}
 		CreateInstanceTable[typeof(T).ToString()] = delegate() { Create(owner, parent, camera, prefabPath, false); };
 
-		m_Instance.Visable(visible);
+		if (created || !visible)
+		{
+			m_Instance.Visable(false);
+		}
 		return m_Instance;
 	}
 

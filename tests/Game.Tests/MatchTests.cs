@@ -437,6 +437,7 @@ public class MatchTests : GameTest
 			Assert.Equal("Ranking_1", GameHost.Find(EndNormal + "m_Step1/m_StarSharePanel/Rank").GetComponent<UISprite>().spriteName);
 			Play.Said(server.Lines, "CS_MSG_MATCH_REQ_SUBMIT -> CS_MSG_MATCH_RES_SUBMIT");
 			RaceJobTests.GarageAgain();
+			Assert.Single(server.Lines, l => l == "CS_MSG_MATCH_REQ_SUBMIT -> CS_MSG_MATCH_RES_SUBMIT");
 
 			// Home: the board's team rank (asked for at most hourly) with the player's team; the bronze quest done by the score.
 			GameHost.Click(G + "MenuFriend(Clone)/m_OtherButtonPanel/StarRace/BtnStarRacePanel");
