@@ -123,12 +123,7 @@ public partial class Responder
 						break;
 					}
 					racer.bLevel = ++owned.Level;
-					racer.bSkillInfoNum = ProtocolMacros.ERST_MAX;
-					for (int i = 0; i < racer.bSkillInfoNum; i++)
-					{
-						racer.astRacerSkillInfo[i].bID = (byte)i;
-						racer.astRacerSkillInfo[i].bLevel = racer.bLevel;
-					}
+					FillRacerSkills(racer);
 				}
 				break;
 			case CSMSGIDS.CS_MSG_ITEM_REQ_UPGRADE_WEAPON:
@@ -196,6 +191,29 @@ public partial class Responder
 		for (int i = 0; i < m_Record.GoldBuyUnlocks.Count; i++)
 		{
 			info.stPlayerGoldBuyUnlockInfoArray.astPlayerGoldBuyUnlockInfo[i].dwCommodityID = m_Record.GoldBuyUnlocks[i];
+		}
+	}
+
+	/// <summary>
+	/// The racer's skills at its level, by ENMRACERSKILLTYPE: each value the sum of that skill's gains in the racer
+	/// level table's rows of the levels reached.
+	/// </summary>
+	private static void FillRacerSkills(RacerInfo racer)
+	{
+		racer.bSkillInfoNum = ProtocolMacros.ERST_MAX;
+		for (int i = 0; i < racer.bSkillInfoNum; i++)
+		{
+			racer.astRacerSkillInfo[i].bID = (byte)i;
+			racer.astRacerSkillInfo[i].bLevel = racer.bLevel;
+		}
+		foreach (RacerLevel row in Array.FindAll(RacerLevels, r => r.dwRacerID == racer.dwID && r.bLevel <= racer.bLevel))
+		{
+			int[] gains = { row.iAddShootBonusScoreRatio, row.iAddSuperJetExtraTime, row.iAddMagnetExtraTime, row.iAddEnergyBombBonusScoreRatio,
+				row.iAddInvisibleExtraTime, row.iAddScoreBonusRatio, row.iAddExpBonusRatio };
+			for (int i = 0; i < gains.Length; i++)
+			{
+				racer.astRacerSkillInfo[i].iPara1 += gains[i];
+			}
 		}
 	}
 

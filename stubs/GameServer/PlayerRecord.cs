@@ -32,6 +32,8 @@ public class PlayerRecord
 		public uint RacerID;
 		public byte FundStatus;
 		public uint FundGold;
+		/// <summary>When the player last gave this friend a heart (Unix seconds).</summary>
+		public uint GiftTime;
 		/// <summary>Where a nearby player is, in degrees.</summary>
 		public double Longitude;
 		public double Latitude;
@@ -107,6 +109,8 @@ public class PlayerRecord
 	public uint RacerID;
 	public uint WeaponID;
 	public uint VipEndTime;
+	/// <summary>The player's privacy flags (PLAYERPRIVACYFLAGIDX bits) as the game last set them.</summary>
+	public byte[] PrivacyFlag = new byte[ProtocolMacros.MAX_PLAYER_PRIVACY_FLAG_SIZE];
 	public uint LotteryDraws;
 	public List<Thing> Items = new List<Thing>();
 	public List<Owned> Racers = new List<Owned>();

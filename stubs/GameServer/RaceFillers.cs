@@ -186,6 +186,11 @@ public partial class Responder
 
 	private void FillStartData(CSReqStartGamePara req, StartGameData data)
 	{
+		// The racer picked for the race, when the record owns it, is the record's racer from now on.
+		if (m_Record.Items.Exists(t => t.ID == req.dwRacerID))
+		{
+			m_Record.RacerID = req.dwRacerID;
+		}
 		PlayerRecord.Owned racer = m_Record.Racers.Find(r => r.ID == m_Record.RacerID);
 		data.stRacerInfo.dwID = m_Record.RacerID;
 		data.stRacerInfo.bLevel = racer != null ? racer.Level : (byte)1;

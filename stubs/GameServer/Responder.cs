@@ -131,6 +131,7 @@ public partial class Responder
 		{
 			para.astRacerInfo[i].dwID = m_Record.Racers[i].ID;
 			para.astRacerInfo[i].bLevel = m_Record.Racers[i].Level;
+			FillRacerSkills(para.astRacerInfo[i]);
 		}
 		para.bWeaponInfoNum = (byte)Math.Min(m_Record.Weapons.Count, para.astWeaponInfo.Length);
 		for (int i = 0; i < para.bWeaponInfoNum; i++)
@@ -301,6 +302,7 @@ public partial class Responder
 			case "dwCurWeaponID": return m_Record.WeaponID;
 			case "dwMaxSingleGameScore": return m_Record.BestScore;
 			case "dwMaxSingleGameScoreThisWeek": return m_Record.BestScore;
+			case "szPrivacyFlag": return m_Record.PrivacyFlag;
 		}
 		return null;
 	}

@@ -69,8 +69,32 @@ public partial class Responder
 				FillFriendList(resPara.stResGetFriendListPara);
 				break;
 			case CSMSGIDS.CS_MSG_FRIEND_REQ_SEND_TIRE_GIFT:
-				resPara.stResSendFriendTireGiftPara.wTimeToNextGift = GiftInterval;
-				resPara.stResSendFriendTireGiftPara.bCanShareTips = 1;
+				{
+					PlayerRecord.Other friend = m_Record.Friends.Find(x => x.UID == reqPara.stReqSendFriendTireGiftPara.dwFriendUID);
+					if (friend != null)
+					{
+						friend.GiftTime = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+						m_Record.Save();
+					}
+					resPara.stResSendFriendTireGiftPara.wTimeToNextGift = GiftInterval;
+					resPara.stResSendFriendTireGiftPara.bCanShareTips = 1;
+				}
+				break;
+			case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_SET_PRIVACY_FLAG:
+				m_Record.PrivacyFlag = reqPara.stReqSetPrivacyFlagPara.szPrivacyFlag;
+				m_Record.Save();
+				break;
+			case CSMSGIDS.CS_MSG_REQ_SEND_OPEN_PLAT_TIPS:
+				{
+					// A friend invited from the fund page is awaited: no more tips to them.
+					CSReqSendOpenPlatTipsPara req = reqPara.stReqSendOpenPlatTipsPara;
+					PlayerRecord.Other friend = m_Record.Friends.Find(x => x.UID == req.dwFriendUID);
+					if (friend != null && req.wID == ProtocolMacros.EOPTT_FRIEND_FUND_INVITE)
+					{
+						friend.FundStatus = ProtocolMacros.FFS_FRIEND_NOT_LOGIN_TODAY_CAN_NOT_SEND_TIPS;
+						m_Record.Save();
+					}
+				}
 				break;
 			case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_GET_VISIBLE_INFO:
 				{
@@ -296,6 +320,7 @@ public partial class Responder
 
 	private void FillFriendList(CSResGetFriendListPara res)
 	{
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		res.bByIncrement = 0;
 		res.wAddNum = (ushort)Math.Min(m_Record.Friends.Count, res.astAddInfo.Length);
 		for (int i = 0; i < res.wAddNum; i++)
@@ -316,6 +341,8 @@ public partial class Responder
 			}
 			info.bFriendFundStatus = friend.FundStatus;
 			info.dwFriendFundGoldNum = friend.FundGold;
+			// the time left to the next heart the player can give
+			info.wTimeToNextGift = (ushort)Math.Max(0L, (long)friend.GiftTime + GiftInterval - now);
 		}
 		res.wMaxFriendFundNum = FundNumPerDay;
 		res.wRemainFriendFundNum = FundNumPerDay;

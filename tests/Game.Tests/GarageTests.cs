@@ -243,6 +243,51 @@ public static class GarageTests
 		}
 	}
 
+	public class RacerPage : GameTest
+	{
+		public RacerPage(ServerStandIn server) : base(server) { }
+
+		[Fact]
+		public void TheRacerPageShowsTheLevelTablesSumsBeforeAndAfterALevelUp()
+		{
+			ToCarScreen();
+			Tap("MenuQuickStart(Clone)/m_RacerButton/RacerButton");
+			Tap("MenuRacer(Clone)/Panel/m_Grid/20001/ButtonUpgrade");
+			const string skill = "MenuPowerUp(Clone)/m_objSkill/";
+			Assert.True(ShowsText(skill + "ScoreVal", "5%"));
+			Assert.Equal("0 s", Text(skill + "CitieVal"));
+			Tap("MenuPowerUp(Clone)/m_objNextSkill/ButtonUpgrade");
+			Assert.True(ShowsText(skill + "ScoreVal", "10%"));
+			Assert.Equal("0.5 s", Text(skill + "CitieVal"));
+			NoErrorLogged();
+		}
+	}
+
+	public class PickedRacer : GameTest
+	{
+		public PickedRacer(ServerStandIn server) : base(server) { }
+
+		[Fact]
+		public void ARacerBoughtAndPickedRacesAndStaysPickedAtTheNextStart()
+		{
+			const string racer2 = "MenuRacer(Clone)/Panel/m_Grid/20002/";
+			ToCarScreen();
+			Tap("MenuQuickStart(Clone)/m_RacerButton/RacerButton");
+			Tap(racer2 + "ButtonBuyRacer");
+			Answer("ButtonYes");
+			Tap(racer2 + "ButtonSelect");
+			Tap("MenuRacer(Clone)/BtnBackHome");
+			RaceJobTests.ToItemShop();
+			GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
+			const string head = "ViewInGame(Clone)/MenuInGame(Clone)/m_LeftRacerRoot/m_RacerHead";
+			Assert.True(Play.RunUntil(() => Play.Shown(head), 1500), "no race");
+			Assert.Equal("G20002", SocialTests.Sprite(head));
+			Play.StartAgain();
+			Assert.Equal(20002u, ssPlayerInfo.CurRacerID);
+			NoErrorLogged();
+		}
+	}
+
 	public class Weapons : GameTest
 	{
 		public Weapons(ServerStandIn server) : base(server) { }
