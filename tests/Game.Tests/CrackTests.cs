@@ -31,7 +31,7 @@ public class CrackTests : GameTest
 		// Out of gas the race ends on the crack pop-up, not on the end screen, and the server gets no result.
 		Assert.True(RaceJobTests.Drive(() => Play.Shown(PopUp + "ButtonYes"), 30000), "no crack pop-up");
 		Assert.True(ssGameWorld.IsGameOver);
-		Assert.Equal("Crack", Play.Label(PopUp + "Message"));
+		Assert.Equal("The game data was changed. This race does not count.", Play.Label(PopUp + "Message"));
 		Assert.False(Play.Shown("ViewGameEnd(Clone)/MenuEndNormal(Clone)"));
 		Assert.DoesNotContain(Server.Lines, l => l.StartsWith("CS_MSG_GAME_REQ_END_GAME"));
 		Assert.True(Play.NoErrorLogged());

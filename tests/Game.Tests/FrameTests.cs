@@ -62,7 +62,7 @@ public class FrameTests : GameTest
 			GameHost.Click(roll + "CancelBtn");
 			Play.RunUntil(() => false, 2);
 			Assert.Null(GameHost.Find(roll + "OKBtn"));
-			Assert.Equal(Localization.instance.Get("StarNoteTitle"), Play.Label(note + "Title"));
+			Assert.Equal("Star race", Play.Label(note + "Title"));
 			Assert.Equal(StringUtility.UTF8BytesToString(ref ssStarRaceData.MatchInfo.szStarNoteContent), Play.Label(note + "Content"));
 			Assert.False(Play.Shown(note + "warningObj"));
 			GameHost.Click(note + "BtnDone");
@@ -162,7 +162,7 @@ public class FrameTests : GameTest
 		Play.ToGarage();
 		GameHost.Key("Escape");
 		Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "ButtonNo"), 10));
-		Assert.Equal(Localization.instance.Get("QuitGame"), Play.Label(PopUp + "Message"));
+		Assert.Equal("Quit the game?", Play.Label(PopUp + "Message"));
 		Assert.Equal(0f, Time.timeScale);
 		GameHost.Click(PopUp + "ButtonNo");
 		Assert.True(Play.RunUntil(() => !Play.Shown(PopUp + "ButtonNo"), 10));

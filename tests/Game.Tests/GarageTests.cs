@@ -136,7 +136,7 @@ public static class GarageTests
 			{
 				Tap(row + i + "/Button");
 				Assert.True(ShowsText(row + i + "/Km", full[i - 1]));
-				Assert.Equal("FullLevel", Text(row + i + "/Gold"));
+				Assert.Equal("Max", Text(row + i + "/Gold"));
 				Assert.Equal(20000 - 4000 * i, ssPlayerInfo.Gold);
 			}
 

@@ -283,7 +283,7 @@ public class LoginTests : GameTest
 			typed.StandardInput.WriteLine("kick");
 			Play.Said(said, "kick -> CS_MSG_NTY_SVR_KICK_OFF to 1 client(s)");
 			Assert.True(Play.Pushed(() => Play.Shown(PopUp + "ButtonYes")), "no kick-off pop-up");
-			Assert.Equal(Localization.instance.Get("TipsFormat_" + ProtocolMacros.ERR_CLIENT_KICKOFF_BYRELOGIN), Play.Label(PopUp + "Message"));
+			Assert.Equal("Your account logged in on another device.", Play.Label(PopUp + "Message"));
 			GameHost.Click(PopUp + "ButtonYes");
 			Assert.True(Play.RunUntil(AtLoginPanel, 900));
 			// The next login's start-up queue starts afresh: its pop-ups again, no error.
@@ -296,7 +296,7 @@ public class LoginTests : GameTest
 			typed.WaitForExit();
 			GameHost.Click(WX);
 			Assert.True(Play.RunUntil(() => Play.Shown(ErrMessage), 900));
-			Assert.Equal(Localization.instance.Get("NetworkError"), Play.Label(ErrMessage));
+			Assert.Equal("Network error.", Play.Label(ErrMessage));
 		}
 		finally
 		{

@@ -161,7 +161,7 @@ public class MatchTests : GameTest
 		Assert.True(Play.RunUntil(() => ViewGarage.m_CurrentUIState == ViewGarage.UIState.PLAYER_INFO, 300));
 		Play.ClickWhenShown(G + "MenuPlayerInfo(Clone)/m_MatchReportButton");
 		Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "ButtonYes"), 300));
-		Assert.Equal("PrixCheatReport", Play.Label(PopUp + "Message"));
+		Assert.Equal("Report sent. Thanks!", Play.Label(PopUp + "Message"));
 		GameHost.Click(PopUp + "ButtonYes");
 		Step(G + "MenuTopNav(Clone)/m_TopBackButton", ViewGarage.UIState.PRIX_RANK);
 
@@ -219,7 +219,7 @@ public class MatchTests : GameTest
 			GameHost.Click(G + "MenuPrixDetail(Clone)/m_Content/ButtonJoin");
 			Assert.True(Play.RunUntil(() => Play.Shown(PopUp + "Message"), 300));
 			Play.Said(server.Lines, "CS_MSG_GAME_REQ_JOIN_MATCH -> CS_MSG_GAME_RES_JOIN_MATCH");
-			Assert.Equal("TipsFormat_5012", Play.Label(PopUp + "Message"));
+			Assert.Equal("Not enough gold.", Play.Label(PopUp + "Message"));
 			Assert.Equal(ViewGarage.UIState.PRIX_DETAIL, ViewGarage.m_CurrentUIState);
 			Assert.Equal(0, ssPrixData.m_MatchList[1].bHasJoinMatch);
 			NoErrorLogged();
@@ -232,7 +232,7 @@ public class MatchTests : GameTest
 		// The start-up ends on the star quests: three tiers, the bronze open.
 		Play.ToGarage();
 		Assert.Equal(ViewGarage.UIState.STARQUEST, ViewGarage.m_CurrentUIState);
-		Assert.Equal("StarTask_1", Play.Label(G + "MenuStarQuest(Clone)/Bronze/Task0/Desc"));
+		Assert.Equal("Star race task 1", Play.Label(G + "MenuStarQuest(Clone)/Bronze/Task0/Desc"));
 		Assert.True(Play.Shown(G + "MenuStarQuest(Clone)/Silver/mSilverLock"));
 		Step(G + "MenuTopNav(Clone)/m_TopBackButton", ViewGarage.UIState.HOME);
 
@@ -306,7 +306,7 @@ public class MatchTests : GameTest
 		Assert.Equal(achievements.GetArrayLength(), grid.childCount);
 		// The first achievement (display priority 4): its level's title and description.
 		GameHost.Click(G + "MenuMedal(Clone)/Panel/m_Grid/4");
-		Assert.Equal("AchievementTitle_1", Play.Label(G + "MenuAchievementInfo(Clone)/m_Title"));
+		Assert.Equal("Achievement 1", Play.Label(G + "MenuAchievementInfo(Clone)/m_Title"));
 		Assert.Equal("Reach 20,000 for gold.", Play.Label(G + "MenuAchievementInfo(Clone)/m_Desc"));
 		GameHost.Click(G + "MenuAchievementInfo(Clone)/BtnClose");
 		Step(G + "MenuMedal(Clone)/BtnClose", ViewGarage.UIState.PLAYER_INFO);

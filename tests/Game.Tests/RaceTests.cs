@@ -453,7 +453,7 @@ public class RaceJobTests : GameTest
 		Assert.Equal("Unlock this station with 2 key(s)?", Play.Label(PopUp + "Message"));
 		GameHost.Click(PopUp + "ButtonYes");
 		Assert.True(Play.RunUntil(() => Play.Shown(Map + "Level2/m_Normal"), 300), "not unlocked");
-		Assert.Equal("UnlockStationOK", Play.Label(PopUp + "Message"));
+		Assert.Equal("Station unlocked.", Play.Label(PopUp + "Message"));
 		Assert.Equal("x0", Play.Label(LevelBar + "m_Key/m_LabelKey"));
 		Assert.True(Play.NoErrorLogged());
 	}
@@ -576,7 +576,7 @@ public class RaceJobTests : GameTest
 			GameHost.Click(LevelBar + "BtnBackHome");
 			ToItemShop();
 			GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
-			Assert.Equal("NotEnoughTire", Play.Label(PopUp + "Message"));
+			Assert.Equal("Not enough hearts. Get more?", Play.Label(PopUp + "Message"));
 			GameHost.Click(PopUp + "ButtonYes");
 			const string Hearts = C + "MenuShopGold(Clone)/";
 			Play.ClickWhenShown(Hearts + "m_InsidePanel/m_ItemsHeart/1");

@@ -89,12 +89,12 @@ public class SettingsTests : GameTest
 		GameHost.Click(S + "BtnFanKui");
 		const string F = G + "MenuFeedBack(Clone)/";
 		GameHost.Click(F + "BtnSend");
-		Assert.Equal(Localization.instance.Get("FeedBack_Empty"), Play.Label(PopUp + "Message"));
+		Assert.Equal("Please write your feedback first.", Play.Label(PopUp + "Message"));
 		GameHost.Click(PopUp + "ButtonYes");
 		Assert.True(Play.RunUntil(() => GameHost.Find(PopUp + "ButtonYes") == null, 5));
 		Assert.True(GameHost.TypeText(F + "m_Input", "The brakes squeak"));
 		GameHost.Click(F + "BtnSend");
-		Assert.Equal(Localization.instance.Get("FeedBack_Sent"), Play.Label(PopUp + "Message"));
+		Assert.Equal("Thanks! Your feedback was sent.", Play.Label(PopUp + "Message"));
 		Assert.Equal(string.Empty, GameHost.Find(F + "m_Input").GetComponent<UIInput>().text);
 		Assert.Equal(ViewGarage.UIState.SETTING, ViewGarage.m_CurrentUIState);
 		Assert.True(Play.NoErrorLogged());

@@ -123,7 +123,7 @@ public class ShopTests : GameTest
 
 		// Google Wallet: the store answers unpaid (user cancel); the game says so and adds nothing.
 		Play.ClickWhenShown(shop + "PayPanel_1/Grid/1");
-		Assert.True(Play.RunUntil(() => LabelIs(PopUp + "Message", "GPUserCancel"), 300));
+		Assert.True(Play.RunUntil(() => LabelIs(PopUp + "Message", "The purchase was cancelled."), 300));
 		Assert.Equal(ssUtil.FmtNum(diamonds), Play.Label(shop + "m_DiamondNum"));
 		GameHost.Click(PopUp + "ButtonYes");
 
@@ -152,7 +152,7 @@ public class ShopTests : GameTest
 		MenuBuyTrophyInGame.Create(() => resumed = true);
 		const string topUp = C + "MenuBuyTrophyInGame(Clone)/";
 		Play.ClickWhenShown(topUp + "mProductList/mGrid/6");
-		Assert.True(Play.RunUntil(() => LabelIs(PopUp + "Message", "GPUserCancel"), 300));
+		Assert.True(Play.RunUntil(() => LabelIs(PopUp + "Message", "The purchase was cancelled."), 300));
 		GameHost.Click(PopUp + "ButtonYes");
 		GameHost.Click(topUp + "BtnExit");
 		Assert.True(Play.RunUntil(() => resumed && GameHost.Find(C + "MenuBuyTrophyInGame(Clone)") == null, 60));

@@ -76,7 +76,7 @@ public class SocialTests : GameTest
 		GameHost.Click(Mail + "m_ButtonGetAll");
 		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_DELETE_MAIL_BATCH -> CS_MSG_NTY_MAIL_UPDATED"));
 		Assert.True(Play.RunUntil(() => Play.Shown(Mail + "mailTip"), 300));
-		Assert.Equal("NonSystemMail", Play.Label(Mail + "mailTip/m_MailTipsText"));
+		Assert.Equal("No mail yet.", Play.Label(Mail + "mailTip/m_MailTipsText"));
 		Assert.Equal(gold + 800, ssPlayerInfo.Gold);
 		Assert.True(Play.RunUntil(() => Play.Label(Play.Garage + "MenuTopNav(Clone)/m_ShowTire/m_LabelGold2") == ssUtil.FmtNum(gold + 800), 60));
 		Assert.True(Play.NoErrorLogged());
