@@ -146,6 +146,9 @@ public class PlayerRecord
 	public uint LatestStation;
 	public uint TireTime;
 	public uint EnergyTime;
+	/// <summary>Friends' energy gifts taken on the day (Unix days) they were last taken.</summary>
+	public uint EnergyGiftDay;
+	public byte EnergyGiftsTaken;
 
 	private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 

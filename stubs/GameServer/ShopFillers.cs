@@ -144,6 +144,11 @@ public partial class Responder
 			m_Record.Items.Add(owned);
 		}
 		owned.Value += item.iItemValue;
+		// A racer (one the racer level table has) joins the record's racers at level 1.
+		if (Array.Exists(RacerLevels, r => r.dwRacerID == item.dwItemID))
+		{
+			OwnedOf(m_Record.Racers, item.dwItemID);
+		}
 	}
 
 	/// <summary>

@@ -8,6 +8,7 @@ public partial class Responder
 {
 	private const ushort GiftInterval = 3600;
 	private const ushort FundNumPerDay = 3;
+	private const byte RecvEnergyPerDay = 3;
 	// A refusal: no tip of this id reports a success.
 	private const ushort NoStarRaceTip = 15011;
 	// A bound friend drives the first seconds of a race for some gold; the same friend can be bound again after the interval.
@@ -39,6 +40,7 @@ public partial class Responder
 			case CSMSGIDS.CS_MSG_PLAYERINFO_REQ_PLAYERINFO:
 				// With no score this week yet, the car shown beside the player's (zero) score is the current one.
 				resPara.stResPlayerInfoPara.stPlayerBaseInfo.stVisibleInfo.dwMaxSingleGameScoreVehicleThisWeek = m_Record.CarID;
+				resPara.stResPlayerInfoPara.stPlayerBaseInfo.bRecvEnergyRemainNum = (byte)(RecvEnergyPerDay - EnergyGiftsToday());
 				break;
 			case CSMSGIDS.CS_MSG_MATCH_REQ_MATCH_INFO:
 				// GAME_SERVER_STAR_RACE=0: no star race runs, so the home board shows its usual buttons.
@@ -274,7 +276,8 @@ public partial class Responder
 	}
 
 	/// <summary>
-	/// Removes the mail of that version from the inbox and gives the player its award (a batch answer lists it).
+	/// Removes the mail of that version from the inbox and gives the player its award (a batch answer lists it): energy
+	/// up to the most, any other item as a buy gives it. A friend's energy gift counts against today's.
 	/// </summary>
 	private void TakeMail(DataVersion version, CSResDeleteMailBatchPara batch)
 	{
@@ -295,10 +298,40 @@ public partial class Responder
 				case ENMAWARDCONTENTTYPE.EACT_GOLD: m_Record.Gold += mail.Value; break;
 				case ENMAWARDCONTENTTYPE.EACT_EXP: m_Record.Exp += mail.Value; break;
 				case ENMAWARDCONTENTTYPE.EACT_TROPHY: m_Record.Diamonds += (int)mail.Value; break;
+				case ENMAWARDCONTENTTYPE.EACT_ITEM:
+					if (mail.ItemID == ProtocolMacros.EVTID_ENERGY)
+					{
+						m_Record.Energy = Math.Min(m_Record.Energy + mail.Value, ProtocolMacros.MAX_ENERGY_VALUE);
+					}
+					else
+					{
+						ItemValueInfo item = new ItemValueInfo();
+						item.bItemType = (byte)ITEM_APPLY_TYPE.IT_PLAYER_CARRY;
+						item.dwItemID = mail.ItemID;
+						item.iItemValue = (int)mail.Value;
+						GiveThing(item);
+					}
+					break;
 			}
+		}
+		if (mail.Type == (byte)ENMMAILTYPE.EMT_ENERGY)
+		{
+			m_Record.EnergyGiftsTaken = (byte)(EnergyGiftsToday() + 1);
+			m_Record.EnergyGiftDay = Today();
 		}
 		m_Record.Mails.Remove(mail);
 		m_Record.Save();
+	}
+
+	private static uint Today()
+	{
+		return (uint)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400);
+	}
+
+	/// <summary>The friends' energy gifts taken today.</summary>
+	private byte EnergyGiftsToday()
+	{
+		return m_Record.EnergyGiftDay == Today() ? m_Record.EnergyGiftsTaken : (byte)0;
 	}
 
 	private static void SetAward(AwardInfo award, PlayerRecord.Mail mail)

@@ -284,6 +284,14 @@ public static class GarageTests
 			Assert.Equal("G20002", SocialTests.Sprite(head));
 			Play.StartAgain();
 			Assert.Equal(20002u, ssPlayerInfo.CurRacerID);
+			// The bought racer has its level-1 values from the level table.
+			Tap("MenuTopNav(Clone)/m_TopBackButton");
+			Tap("MenuStartInHall(Clone)/m_ModeRacing");
+			Tap("MenuQuickStart(Clone)/m_RacerButton/RacerButton");
+			Tap(racer2 + "ButtonUpgrade");
+			const string skill = "MenuPowerUp(Clone)/m_objSkill/";
+			Assert.True(ShowsText(skill + "ScoreVal", "5%"));
+			Assert.Equal("10%", Text(skill + "ShejiVal"));
 			NoErrorLogged();
 		}
 	}

@@ -283,9 +283,9 @@ public class MatchTests : GameTest
 		ssFriendData.m_SelfLastWeekRank = 3;
 		ssFriendData.m_SelfLastWeekRankDF = 2;
 		ssPlayerInfo.Instance.AddSingleTask(ssPlayerInfo.SingleTask.WeekRank);
-		Assert.Equal("Last week you came 2. among your friends in flight mode", Play.Label(G + "MenuWeekResultDF(Clone)/m_Rank"));
+		Assert.Equal("Last week you were number 2 among your friends in flight mode", Play.Label(G + "MenuWeekResultDF(Clone)/m_Rank"));
 		GameHost.Click(G + "MenuWeekResultDF(Clone)/BtnClose");
-		Assert.Equal("Last week you came 3. among your friends", Play.Label(G + "MenuWeekResult(Clone)/m_Rank"));
+		Assert.Equal("Last week you were number 3 among your friends", Play.Label(G + "MenuWeekResult(Clone)/m_Rank"));
 		GameHost.Click(G + "MenuWeekResult(Clone)/BtnClose");
 		Answered("CS_MSG_FRIEND_REQ_CLEAR_LAST_WEEK_RANK -> CS_MSG_FRIEND_RES_CLEAR_LAST_WEEK_RANK");
 		Assert.True(Play.RunUntil(() => Play.Shown(G + "MenuFriend(Clone)"), 60));

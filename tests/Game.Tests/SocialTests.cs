@@ -83,6 +83,28 @@ public class SocialTests : GameTest
 	}
 
 	[Fact]
+	public void ASystemMailsEnergyTakenBelowFullIsThePlayersAndTheServerKeepsIt()
+	{
+		// A player with 50 energy and a system mail of 20 energy, six hours old.
+		using (new OwnServer(json => json.Replace("\"Energy\": 10,", "\"Energy\": 50,").Replace("\"Mails\": [",
+			"\"Mails\": [ { \"ID\": 6, \"Type\": 2, \"Text\": \"Energy\", \"HasAward\": true, \"AwardType\": 2, \"ItemID\": 10000010, \"Value\": 20 },")))
+		{
+			Play.ToGarage();
+			Home();
+			GameHost.Click(Friend + "BtnMessage");
+			Play.ClickWhenShown(Mail + "BtnSysMail");
+			Assert.True(Play.RunUntil(() => Play.Shown(Mail + "Panel/m_Grid/6"), 300));
+			Assert.Equal("10000010", Sprite(Mail + "Panel/m_Grid/6/m_AwardRoot/m_Thing"));
+			GameHost.Click(Mail + "Panel/m_Grid/6");
+			Assert.True(Play.RunUntil(() => !Play.Shown(Mail + "Panel/m_Grid/6"), 300), "the mail was not taken");
+			Assert.Equal(70, ssPlayerInfo.Energy);
+			Play.StartAgain();
+			Assert.Equal(70, ssPlayerInfo.Energy);
+			Assert.True(Play.NoErrorLogged());
+		}
+	}
+
+	[Fact]
 	public void FriendsRankedWithAHeartSentAnInviteThePrivacySwitchAndACard()
 	{
 		Play.ToGarage();
