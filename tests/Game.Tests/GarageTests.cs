@@ -243,6 +243,15 @@ public static class GarageTests
 		}
 	}
 
+	const string Skill = "MenuPowerUp(Clone)/m_objSkill/";
+
+	/// <summary>From the car screen, the racer page's level-up page of one racer: its skill values.</summary>
+	static void ToRacerSkills(uint racer)
+	{
+		Tap("MenuQuickStart(Clone)/m_RacerButton/RacerButton");
+		Tap("MenuRacer(Clone)/Panel/m_Grid/" + racer + "/ButtonUpgrade");
+	}
+
 	public class RacerPage : GameTest
 	{
 		public RacerPage(ServerStandIn server) : base(server) { }
@@ -251,14 +260,12 @@ public static class GarageTests
 		public void TheRacerPageShowsTheLevelTablesSumsBeforeAndAfterALevelUp()
 		{
 			ToCarScreen();
-			Tap("MenuQuickStart(Clone)/m_RacerButton/RacerButton");
-			Tap("MenuRacer(Clone)/Panel/m_Grid/20001/ButtonUpgrade");
-			const string skill = "MenuPowerUp(Clone)/m_objSkill/";
-			Assert.True(ShowsText(skill + "ScoreVal", "5%"));
-			Assert.Equal("0 s", Text(skill + "CitieVal"));
+			ToRacerSkills(20001);
+			Assert.True(ShowsText(Skill + "ScoreVal", "5%"));
+			Assert.Equal("0 s", Text(Skill + "CitieVal"));
 			Tap("MenuPowerUp(Clone)/m_objNextSkill/ButtonUpgrade");
-			Assert.True(ShowsText(skill + "ScoreVal", "10%"));
-			Assert.Equal("0.5 s", Text(skill + "CitieVal"));
+			Assert.True(ShowsText(Skill + "ScoreVal", "10%"));
+			Assert.Equal("0.5 s", Text(Skill + "CitieVal"));
 			NoErrorLogged();
 		}
 	}
@@ -287,11 +294,9 @@ public static class GarageTests
 			// The bought racer has its level-1 values from the level table.
 			Tap("MenuTopNav(Clone)/m_TopBackButton");
 			Tap("MenuStartInHall(Clone)/m_ModeRacing");
-			Tap("MenuQuickStart(Clone)/m_RacerButton/RacerButton");
-			Tap(racer2 + "ButtonUpgrade");
-			const string skill = "MenuPowerUp(Clone)/m_objSkill/";
-			Assert.True(ShowsText(skill + "ScoreVal", "5%"));
-			Assert.Equal("10%", Text(skill + "ShejiVal"));
+			ToRacerSkills(20002);
+			Assert.True(ShowsText(Skill + "ScoreVal", "5%"));
+			Assert.Equal("10%", Text(Skill + "ShejiVal"));
 			NoErrorLogged();
 		}
 	}
