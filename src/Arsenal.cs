@@ -188,8 +188,8 @@ public class Arsenal : MonoBehaviour
 
     void Update()
     {
-        // After Init, the preview bullet weapon is fired every frame.
-        if ( m_bInit )
+        // After Init, the preview bullet weapon, if one exists, is fired every frame.
+        if ( m_bInit && BulletController != null )
         {
             BulletController.LaunchWeapon(0);
         }
