@@ -207,10 +207,11 @@ public class BufferSpriteAnim : MonoBehaviour
             chaNumLabel.text = ssUtil.FmtNum(num);
         }
         
-        // Only runs with exactly three combo effects and eye-protect mode off; it hides the two
-        // that do not match the band and leaves the matching one as it was.
+        // Only runs with exactly three combo effects and eye-protect mode off; it shows the root,
+        // hides the two that do not match the band and leaves the matching one shown.
         if( !ssUtil.UseProtectEyeMode() && ComboEffects.Length == 3)
         {
+            ComboEffectRoot.SetActiveRecursively(true);
             if (num <= 3)
             {
                 ComboEffects[1].SetActiveRecursively(false);
