@@ -154,6 +154,7 @@ public class BulletLaser : MonoBehaviour
                             if (GroundBlockEffectInstance)
                             {
                                 GroundBlockEffectInstance.GetComponent<ssObjectPool>().Recycle();
+                                GroundBlockEffectInstance = null;
                             }
                         }
                         line.SetPosition(1, ToObjectLocal(line.gameObject, pos));
