@@ -25,9 +25,8 @@ public class ChaScoreAnim : LabelScoreAnim
 
 	protected override void Update()
     {
-	    // index is -1 when Combo is 0, which would read chaColors[-1] unless the cap test catches
-	    // it first.
-	    int index = scoreMgr.Combo - 1;
+	    // index is held at 0 when Combo is 0, so a zero combo shows the first colour.
+	    int index = Mathf.Max(scoreMgr.Combo - 1, 0);
         if (chaColorCfg != null)
         {
             if (index + 1 >= playerChaMax)
