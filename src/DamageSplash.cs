@@ -29,7 +29,10 @@ public class DamageSplash : MonoBehaviour
 
     void Update()
     {
-        UpdateTargetPoses();
+        if (bulletBase.bulletLaser)
+        {
+            UpdateTargetPoses();
+        }
     }
 
     public void Active(GameObject target, GameObject owner)
