@@ -138,6 +138,10 @@ public class FighterShop : MenuComponent<FighterShop>
                     }
 
 					m_ItemIDIndexList.Add(ID);
+					if (PlayerPrefs.HasKey("UseItem" + ID.ToString()))
+					{
+						m_Checked[ID] = PlayerPrefs.GetInt("UseItem" + ID.ToString()) == 1;
+					}
 
 
 					i++;
@@ -192,8 +196,7 @@ public class FighterShop : MenuComponent<FighterShop>
 	void RefreshNumAlpha()
 	{
 		// Every label is first reset to "0" at 0.4 alpha, so items the player doesn't own look
-		// empty. Every ID in ssItemData.m_ItemList needs a label here, otherwise the indexer below
-		// throws.
+		// empty. IDs in ssItemData.m_ItemList without a label here are skipped.
 		foreach (UILabel label in m_ItemNumLabelList.Values)
 		{
 			label.text = "0";
@@ -201,6 +204,10 @@ public class FighterShop : MenuComponent<FighterShop>
 		}
 		foreach (ssItemInfo info in ssItemData.m_ItemList.Values)
 		{
+			if (!m_ItemNumLabelList.ContainsKey(info.ID))
+			{
+				continue;
+			}
 			m_ItemNumLabelList[info.ID].text = info.Count.ToString();
 			if (info.Count == 0)
 			{

@@ -178,6 +178,10 @@ public class MenuShop : MenuComponent<MenuShop>
         }
         // The ID is added at index i before i advances, so the row named i resolves to it.
         m_ItemIDIndexList.Add(itemID);
+        if (PlayerPrefs.HasKey("UseItem" + itemID.ToString()))
+        {
+            m_Checked[itemID] = PlayerPrefs.GetInt("UseItem" + itemID.ToString()) == 1;
+        }
 		i++;
 		m_List.Add(item);
     }
