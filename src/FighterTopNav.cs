@@ -391,7 +391,7 @@ public class FighterTopNav : MenuComponent<FighterTopNav>
         int oldValue = System.Int32.Parse(m_LabelGold.text);
         // time = 1 - (gain / old) * 0.8, so going from 1000 to 1500 gives 0.6. Int32.Parse throws
         // unless the label holds a plain integer.
-        float time = 1.0f - ((float)(newValue - oldValue) / (float)oldValue) * 0.8f;
+        float time = oldValue != 0 ? Mathf.Max(0.0f, 1.0f - ((float)(newValue - oldValue) / (float)oldValue) * 0.8f) : 0.0f;
         m_LabelGold.BeginSmoothNumber(oldValue, newValue, false, 1.5f, time);
         m_LabelGold2.BeginSmoothNumber(oldValue, newValue, false, 1.5f, time);
 
