@@ -1557,7 +1557,7 @@ public class GameDataStaticMgr : CommonMethodInterface
         // Example: lastMileage 3990 and mileage 4010 give 1.995 < 2 < 2.005, so the sample for
         // index 2 is taken once. lastMileage starts at -1, so index 0 is taken on the first frame
         // with positive mileage.
-        if ((speedSampleIndex <= 19) && ((mileage / 2000.0f) > speedSampleIndex) && (lastMileage / 2000.0f) < speedSampleIndex)
+        if ((speedSampleIndex <= 19) && ((mileage / 2000.0f) > speedSampleIndex) && (lastMileage / 2000.0f) <= speedSampleIndex)
         {
             // The sample is the raw forward velocity cast to a byte, not the km/h value, so values
             // above 255 wrap.
