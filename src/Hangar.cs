@@ -352,12 +352,12 @@ public class Hangar : MonoBehaviour
 
     public void RestoreAlreadyHasCar()
     {
-        // Checks Garage's count but indexes this list. ValidCarIndex is used as is and must be a
-        // valid index.
+        // Checks Garage's count but indexes this list. Nothing is restored while no owned car has
+        // been shown yet (ValidCarIndex is -1).
         if (Garage.Instance.ShowCarCount > 0 && 0 <= m_CurrentIndex && m_CurrentIndex < m_TotalCarsList.Count)
         {
             //判断当前车辆是否拥有
-            if (ssVehicleData.QueryVehicleInfo(m_TotalCarsList[m_CurrentIndex], false) == null)
+            if (0 <= ValidCarIndex && ssVehicleData.QueryVehicleInfo(m_TotalCarsList[m_CurrentIndex], false) == null)
             {
                 m_CurrentIndex = ValidCarIndex;
                 m_CurrentSelectedCarID = m_TotalCarsList[m_CurrentIndex];
