@@ -56,6 +56,7 @@ public class ItemFriend : MonoBehaviour
         // label is still set but left in its current active state.
         if (curRankIndex <= 3)
         {
+            selfTrans.Find("RankMask").gameObject.SetActiveRecursively(true);
             selfTrans.Find("RankMask").GetComponent<UISprite>().spriteName = ("FriendCrown" + (RankIndex + startRankIndex).ToString());
             selfTrans.Find("Rank").GetComponent<UILabel>().text = curRankIndex.ToString();
         }
@@ -351,6 +352,12 @@ public class ItemFriend : MonoBehaviour
         }
 
 		portraitStatus = ssUtil.PortraitStatus.PortraitNone;
+		if( ChildrenActiveStatus != null && !bChildrenActive )
+		{
+			int childCount = selfTrans.GetChildCount();
+			for( int i = 0; i < childCount; i++ )
+				selfTrans.GetChild(i).gameObject.active = ChildrenActiveStatus[i];
+		}
 		ChildrenActiveStatus = null;
 		bChildrenActive = false;
 		
@@ -433,10 +440,12 @@ public class ItemFriend : MonoBehaviour
 		
 		ReflashHeartOrPVP(m_VisibleInfo);
         m_PVPTips.SetActiveRecursively(false);
-        // The VIP mark is only hidden here, never re-shown, so a reused item depends on the
-        // prefab's state.
+        // The VIP mark is shown or hidden by the VIP level, so a reused item does not depend on
+        // the prefab's state.
         if (m_VisibleInfo.bVipLevel == 0)
 			selfTrans.FindChild("VIP").gameObject.SetActiveRecursively( false );
+        else
+			selfTrans.FindChild("VIP").gameObject.SetActiveRecursively( true );
 		
 		UpdateWorldRank();
     }
@@ -666,9 +675,9 @@ public class ItemFriend : MonoBehaviour
             {
                 if (ssFriendData.m_TimeToNextGift.ContainsKey(item.dwUID))
 				{
-                    // The stored value is compared with realtimeSinceStartup below, yet it is also
-                    // passed here as a remaining-seconds count.
-                    int secondsLeft = (int)ssFriendData.m_TimeToNextGift[item.dwUID];
+                    // The stored value is an absolute realtimeSinceStartup time, so the remaining
+                    // seconds are its difference from now.
+                    int secondsLeft = (int)(ssFriendData.m_TimeToNextGift[item.dwUID] - Time.realtimeSinceStartup);
                     UpdateNextSendTime(secondsLeft);
 				}
                     // PassOK is shown while the next gift time has not yet been reached.
