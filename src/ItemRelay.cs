@@ -14,17 +14,29 @@ public class ItemRelay : MonoBehaviour {
 	Transform								  selfTrans;
 	Texture									  defaultPortrait;
 	ssUtil.PortraitStatus					  portraitStatus;
+	string									  defaultScoreText;
+	string									  defaultCarIcon;
+	Vector3									  defaultCarIconScale;
+	string									  defaultClass;
 
 	void Awake(){
 		if (null != uiPortrait)	{
 			defaultPortrait = uiPortrait.mainTexture;
 		}
 		selfTrans = transform;
+		defaultScoreText = selfTrans.FindChild("Score").GetComponent<UILabel>().text;
+		defaultCarIcon = selfTrans.FindChild("CarIcon").GetComponent<UISprite>().spriteName;
+		defaultCarIconScale = selfTrans.FindChild("CarIcon").localScale;
+		defaultClass = selfTrans.FindChild("Class").GetComponent<UISprite>().spriteName;
 	}
 	
 	public void Init( PlayerVisibleBaseInfoForFriendList info ) {
         // Reset comes first so a reused row shows the default portrait and can request a new one.
         Reset();
+        selfTrans.FindChild("Score").GetComponent<UILabel>().text = defaultScoreText;
+        selfTrans.FindChild("CarIcon").GetComponent<UISprite>().spriteName = defaultCarIcon;
+        selfTrans.FindChild("CarIcon").localScale = defaultCarIconScale;
+        selfTrans.FindChild("Class").GetComponent<UISprite>().spriteName = defaultClass;
         m_VisibleInfo = info;
         UIPanel panel = GetComponent<UIPanel>();
         if( panel != null ) {
