@@ -240,6 +240,7 @@ public class ItemShopRandomProc : MonoBehaviour {
             _ShowBackImg(false);
             _ShowDefaultDesc(true);
             _SetDetailStr("");
+            m_bufferType = Protocol.ENMBUFFERTYPE.EBT_NONE;
         }
         else
         {
@@ -253,7 +254,7 @@ public class ItemShopRandomProc : MonoBehaviour {
         }
 
         // The buy effect is hidden so that a refresh never replays it. When nothing is rolled,
-        // m_bufferType keeps its value from the previous roll.
+        // m_bufferType is EBT_NONE, so both panels are hidden.
         m_objBuyEff.SetActiveRecursively(false);
         if (m_bufferType == Protocol.ENMBUFFERTYPE.EBT_RAND_ITEM_CAR)
         {
