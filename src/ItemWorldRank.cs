@@ -221,6 +221,13 @@ public class ItemWorldRank : MonoBehaviour {
         	m_Portrait.mainTexture = defaultPortrait;
         }        
         portraitStatus = PortraitStatus.PortraitNone;  
+        if (ChildrenActiveStatus != null)
+        {
+        	for (int i = 0; i < ChildrenActiveStatus.Length && i < selfTrans.GetChildCount(); i++)
+        	{
+        		selfTrans.GetChild(i).gameObject.active = ChildrenActiveStatus[i];
+        	}
+        }
         ChildrenActiveStatus = null;
         
         bChildrenActive = false;
