@@ -27,7 +27,7 @@ public class LandMniboostCheckBuffer : BufferItem
 	{
 		if (BActive)
 		{
-			if (lastJumpStatus && !Target.IsJumping)
+			if (lastJumpStatus && !Target.IsJumping && !CanJudgeLandMiniBoost)
 			{
 				BufferLife = 1f;
 				CanJudgeLandMiniBoost = true;
