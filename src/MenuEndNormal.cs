@@ -411,6 +411,8 @@ public class MenuEndNormal : MenuComponent<MenuEndNormal>
             //本局记录轨迹
             m_DistenceDF.text = ssGameWorld.Instance.fCurDistance.ToString("f0") + "m";
 
+            mTotalScore = (int)info.dwFinalScore;
+
             if (recordNew == false && weekNew == false)
             {
                 m_BestRecordObj1DF.SetActiveRecursively(false);
@@ -920,6 +922,12 @@ public class MenuEndNormal : MenuComponent<MenuEndNormal>
     void ShowStep2()
     {
         m_Step1.SetActiveRecursively(false);
+        // The weekly ranking compares the normal mode's scores; a DF score is not one of them.
+        if (ssPlayerInfo.m_RaceMode == GameMode.GM_DF)
+        {
+            OnNext2();
+            return;
+        }
 
         //周排行榜
         List<PlayerVisibleBaseInfoForFriendList> surpassList = new List<PlayerVisibleBaseInfoForFriendList>();
