@@ -438,8 +438,8 @@ public class MenuFriend : MenuComponent<MenuFriend>
     
     
     public void GotoSelfPage() {
-        int page = ssFriendData.GetSelfRank() / maxCountPerFriendPage;
-        NextPage(page);
+        int page = Mathf.Max((ssFriendData.GetSelfRank() - 1) / maxCountPerFriendPage, 0);
+        NextPage(page - curFriendPage);
 
     }
     /// <summary>
