@@ -25,6 +25,7 @@ public class MenuLeftNav : MenuComponent<MenuLeftNav>
 		{
 				// Every button is reset first, so only the button at the matching index ends up
 				// hovered.
+				string name = m_LeftNavButton[i].name;
 				m_LeftNavButton[i].spriteName = name + "_Normal";
 				if(index == i)
 				{
