@@ -107,6 +107,10 @@ public class MenuLevelInfo : MenuComponent<MenuLevelInfo>
 		int index = 1;
 		foreach (string goal in goalList)
 		{
+			if (index > 3)
+			{
+				break;
+			}
 			string name = "Target" + index;
 			Transform trans = m_target.transform.Find(name);
 			trans.gameObject.SetActiveRecursively(true);
