@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// A single shared overlay. Each Create adds a holder, and the overlay stays until every holder
@@ -7,6 +8,7 @@ using UnityEngine;
 public class MenuLoading : MonoBehaviour
 {
 	static MenuLoading currentLoading;
+	static List<string> holderIds = new List<string>();
 	UILabel label;
 	float rot;	// 当前旋转的角度
 	
@@ -87,6 +89,7 @@ public class MenuLoading : MonoBehaviour
 			cs.lastRecordedTime = Time.realtimeSinceStartup;
 			// The count starts again for a new overlay and becomes 1 just below.
 			Reference = 0;
+			holderIds.Clear();
 		}
 		else
 		{
@@ -98,6 +101,7 @@ public class MenuLoading : MonoBehaviour
 		cs.maxLoadingTime = 0f;
 		cs.id = id;
 		++Reference;
+		holderIds.Add(id);
 		// The formatted result is then looked up as a localization key by SetLabel.
 		string fmt = string.Format(text, list);
 		cs.SetLabel(fmt);
@@ -119,8 +123,8 @@ public class MenuLoading : MonoBehaviour
 
 	public static void ReleaseObject(string id)
 	{
-		// Only the id from the most recent Create can release by id. Other ids are ignored.
-		if (currentLoading != null && currentLoading.id == id)
+		// Any id that still holds the overlay can release by id. Other ids are ignored.
+		if (currentLoading != null && holderIds.Remove(id))
 		{
 			ReleaseObject();
 		}
