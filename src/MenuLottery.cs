@@ -722,9 +722,9 @@ public class MenuLottery : MenuComponent<MenuLottery>
                     LotteryDrawInfo tempDrawInfo = curLotteryInfo.astDrawInfo[0];
 
                     // Only the first draw option of each wheel decides its currency; the first
-                    // matching wheel wins. The matched wheel is not checked for bIsOpen here, and
-                    // OnLotteryType returns early on a closed wheel, but true is still returned.
-                    if (gotoTargetDrawType == GetDrawType(tempDrawInfo))
+                    // matching open wheel wins. Closed wheels are skipped, since OnLotteryType
+                    // returns early on them without rebuilding.
+                    if (curLotteryInfo.bIsOpen > 0 && gotoTargetDrawType == GetDrawType(tempDrawInfo))
                     {
                         gotoTargetDrawType = CurrencyType.ECT_None;
                         OnLotteryType(i);
