@@ -61,12 +61,15 @@ public class MenuModi : MenuComponent<MenuModi> {
 			List<uint> m_CarsTypeList =Garage.Instance.m_CurCarsTypeList;
 			SSRes.VehicleParam vehicleParam = ssPlayerProfile.Instance.m_VehicleData[m_CarsTypeList[Garage.Instance.m_CurrentIndex]];
 			if(vehicleParam.bOpenRefitSuccessRate == 1){
-				m_RefitRate[0].SetActiveRecursively(true);
-				m_RefitRate[1].SetActiveRecursively(true);
-				m_RefitRate[2].SetActiveRecursively(true);
-				m_RefitRate[0].GetComponentInChildren<UILabel>().text = vehicleParam.SuccessRate[0].ToString();
-				m_RefitRate[1].GetComponentInChildren<UILabel>().text = vehicleParam.SuccessRate[0].ToString();
-				m_RefitRate[2].GetComponentInChildren<UILabel>().text = vehicleParam.SuccessRate[0].ToString();
+				uint carID = m_CarsTypeList[Garage.Instance.m_CurrentIndex];
+				for(int i = 0; i < 3; i++){
+					// SuccessRate is per level like EnhanceGold: the chance of this row's next refit.
+					int lvl = ssVehicleData.m_VehicleList.ContainsKey(carID) ? ssVehicleData.m_VehicleList[carID].EnhanceLvl[i].Value : 0;
+					if(lvl < vehicleParam.SuccessRate.Length){
+						m_RefitRate[i].SetActiveRecursively(true);
+						m_RefitRate[i].GetComponentInChildren<UILabel>().text = vehicleParam.SuccessRate[lvl].ToString();
+					}
+				}
 			}
 			int[] enhanceLvl = new int[3];
 			//Matching refit level
