@@ -106,7 +106,7 @@ public class MenuNews : MonoBehaviour {
 
 		// 明星
 		SetSortIndex(0);
-		// List.Sort is not stable, and FuncSort never returns 0, so which player wins a tie is not
+		// List.Sort is not stable, so which player wins a tie is not
 		// fixed.
 		friendList.Sort(FuncSort);
 		FillStar(friendList[0].playerVisInfo);
@@ -246,14 +246,15 @@ public class MenuNews : MonoBehaviour {
 
 	/// <summary>
 	/// Descending order by the current slot: a larger value returns -1 and sorts first. Equal
-	/// values return 1 both ways round, so ties have no fixed order.
+	/// values return 0.
 	/// </summary>
 	public int FuncSort(STSortData a, STSortData b) {
-		if (a.m_iSortPara[m_iParaIndex] <= b.m_iSortPara[m_iParaIndex]) {
+		if (a.m_iSortPara[m_iParaIndex] < b.m_iSortPara[m_iParaIndex]) {
 			return 1;
-		} else {
+		} else if (a.m_iSortPara[m_iParaIndex] > b.m_iSortPara[m_iParaIndex]) {
 			return -1;
 		}
+		return 0;
 	}
 
 	private void FillStar(Protocol.PlayerVisibleBaseInfoForFriendList playerVisInfo) {
