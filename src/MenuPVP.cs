@@ -110,24 +110,27 @@ public class MenuPVP : MenuComponent<MenuPVP>
                     leftCombat.MakePixelPerfect();
                 }
 
-                // m_VehicleData is indexed directly, so an id missing from it throws and stops
-                // building the rest of the list.
-                sbyte rate = ssGame.Instance.m_PlayerProfile.m_VehicleData[id].chRate;
-                Protocol.VEHICLE_TYPE vehType = (Protocol.VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[id].bVehicleType;
-                // Class background sprites are "FriendClass" plus rate, with an R or T prefix for
-                // the R-shape and transformer car types; e.g. rate 3 on an R-shape car gives
-                // "FriendClassR3".
-                string backName = "FriendClass" + rate.ToString();
-                if (vehType == Protocol.VEHICLE_TYPE.VET_RSHAPE_CAR)
+                // The class background changes only when the id is in m_VehicleData; otherwise
+                // the prefab's default sprite stays.
+                if (ssGame.Instance.m_PlayerProfile.m_VehicleData.ContainsKey(id))
                 {
-                    backName = "FriendClassR" + rate.ToString();
-                }
-                else if (vehType == Protocol.VEHICLE_TYPE.VET_TRANSFOMER)
-                {
-                    backName = "FriendClassT" + rate.ToString();
-                }
+                    sbyte rate = ssGame.Instance.m_PlayerProfile.m_VehicleData[id].chRate;
+                    Protocol.VEHICLE_TYPE vehType = (Protocol.VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[id].bVehicleType;
+                    // Class background sprites are "FriendClass" plus rate, with an R or T prefix for
+                    // the R-shape and transformer car types; e.g. rate 3 on an R-shape car gives
+                    // "FriendClassR3".
+                    string backName = "FriendClass" + rate.ToString();
+                    if (vehType == Protocol.VEHICLE_TYPE.VET_RSHAPE_CAR)
+                    {
+                        backName = "FriendClassR" + rate.ToString();
+                    }
+                    else if (vehType == Protocol.VEHICLE_TYPE.VET_TRANSFOMER)
+                    {
+                        backName = "FriendClassT" + rate.ToString();
+                    }
 
-                leftBack.spriteName = backName;
+                    leftBack.spriteName = backName;
+                }
                 rightBack.gameObject.SetActiveRecursively(false);
                 btnPVP.SetActiveRecursively(false);
             }
@@ -166,19 +169,22 @@ public class MenuPVP : MenuComponent<MenuPVP>
                     leftCombat.MakePixelPerfect();
                 }
 
-                sbyte rate = ssGame.Instance.m_PlayerProfile.m_VehicleData[id].chRate;
-                Protocol.VEHICLE_TYPE vehType = (Protocol.VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[id].bVehicleType;
-                string backName = "FriendClass" + rate.ToString();
-                if (vehType == Protocol.VEHICLE_TYPE.VET_RSHAPE_CAR)
+                if (ssGame.Instance.m_PlayerProfile.m_VehicleData.ContainsKey(id))
                 {
-                    backName = "FriendClassR" + rate.ToString();
-                }
-                else if (vehType == Protocol.VEHICLE_TYPE.VET_TRANSFOMER)
-                {
-                    backName = "FriendClassT" + rate.ToString();
-                }
+                    sbyte rate = ssGame.Instance.m_PlayerProfile.m_VehicleData[id].chRate;
+                    Protocol.VEHICLE_TYPE vehType = (Protocol.VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[id].bVehicleType;
+                    string backName = "FriendClass" + rate.ToString();
+                    if (vehType == Protocol.VEHICLE_TYPE.VET_RSHAPE_CAR)
+                    {
+                        backName = "FriendClassR" + rate.ToString();
+                    }
+                    else if (vehType == Protocol.VEHICLE_TYPE.VET_TRANSFOMER)
+                    {
+                        backName = "FriendClassT" + rate.ToString();
+                    }
 
-                leftBack.spriteName = backName;
+                    leftBack.spriteName = backName;
+                }
                 rightBack.gameObject.SetActiveRecursively(false);
                 vs.SetActiveRecursively(false);
             }
@@ -221,19 +227,22 @@ public class MenuPVP : MenuComponent<MenuPVP>
                         leftCombat.MakePixelPerfect();
                     }
 
-                    sbyte rate = ssGame.Instance.m_PlayerProfile.m_VehicleData[id].chRate;
-                    Protocol.VEHICLE_TYPE vehType = (Protocol.VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[id].bVehicleType;
-                    string backName = "FriendClass" + rate.ToString();
-                    if (vehType == Protocol.VEHICLE_TYPE.VET_RSHAPE_CAR)
+                    if (ssGame.Instance.m_PlayerProfile.m_VehicleData.ContainsKey(id))
                     {
-                        backName = "FriendClassR" + rate.ToString();
-                    }
-                    else if (vehType == Protocol.VEHICLE_TYPE.VET_TRANSFOMER)
-                    {
-                        backName = "FriendClassT" + rate.ToString();
-                    }
+                        sbyte rate = ssGame.Instance.m_PlayerProfile.m_VehicleData[id].chRate;
+                        Protocol.VEHICLE_TYPE vehType = (Protocol.VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[id].bVehicleType;
+                        string backName = "FriendClass" + rate.ToString();
+                        if (vehType == Protocol.VEHICLE_TYPE.VET_RSHAPE_CAR)
+                        {
+                            backName = "FriendClassR" + rate.ToString();
+                        }
+                        else if (vehType == Protocol.VEHICLE_TYPE.VET_TRANSFOMER)
+                        {
+                            backName = "FriendClassT" + rate.ToString();
+                        }
 
-                    leftBack.spriteName = backName;
+                        leftBack.spriteName = backName;
+                    }
                 }
                 {
                     uint id = data.stData.stResult.stResultInfo.stFriendInfo.dwVehicleID;
@@ -243,19 +252,22 @@ public class MenuPVP : MenuComponent<MenuPVP>
                         rightCombat.MakePixelPerfect();
                     }
 
-                    sbyte rate = ssGame.Instance.m_PlayerProfile.m_VehicleData[id].chRate;
-                    Protocol.VEHICLE_TYPE vehType = (Protocol.VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[id].bVehicleType;
-                    string backName = "FriendClass" + rate.ToString();
-                    if (vehType == Protocol.VEHICLE_TYPE.VET_RSHAPE_CAR)
+                    if (ssGame.Instance.m_PlayerProfile.m_VehicleData.ContainsKey(id))
                     {
-                        backName = "FriendClassR" + rate.ToString();
-                    }
-                    else if (vehType == Protocol.VEHICLE_TYPE.VET_TRANSFOMER)
-                    {
-                        backName = "FriendClassT" + rate.ToString();
-                    }
+                        sbyte rate = ssGame.Instance.m_PlayerProfile.m_VehicleData[id].chRate;
+                        Protocol.VEHICLE_TYPE vehType = (Protocol.VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[id].bVehicleType;
+                        string backName = "FriendClass" + rate.ToString();
+                        if (vehType == Protocol.VEHICLE_TYPE.VET_RSHAPE_CAR)
+                        {
+                            backName = "FriendClassR" + rate.ToString();
+                        }
+                        else if (vehType == Protocol.VEHICLE_TYPE.VET_TRANSFOMER)
+                        {
+                            backName = "FriendClassT" + rate.ToString();
+                        }
 
-                    rightBack.spriteName = backName;
+                        rightBack.spriteName = backName;
+                    }
                 }
 
                 vs.SetActiveRecursively(false);
