@@ -103,9 +103,13 @@ public class MenuPlayerInfo : MenuComponent<MenuPlayerInfo> {
     }
 
     private void RefreshVehicle() {
-        // Reads the index before the bounds check below, so an empty car list throws here rather
-        // than reaching the "do not exist" log; callers must keep m_CurrentCarIndex inside
-        // m_CarListSort.
+        // An index outside m_CarListSort, such as with an empty car list, is only logged and
+        // nothing else is refreshed.
+        if (m_CarListSort.Count <= m_CurrentCarIndex)
+        {
+            ssLogger.Log("CarIndex = " + m_CurrentCarIndex + " do not exist!!!");
+            return;
+        }
         uint vehicleID = m_CarListSort[m_CurrentCarIndex];
         // A vehicle ID missing from the local thing table is treated as a car this client does not
         // know yet; only the new-version tip is shown and every stat widget is hidden.
@@ -306,8 +310,8 @@ public class MenuPlayerInfo : MenuComponent<MenuPlayerInfo> {
     }
 
     protected override void AfterVisible() {
-        if (m_PlayerInfo != null) {
-            // Same index assumption as RefreshVehicle: a profile with no cars throws here.
+        if (m_PlayerInfo != null && m_CurrentCarIndex < m_CarListSort.Count) {
+            // A profile with no cars shows no sketch car.
             Garage.Instance.ShowSketchCar(m_CarListSort[m_CurrentCarIndex]);
         }
     }
@@ -473,6 +477,10 @@ public class MenuPlayerInfo : MenuComponent<MenuPlayerInfo> {
 
     void OnLeft()
     {
+        if (m_CarListSort.Count == 0)
+        {
+            return;
+        }
         m_CurrentCarIndex--;
         if (m_CurrentCarIndex < 0)
         {
@@ -487,6 +495,10 @@ public class MenuPlayerInfo : MenuComponent<MenuPlayerInfo> {
     
     void OnRight()
     {
+        if (m_CarListSort.Count == 0)
+        {
+            return;
+        }
         m_CurrentCarIndex++;
         if (m_CurrentCarIndex >= m_CarList.Count)
         {
