@@ -257,7 +257,7 @@ public class MenuRacer : MenuComponent<MenuRacer>
 
 			SSRes.Commodity comodatity = ssPlayerProfile.Instance.GetCommodity(id);
 			GameObject weiSpec = itemRacer.transform.FindChild("WeiSpec").gameObject;
-			weiSpec.SetActiveRecursively(ssUtil.CompareSaileTag(comodatity.dwSaleTag,SSRes.SaleTagType.ESTT_WX_EXCLUSIVE));
+			weiSpec.SetActiveRecursively(comodatity != null && ssUtil.CompareSaileTag(comodatity.dwSaleTag,SSRes.SaleTagType.ESTT_WX_EXCLUSIVE));
 			// ValidTime -1 marks a permanently owned racer, which gets the upgrade button instead
 			// of buy controls.
 			if(ssPlayerInfo.m_RacerList.ContainsKey(id) && ssPlayerInfo.m_RacerList[id].m_ValidTime == -1)
