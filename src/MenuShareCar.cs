@@ -102,7 +102,7 @@ public class MenuShareCar : MenuComponent<MenuShareCar>
         m_SnapEff.SetActiveRecursively(true);
         ssAudioManager.PlaySfx(m_snapSound, false, 1f, SoundEffectType.NONE);
 		
-		// Car rotation stays locked until OnResponseSeverShare runs.
+		// Car rotation stays locked until OnResponseSeverShare or OnShareFailure runs.
 		Garage.Instance.EnableTouchRot(false);
 
         // The delay lets the snap effect and layout settle before capture; 1.5 seconds by default.
@@ -515,6 +515,7 @@ public class MenuShareCar : MenuComponent<MenuShareCar>
 
     public void OnShareFailure()
     {
+        Garage.Instance.EnableTouchRot(true);
         m_bSharingProc = false;
     }
 }
