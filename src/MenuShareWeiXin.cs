@@ -57,7 +57,8 @@ public class MenuShareWeiXin : FadeInOutComponent
     void OnDestroy()
     {
         // Clears the static reference when the object is destroyed another way as well.
-        ReleaseObject(0.0f);
+        if (m_Current == this)
+            ReleaseObject(0.0f);
     }
 
     public static void ReleaseObject(float delay = 0.0f)

@@ -120,9 +120,12 @@ public class SocialTests : GameTest
 		int lines = Server.Lines.Count;
 		GameHost.Click(Rank + "1200000/ButtonPass");
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
+		// A heart for Ben too while that offer is still open: his offer takes its place.
+		Assert.True(Play.RunUntil(() => Play.Shown(Camera + "MenuShareWeiXin(Clone)"), 300), "no offer");
+		GameHost.Click(Rank + "600000/ButtonPass");
+		Assert.True(Play.Said(() => Server.Lines.Skip(lines).Count(l => l == "CS_MSG_FRIEND_REQ_SEND_TIRE_GIFT -> CS_MSG_FRIEND_RES_SEND_TIRE_GIFT") == 2, 300));
 		Play.ClickWhenShown(Camera + "MenuShareWeiXin(Clone)/BtnShare");
 		Assert.True(Answered(Server.Lines, lines, "CS_MSG_REQ_SEND_OPEN_PLAT_TIPS -> CS_MSG_RES_SEND_OPEN_PLAT_TIPS"));
-		Play.Said(Server.Lines.Skip(lines), "CS_MSG_FRIEND_REQ_SEND_TIRE_GIFT -> CS_MSG_FRIEND_RES_SEND_TIRE_GIFT");
 		Assert.Equal("PassOK", Sprite(Rank + "1200000/ButtonPass/Background"));
 
 		// The player's own heart button switches gifts to the player off.
