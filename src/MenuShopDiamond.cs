@@ -123,6 +123,7 @@ public class MenuShopDiamond : MonoBehaviour
     void OnDestroy()
     {
         // ReleaseObject still clears the in-game flag when m_Current is already null.
+        if (m_Current != null && m_Current != this) return;
         ReleaseObject();
         if (ViewGarage.Instance != null)
         {
