@@ -245,6 +245,7 @@ public class MenuShopGold : FadeInOutComponent {
 	
 	void OnDestroy()
 	{
+		if(m_Current != null && m_Current != this) { return; }
 		ReleaseObject();
 		if(ViewGarage.Instance != null)
 		{
