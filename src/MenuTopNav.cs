@@ -615,9 +615,10 @@ public class MenuTopNav : MenuComponent<MenuTopNav>
 		string DesValue = m_LabelGold.text.Replace(",",string.Empty);
 		int intDesValue = int.Parse(DesValue);
 		// Speed depends on the gain relative to the current value; e.g. 1000 to 1500 gives 1 - 0.5
-		// * 0.8 = 0.6. A gold label showing 0 divides by zero here, and the label text must parse
-		// as an int once commas are removed.
-		float speed = 1-((float)(newValue-intDesValue)/(float)intDesValue*0.8f);
+		// * 0.8 = 0.6. A gold label showing 0, or a gain above the current value, counts as a full
+		// gain of 1, and the label text must parse as an int once commas are removed.
+		float ratio = intDesValue > 0 ? (float)(newValue-intDesValue)/(float)intDesValue : 1f;
+		float speed = 1-(Mathf.Min(ratio, 1f)*0.8f);
 		m_LabelGold.BeginSmoothNumber(intDesValue, newValue, true, 1.5f, speed);
 		m_LabelGold2.BeginSmoothNumber(intDesValue, newValue, true, 1.5f, speed);
 	}
