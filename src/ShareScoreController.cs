@@ -53,6 +53,7 @@ public class ShareScoreController : MonoBehaviour {
         }
 		string storeDir = Utility.streamingAssetsPath;
 		mSavedFilePath = storeDir + "/" + "tmp.bin";
+		mCaptureScreen = false;
 		
 		SetInputButtonVisible(false);
 		
@@ -77,7 +78,7 @@ public class ShareScoreController : MonoBehaviour {
 		}
 		else
 		{
-			// Later calls reuse the first capture and only restore the buttons.
+			// Later calls before the next Init reuse that capture and only restore the buttons.
 			ScreenCaptureDone();
 		}
 	}
