@@ -55,6 +55,10 @@ public class SmoothCamera : MonoBehaviour
         if(mControlCurve != null)
         {
             time = mControlCurve.Evaluate(mStartTime);
+            if (mControlCurve.length > 0 && mStartTime > mControlCurve.keys[mControlCurve.length - 1].time)
+            {
+                time = -1;
+            }
         }else{
             time = mStartTime / mSmoothTime;
         }

@@ -196,6 +196,9 @@ namespace UnityEngine
 
 		public AnimationCurve() { m_Keys = new Keyframe[0]; }
 
+		public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } }
+		public int length { get { return m_Keys.Length; } }
+
 		/// <summary>Hermite between the keys with their tangents; clamped before the first and after the last key.</summary>
 		public float Evaluate(float time)
 		{
