@@ -394,7 +394,7 @@ public class StationModeManager
             case Protocol.ENMCONDPARAMTYPE.ECPT_FUEL:
                 // Fuel and ratio values are scaled by 1000 so conditions can compare them as whole
                 // numbers, e.g. half a tank of 80 gives 0.5 * 1000 = 500.
-                _State = ssPlayerVehicle.Instance.Gas * 1000f;
+                _State = ssPlayerVehicle.Instance.MaxFuelTankCapacity > 0 ? ssPlayerVehicle.Instance.Gas / ssPlayerVehicle.Instance.MaxFuelTankCapacity * 1000f : 0f;
                 break;
             case Protocol.ENMCONDPARAMTYPE.ECPT_HP:
                 {
