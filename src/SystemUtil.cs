@@ -55,6 +55,9 @@ public static class SystemUtil
         // The enum goes across as its integer text, e.g. value 3 becomes "3".
         jargs[0].l = AndroidJNI.NewStringUTF(((int)eventId).ToString());
         AndroidJNI.CallVoidMethod(obj, mid, jargs);
+        AndroidJNI.DeleteLocalRef(jargs[0].l);
+        AndroidJNI.DeleteLocalRef(obj);
+        AndroidJNI.DeleteLocalRef(clazz);
     }
 
     public static void MTAPerfReportEnd(MTAPERFEVENT eventId, int errcode = 0)
@@ -67,6 +70,10 @@ public static class SystemUtil
         jargs[1].l = AndroidJNI.NewStringUTF(errcode.ToString());
 
         AndroidJNI.CallVoidMethod(obj, mid, jargs);
+        AndroidJNI.DeleteLocalRef(jargs[0].l);
+        AndroidJNI.DeleteLocalRef(jargs[1].l);
+        AndroidJNI.DeleteLocalRef(obj);
+        AndroidJNI.DeleteLocalRef(clazz);
     }
 
     public static void MTAButtonReport(string eventId)
@@ -76,6 +83,8 @@ public static class SystemUtil
         jvalue[] jargs = new jvalue[1];
         jargs[0].l = AndroidJNI.NewStringUTF(eventId);
         AndroidJNI.CallStaticVoidMethod(clazz, mid, jargs);
+        AndroidJNI.DeleteLocalRef(jargs[0].l);
+        AndroidJNI.DeleteLocalRef(clazz);
     }
 
     /// <summary>

@@ -121,6 +121,14 @@ namespace UnityEngine
 
 		public static IntPtr NewStringUTF(string bytes) { return Handle(bytes); }
 
+		/// <summary>Frees the handle; a class's or method's handle stays, as FindClass and Get*MethodID share it.</summary>
+		public static void DeleteLocalRef(IntPtr obj)
+		{
+			long i = obj.ToInt64();
+			lock (s_Handles)
+				if (i > 0 && i < s_Handles.Count && s_Handles[(int)i] != null && !s_Interned.ContainsKey(s_Handles[(int)i])) s_Handles[(int)i] = null;
+		}
+
 		public static IntPtr AllocObject(IntPtr clazz)
 		{
 			Type t = Get(clazz) as Type;
