@@ -20,7 +20,7 @@ public class Transform_Garage : MonoBehaviour
 		ActiveTransformMode(TransformModeState.TRS_ROBOT);
 	}
 	
-	void OnEable()
+	void OnEnable()
 	{
 		SetTransformState(TransformAnimType.TR_CTR,true);
 		ActiveTransformMode(TransformModeState.TRS_ROBOT);
