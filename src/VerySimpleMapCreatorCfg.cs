@@ -60,7 +60,7 @@ public class ProbalityItemsCfg
         // Level, or the roll uses a stale sum.
         int rand = Random.Range(0, mTotalProbality);
 
-        if (rand != 0)
+        if (mTotalProbality > 0)
         {
             foreach (var item in cfgs)
             {
