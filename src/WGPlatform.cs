@@ -456,6 +456,11 @@ public class WGPlatform : MonoBehaviour {
 							retObj.flag = (int)eFlag.eFlag_FB_LoginFailure;
 							break;
 						}
+					default:
+						{
+							retObj.flag = (int)eFlag.eFlag_Error;
+							break;
+						}
 				}
 			}
 			else {
@@ -470,9 +475,9 @@ public class WGPlatform : MonoBehaviour {
 
 				if( retObj.flag == (int)eFlag.eFlag_Succ || retObj.flag == (int)eFlag.eFlag_WX_RefreshTokenSucc )
 				{
-					bool isQQ = (retObj.platform == 1);
+					bool isQQ = (retObj.platform == (int)ePlat.QQPLATID);
 					TssSdk.TssSdkSetUserInfo(isQQ ? TssSdk.EENTRYID.EE_QQ : TssSdk.EENTRYID.EE_WX,
-						isQQ ? kWXAppId : kQQAppId,
+						isQQ ? kQQAppId : kWXAppId,
 						retObj.open_id);
 
 					LoginInfo.Instance.SetAuthResult(retObj);
