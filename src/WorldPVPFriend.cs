@@ -135,10 +135,10 @@ public class WorldPVPFriend : MenuComponent<WorldPVPFriend>
     // 排行榜，定位到我的位置
     public void GotoSelfPage()
     {
-        // NextPage takes an offset from the current page, so this reaches the computed page only
-        // when starting from page 0.
-        int selfPageIndex = ssFriendData.GetSelfRank() / maxCountPerFriendPage;
-        NextPage(selfPageIndex);
+        // NextPage takes an offset from the current page, so the distance to the player's page is
+        // passed.
+        int selfPageIndex = Mathf.Max((ssFriendData.GetSelfRank() - 1) / maxCountPerFriendPage, 0);
+        NextPage(selfPageIndex - curFriendPage);
     }
 
     bool NextPage(int pageIndex=1)
