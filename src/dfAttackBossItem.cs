@@ -21,7 +21,7 @@ public class dfAttackBossItem : dfRanMovePickItem
         if (!ssPlayerVehicle.Instance.HasDieInBossBattle && mAttackItemCfg != null)
         {
             // get randomly attack number.
-            int attackNum = UnityEngine.Random.Range((int)mAttackItemCfg.dwMinNumber, (int)mAttackItemCfg.dwMaxNumber);
+            int attackNum = UnityEngine.Random.Range((int)mAttackItemCfg.dwMinNumber, (int)mAttackItemCfg.dwMaxNumber + 1);
             float attackStartDelta = mDeltaAttackTime;
             for (int i = 0; i < attackNum; ++i)
             {
