@@ -25,10 +25,11 @@ public class dfRanMovePickItem : dfPickupItem
     public Vector2 HeightRange;
 
     /// <summary>
-    /// Multiplied in place on each Init while the boss super jet is on, so on a reused item it
-    /// keeps growing.
+    /// Set to three times its original value on each Init while the boss super jet is on.
     /// </summary>
     public float StartSuckToPlayerDis;     //离玩家多远开始被吸过去
+    float baseSuckToPlayerDis;
+    bool baseSuckToPlayerDisSet = false;
     public Vector2 SuckSpeedRange;
 
     public override void Init()
@@ -41,6 +42,12 @@ public class dfRanMovePickItem : dfPickupItem
         rotSpeed = UnityEngine.Random.Range(rotSpeedRange.x, rotSpeedRange.y);
         randomHeight = UnityEngine.Random.Range(HeightRange.x, HeightRange.y);
 
+        if (!baseSuckToPlayerDisSet)
+        {
+            baseSuckToPlayerDis = StartSuckToPlayerDis;
+            baseSuckToPlayerDisSet = true;
+        }
+        StartSuckToPlayerDis = baseSuckToPlayerDis;
         if (ssPlayerVehicle.Instance.bInBossModeSuperStartJet)
         {
             StartSuckToPlayerDis *= 3;
