@@ -51,7 +51,7 @@ public class ssArmoredCar : ssNPCVehicle
             // and Rate 0.5, that gives 5 notes worth 50, leaving 50.
             for (int i = 0; i < BanknoteKind - 1 && resultValue>0; i++)
             {
-                Banknotes[i].count = (int)(totalValue * Banknotes[i].Value * Banknotes[i].Rate) /Banknotes[i].Value;
+                Banknotes[i].count = (int)(totalValue * Banknotes[i].Rate) /Banknotes[i].Value;
                 resultValue -=  Banknotes[i].count *  Banknotes[i].Value;
             }
             // The remainder is used as a count of the last kind, so that kind should have Value 1
