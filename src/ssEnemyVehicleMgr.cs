@@ -16,7 +16,7 @@ public class SortNPC
 
 
 /// <summary>
-/// Orders by tile index first; within a tile by drift behaviour when x is cornering, then by local
+/// Orders by tile index first; within a tile by drift behaviour when either is cornering, then by local
 /// z.
 /// </summary>
 public class SortNPCCompare: IComparer<SortNPC>
@@ -39,9 +39,9 @@ public class SortNPCCompare: IComparer<SortNPC>
 			ssNPCVehicle cNPC_X = x.npc;
 			ssNPCVehicle cNPC_Y = y.npc;
 
-            // Only x's corner state is checked, so swapping the arguments can give a different
+            // Both corner states are checked, so swapping the arguments gives the opposite
             // result.
-            if (cNPC_X.InCorner)
+            if (cNPC_X.InCorner || cNPC_Y.InCorner)
 			{
 				if (cNPC_X.DriftBehavor > cNPC_Y.DriftBehavor)
 				{
