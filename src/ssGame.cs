@@ -46,6 +46,7 @@ public class ssGame : MonoBehaviour
     private static ssGame SingletonInstance = null;
 
     private bool bShowLowMemoryWarning = true;
+    private bool bRaisingDummyCrash = false;
 
     public static int LoginCount = 0;
     public static bool StartTutorialByRePlayTutoral = false;
@@ -962,6 +963,7 @@ public class ssGame : MonoBehaviour
 
     private void RaiseDummyCrash()
     {
+        bRaisingDummyCrash = true;
         GameObject go = null;
         go.AddComponent<RedPoint>();
     }
@@ -998,17 +1000,22 @@ public class ssGame : MonoBehaviour
 
     void OnEnable()
     {
-        Application.RegisterLogCallback(HandleLog);
+        if (SingletonInstance == this)
+            Application.RegisterLogCallback(HandleLog);
     }
 
     void OnDisable()
     {
-        Application.RegisterLogCallback(null);
+        if (SingletonInstance == this)
+            Application.RegisterLogCallback(null);
     }
 
     void OnDestroy()
     {
-        CollisionEngine.Free();
+        if (SingletonInstance == this)
+        {
+            CollisionEngine.Free();
+        }
     }
     
     /// <summary>
@@ -1049,7 +1056,14 @@ public class ssGame : MonoBehaviour
                         System.IO.File.WriteAllText(Utility.streamingAssetsPath + "/cache.crashlog", logString + "\n" + stackTrace + "\n" + oldCache);
                         // Then a crash is raised on purpose after 0.5 s, by adding a component to
                         // a null object.
-                        Invoke("RaiseDummyCrash", 0.5f);
+                        if (bRaisingDummyCrash)
+                        {
+                            bRaisingDummyCrash = false;
+                        }
+                        else
+                        {
+                            Invoke("RaiseDummyCrash", 0.5f);
+                        }
                     }
                 }
                 catch (Exception)
