@@ -279,7 +279,7 @@ public class ssGameData
 
             // The relay gold cost is taken locally because the reply does not carry an updated
             // gold total here.
-            if (ssFriendRelayInfo.dwCurrentBindFriendUID > 0)
+            if (ssFriendRelayInfo.dwCurrentBindFriendUID > 0 && ssUtil.IsSuccessfulResponse(para.stResultInfo))
             {
                 ssPlayerInfo.Gold -= ssFriendRelayInfo.wRelayGoldConsume;
             }
@@ -413,17 +413,18 @@ public class ssGameData
 				}
 				else if (para.stResultInfo.wID == (ushort)Protocol.SCRET.SCRET_GAME_MODE_FORBIDDEN)
 				{
-                    // A forbidden mode flips the combo close tag: combo rejected enables the
-                    // display flag off, otherwise it is turned on; the tip then offers a restart.
+                    // A forbidden mode flips the combo close tag: combo rejected turns the
+                    // disable flag on, otherwise it is turned off; the tip then offers a restart.
                     if (para.bGameMode == (byte)Protocol.GameMode.GM_COMBO)
                     {
-                        ssUtil.SetClostTag(Protocol.ENMCLIENTTAGCLOSETTYPE.ECTCT_DISABLE_COMBO_MODE_DISPLAY, false);
-                        strTip = Localization.instance.Get("EnableComboMode");
+                        ssUtil.SetClostTag(Protocol.ENMCLIENTTAGCLOSETTYPE.ECTCT_DISABLE_COMBO_MODE_DISPLAY, true);
+                        ssPlayerInfo.m_RaceMode = Protocol.GameMode.GM_ENDLESS;
+                        strTip = Localization.instance.Get("DisableComboMode");
                     }
                     else
                     {
-                        ssUtil.SetClostTag(Protocol.ENMCLIENTTAGCLOSETTYPE.ECTCT_DISABLE_COMBO_MODE_DISPLAY, true);
-                        strTip = Localization.instance.Get("DisableComboMode");
+                        ssUtil.SetClostTag(Protocol.ENMCLIENTTAGCLOSETTYPE.ECTCT_DISABLE_COMBO_MODE_DISPLAY, false);
+                        strTip = Localization.instance.Get("EnableComboMode");
                     }
 
 				    MenuComponent<MenuQuickStart>.Refresh();
