@@ -735,8 +735,9 @@ public class ssNPCVehicle : ssVehicle
         if (Time.deltaTime < 1e-6f || ssGameWorld.IsGameOver) return;
 
         // There is no return here, so the rest of Update still runs this frame.
-        if (ssPlayerVehicle.InRockFallMode)
+        if (ssPlayerVehicle.InRockFallMode && !bNormalDestroied && !bPrepareDestroied)
         {
+            bPrepareDestroied = true;
             Recycle(0.5f);
         }
         // A destroyed car only waits for its delayed recycle and does nothing else.
