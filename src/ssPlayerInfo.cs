@@ -631,10 +631,10 @@ public class ssPlayerInfo
                     stResPara.stPlayerBaseInfo.stVisibleInfo.stAchievementArray.astInfo[i];
             }
             //------------------------------------------------------------------------------
+            m_astRacerInfo.Clear();
             for (int i = 0; i < stResPara.bRacerInfoNum; i++)
             {
-                // This list is not cleared here, so each successful response appends the racers
-                // again.
+                // The list is cleared first, so each successful response replaces the racers.
                 m_astRacerInfo.Add(stResPara.astRacerInfo[i]);
             }
             //------------------------------------------------------------------------------
@@ -1955,10 +1955,17 @@ public class ssPlayerInfo
             case SingleTask.FriendChallengeInfo:
                 ssPvpData.RequestGetFriendChallengeInfo();
                 break;
-            // When the friend-bonus close tag is set, the request returns early without sending.
-            // No response then arrives to finish the task.
+            // When the friend-bonus close tag is set, nothing is requested and the task finishes
+            // at once.
             case SingleTask.FriendInvitationInfo:
-                ssPlayerInfo.Instance.RequestFriendGetInvitationInfo();
+                if (ssUtil.CheckCloseTag(ENMCLIENTTAGCLOSETTYPE.ECTCT_FRIENDBOUNS))
+                {
+                    FinishCurrentTask();
+                }
+                else
+                {
+                    ssPlayerInfo.Instance.RequestFriendGetInvitationInfo();
+                }
                 break;
             case SingleTask.GetMailHeart:
                 ssMailData.RequestGetMail(ENMMAILTYPE.EMT_TIRE_GIFT);

@@ -328,6 +328,7 @@ public class RaceJobTests : GameTest
 		// The shop shows the combo mode, the loading screen the server's combo event with its time left.
 		Assert.True(Play.Shown(G + "MenuQuickStart(Clone)/m_CheSheng"));
 		int hearts = ssPlayerInfo.Tire;
+		int racers = ssPlayerInfo.m_astRacerInfo.Count;
 		GameHost.Click(G + "MenuQuickStart(Clone)/m_StartButton");
 		Assert.True(Play.RunUntil(() => Play.Shown("ViewLoading/cheShen/Time"), 600), "no combo panel");
 		Assert.Equal("7d", Play.Label("ViewLoading/cheShen/Time"));
@@ -352,6 +353,8 @@ public class RaceJobTests : GameTest
 		GameHost.Click("ViewInGame(Clone)/MenuPause(Clone)/BtnHome");
 		GarageAgain();
 		Play.Said(Server.Lines, "CS_MSG_GAME_REQ_END_GAME -> CS_MSG_GAME_RES_END_GAME");
+		// The garage asked for the player's info again: its racers replace those of the start.
+		Assert.Equal(racers, ssPlayerInfo.m_astRacerInfo.Count);
 		// The race took a heart: the top bar counts down to the server's refill of it (the minutes left are the server's,
 		// from the first heart the class's races took).
 		Assert.Equal(hearts - 1, ssPlayerInfo.Tire);
