@@ -1080,6 +1080,8 @@ public class ssPlayerProfile
         }
     }
 
+    private bool mTouchingMoreButton = false;
+
     public void TouchRedPoint(string Name)
     {
         // The MoreButton badge can only be cleared while no friend fund is pending, so touching it
@@ -1096,10 +1098,13 @@ public class ssPlayerProfile
                 }
             }
 
-            if (fundCount == 0 && IsRedPointEnable(Name))
+            // UpdateRedPointState touches MoreButton again; that nested touch is skipped.
+            if (fundCount == 0 && IsRedPointEnable(Name) && !mTouchingMoreButton)
             {
+                mTouchingMoreButton = true;
                 SetRedPointVersion(Name, -1);
                 UpdateRedPointState();
+                mTouchingMoreButton = false;
             }
         }
         else if (IsRedPointEnable(Name))
