@@ -75,6 +75,7 @@ public class ssPvpData
         // 防止频繁刷新Pvp列表
         if (lastRefreshChallengeListTime > 0 && (Time.time - lastRefreshChallengeListTime) < MinRefreshChallengeListInterval)
         {
+            ssPlayerInfo.Instance.FinishCurrentTask();
             return;
         }
 
