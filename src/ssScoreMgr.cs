@@ -1019,9 +1019,9 @@ public class ssScoreMgr : MonoBehaviour
         int score = 0;
         int Base = 150;
         score = Mathf.RoundToInt(Base*carLevelRate);
-        // The final score is computed from Base, not from the tier-scaled value above, with offset
-        // 0.5: at level 0 this gives 75.
-        score = Mathf.RoundToInt(Base * 1f * (0.5f+ mLevel*Mathf.Min(0.05f*mLevel,2.5f)));
+        // The final score scales the tier-scaled value above with offset 0.5: at level 0 on
+        // tier 0 this gives 75.
+        score = Mathf.RoundToInt(score * 1f * (0.5f+ mLevel*Mathf.Min(0.05f*mLevel,2.5f)));
 
         return score;
     }
