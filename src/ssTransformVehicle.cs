@@ -278,10 +278,13 @@ public class ssTransformVehicle : ssPlayerVehicle
                     }
                 }
 
-                // Random.Range with float bounds can return the maximum, which would give an index
-                // equal to the count; with 0 clips the lookup fails.
-                int animId = (int)Mathf.Floor(UnityEngine.Random.Range(0.000f, (float)animJumpName.Count));
-                PlayAnimation(animJumpName[animId].ToString(), 1.0f, 1.0f);
+                // Random.Range with int bounds never returns the maximum; with 0 clips no shake
+                // animation plays.
+                if (animJumpName.Count > 0)
+                {
+                    int animId = UnityEngine.Random.Range(0, animJumpName.Count);
+                    PlayAnimation(animJumpName[animId].ToString(), 1.0f, 1.0f);
+                }
             }
 
             SetTransformState(TransformAnimType.TR_JUMP);
