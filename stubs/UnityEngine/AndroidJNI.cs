@@ -124,9 +124,8 @@ namespace UnityEngine
 		/// <summary>Frees the handle; a class's or method's handle stays, as FindClass and Get*MethodID share it.</summary>
 		public static void DeleteLocalRef(IntPtr obj)
 		{
-			long i = obj.ToInt64();
-			lock (s_Handles)
-				if (i > 0 && i < s_Handles.Count && s_Handles[(int)i] != null && !s_Interned.ContainsKey(s_Handles[(int)i])) s_Handles[(int)i] = null;
+			object o = Get(obj);
+			lock (s_Handles) if (o != null && !s_Interned.ContainsKey(o)) s_Handles[(int)obj.ToInt64()] = null;
 		}
 
 		public static IntPtr AllocObject(IntPtr clazz)
