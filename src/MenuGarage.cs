@@ -1062,7 +1062,7 @@ public class MenuGarage : MenuComponent<MenuGarage>
 		{
 			m_ButtonBuyCar2.SetActiveRecursively(true);
 
-			SSRes.Commodity item = ssPlayerProfile.Instance.m_CommodityData[cid];
+			SSRes.Commodity item = ssPlayerProfile.Instance.m_CommodityData[vid];
 			if (ssUtil.CompareSaileTag(ssPlayerProfile.Instance.m_CommodityData[vid], SSRes.SaleTagType.ESTT_RETURN_BACK))
 			{
 				m_RetBackGold2.SetActiveRecursively(true);

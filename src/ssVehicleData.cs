@@ -30,11 +30,15 @@ public class ssVehicleData
             {
                 uint uniqueID = ssVehicleInfo.MappingID(nativeID, vehicleRefit.bRate);
                 // When the rate changes the last digit, the entry is re-keyed: a fresh
-                // ssVehicleInfo goes in under the unique ID and the native-ID entry is removed.
-                // The fresh object starts with default item type, obtain time and valid time.
+                // ssVehicleInfo goes in under the unique ID, keeping the item type, obtain time
+                // and valid time of the native-ID entry, which is removed.
                 if (nativeID != uniqueID)
                 {
+                    ssVehicleInfo nativeInfo = m_VehicleList[nativeID];
                     m_VehicleList[uniqueID] = new ssVehicleInfo(uniqueID, nativeID);
+                    m_VehicleList[uniqueID].m_ItemType = nativeInfo.m_ItemType;
+                    m_VehicleList[uniqueID].m_ObtainTime = nativeInfo.m_ObtainTime;
+                    m_VehicleList[uniqueID].m_ValidTime = nativeInfo.m_ValidTime;
                     m_VehicleList.Remove(nativeID);
                 }
 

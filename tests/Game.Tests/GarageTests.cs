@@ -106,6 +106,23 @@ public static class GarageTests
 			Assert.True(Play.Shown(G + "MenuGarage(Clone)/m_ButtonModi"));
 			NoErrorLogged();
 		}
+
+		[Fact]
+		public void ACarHeldForADayAndUpgradedShowsTheTimeItHasLeft()
+		{
+			// Car 1 held for a day (a period thing, 86,400 seconds) and upgraded to Car 1+.
+			using (new OwnServer(json => json.Replace("{ \"Type\": 1, \"ID\": 10040, \"Value\": 1 }", "{ \"Type\": 3, \"ID\": 10040, \"Value\": 86400 }")
+				.Replace("\"CarRate\": 0,", "\"CarRate\": 1,").Replace("{ \"ID\": 10040, \"Levels\"", "{ \"ID\": 10040, \"Rate\": 1, \"Levels\"")))
+			{
+				ToCarScreen();
+				Assert.Equal("Car 1+", Text("MenuTopNav(Clone)/m_ShowClass/m_CarName"));
+				// The time it has left (a day, or a few seconds less) shows under the car.
+				const string left = "MenuGarage(Clone)/m_PayGoldPrompt2/Label";
+				Assert.True(Play.RunUntil(() => Play.Shown(G + left)
+					&& (Text(left) == ssUtil.GetTimeDesc(86400) || Text(left).StartsWith("23" + Localization.instance.Get("Hour"))), 900));
+				NoErrorLogged();
+			}
+		}
 	}
 
 	public class Refits : GameTest
