@@ -72,19 +72,21 @@ public class ItemNearPlayer : MonoBehaviour {
             carIcon.MakePixelPerfect();
         }
 
-        // Unlike the icon lookup above, this indexes m_VehicleData with no ContainsKey check, so a
-        // vehicle ID missing from that table throws here.
-        sbyte							carRate = ssGame.Instance.m_PlayerProfile.m_VehicleData[item.stPlayerVisibleBaseInfoForLbsList.dwMaxSingleGameScoreVehicleThisWeek].chRate;
-		VEHICLE_TYPE					enmCarType = (VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[item.stPlayerVisibleBaseInfoForLbsList.dwMaxSingleGameScoreVehicleThisWeek].bVehicleType;
-		// Class sprite names follow a pattern: "FriendClass" plus an optional "R" or "T" type
-		// letter plus the rate, for example "FriendClassR3".
-		string							strSpriteName = "FriendClass" + carRate.ToString();
-		if (enmCarType == VEHICLE_TYPE.VET_RSHAPE_CAR) {
-			strSpriteName = "FriendClassR" + carRate.ToString();
-		} else if (enmCarType == VEHICLE_TYPE.VET_TRANSFOMER) {
-			strSpriteName = "FriendClassT" + carRate.ToString();
-		}
-		this.transform.FindChild ("Class").GetComponent<UISprite>().spriteName = strSpriteName;
+        // Like the icon lookup above, the class sprite is set only for a vehicle ID in m_VehicleData
+        // (a player with no race this week has none).
+        if( ssGame.Instance.m_PlayerProfile.m_VehicleData.ContainsKey( item.stPlayerVisibleBaseInfoForLbsList.dwMaxSingleGameScoreVehicleThisWeek ) ) {
+            sbyte							carRate = ssGame.Instance.m_PlayerProfile.m_VehicleData[item.stPlayerVisibleBaseInfoForLbsList.dwMaxSingleGameScoreVehicleThisWeek].chRate;
+			VEHICLE_TYPE					enmCarType = (VEHICLE_TYPE)ssGame.Instance.m_PlayerProfile.m_VehicleData[item.stPlayerVisibleBaseInfoForLbsList.dwMaxSingleGameScoreVehicleThisWeek].bVehicleType;
+			// Class sprite names follow a pattern: "FriendClass" plus an optional "R" or "T" type
+			// letter plus the rate, for example "FriendClassR3".
+			string							strSpriteName = "FriendClass" + carRate.ToString();
+			if (enmCarType == VEHICLE_TYPE.VET_RSHAPE_CAR) {
+				strSpriteName = "FriendClassR" + carRate.ToString();
+			} else if (enmCarType == VEHICLE_TYPE.VET_TRANSFOMER) {
+				strSpriteName = "FriendClassT" + carRate.ToString();
+			}
+			this.transform.FindChild ("Class").GetComponent<UISprite>().spriteName = strSpriteName;
+        }
         rank.text = rank.ToString();
         remainSendMsgCount = item.bRemainSendMsgNum;
         

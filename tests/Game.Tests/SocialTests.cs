@@ -465,6 +465,26 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 	}
 
 	[Fact]
+	public void ANearbyPlayerWhoHasNotRacedThisWeekIsListedBeforeTheOthers()
+	{
+		// Dan, first among the nearby players, has no race this week: no score and no car.
+		Environment.SetEnvironmentVariable("GAME_SERVER_STAR_RACE", "0");
+		OwnServer server = new OwnServer(json => json.Replace("\"NearPlayers\": [",
+			"\"NearPlayers\": [ { \"UID\": 10005, \"Name\": \"Dan\", \"Gender\": 1, \"Score\": 0, \"CarID\": 0, \"RacerID\": 20001, \"Longitude\": 116.4, \"Latitude\": 39.91 },"));
+		Environment.SetEnvironmentVariable("GAME_SERVER_STAR_RACE", null);
+		using (server)
+		{
+			OpenMore();
+			GameHost.Click(More + "MoreOption/m_NearPlayerButton");
+			Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
+			const string grid = Play.Garage + "MenuLocation(Clone)/Panel/m_Grid/";
+			Assert.True(Play.RunUntil(() => Play.Shown(grid + "45000"), 300));
+			Assert.Equal("Dan", Play.Label(grid + "0/nameLabel"));
+			Assert.True(Play.NoErrorLogged());
+		}
+	}
+
+	[Fact]
 	public void NearbyPlayerGetsAMessageAndAStrangersMessageIsDeleted()
 	{
 		// The phone is 0.01 degrees (1.1 km) south of Cleo (the record has her at 116.4, 39.91).
