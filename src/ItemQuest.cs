@@ -202,8 +202,6 @@ public class ItemQuest : MonoBehaviour {
             }
         }
         m_ItemNum.text = "x" + ssUtil.FmtNum( iCount );
-        // MakePixelPerfect runs again after the switch, on the final scale, for every award type.
-        m_Icon.MakePixelPerfect();
         m_Icon.gameObject.SetActiveRecursively( true );
         
         m_BG1.spriteName = "TaskTopBG1";
