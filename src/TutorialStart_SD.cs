@@ -409,6 +409,14 @@ public class MenuToturialStart : MenuComponent<MenuToturialStart>
 			PresentBtnState(ETutCtrlBtn.EFB_Right);
 			PresentBtnState(ETutCtrlBtn.EFB_Jump);
 		}
+		else if( !m_bInitInGameUI )
+		{
+			_InitCtrlInGameBtns();
+			m_bInitInGameUI = true;
+			PresentBtnState(ETutCtrlBtn.EFB_Left);
+			PresentBtnState(ETutCtrlBtn.EFB_Right);
+			PresentBtnState(ETutCtrlBtn.EFB_Jump);
+		}
 
 		m_tutStartStateMgr.Update(this);
 	}
