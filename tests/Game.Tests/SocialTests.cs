@@ -469,14 +469,16 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 	{
 		// Dan, first among the nearby players, has no race this week: no score and no car.
 		Environment.SetEnvironmentVariable("GAME_SERVER_STAR_RACE", "0");
-		OwnServer server = new OwnServer(json => json.Replace("\"NearPlayers\": [",
-			"\"NearPlayers\": [ { \"UID\": 10005, \"Name\": \"Dan\", \"Gender\": 1, \"Score\": 0, \"CarID\": 0, \"RacerID\": 20001, \"Longitude\": 116.4, \"Latitude\": 39.91 },"));
-		Environment.SetEnvironmentVariable("GAME_SERVER_STAR_RACE", null);
+		OwnServer server;
+		try
+		{
+			server = new OwnServer(json => json.Replace("\"NearPlayers\": [",
+				"\"NearPlayers\": [ { \"UID\": 10005, \"Name\": \"Dan\", \"Gender\": 1, \"Score\": 0, \"CarID\": 0, \"RacerID\": 20001, \"Longitude\": 116.4, \"Latitude\": 39.91 },"));
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SERVER_STAR_RACE", null); }
 		using (server)
 		{
-			OpenMore();
-			GameHost.Click(More + "MoreOption/m_NearPlayerButton");
-			Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
+			OpenNearbyPlayers();
 			const string grid = Play.Garage + "MenuLocation(Clone)/Panel/m_Grid/";
 			Assert.True(Play.RunUntil(() => Play.Shown(grid + "45000"), 300));
 			Assert.Equal("Dan", Play.Label(grid + "0/nameLabel"));
@@ -498,11 +500,17 @@ public class SocialMoreTests : GameTest, IClassFixture<ServerWithoutStarRace>
 		}
 	}
 
-	void NearbyPlayers()
+	/// <summary>More, then the nearby players' list, its location prompt answered yes.</summary>
+	static void OpenNearbyPlayers()
 	{
 		OpenMore();
 		GameHost.Click(More + "MoreOption/m_NearPlayerButton");
 		Play.ClickWhenShown(Camera + "MenuPopUp(Clone)/ButtonYes");
+	}
+
+	void NearbyPlayers()
+	{
+		OpenNearbyPlayers();
 		const string location = Play.Garage + "MenuLocation(Clone)/";
 		Assert.True(Play.RunUntil(() => Play.Shown(location + "Panel/m_Grid/45000"), 300));
 		Assert.Equal("Cleo", Play.Label(location + "Panel/m_Grid/45000/nameLabel"));
